@@ -1,0 +1,16 @@
+using System;
+
+namespace Dratenex.CrossPromo.Cache
+{
+	/// <summary>
+	/// One cached file: the id decoded from its name, its ETag and its full path.
+	/// </summary>
+	public class CacheEntity
+	{
+		public readonly string entityId;
+
+		public readonly string eTag;
+
+		public readonly String filePath;
+	}
+}

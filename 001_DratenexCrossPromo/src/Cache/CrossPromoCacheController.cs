@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Threading.Tasks;
+using Core.Resources;
+using Core.Services.DownloadService;
+using Core.Utils;
+using Core.Utils.Debug;
+using Dratenex.CrossPromo.Data;
+using UnityEngine;
+
+namespace Dratenex.CrossPromo.Cache
+{
+	/// <summary>
+	/// Keeps banner files for promoted games on disk, keyed by URL, and raises OnCacheUpdated with
+	/// a file path whenever an entry is added or removed.
+	/// </summary>
+	public class CrossPromoCacheController
+	{
+		#region consts
+
+		private const int asyncThreshold = 3;
+
+		#endregion
+
+		#region public fields
+
+		/// <summary>
+		/// Starts with an empty delegate so it can be invoked without a null check when no listener
+		/// is attached.
+		/// </summary>
+		public event Action<string> OnCacheUpdated = delegate { };
+
+		#endregion
+
+		#region private fields
+
+		private bool isInitialized;
+		private object initLock = new object();
+		private CrossPromoCacheStorage cacheStorageStorage;
+		private Dictionary<string, CacheEntity> cacheRegistry;
+
+		#endregion
+
+		public async Task InitAsync(CrossPromoCachePrimer cachePrimer)
+		{
+			// The flag is set under the lock before any work, so a second or concurrent call
+			// returns at once and never re-initializes storage.
+			lock (initLock)
+			{
+				if (isInitialized)
+					return;
+
+				isInitialized = true;
+			}
+
+			cacheStorageStorage = new CrossPromoCacheStorage();
+			cacheStorageStorage.Init();
+
+			WarmUp(cachePrimer);
+		}
+
+		/// <summary>
+		/// Returns null when the URL has no cached file yet; valid only after InitAsync has filled
+		/// the registry.
+		/// </summary>
+		public string GetFromCache(string bannerUrl)
+		{
+			return cacheRegistry.TryGetValue(bannerUrl, out var entity) ? entity.filePath : null;
+		}
+
+		private void WarmUp(CrossPromoCachePrimer cachePrimer)
+		{
+			// The registry must be loaded before downloads start, since DownloadFileAsync compares
+			// against it.
+			cacheRegistry = cacheStorageStorage.ListCachedEntities();
+
+#pragma warning disable 4014
+			// The configured message URL is downloaded too but is not in the keep set passed to
+			// RemoveObsoleteEntities below.
+			ScheduleDownloadQueue(new List<string>(cachePrimer.Items.Append(ResourceLoader.Config.GetString("cross_promo_msg"))));
+#pragma warning restore 4014
+
+			// Runs without waiting for the downloads, so only entries present at startup that are
+			// not primer items get deleted.
+			RemoveObsoleteEntities(cachePrimer.Items);
+		}
+
+		private async void ScheduleDownloadQueue(List<string> urls)
+		{
+			// The first URL goes through DownloadToCacheAsync, which notifies listeners; the rest
+			// download quietly.
+			if (urls.Count > 0)
+				DownloadToCacheAsync(urls[0]);
+
+			List<Task> tasks = new List<Task>(urls.Count);
+			for (int i = 1; i < urls.Count; i++)
+				tasks.Add(DownloadFileAsync(urls[i], null));
+
+			await Task.WhenAll(tasks);
+		}
+
+		private void RemoveObsoleteEntities(IEnumerable<string> excludeUrls)
+		{
+			// A null list counts as empty, so every cached entry is removed.
+			var excluded = new HashSet<string>(excludeUrls ?? new string[0]);
+
+			// Iterates over a copy of the keys because entries are removed from the registry
+			// inside the loop.
+			foreach (string obsoleteUrl in new List<string>(cacheRegistry.Keys))
+			{
+				if (excluded.Contains(obsoleteUrl))
+					continue;
+
+				var cacheEntity = cacheRegistry[obsoleteUrl];
+				cacheStorageStorage.RemoveEntry(cacheEntity);
+				cacheRegistry.Remove(obsoleteUrl);
+
+				OnCacheUpdated(cacheEntity.filePath);
+
+				Log.Debug($"Cache entry {obsoleteUrl} removed");
+			}
+		}
+
+		private async void DownloadToCacheAsync(string url)
+		{
+			// An empty etag never matches a stored etag, so this entry is always downloaded again.
+			await DownloadFileAsync(url, "");
+			OnCacheUpdated(GetFromCache(url));
+		}
+
+		private async Task DownloadFileAsync(string url, string etag)
+		{
+			if (cacheRegistry.TryGetValue(url, out var existingCacheRecord))
+			{
+				// if there is a newer file cashed -> remove the old one
+				if (!string.Equals(etag, existingCacheRecord.eTag))
+				{
+					cacheStorageStorage.RemoveEntry(existingCacheRecord);
+				}
+				else
+				{
+					Log.Debug($"File {url} is not changed on server");
+
+					return;
+				}
+			}
+
+			Log.Debug($"Storing new version of file {url}");
+
+			// downloading new file
+			try
+			{
+				var request = (HttpWebRequest) WebRequest.Create(url);
+
+				WebResponse response = await request.GetResponseAsync();
+
+				var httpResponse = (HttpWebResponse) response;
+
+				await CacheResponseAsync(url, httpResponse);
+			}
+			catch (Exception e)
+			{
+				// Failures are logged and swallowed; the old file is already deleted, so the URL
+				// stays without a usable cache file.
+				Log.Error($"Error downloading file from {url} on new version check: " + e.Message);
+			}
+		}
+
+		private async Task CacheResponseAsync(string url, HttpWebResponse httpResponse)
+		{
+			Log.Debug($"Caching {url} ...");
+
+			using (httpResponse)
+			{
+				using (Stream stream = httpResponse.GetResponseStream())
+				{
+					// A missing stream leaves the registry unchanged for this URL.
+					if (ReferenceEquals(null, stream))
+						return;
+
+					// The server's ETag becomes part of the file name, so a changed file gets a
+					// new path.
+					var etagValue = httpResponse.GetResponseHeader(HttpResponseHeader.ETag);
+					cacheRegistry[url] = await cacheStorageStorage.CacheStream(url, etagValue, stream);
+
+					Log.Debug($"Added new cache file: {cacheRegistry[url].filePath}");
+				}
+			}
+		}
+	}
+}

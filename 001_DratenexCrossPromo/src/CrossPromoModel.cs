@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using Dratenex.CrossPromo.Cache;
+using Dratenex.CrossPromo.Data;
+using Prinomex.Base;
+using UnityEngine;
+
+namespace Dratenex.CrossPromo
+{
+    /// <summary>
+    /// Holds the loaded banner list, the current pick and the counters checked against that pick's
+    /// limits.
+    /// </summary>
+    public class CrossPromoModel
+    {
+        public event Action<CrossPromoBanner> OnCrossPromoLoaded = _ => { };
+        public event Action OnNoCrossPromo = () => { };
+        public bool hasShown = false;
+
+        private bool HasBanners => _crossPromoBanners != null && _crossPromoBanners.Count > 0;
+
+        private CrossPromoRepository _crossPromoRepository;
+
+        private List<CrossPromoData> _crossPromoBanners;
+        private CrossPromoData? _currentBannerData;
+        public CrossPromoBanner? CurrentBanner { get; private set; }
+
+        private IGameStatsProvider _gameStatsProvider;
+        private CrossPromoCacheController crossPromoCacheController;
+
+        private int impressionCounter;
+        private int clickCounter;
+        private int repeatCounter;
+
+        /// <summary>
+        /// A limit of zero or less means unlimited. Counters compare with &lt;=, so with repeat 2
+        /// the banner may still load after two impressions and stops after three. Throws if no
+        /// banner has been picked yet.
+        /// </summary>
+        public bool CanShowBanner =>
+            (repeatCounter <= _currentBannerData.Value.repeat || _currentBannerData.Value.repeat <= 0) &&
+            (_currentBannerData.Value.impressionLimit <= 0 || impressionCounter <= _currentBannerData.Value.impressionLimit) &&
+            (_currentBannerData.Value.clickLimit <= 0 || clickCounter <= _currentBannerData.Value.clickLimit);
+
+        public void OnBannedClicked()
+        {
+            clickCounter++;
+        }
+
+        public void OnBannedImpression()
+        {
+            impressionCounter++;
+            repeatCounter++;
+        }
+
+        /// <summary>
+        /// hasShown is set before the asynchronous fetch completes.
+        /// </summary>
+        public void OnBannerRequested()
+        {
+            FetchCrossPromo(CrossPromo.RECOMMENDATION_ID);
+            hasShown = true;
+        }
+
+        public void Init()
+        {
+            crossPromoCacheController = new CrossPromoCacheController();
+            this.crossPromoCacheController.OnCacheControllerUpdated += this.CrossPromoCacheControllerOnCacheControllerUpdated;
+        }
+
+        /// <summary>
+        /// Only a cache update for the current banner's video refreshes it; others are ignored.
+        /// </summary>
+        public void CrossPromoCacheControllerOnCacheControllerUpdated(string url)
+        {
+            if (_currentBannerData == null || _currentBannerData.Value.videoUrl != url) return;
+
+            UpdateCurrentBanner();
+        }
+
+        private void UpdateCurrentBanner()
+        {
+            if (_currentBannerData == null)
+            {
+                CurrentBanner = null;
+                OnNoCrossPromo?.Invoke();
+                return;
+            }
+
+            CurrentBanner = _currentBannerData.Value.ConvertToBanner();
+            OnCrossPromoLoaded?.Invoke(CurrentBanner.Value);
+        }
+
+        /// <summary>
+        /// async void: callers cannot await this, and exceptions from LoadBanners are not returned
+        /// to them.
+        /// </summary>
+        public async void FetchCrossPromo(string crosspromoId)
+        {
+            if (string.IsNullOrEmpty(crosspromoId)) return;
+
+            // With a cached version the current pick is reused as is, without reloading or
+            // repicking.
+            if (crossPromoCacheController.HasCachedVersion(crosspromoId))
+            {
+                UpdateCurrentBanner();
+                return;
+            }
+
+            var crossPromoData = await _crossPromoRepository.LoadBanners(crosspromoId);
+
+            if (crossPromoData == null)
+            {
+                OnNoCrossPromo?.Invoke();
+                return;
+            }
+
+            _crossPromoBanners = crossPromoData;
+            _currentBannerData = GetWeightedBanner(_crossPromoBanners);
+
+            UpdateCurrentBanner();
+        }
+
+        public void NextBanner()
+        {
+            _currentBannerData = GetNextBannerData();
+            UpdateCurrentBanner();
+        }
+
+        /// <summary>
+        /// With one banner it repeats; with several, the current one is excluded so the same ad
+        /// never plays twice in a row.
+        /// </summary>
+        private CrossPromoData? GetNextBannerData()
+        {
+            if (!HasBanners) return null;
+            if (_crossPromoBanners.Count <= 1) return _crossPromoBanners[0];
+
+            var currentBannerId = _currentBannerData?.ad;
+            var otherBanners = _crossPromoBanners.FindAll(data => data.ad != currentBannerId);
+            return GetWeightedBanner(otherBanners);
+        }
+
+        /// <summary>
+        /// Roulette selection: weights 1, 3 give a total of 4; a roll of 2.5 passes 1 and lands on
+        /// the second banner at 4. Null when the list is empty.
+        /// </summary>
+        private static CrossPromoData? GetWeightedBanner(IReadOnlyCollection<CrossPromoData> crossPromoBanners)
+        {
+            var summaryWeight = 0f;
+            foreach (var banner in crossPromoBanners)
+            {
+                summaryWeight += banner.weight;
+            }
+
+            var rnd = UnityEngine.Random.Range(0f, summaryWeight);
+            var currentWeight = 0f;
+            foreach (var banner in crossPromoBanners)
+            {
+                currentWeight += banner.weight;
+                if (currentWeight >= rnd)
+                {
+                    return banner;
+                }
+            }
+
+            return null;
+        }
+    }
+}

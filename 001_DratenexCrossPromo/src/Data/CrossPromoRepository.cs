@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using Dratenex.CrossPromo.Cache;
+using Dratenex.CrossPromo.Configuration;
+using UnityEngine;
+
+namespace Dratenex.CrossPromo.Data
+{
+    public class CrossPromoRepository
+    {
+        private Dictionary<string, List<CrossPromoData>> _crossPromoBanners;
+        private CrossPromoCacheController crossPromoCacheController;
+        private CrossPromoStorage crossPromoStorage;
+        private CrossPromoFeatureProcessor crossPromoFeatureProcessor;
+        private TaskAwaiter? jsonResponseAwaiter;
+
+        /// <summary>
+        /// Lets the repository itself be awaited; the first await starts loading and every later
+        /// await shares that same load.
+        /// </summary>
+        public TaskAwaiter GetAwaiter()
+        {
+            if (jsonResponseAwaiter == null)
+            {
+                jsonResponseAwaiter = InitCache().GetAwaiter();
+            }
+
+            return jsonResponseAwaiter.Value;
+        }
+
+        public async Task<List<CrossPromoData>> GetCrossPromo(string crosspromoId)
+        {
+            // Waits for the one-time cache initialisation before looking up banners.
+            await this;
+            return TryGetCrossPromo(crosspromoId);
+        }
+
+        private async Task FetchBanners()
+        {
+            // The cache controller is awaited before the JSON is fetched, so that ready step comes
+            // first.
+            await crossPromoCacheController;
+            var json = await crossPromoStorage.FetchJson();
+            _crossPromoBanners = await crossPromoFeatureProcessor.ProcessCrossPromoJson(json);
+        }
+
+        private async Task InitCache()
+        {
+            crossPromoCacheController = new CrossPromoCacheController();
+            await FetchBanners();
+        }
+
+        /// <summary>
+        /// An unknown id gives an empty list rather than null.
+        /// </summary>
+        private List<CrossPromoData> TryGetCrossPromo(string crosspromoId)
+        {
+            _crossPromoBanners.TryGetValue(crosspromoId, out var element);
+            return element ?? new List<CrossPromoData>(0);
+        }
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Net;
+using System.Threading.Tasks;
+using Dratenex.CrossPromo.Configuration;
+using UnityEngine;
+using UnityEngine.Networking;
+
+namespace Dratenex.CrossPromo.Data
+{
+    public class CrossPromoStorage
+    {
+        private readonly string CACHE_PATH;
+        private ICrossPromoConfig crossPromoConfig;
+
+        /// <summary>
+        /// Network data wins and overwrites the cache; only when the request fails is the cached
+        /// copy read. Null means neither source gave usable JSON.
+        /// </summary>
+        public async Task<Dictionary<string, object>> FetchJson()
+        {
+            var jsonString = await FetchNetwork();
+
+            if (jsonString != null)
+            {
+                await CacheCrossPromo(jsonString);
+            }
+            else
+            {
+                jsonString = await TryGetCachedCrossPromo();
+            }
+
+            if (jsonString != null)
+            {
+                return DeserializeJson(jsonString);
+            }
+            else
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Returns null on any failure, including an unreachable host, which FetchJson treats as
+        /// offline.
+        /// </summary>
+        private async Task<string> FetchNetwork()
+        {
+            Debug.LogWarning("Trying to connect...");
+            var jsonString = "";
+
+            try
+            {
+                var webRequest = WebRequest.Create(crossPromoConfig.ConfigurationUrl);
+                var webResponse = await webRequest.GetResponseAsync();
+                
+                // The response is read as ASCII, so any non-ASCII bytes in it do not come through
+                // unchanged.
+                var encoding = Encoding.ASCII;
+                using (var reader = new StreamReader(webResponse.GetResponseStream(), encoding))
+                {
+                    jsonString = reader.ReadToEnd();
+                }
+
+                return jsonString;
+            }
+            catch (Exception e)
+            {
+                Debug.Log("Exception : " + e);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// A JSON object with no keys counts as no data and yields null.
+        /// </summary>
+        private Dictionary<string, object> DeserializeJson(string jsonString)
+        {
+            var banners = SimpleJSON.JSON.Parse(jsonString).AsObject.Dictionary;
+            return banners.Keys.Count == 0 ? null : banners;
+        }
+
+        private async Task CacheCrossPromo(string jsonString)
+        {
+            // The cache file takes its name from the last segment of the configuration URL, so
+            // stage and prod URLs ending in the same file name share one cache file.
+            var cachePath = CACHE_PATH + "/" + Path.GetFileName(crossPromoConfig.ConfigurationUrl);
+            Debug.LogWarning("Cache path : " + cachePath);
+
+            // Overwrites any earlier cache file.
+            using (var writer = new StreamWriter(cachePath, false, Encoding.UTF8))
+            {
+                await writer.WriteAsync(jsonString);
+                await writer.FlushAsync();
+            }
+        }
+
+        private async Task<string> TryGetCachedCrossPromo()
+        {
+            var path = CACHE_PATH + "/" + Path.GetFileName(crossPromoConfig.ConfigurationUrl);
+            Debug.Log("Reading file :" + path);
+            if (File.Exists(path))
+            {
+                using (var file = File.OpenRead(path))
+                using (var reader = new StreamReader(file, Encoding.UTF8))
+                {
+                    return await reader.ReadToEndAsync();
+                }
+            }
+
+            Debug.LogWarning("File is not exists");
+            return null;
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Counts hits on its target circles. The stage completes once every target is hit, not when shots
+/// run out.
+/// </summary>
+public class AimShootChallenge : ChallengeStage
+{
+	[SerializeField]
+	private List<TargetCircle> targetList;
+
+	private int targetsCount;
+
+	private int currentTargetsCount;
+
+	private bool isCollisionInTarget;
+
+	public static event Action OnAimTargetsCountChanged;
+
+	public int TargetsCount
+	{
+		get
+		{
+			return targetsCount;
+		}
+	}
+
+	protected override void Awake()
+	{
+		_visuals.SetActive(false);
+	}
+
+	protected void Start()
+	{
+		for (int i = 0; i < targetList.Count; i++)
+		{
+			targetList[i].OnTargetCollision += TargetOnTargetCollision;
+		}
+		// Fixed at Start, so targets added to targetList later are not counted.
+		targetsCount = targetList.Count;
+	}
+
+	private void TargetOnTargetCollision()
+	{
+		// Only the first hit is counted, because nothing shown clears the flag. The event below
+		// still fires on every hit.
+		if (!isCollisionInTarget)
+		{
+			currentTargetsCount++;
+			DisplaySettingsManager.Instance.ShowImageAggroCounter(currentTargetsCount, targetsCount);
+			if (HapticManager.AllowVibrationOnCollisionWithMap)
+			{
+				HapticManager.TinyVibration();
+			}
+		}
+		isCollisionInTarget = true;
+		if (OnAimTargetsCountChanged != null)
+		{
+			OnAimTargetsCountChanged();
+		}
+	}
+
+	protected override void CheckStageOnComplete()
+	{
+		if (currentTargetsCount >= targetsCount)
+		{
+			OnStageCompleted();
+		}
+		else
+		{
+			// Remaining shots equal targets not yet hit, e.g. 5 targets with 3 hit leaves
+			// shotCount 2.
+			shotCount = targetsCount - currentTargetsCount;
+		}
+	}
+
+	public override void FILL_LIST_DEBUG()
+	{
+		targetList = new List<TargetCircle>(GetComponentsInChildren<TargetCircle>());
+	}
+}

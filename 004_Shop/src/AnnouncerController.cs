@@ -1,0 +1,100 @@
+using ValmeVex.ExtensionMethods;
+using System.Collections.Generic;
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Spawns a win announcer on each goal and a bonus announcer when bonus coins start to fly.
+/// </summary>
+public class AnnouncerController : MonoBehaviour
+{
+    [SerializeField]
+    private List<BaseAnnouncer> winAnnouncersPrefabs;
+    [SerializeField]
+    private List<BaseAnnouncer> difficultWinAnnouncerPrefabs;
+    [SerializeField]
+    private BonusGoalAnnouncer bonusGoalAnnouncerPrefab;
+    [SerializeField]
+    private Transform announcerTransform;
+
+    private BaseAnnouncer lastWinAnnouncer;
+    private bool isDifficultWin;
+
+    private void Awake()
+    {
+        var ball = ServiceLocator.Get<LevelManager>().CurrentStage.Ball;
+        ball.CoinPhysics.OnBallCollided += BallPhysics_OnBallCollided;
+        ball.BezieControll.OnBonusCoinStartFly += ShowBonusCoinsAnnouncer;
+        ServiceLocator.Get<Level>().OnNextStageReady += Level_OnNextStageReady;
+    }
+
+    private void BallPhysics_OnBallCollided(Collider other)
+    {
+        // The last collision decides which prefab list the next win announcer uses.
+        isDifficultWin = other.gameObject.layer == 15;
+    }
+
+    private void Level_OnNextStageReady(Stage stage)
+    {
+        // Every new stage's goal is subscribed; OnDestroy removes the handler only from the
+        // current stage's goal.
+        stage.Ball.Goal.OnAnnounerGoal += FootballGoal_OnAnnounerGoal;
+    }
+
+    private void OnDestroy()
+    {
+        // Services may already be unregistered during teardown, so each one is checked first.
+        if(ServiceLocator.IsRegistered(typeof(LevelManager)) == true)
+        {
+            ServiceLocator.Get<LevelManager>().CurrentStage.Ball.Goal.OnAnnounerGoal -= FootballGoal_OnAnnounerGoal;
+        }
+        if(ServiceLocator.IsRegistered(typeof(Level)) == true)
+        {
+            ServiceLocator.Get<Level>().OnNextStageReady -= Level_OnNextStageReady;
+        }
+        if(ServiceLocator.IsRegistered(typeof(LevelManager)) == true)
+        {
+            var ball = ServiceLocator.Get<LevelManager>().CurrentStage.Ball;
+            if (ball != null)
+            {
+                ball.CoinPhysics.OnBallCollided -= BallPhysics_OnBallCollided;
+                ball.BezieControll.OnBonusCoinStartFly -= ShowBonusCoinsAnnouncer;
+            }
+        }
+    }
+
+    private void FootballGoal_OnAnnounerGoal()
+    {
+        ShowWinAnnouncer();
+    }
+
+    private void ShowWinAnnouncer()
+    {
+        // Only one win announcer is kept; the previous one is destroyed.
+        if(lastWinAnnouncer != null)
+        {
+            Destroy(lastWinAnnouncer.gameObject);
+        }
+
+        var announcersPrefabs = isDifficultWin == true 
+            ? difficultWinAnnouncerPrefabs 
+            : winAnnouncersPrefabs;
+        var winAnnouncerPrefab = announcersPrefabs.RandomValue();
+        lastWinAnnouncer = Instantiate(winAnnouncerPrefab, announcerTransform.position, Quaternion.identity);
+        lastWinAnnouncer.transform.SetParentWithOriginalScale(announcerTransform);
+        // Position comes from announcerTransform's screen point, not from the spawn position.
+        lastWinAnnouncer.Initialize(Camera.main.WorldToScreenPoint(announcerTransform.position));
+        lastWinAnnouncer.Show();
+    }
+
+    private void ShowBonusCoinsAnnouncer(Vector3 position, int coinsCount)
+    {
+        // Bonus announcers are not tracked and can overlap. They spawn at the given position, but
+        // Initialize then places them at announcerTransform's screen point.
+        var announcer = Instantiate(bonusGoalAnnouncerPrefab, position, Quaternion.identity);
+        announcer.transform.SetParentWithOriginalScale(announcerTransform);
+        announcer.Initialize(Camera.main.WorldToScreenPoint(announcerTransform.position));
+        announcer.SetCoinsCount(coinsCount);
+        announcer.Show();
+    }
+}

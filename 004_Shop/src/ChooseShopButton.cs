@@ -1,0 +1,65 @@
+using System;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ChooseShopButton : MonoBehaviour
+{
+    [SerializeField] private Button button;
+    [SerializeField] private Image image;
+    [SerializeField] private Sprite activeButtonSprite;
+    [SerializeField] private Sprite defaultButtonSpite;
+    [SerializeField] private float activeYPosition;
+    [SerializeField] private float defaultYPosition;
+    [SerializeField] private AnimationInfo animationInfo;
+    private RectTransform rectTransform;
+
+
+
+    private void Awake()
+    {
+        rectTransform = GetComponent<RectTransform>();
+        animationInfo.Init(rectTransform);
+    }
+
+    /// <summary>
+    /// RemoveAllListeners clears listeners added through AddListener. Persistent listeners set in
+    /// the inspector are not affected.
+    /// </summary>
+    private void OnDestroy()
+    {
+        animationInfo.KillAnimation();
+        button.onClick.RemoveAllListeners();
+    }
+
+    /// <summary>
+    /// Slides the tab between its two Y positions. The sprite changes in OnStart, when the tween
+    /// begins playing, not at call time.
+    /// </summary>
+    public void ActiveButton(bool isActive)
+    {
+        if (isActive)
+        {
+            rectTransform.DOAnchorPosY(activeYPosition, animationInfo.Time).SetEase(animationInfo.Ease)
+                .OnStart(() =>
+                {
+                    image.sprite = activeButtonSprite;
+                }).Play();
+        }
+        else
+        {
+            rectTransform.DOAnchorPosY(defaultYPosition, animationInfo.Time).SetEase(animationInfo.Ease)
+                .OnStart(() =>
+                {
+                    image.sprite = defaultButtonSpite;
+                }).Play();
+        }
+    }
+    
+    public void AddListener(Action callback)
+    {
+        // The callback is wrapped in a lambda, so it cannot be removed on its own; only
+        // RemoveAllListeners clears it.
+        button.onClick.AddListener(() => callback.Invoke());
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using UnityEngine;
+
+public class Coin : MonoBehaviour
+{
+	[SerializeField]
+	private int addedCoinsCount;
+
+	[SerializeField]
+	private EffectHandler idleEffect;
+
+	[SerializeField]
+	private EffectHandler collisionEffectPrefab;
+
+	private bool isCoinsCollected;
+
+	public event Action<Coin> OnCoinsCollected;
+
+	public static event Action<Coin> OnCoinCollected;
+
+	public int AddedCoinsCount
+	{
+		get
+		{
+			return addedCoinsCount;
+		}
+	}
+
+	private void OnTriggerEnter(Collider other)
+	{
+		MarketingAgingHandler component = other.GetComponent<MarketingAgingHandler>();
+		// Custom skins never collect. The flag blocks repeat triggers, because Destroy only takes
+		// effect at the end of the frame.
+		if ((bool)component && !component.SkinRoot.RootSkin.IsCustomSkin && !isCoinsCollected)
+		{
+			if (ScoreManager.Instance != null)
+			{
+				ScoreManager.Instance.AddCoins(addedCoinsCount);
+			}
+			if ((bool)collisionEffectPrefab)
+			{
+				EffectHandler effectHandler = UnityEngine.Object.Instantiate(collisionEffectPrefab, base.transform.position, Quaternion.identity);
+				// The effect object removes itself after its own Duration.
+				UnityEngine.Object.Destroy(effectHandler.gameObject, effectHandler.Duration);
+			}
+			SoundManager.PlaySound(Sound.CoinCollected);
+			HapticManager.ImpactMedium();
+			isCoinsCollected = true;
+			if (OnCoinsCollected != null)
+			{
+				OnCoinsCollected(this);
+			}
+			if (OnCoinCollected != null)
+			{
+				OnCoinCollected(this);
+			}
+			UnityEngine.Object.Destroy(base.gameObject);
+		}
+	}
+
+	private void OnDestroy()
+	{
+		// The idle effect is removed whenever the coin goes, collected or not.
+		if ((bool)idleEffect)
+		{
+			UnityEngine.Object.Destroy(idleEffect.gameObject);
+		}
+	}
+}

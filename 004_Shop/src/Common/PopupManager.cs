@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using Purchasing;
+using UI.Popup;
+using UnityEngine;
+
+namespace Common
+{
+    /// <summary>
+    /// Shows popups from a fixed list and tracks which ones are open.
+    /// </summary>
+    public class PopupManager : MonoBehaviour
+    {
+        public const string GDPR_ACCEPT = "GDPR_Accept";
+
+        public static PopupManager Instance { get; private set; }
+        public static event Action OnPopupShow;
+        public static event Action OnPopupHide;
+
+        [SerializeField] private List<BasePopup> allPopupsPrefabs;
+        [SerializeField] private Transform popupTransform;
+
+        private List<string> gdprCountryCodeList;
+        private bool inGDPR;
+
+        private List<BasePopup> activePopups;
+
+        private bool isSceneLoad;
+
+        private void Awake()
+        {
+            if (Instance == null)
+            {
+                activePopups = new List<BasePopup>();
+
+                Instance = this;
+            }
+            else
+            {
+                Destroy(gameObject);
+                // A duplicate is destroyed before any setup runs. Only the first instance gets the
+                // active list.
+                return;
+            }
+        }
+
+        private void IapManagerOnOnIapPurchaseStarted(IAPType type)
+        {
+            // The whole popup root is hidden while a purchase runs.
+            popupTransform.gameObject.SetActive(false);
+        }
+
+        private void SplashstrapOnGameSceneLoad()
+        {
+            isSceneLoad = true;
+        }
+        
+        private void AnalyticsManagerOnGetCountryCode(string countryCode)
+        {
+            TryShowGDPRPopup();
+        }
+
+        private void TryShowGDPRPopup()
+        {
+        }
+
+        private void TryShowDailyPopup()
+        {
+        }
+
+        public bool IsDailyPopupAvailable
+        {
+            get
+            {
+                // The daily popup requires its pref flag to be 0, MaxLevel to be at least 16, and
+                // GDPR to be accepted.
+                return 
+                    PlayerPrefs.GetInt(DailyRewardPopup.PREF_KEY, 0) == 0 
+                    && StateController.MaxLevel >= 16
+                    && PlayerPrefs.GetInt(GDPR_ACCEPT, 0) == 1
+                    ;
+            }
+        }
+
+        public void ShowGdpr(string placement = "false")
+        {
+        }
+
+        private void OnDestroy()
+        {
+        }
+
+        public void ShowKeyPopup(Action onClaimed)
+        {
+            ShowPopup(PopupType.KeyPopup, onClaimed);
+        }
+
+        public void ShowBuyHumanPopup(BuyHumanPopupInfo buyHumanPopupInfo, Action onClaimed)
+        {
+            ShowPopup(PopupType.BuyMotionPopup, onClaimed, buyHumanPopupInfo);
+        }
+
+        public void ShowGiftPopup(Action onClaimed, PrizePopupInfo prizePopupInfo)
+        {
+            ShowPopup(PopupType.PrizePopup, onClaimed, prizePopupInfo);
+        }
+
+        public void ShowRateUs(Action onClaimed)
+        {
+            ShowPopup(PopupType.RateUs, onClaimed);
+        }
+
+        public void ShowOfferPopup(Action onClaimed)
+        {
+            ShowPopup(PopupType.OfferPopup, onClaimed);
+        }
+
+        public void ShowDailyPopup(Action onClaimed = null)
+        {
+            ShowPopup(PopupType.DailyPrize, onClaimed);
+        }
+
+        public void ShowNoAdsPopup()
+        {
+            ShowPopup(PopupType.NoAdsPopup, null);
+        }
+
+        private void ShowPopup(
+            PopupType popupType,
+            Action hidedCallback = null,
+            object info = null)
+        {
+            // The listed BasePopup is used directly and never instantiated, so every show of a
+            // type reuses the same object.
+            BasePopup popup =
+                allPopupsPrefabs.Find(popupItem => popupItem.PopupType == popupType);
+
+            activePopups.Add(popup);
+
+            // Listeners are told before Init and Show run.
+            OnPopupShow?.Invoke();
+
+            popup.Init(info);
+
+            popup.Action += () =>
+            {
+                popup.Close(() =>
+                {
+                    // Clearing Action and Hided after closing drops the handler added below, so
+                    // showing the same popup again does not stack handlers.
+                    popup.Action = null;
+                    popup.Hided = null;
+
+                    // Removes every entry of this type, since the same popup can be added more
+                    // than once.
+                    activePopups.RemoveAll(activePopup => activePopup.PopupType == popupType);
+
+                    // After any other popup closes, the daily popup gets a chance to show. This is
+                    // skipped when the daily popup itself closes.
+                    if (popupType != PopupType.DailyPrize)
+                    {
+                        TryShowDailyPopup();
+                    }
+                });
+            };
+
+            popup.Show();
+        }
+
+
+        public void ShowChallengeWelcomePopup()
+        {
+            ShowPopup(PopupType.ChallengeWelcomePopup);
+
+        }
+
+        public void SHOW_TEST_POPUP(PopupType type)
+        {
+            ShowPopup(type);
+        }
+
+        public void ShowMissions()
+        {
+            UIManager.Instance.Show<MissionsPopup2>();
+
+        }
+    }
+}

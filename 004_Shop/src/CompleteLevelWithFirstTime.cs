@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CompleteLevelWithFirstTime : BaseMission
+{
+    private bool canCompleteMission;
+
+    private void Start()
+    {
+        // Open until the first level is created.
+        canCompleteMission = true;
+
+        LevelManager.Get.OnLevelCreated += LevelManagerOnLevelCreated;
+        LevelManager.Get.OnLevelCompleted += LevelManagerOnLevelCompleted;
+        DeadScreen.OnReborn += DeadScreenOnReborn;
+    }
+
+    private void OnDestroy()
+    {
+        LevelManager.Get.OnLevelCreated -= LevelManagerOnLevelCreated;
+        LevelManager.Get.OnLevelCompleted -= LevelManagerOnLevelCompleted;
+        DeadScreen.OnReborn -= DeadScreenOnReborn;
+    }
+
+    private void LevelManagerOnLevelCreated(List<Stage> stages)
+    {
+        // Only CurrentLevel 1 keeps the chance open. Any other level closes it until the next
+        // level is created.
+        bool isCanCompleteMission = LevelManager.Get.CurrentLevel == 1;
+        canCompleteMission = isCanCompleteMission;
+    }
+
+    private void LevelManagerOnLevelCompleted(LevelType type)
+    {
+        if (type == LevelType.Win && canCompleteMission)
+        {
+            Progress = 1;
+            // Closed after one completion, so one created level completes the mission only once.
+            canCompleteMission = false;
+        }
+    }
+
+    private void DeadScreenOnReborn()
+    {
+        // A rebirth cancels the chance for the rest of the level.
+        canCompleteMission = false;
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class CompleteNLevelsMission : BaseMission
+{
+    private void Start()
+    {
+        LevelManager.Get.OnLevelCompleted += LevelManagerOnLevelCompleted;
+    }
+
+    private void OnDestroy()
+    {
+        LevelManager.Get.OnLevelCompleted -= LevelManagerOnLevelCompleted;
+    }
+
+    private void LevelManagerOnLevelCompleted(LevelType type)
+    {
+        if ( type != LevelType.Win )
+            return;
+        
+        // Only wins count. With GoalValue 5, five wins bring Progress to 1.
+        Progress += 1f / GoalValue;
+    }
+
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Not Serializable, so Unity will not save it or show it in the inspector.
+/// </summary>
+public class EndScreenInfo
+{
+    public int coinsCount;
+    public int coinMultiplier;
+}

@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GameScreen : BaseScreen
+{
+    public static event System.Action OnChallengeClose;
+
+    [SerializeField]
+    private GameObject coinBar;
+
+    [SerializeField]
+    private Text coinBarText;
+
+    [SerializeField]
+    private Button backChallegeButton;
+
+    [SerializeField]
+    private LocalMoveAnimation backChallegeButtonAnimation;
+
+    [SerializeField]
+    private Image tutorImage;
+
+    [SerializeField]
+    private GameObject tutorObject;
+
+    [SerializeField]
+    private ScaleAnimation tutorAnimation;
+
+    [SerializeField]
+    private float timeShowTutor;
+
+    [SerializeField]
+    private List<ImageTutorInfo> imageTutorInfos;
+
+    private int coinAmount;
+
+    private void Awake()
+    {
+        // These are static events, so they must be removed in OnDestroy, or a destroyed screen
+        // keeps getting the calls.
+        Stage.OnBallDragChangedEvent += BezieControllOnBallDrag;
+        Stage.OnCoinsCollected += StageOnCoinsCollected;
+    }
+
+    // Use this for initialization
+    private void Start()
+    {
+        // The coin count is read once here; later wallet changes do not update it.
+        coinAmount = Profile.Inst.GetCurrentCurrency(Profile.CurrencyType.Coin);
+
+        ActiveTutor();
+    }
+
+    private void StageOnCoinsCollected(int coinsCount)
+    {
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        Stage.OnBallDragChangedEvent -= BezieControllOnBallDrag;
+        Stage.OnCoinsCollected -= StageOnCoinsCollected;
+    }
+
+    private void ActiveTutor()
+    {
+    }
+
+    private void ActiveCloseButton()
+    {
+        Timer.Schedule(this, 0.1f, () =>
+        {
+            coinBar.gameObject.SetActive(false);
+            backChallegeButton.gameObject.SetActive(false);
+        });
+    }
+
+    private void DeactivateCloseButton()
+    {
+        coinBar.gameObject.SetActive(true);
+        backChallegeButton.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// Any drag of the ball hides the tutorial hint, whether or not a shot is available.
+    /// </summary>
+    private void BezieControllOnBallDrag(bool isShotAvailable, BezieCurve curve)
+    {
+        if (tutorObject.activeInHierarchy)
+        {
+            tutorObject.SetActive(false);
+        }
+    }
+}

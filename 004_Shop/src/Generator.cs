@@ -1,0 +1,906 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Gameplay;
+using UnityEngine;
+
+/// <summary>
+/// Unity adds a LocationDeactivator automatically when this component is attached to an object
+/// without one.
+/// </summary>
+[RequireComponent(typeof(LocationDeactivator))]
+public class Generator : MonoBehaviour
+{
+    private const string CURRENT_LAST_STAGE_NUMBER_PREFIX = "_current_last_stage_number_";
+    
+    private const string LAST_STAGE_TYPE_NUMBER = "last_stage_type_number";
+    private const string LAST_GENERATED_WITHOUT_BONUS_STAGE_TYPE_NUMBER = "last_generated_stage_type_number";
+    private const string LAST_LEVEL_WITH_GAME_KEY = "last_game_key_level";
+    private const string LAST_STAGE_NUMBER_WITH_KEY = "key_stage_number";
+    private const string LAST_LEVEL_NUMBER_WITH_KEY = "key_level_number";
+    private const string LAST_SPECIAL_EVENT_LEVEL_NUMBER = "last_special_event_number";
+    private const string COMPLETED_SPECIAL_LEVELS_COUNT = "completed_special_level_count";
+    
+    /// <summary>
+    /// Raised both for each newly built stage in ResetStage and for each stage about to be
+    /// destroyed in DestroyStage, so listeners must handle both cases.
+    /// </summary>
+    public static event Action<Stage> OnStageReset;
+
+    [SerializeField, Header("Settings"),]
+    private int levelsCountInSpecialEvent;
+    [SerializeField] private List<PregeneratedStages> specialEventPregeneratedStages;
+    [SerializeField, Header("MAP"),]
+    private int mapPreviousLevelsCount = 3;
+    [SerializeField] private int mapNextLevelsCount = 4;
+    
+    [SerializeField] private List<StagesPathsByType> prefabPaths;
+
+    [SerializeField] private List<StagesPathsByType> easyLevelsPaths;
+    [SerializeField] private List<StagesPathsByType> mediumLevelsPaths;
+    [SerializeField] private List<StagesPathsByType> hardLevelsPaths;
+    [SerializeField] private List<StagesPathsByType> bonusStagesPaths;
+    
+    [SerializeField] private List<ChallengeStagesPathsByType> challengeStages;
+    
+    [SerializeField] private GameObject lastFieldTribunePrefab, fieldTribunePrefab;
+        
+    [SerializeField] private List<LastStageBytType> lastStagesBytType;
+
+    [SerializeField, Header("TEST"),] private LevelType testLevelType;
+    /// <summary>
+    /// -1 means no pregenerated level has been issued yet; GenerateLevel turns it into 0 on the
+    /// first pass.
+    /// </summary>
+    private int LastCompletedStageType
+    {
+        get => DataController.UserData.GetInt(LAST_STAGE_TYPE_NUMBER, -1);
+        set => DataController.UserData.SetInt(LAST_STAGE_TYPE_NUMBER, value);
+    }
+    
+    private int LastGeneratedStageType
+    {
+        get => DataController.UserData.GetInt(LAST_GENERATED_WITHOUT_BONUS_STAGE_TYPE_NUMBER, -1);
+        set => DataController.UserData.SetInt(LAST_GENERATED_WITHOUT_BONUS_STAGE_TYPE_NUMBER, value);
+    }
+    
+    private int LastLevelWithCollectedGameKey
+    {
+        get => DataController.UserData.GetInt(LAST_LEVEL_WITH_GAME_KEY, -1);
+        set => DataController.UserData.SetInt(LAST_LEVEL_WITH_GAME_KEY, value);
+    }
+
+    private int LastStageNumberWithKey
+    {
+        get => DataController.UserData.GetInt(LAST_STAGE_NUMBER_WITH_KEY);
+        set => DataController.UserData.SetInt(LAST_STAGE_NUMBER_WITH_KEY, value);
+    }
+
+    private int LastLevelNumberWithKey
+    {
+        get => DataController.UserData.GetInt(LAST_LEVEL_NUMBER_WITH_KEY);
+        set => DataController.UserData.SetInt(LAST_LEVEL_NUMBER_WITH_KEY, value);
+    }
+    
+    private int LastCompletedLevelNumberInSpecialEvent
+    {
+        get => DataController.UserData.GetInt(LAST_SPECIAL_EVENT_LEVEL_NUMBER);
+        set => DataController.UserData.SetInt(LAST_SPECIAL_EVENT_LEVEL_NUMBER, value);
+    }
+    
+    private int CompletedSpecialLevelsCount
+    {
+        get => DataController.UserData.GetInt(COMPLETED_SPECIAL_LEVELS_COUNT);
+        set => DataController.UserData.SetInt(COMPLETED_SPECIAL_LEVELS_COUNT, value);
+    }
+    
+    [SerializeField] private List<Stage> TESTLEVELS;
+    [SerializeField] private List<string> TESTPATHS;
+
+    [SerializeField, Header("Pregenerated levels"),]
+    private List<PregeneratedStages> pregeneratedStages;
+    
+    [SerializeField] private List<GenerationLevelInfo> generationLevelInfos;
+    [SerializeField] private int minLevelNumberForKeys;
+    [SerializeField] private int minGamesCountForKey;
+    
+    private Dictionary<Stage, string> stagePrefabsByExistedStages;
+
+    private List<Stage> stages;
+    private float generatePos;
+    private CombineInstance[] combine;
+    private GenerationLevelInfo lastGenerationLevelInfo;
+    private int keyLevelNumber;
+    private List<string> allPrefabPaths;
+    private GameObject lastStageGameObject;
+    private StageType newStageType;
+    List<GameObject> tribunes;
+    private List<string> nextGeneratedStagesPaths;
+    private Stage[] nextGeneratedStagesPrefabs;
+    private ResourceRequest[] requests;
+    private LevelType nextLevelType;
+    private int nextLevelNumber;
+    private Dictionary<string, Stage> loadedPrefabs;
+    private List<string> earlierGeneratedStages;
+    
+    private void Awake()
+    {
+        FindObjectOfType<Rescaler>()?.Rescale();
+        FindObjectOfType<UserInterface.FindObjectOfPotraitScreenWithRatio>()?.FindObject();
+
+        tribunes = new List<GameObject>();
+        stages = new List<Stage>();
+        nextGeneratedStagesPaths = new List<string>();
+        // One slot per map entry: previous levels, next levels and the current one. With the
+        // defaults 3 and 4 that is 8 slots.
+        nextGeneratedStagesPrefabs = new Stage[mapPreviousLevelsCount + mapNextLevelsCount + 1];
+        nextLevelType = LevelType.Pregenerated;
+        nextLevelNumber = 1;
+
+        allPrefabPaths = new List<string>();
+        loadedPrefabs = new Dictionary<string, Stage>();
+        stagePrefabsByExistedStages = new Dictionary<Stage, string>();
+
+        // Platform-specific prefab folders, tried in order by GetStagePrefabAsync when a path does
+        // not load as given.
+        foreach (var t in BuildPlatformTools.GetAllPlatforms())
+        {
+            allPrefabPaths.Add(string.Format(BuildPlatformTools.PREFAB_PATH, t));
+        }
+
+        // Cache each list's size; AddPathInStagePaths keeps this in step when paths are added
+        // later.
+        for (int i = 0; i < prefabPaths.Count; i++)
+        {
+            prefabPaths[i].stagesCount = prefabPaths[i].paths.Count;
+        }
+    }
+
+    /// <summary>
+    /// Returns stage types for levels completedLevel - mapPreviousLevelsCount + 1 through
+    /// completedLevel + mapNextLevelsCount. nextLevelIndex marks the entry for completedLevel.
+    /// </summary>
+    public List<StageType> GetStagesForMap(int completedLevel, out int nextLevelIndex)
+    {
+        List<StageType> stagesTypes = new List<StageType>();
+        nextLevelIndex = 0;
+        
+        int startLevel = completedLevel - mapPreviousLevelsCount + 1;
+        // Levels before 1 are padded with None so the map keeps its width. With completedLevel 1
+        // and 3 previous levels, startLevel is -1, so two None entries are added.
+        if (startLevel < 1)
+        {
+            for (int i = startLevel; i < 1; i++)
+            {
+                stagesTypes.Add(StageType.None);
+            }
+            startLevel = 1;
+        }
+        
+        int lastLevel = completedLevel + mapNextLevelsCount;
+        // Levels past the last pregenerated group are actually generated and instantiated here,
+        // which also advances the saved counters.
+        if (lastLevel > pregeneratedStages[pregeneratedStages.Count - 1].stageNumber)
+        {
+            for (int i = pregeneratedStages[pregeneratedStages.Count-1].stageNumber; i < lastLevel; i++)
+            {
+                Stage stage = GenerateAndInstantiateLevel(i + 1, out LevelType lt)[0];
+                StageType stageType;
+                switch (lt)
+                {
+                    case LevelType.Infinity:
+                        stageType = GetStageTypeForInfinityLevels(generationLevelInfos[generationLevelInfos.Count-1], i + 1);
+                        break;
+                    case LevelType.Challenge:
+                        stageType = stage.Type;
+                        break;
+                    case LevelType.Pregenerated:
+                        // Levels in a group are numbered from its stageNumber. With stageNumber
+                        // 20, level 22 is index 2.
+                        stageType = pregeneratedStages[pregeneratedStages.Count - 1].levels[i + 1 - pregeneratedStages[pregeneratedStages.Count - 1].stageNumber].Type;
+                        break;
+                    default:
+                        stageType = StageType.None;
+                        break;
+                }
+
+                stagesTypes.Add(stageType);
+
+                if (i + 1 == completedLevel)
+                {
+                    nextLevelIndex = stagesTypes.Count - 1;
+                }
+            }
+        }
+        
+        int currentIndex = 0;
+        if (pregeneratedStages.Count > 0)
+        {
+            for (int i = 0; i < pregeneratedStages.Count; i++)
+            {
+                for (int j = 0; j < pregeneratedStages[i].levels.Count; j++)
+                {
+                    // Level numbers run stageNumber + j. Past lastLevel the rest of this group is
+                    // skipped, but later groups are still visited.
+                    if (pregeneratedStages[i].stageNumber + j > lastLevel)
+                    {
+                        break;
+                    }
+                
+                    if (pregeneratedStages[i].stageNumber + j < startLevel)
+                    {
+                        continue;
+                    }
+                
+                    stagesTypes.Add(pregeneratedStages[i].levels[j].Type);
+                
+                    if (pregeneratedStages[i].stageNumber + j == completedLevel)
+                    {
+                        nextLevelIndex = currentIndex;
+                    }
+                
+                    currentIndex++;
+                }
+            }
+        }
+        
+        return stagesTypes;
+    }
+    
+    /// <summary>
+    /// Advances the level number before anything else and records it as the latest key level.
+    /// Returns null when GetLevelNameInList reports failure.
+    /// </summary>
+    public List<Stage> GenerateAndInstantiateChallenge()
+    {
+        nextLevelNumber++;
+        LastLevelWithCollectedGameKey = nextLevelNumber;
+        bool success;
+        string stageName = GetLevelNameInList(nextLevelNumber, stages.Count, out success);
+        if (success)
+        {
+            // "-" is the sentinel from GetLevelNameInList that asks for normal generation instead
+            // of a stored path.
+            if (stageName != "-")
+            {
+                InstantiateLevel(new List<string>() { stageName });
+                // With one path InstantiateLevel appends exactly one stage, so the last stage is
+                // the new one.
+                return  new List<Stage>() { stages[stages.Count - 1]};
+            }
+            else
+            {
+                return GenerateAndInstantiateLevel(nextLevelNumber, out LevelType levelType);
+            }
+        }
+
+        return null;
+    }
+    
+    public List<Stage> GenerateAndInstantiateLevel(int levelNumber, out LevelType levelType)
+    {
+        List<Stage> generatedLevel = new List<Stage>();
+
+        List<string> generatedStagesPaths = GenerateLevel(levelNumber, LastCompletedStageType, true, out levelType);
+        
+        // Incremented on every call, even when no paths were generated.
+        LastLevelNumberWithKey++;
+        
+        if (levelType == LevelType.Infinity)
+        {
+            LastLevelWithCollectedGameKey = levelNumber;
+            KeyController.Instance.CheckToCreateKey(minGamesCountForKey);
+        }
+        
+        if (generatedStagesPaths.Count > 0)
+        {
+            InstantiateLevel(generatedStagesPaths);
+            // InstantiateLevel appends one stage per path, so the new stages are the last
+            // generatedStagesPaths.Count entries.
+            generatedLevel.AddRange(stages.GetRange(stages.Count - generatedStagesPaths.Count, generatedStagesPaths.Count));
+        }
+
+        return generatedLevel;
+    }
+    
+    /// <summary>
+    /// The branch follows nextLevelType, not the levelNumber argument. levelTypeOut stays Infinity
+    /// unless a challenge path is added.
+    /// </summary>
+    private List<string> GenerateLevel(int levelNumber, int lastCompletedStageType, bool canGenerateBonus, out LevelType levelTypeOut)
+    {
+        levelTypeOut = LevelType.Infinity;
+        List<string> generatedStagesPaths = new List<string>();
+        
+        switch (nextLevelType)
+        {
+            case LevelType.Pregenerated:
+                // The first pregenerated pass starts at index 0 instead of advancing.
+                if (lastCompletedStageType < 0)
+                {
+                    LastCompletedStageType = 0;
+                }
+                else
+                {
+                    if (pregeneratedStages[pregeneratedStages.Count - 1].levels.Count >
+                        lastCompletedStageType + 1)
+                    {
+                        LastCompletedStageType++;
+                    }
+                    else if (DataController.UserData.GetInt(CURRENT_LAST_STAGE_NUMBER_PREFIX+"challenge_level") < lastCompletedStageType + 2) // если надо сгенерировать челендж
+                    {
+                        // Stores the number of the last level in the last group. With stageNumber
+                        // 10 and 5 levels that is 14, so the next check against
+                        // lastCompletedStageType + 2 decides whether another challenge is due.
+                        DataController.UserData.SetInt(CURRENT_LAST_STAGE_NUMBER_PREFIX+"challenge_level", pregeneratedStages[pregeneratedStages.Count - 1].stageNumber + pregeneratedStages[pregeneratedStages.Count - 1].levels.Count - 1);
+                        generatedStagesPaths.Add(challengeStages[UnityEngine.Random.Range(0, challengeStages.Count)].path);
+                        levelTypeOut = LevelType.Challenge;
+                        return generatedStagesPaths;
+                    }
+                }
+                
+                // Levels still missing past the last group. With levelNumber 17, stageNumber 10
+                // and 5 levels this is 2. Zero or less skips the loop and returns an empty list.
+                int need = levelNumber - pregeneratedStages[pregeneratedStages.Count - 1].stageNumber -
+                           pregeneratedStages[pregeneratedStages.Count - 1].levels.Count;
+                for (int i = 0; i < need; i++)
+                {
+                    // && binds tighter than ||, so this reads: Infinity mode, or a bonus level
+                    // while bonuses are not allowed. Either way a random challenge ends the level.
+                    if (nextLevelType == LevelType.Infinity ||
+                        pregeneratedStages[pregeneratedStages.Count - 1].levels[LastCompletedStageType + 1]
+                            .Type == StageType.Bonus && !canGenerateBonus)
+                    {
+                        generatedStagesPaths.Add(challengeStages[UnityEngine.Random.Range(0, challengeStages.Count)].path);
+                        levelTypeOut = LevelType.Challenge;
+                        break;
+                    }
+                    else
+                    {
+                        generatedStagesPaths
+                            .Add(pregeneratedStages[pregeneratedStages.Count - 1].levelPaths[
+                                LastCompletedStageType + 1]);
+                    }
+
+                    // Advance only after the path has been read at the old pointer + 1.
+                    LastCompletedStageType++;
+                }
+                break;
+            case LevelType.Infinity:
+                int probabilitiInfinit = UnityEngine.Random.Range(1, 10);
+                if (probabilitiInfinit > 9 || pregeneratedStages.Count <= 0)
+                {
+                    generatedStagesPaths = new List<string>();
+                    generatedStagesPaths.Add(challengeStages[UnityEngine.Random.Range(0, challengeStages.Count)].path);
+                    levelTypeOut = LevelType.Challenge;
+                }
+                else
+                {
+                    // Leaves Infinity mode. The path is read at the old pointer + 1 before the
+                    // pointer resets to 0.
+                    nextLevelType = LevelType.Pregenerated;
+                    generatedStagesPaths = new List<string>();
+                    generatedStagesPaths
+                        .Add(pregeneratedStages[pregeneratedStages.Count - 1].levelPaths[LastCompletedStageType + 1]);
+                    generatedStagesPaths.Add(challengeStages[UnityEngine.Random.Range(0, challengeStages.Count)].path);
+                    levelTypeOut = LevelType.Challenge;
+                    LastCompletedStageType = 0;
+                }
+
+                break;
+            // Same output as the Infinity fallback, but nextLevelType is left unchanged.
+            default:
+                generatedStagesPaths = new List<string>();
+                generatedStagesPaths
+                    .Add(pregeneratedStages[pregeneratedStages.Count - 1].levelPaths[LastCompletedStageType + 1]);
+                generatedStagesPaths.Add(challengeStages[UnityEngine.Random.Range(0, challengeStages.Count)].path);
+                levelTypeOut = LevelType.Challenge;
+                LastCompletedStageType = 0;
+                break;
+        }
+
+        return generatedStagesPaths;
+    }
+    
+    /// <summary>
+    /// A special-event level needs levelNumber &gt;= minLevelNumberForKeys, open event slots, no
+    /// bonus and a non-pregenerated mode. Otherwise, in Infinity mode, a key needs a gap of at
+    /// least one level: with the last key at 7, level 9 qualifies and level 8 does not.
+    /// </summary>
+    private void TryGenerateGameKey(int levelNumber, bool isBonusLevel)
+    {
+        bool isSpecialLevel = levelNumber >= minLevelNumberForKeys && CompletedSpecialLevelsCount < levelsCountInSpecialEvent;
+        LogUtils.LogCustoms(nextLevelType.ToString() + " LEVEL_TYPE", LogUtils.SimpleLogColor);
+        if (isSpecialLevel && !isBonusLevel && nextLevelType != LevelType.Pregenerated)
+        {
+            int lastCompletedLevelNumberInSpecialEvent = LastCompletedLevelNumberInSpecialEvent + 1;
+            LastCompletedLevelNumberInSpecialEvent = lastCompletedLevelNumberInSpecialEvent;
+            CompletedSpecialLevelsCount++;
+        }
+        else if (nextLevelType == LevelType.Infinity && LastLevelWithCollectedGameKey < levelNumber - 1)
+        {
+            LastLevelWithCollectedGameKey = levelNumber;
+            KeyController.Instance.CheckToCreateKey(minGamesCountForKey);
+        }
+    }
+
+    /// <summary>
+    /// Each stage raises OnStageReset through DestroyStage before it is removed.
+    /// </summary>
+    public void ResetGenerator()
+    {
+        foreach (var stage in stages)
+        {
+            DestroyStage(stage);
+        }
+        stages.Clear();
+    }
+
+    private int GetGenerateListNumber(int levelNumber)
+    {
+        if (nextLevelType == LevelType.Pregenerated)
+        {
+            return pregeneratedStages[pregeneratedStages.Count - 1].stageNumber - levelNumber;
+        }
+        return nextLevelNumber - levelNumber;
+    }
+    
+    /// <summary>
+    /// Always drops the oldest stage first. A new stage is appended only from stage number 3 on.
+    /// </summary>
+    public void ResetStage(int stageNumber)
+    {
+        if (stages.Count > 0)
+        {
+            DestroyStage(stages[0]);
+            stages.RemoveAt(0);
+            
+            CreateGroundMesh();
+        }
+        
+        if (stageNumber < 3)
+        {
+            return;
+        }
+        
+        GameObject stageGameObject = new GameObject("Stage");
+        stageGameObject.transform.position = new Vector3(0, 0, generatePos);
+        Stage stage = stageGameObject.AddComponent<Stage>();
+        Stage prefab = nextGeneratedStagesPrefabs[0];
+        stage.Type = prefab.Type;
+
+        // Only the prefab's children are copied, under a new object with a fresh Stage. Each child
+        // keeps its x and z but is set to y = 0.
+        foreach (Transform t in prefab.transform)
+        {
+            Vector3 localPos = t.localPosition;
+            localPos.y = 0;
+            GameObject obj = Instantiate(t.gameObject, localPos, Quaternion.identity);
+            obj.transform.SetParent(stageGameObject.transform, false);
+        }
+
+        GameObject tribune = Instantiate(fieldTribunePrefab);
+        // Tribune sits at 95% of the stage width, 0.25 past its start. A width of 10 puts it at x
+        // 9.5.
+        tribune.transform.position = new Vector3(stage.width * 0.95f, 0f, generatePos + 0.25f);
+        tribune.transform.SetParent(stageGameObject.transform);
+
+        stages.Add(stage);
+        // The next stage starts where this one ends.
+        generatePos += stage.length;
+
+        // The stage for the final level gets a trigger at its far end: half the width, 3 high, 1
+        // deep, centred at y 1.5 so it rests on the ground. It is also marked Boss and its tribune
+        // is lowered.
+        if (stageNumber == nextLevelNumber)
+        {
+            BoxCollider collider = stage.gameObject.AddComponent<BoxCollider>();
+            collider.center = Vector3.forward * stage.length + Vector3.up * 1.5f;
+            collider.size = new Vector3(stage.width / 2, 3, 1);
+            collider.isTrigger = true;
+            stage.Type = StageType.Boss;
+            tribune.transform.localPosition = new Vector3(tribune.transform.localPosition.x, -0.15f, tribune.transform.localPosition.z);
+        }
+        
+        stage.Initial();
+        
+        OnStageReset?.Invoke(stage);
+        
+        // Slot 0 has been consumed: its prefab and cache entry go, and the following entries move
+        // up.
+        Destroy(nextGeneratedStagesPrefabs[0].gameObject);
+        loadedPrefabs.Remove(nextGeneratedStagesPaths[0]);
+        nextGeneratedStagesPrefabs[0] = nextGeneratedStagesPrefabs[1];
+        nextGeneratedStagesPaths[0] = nextGeneratedStagesPaths[1];
+        requests[0] = requests[1];
+        requests[1] = requests[2];
+
+        // Walk backwards so RemoveAt does not skip entries. stages holds at least the stage just
+        // added, so stages[0] exists.
+        for (int i = tribunes.Count - 1; i >= 0; i--)
+        {
+            // Unity's == treats destroyed objects as null, so tribunes destroyed with their stage
+            // are dropped here too.
+            if (tribunes[i] == null || tribunes[i].transform.position.z < stages[0].transform.position.z)
+            {
+                if (tribunes[i] != null)
+                {
+                    Destroy(tribunes[i]);
+                }
+                
+                tribunes.RemoveAt(i);
+            }
+        }
+        
+        CreateGroundMesh();
+    }
+
+    private string GetLevelNameInList(int levelNumber, int stageNumber, out bool success)
+    {
+        success = true;
+
+        // While the pointer is inside the last group, its stored path is returned directly.
+        if (pregeneratedStages[pregeneratedStages.Count - 1].levels.Count > LastCompletedStageType)
+        {
+            LogUtils.LogCustoms("return prefab: "+ pregeneratedStages[pregeneratedStages.Count - 1].levels[LastCompletedStageType].name, LogUtils.SpecialLevelColor);
+            return pregeneratedStages[pregeneratedStages.Count - 1].levelPaths[LastCompletedStageType];
+        }
+        
+        if (challengeStages.Count == 0)
+        {
+            LogUtils.LogCustoms("Last level number is " + levelNumber.ToString(), LogUtils.SpecialLevelColor);
+
+            // With no challenge stages configured, the generator switches to Infinity and reports
+            // failure. Early on it sets nextLevelNumber and returns "-" instead.
+            if (stages.Count >= 2 || (levelNumber > 2 && stageNumber > 3))
+            {
+                LogUtils.LogCustoms("Last level number is " + levelNumber + " and stage number is " + stageNumber + " stages.Count >= 2");
+                nextLevelType = LevelType.Infinity;
+                success = false;
+                return "NoSuccess";
+            }
+            else
+            {
+                LogUtils.LogCustoms("Last level number is " + levelNumber + " and stage number is " + stageNumber + " stages.Count < 2");
+                nextLevelNumber = stageNumber + 2;
+                return "-";
+            }
+        }
+        
+        return null;
+    }
+
+    private void SaveThisLastLevel(int levelNumber)
+    {
+        LastLevelNumberWithKey = levelNumber;
+        LevelType nextLevelTypeInDataLog = nextLevelType;
+        LogData.Instance.Log(LogKey.LastCompletedLevelNumber, levelNumber);
+        LogData.Instance.Log(LogKey.LastCompletedLevelType, nextLevelTypeInDataLog);
+    }
+    
+    /// <summary>
+    /// The complexity is drawn from a random weight set before the other checks, so it is consumed
+    /// even when unused. Past toNumber the stage is Boss.
+    /// </summary>
+    private StageType GetStageTypeForInfinityLevels(GenerationLevelInfo generationLevelInfo, int levelNumber)
+    {
+        StageComplexityType stageType = StageComplexityType.Easy;
+        if (generationLevelInfo.generationLevelInfos.Count > 0)
+        {
+            stageType = generationLevelInfo.generationLevelInfos[UnityEngine.Random.Range(0, generationLevelInfo.generationLevelInfos.Count)].GetLevelTypeByWeight();
+        }
+
+        if (LastGeneratedStageType + 1 > generationLevelInfo.toNumber)
+        {
+            return StageType.Boss;
+        }
+
+        // changeTypeLevelsCount must be non-zero or the modulo throws. With fromNumber 1 and a
+        // count of 3, values 1, 4, 7 map to typed regulars.
+        if ((LastGeneratedStageType + 1 - generationLevelInfo.fromNumber) % generationLevelInfo.changeTypeLevelsCount ==
+            0)
+        {
+            return stageType switch
+            {
+                StageComplexityType.Easy => StageType.EasyRegular,
+                StageComplexityType.Medium => StageType.MediumRegular,
+                StageComplexityType.Hard => StageType.HardRegular,
+                _ => StageType.None
+            };
+        }
+
+        return StageType.Regular;
+    }
+    
+    private T GetStagePrefab<T>(List<string> paths, int index) where T : MonoBehaviour
+    {
+        if (!loadedPrefabs.TryGetValue(paths[index], out Stage stage))
+        {
+            GetStagePrefabAsync(paths[index], out stage);
+            Resources.UnloadUnusedAssets();
+        }
+
+        // The first path seen for a prefab is kept; later paths for the same prefab are ignored.
+        if (stagePrefabsByExistedStages.TryAdd(stage, paths[index]))
+        {
+            Debug.Log("added " + paths[index]);
+        }
+
+        // The prefab must have a "MainStage" child whose first child carries T; otherwise Find or
+        // GetChild throws.
+        return stage.transform.Find("MainStage").GetChild(0).GetComponent<T>();
+    }
+
+    private T GetStagePrefab<T>(string path) where T : MonoBehaviour
+    {
+        if (!loadedPrefabs.TryGetValue(path, out Stage stage))
+        {
+            GetStagePrefabAsync(path, out stage);
+            Resources.UnloadUnusedAssets();
+        }
+        
+        if (stagePrefabsByExistedStages.TryAdd(stage, path))
+        {
+            Debug.Log("added " + path);
+        }
+        
+        return stage.transform.Find("MainStage").GetChild(0).GetComponent<T>();
+    }
+
+    /// <summary>
+    /// Tries the path as given, then each platform folder in order, and the first hit wins. Reading
+    /// asset makes the load finish before returning. If nothing is found, an error is logged and
+    /// loadedPrefab is null.
+    /// </summary>
+    private ResourceRequest GetStagePrefabAsync(string path, out Stage loadedPrefab)
+    {
+        ResourceRequest resourceRequest = Resources.LoadAsync<Stage>(path);
+        if (!resourceRequest.asset)
+        {
+            foreach (var platformPath in allPrefabPaths)
+            {
+                resourceRequest = Resources.LoadAsync<Stage>(platformPath + path);
+                if (resourceRequest.asset)
+                {
+                    break;
+                }
+            }
+        }
+
+        if (!resourceRequest.asset)
+        {
+            Debug.LogError("Not found this path: "+path);
+        }
+        else
+        {
+            resourceRequest.completed += delegate(AsyncOperation operation)
+            {
+                Stage prefab = resourceRequest.asset as Stage;
+                loadedPrefabs.Add(path, prefab);
+            };
+        }
+
+        loadedPrefab = resourceRequest.asset as Stage;
+        return resourceRequest;
+    }
+    
+    private void UnloadUnusedAssets()
+    {
+        Resources.UnloadUnusedAssets();
+    }
+    
+    private void AddPathInStagePaths(List<StagesPathsByType> stagesPaths, StageType type, string path)
+    {
+        StagesPathsByType stagesPathsByType = GetStagesPathsByType(stagesPaths, type);
+        stagesPathsByType.paths.Add(path);
+        stagesPathsByType.stagesCount = stagesPathsByType.paths.Count;
+    }
+    
+    /// <summary>
+    /// Get-or-add: a missing type gets an empty entry appended to the passed list.
+    /// </summary>
+    private StagesPathsByType GetStagesPathsByType(List<StagesPathsByType> stagesPaths, StageType type)
+    {
+        StagesPathsByType stagesPathsByType = stagesPaths.Find(val => val.type == type);
+            
+        if (stagesPathsByType == null)
+        {
+            stagesPathsByType = new StagesPathsByType { type = type };
+            stagesPaths.Add(stagesPathsByType);
+        }
+        
+        return stagesPathsByType;
+    }
+    
+    /// <summary>
+    /// Every path must already be in loadedPrefabs or the indexer throws.
+    /// </summary>
+    private void InstantiateLevel(List<string> generatedStagesPaths)
+    {
+        tribunes.Add(lastFieldTribunePrefab);
+        
+        // The end piece moves to the current end of the track before this batch is appended.
+        if (lastStageGameObject != null)
+        {
+            lastStageGameObject.transform.position = new Vector3(0, 0, generatePos);
+        }
+        
+        foreach (string s in generatedStagesPaths)
+        {
+            GameObject stageGameObject = new GameObject("Stage");
+            stageGameObject.transform.position = new Vector3(0, 0, generatePos);
+            Stage stage = stageGameObject.AddComponent<Stage>();
+            stage.Type = pregeneratedStages[pregeneratedStages.Count - 1].levels[LastCompletedStageType].Type;
+
+            foreach (Transform t in loadedPrefabs[s].transform)
+            {
+                Vector3 localPos = t.localPosition;
+                localPos.y = 0;
+                GameObject obj = Instantiate(t.gameObject, localPos, Quaternion.identity);
+                obj.transform.SetParent(stageGameObject.transform, false);
+            }
+            
+            GameObject tribune = Instantiate(fieldTribunePrefab);
+            tribune.transform.position = new Vector3(stage.width * 0.95f, 0f, generatePos + 0.25f);
+            tribune.transform.SetParent(stageGameObject.transform);
+
+            stages.Add(stage);
+            generatePos += stage.length;
+            tribunes.Add(tribune);
+        }
+        CreateGroundMesh();
+    }
+
+    /// <summary>
+    /// Reuses existing stage objects and parents them under the generator. Their tribunes are
+    /// children of the stage, not tracked in tribunes, so they go when the stage is destroyed.
+    /// </summary>
+    private void InstantiateLevel(Stage[] generatedStages, List<string> generatedStagesPaths)
+    {
+        for (int i = 0; i < generatedStages.Length; i++)
+        {
+            Stage stage = generatedStages[i];
+            // For the first stage only, the third child under SpeedZoneRight's parent is hidden.
+            if (i == 0)
+            {
+                stage.SpeedZoneRight.transform.parent.GetChild(2).gameObject
+                    .SetActive(false);
+            }
+            
+            GameObject tribune = Instantiate(fieldTribunePrefab);
+            tribune.transform.position = new Vector3(stage.width * 0.95f, 0f, generatePos + 0.25f);
+            tribune.transform.SetParent(stage.gameObject.transform);
+            
+            stage.transform.SetParent(transform);
+            stage.transform.position = new Vector3(0, 0, generatePos);
+            stages.Add(stage);
+            generatePos += stage.length;
+        }
+        CreateGroundMesh();
+    }
+
+    private void CreateGroundMesh()
+    {
+    }
+    
+    private void DestroyStage(Stage stage)
+    {
+        // Listeners are notified while the stage and its children still exist.
+        if (OnStageReset != null)
+        {
+            OnStageReset(stage);
+        }
+        foreach (Transform t in stage.transform)
+        {
+            Destroy(t.gameObject);
+        }
+        Destroy(stage.gameObject);
+    }
+
+    private StageType StageTypeByPath(string path)
+    {
+        // The first group containing the path wins. None if no group contains it.
+        StagesPathsByType stagesPathsByType = prefabPaths.Find(value => value.paths.Contains(path));
+        return stagesPathsByType != null ? stagesPathsByType.type : StageType.None;
+    }
+
+    public void FILLALLLEVELS_DEBUG()
+    {
+    }
+    
+    public void DELETE_UNUSED()
+    {
+    }
+    
+    public void FILLPREGENERATEDSTAGEFROMPATHS()
+    {
+    }
+    
+    public void FILL_FOR_SPECIAL_EVENT_LEVELS()
+    {
+    }
+
+    public void FILLCHALENGEPATHS()
+    {
+    }
+
+    public void FILLPREGENERATEDPATHS()
+    {
+    }
+
+    public void FILLTESTPATHS()
+    {
+        TESTPATHS = new List<string>();
+        foreach (Stage varible in TESTLEVELS)
+        {
+            string path = varible.Path;
+            // Strips the base prefab folder so stored paths are relative to it.
+            if (path.StartsWith(FoldersNaming.BASE_PREFABS))
+            {
+                path = path.Substring(FoldersNaming.BASE_PREFABS.Length);
+            }
+
+            TESTPATHS.Add(path);
+        }
+    }
+
+    /// <summary>
+    /// Settings for one range of levels, fromNumber to toNumber. changeTypeLevelsCount must be
+    /// non-zero.
+    /// </summary>
+    [Serializable]
+    private class GenerationLevelInfo
+    {
+        public int fromNumber;
+        public int toNumber;
+        public int changeTypeLevelsCount;
+        public List<StageType> stagesTypes;
+        public List<GenerationStageInfo> generationLevelInfos;
+    }
+    
+    [Serializable]
+    private class GenerationStageInfo
+    {
+        public int easyStageWeight;
+        public int mediumStageWeight;
+        public int hardStageWeight;
+        
+        public StageComplexityType GetLevelTypeByWeight()
+        {
+            // Weights 5, 3, 2 give 0-4 Easy, 5-7 Medium, 8-9 Hard. If all weights are zero, Range
+            // returns 0 and the result is Hard.
+            int chance = UnityEngine.Random.Range(0, easyStageWeight + mediumStageWeight + hardStageWeight);
+            if (chance < easyStageWeight)
+            {
+                return StageComplexityType.Easy;
+            }
+
+            if (chance < easyStageWeight + mediumStageWeight)
+            {
+                return StageComplexityType.Medium;
+            }
+            
+            return StageComplexityType.Hard;
+        }
+    }
+    
+    [Serializable]
+    private class LastStageBytType
+    {
+        public StageType type;
+        public bool isForSpecialEventStage;
+        public GameObject lastGameObject;
+    }
+    
+    /// <summary>
+    /// stageNumber is the level number of levels[0]. levels and levelPaths are parallel by index.
+    /// Generation reads only the last group.
+    /// </summary>
+    [Serializable]
+    private class PregeneratedStages
+    {
+        public int stageNumber;
+        public List<Stage> levels;
+        public List<string> levelPaths;
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Serializable so lists of layers can be filled in the inspector.
+/// </summary>
+[Serializable]
+internal class LayerInfo
+{
+    public Transform cloudLayer;
+    public float distanceCoefficient;
+}

@@ -1,0 +1,446 @@
+using System;
+using System.Collections.Generic;
+using DG.Tweening;
+using Firebase.Analytics;
+using UnityEngine;
+using UnityEngine.Serialization;
+
+public partial class Level : MonoBehaviour
+{
+    public static event Action<int> OnStageCompleted;
+    public static event Action<Stage> OnNextStageReady;
+    public static event Action OnGameStart;
+    public static event Action<Ball> OnBallCreated;
+    public static event Action OnLevelLosed;
+    public static event Action OnMenuAimingStopped;
+    public static event Action OnBallOutOfBorder;
+    public event Action<LevelType, int> OnLevelComplete;
+
+    public StageType LevelLocationType => StageType.Level;
+    public int LevelCoinsReward => levelCoinsReward;
+    private bool IsBonusLevel => currentLevelType == LevelType.BonusCoins;
+    private bool IsChallengeLevel => currentLevelType == LevelType.Challenge;
+
+    public float CurrentLevelProgress
+    {
+        get
+        {
+            // With 5 stages and stageIndex 1 this gives (1 + 1) / 5 = 0.4. The value is also
+            // cached in levprog.
+            float val = (float)(stageIndex + 1) / (float)currentStages.Count;
+            levprog = val;
+            return levprog;
+        }
+    }
+
+    public float levprog;
+    [SerializeField] private PlayerAnimation playerAnimationPrefab;
+    [SerializeField] private float minYPosition;    
+    [SerializeField] private float minXPosition;
+    [SerializeField] private float maxXPosition;
+    [SerializeField] private float delayForNexStage;
+    [SerializeField] private Aim aim;
+    /// <summary>
+    /// This keeps inspector values saved under the old name. The runtime field rewardedCoinsCount
+    /// is separate.
+    /// </summary>
+    [FormerlySerializedAs("rewardedCoinsCount")][SerializeField] private int levelCoinsReward;
+    [SerializeField] private int specialLevelCoinsReward;
+
+    private List<Stage> currentStages;
+    private Ball ball;
+    private PlayerAnimation playerAnimation;
+    private bool isShotAvailable;
+    private bool isStageCompleted;
+    private bool isAimingStarted;
+    private int rewardedCoinsCount;
+    private bool isPlayerOnBegin;
+    private bool isCameraReady;
+    private int stageIndex;
+    private bool isGameStarted;
+    private bool isBallNotInGame;
+    private LevelType currentLevelType;
+    private string ballChekerId;
+
+    public void SetNewStages(List<Stage> stages, LevelType levelType)
+    {
+        
+        currentLevelType = levelType;
+        isStageCompleted = false;
+        isShotAvailable = false;
+        isGameStarted = false;
+        isPlayerOnBegin = false;
+        isCameraReady = false;
+
+        // ClearLevel also removes the ball, so a ball must exist whenever stages do.
+        if (currentStages != null && currentStages.Count > 0)
+            ClearLevel();
+
+        stageIndex = 0;
+        // This must be assigned before CreateBall, which reads currentStages[0].
+        currentStages = stages;
+
+        // Find returns null if no stage has StageIndex 0. The ball itself is placed at list
+        // position 0.
+        Stage firstStage = currentStages.Find(x => x.StageIndex == 0);
+
+        CameraFollower.Instance.SetInitialPosition(firstStage);
+
+        CreateBall(ResourcesFacade.Instance.AllSkins.GetCurrentStandartBall(), 0, true);
+        ball.AddToCameraTarget();
+        ball.SetInitialPosition();
+    }
+
+    public void ClearLevel()
+    {
+        // Stages are ended before destruction. Destroy takes effect at frame end, so the loop
+        // still sees every object.
+        currentStages.ForEach(x => x.End());
+
+        for (int i = 0; i < currentStages.Count; i++)
+        {
+            Destroy(currentStages[i].gameObject);
+        }
+
+        ball.Remove();
+    }
+
+    private void Awake()
+    {
+        CameraFollower.OnCameraStateChanged += CameraFollower_OnCameraStateChanged;
+        Stage.OnStageCompleted += Stage_OnStageCompleted;
+        BezieControll.OnShot += BezieControll_OnShot;
+        BezieControll.OnBallDrag += BezieControll_OnBallDrag;
+        Generator.OnStageReset += Generator_OnStageReset;
+        BonusStage.OnNeedResetLevel += BonusStage_OnNeedResetLevel;
+        Stage.OnStageLose += StageOnStageLose;
+        Stage.OnCoinsCollected += Stage_OnCoinsCollected;
+        UserProfileModel.OnBallSkinUpdated += UserProfileModel_OnBallSkinUpdated;
+    }
+
+    private void StageOnStageLose(Stage obj)
+    {
+        // Challenge stages never offer a second chance. Every losing branch also takes 200 hard
+        // coins.
+        if (obj.IsChallengeStage)
+        {
+            LoseLevel();
+            CurrencyWalletModel.Instance.AddCoins(Currency.Hard, -200);
+        }
+        else
+        {
+            // The flag is set before the screen is shown, so one loss shows the offer once. The
+            // callback takes 200 hard coins and clears the flag, so a later loss can offer it
+            // again.
+            if (CurrencyWalletModel.Instance.CoinsCount >= 200 && !ProfilesFacade.Instance.CurrentUser.IsSdogRemindLoseSeen)
+            {
+                ProfilesFacade.Instance.CurrentUser.IsSdogRemindLoseSeen = true;
+
+                FirebaseAnalytics.LogEvent("level_lose_menu", "level_type", currentLevelType.ToString());
+
+                UIManager.Instance.ShowPeekShotScreen(UIManager.ScreenError, LevelType.Regular, () =>
+                {
+                    CurrencyWalletModel.Instance.AddCoins(Currency.Hard, -200);
+                    ProfilesFacade.Instance.CurrentUser.IsSdogRemindLoseSeen = false;
+                });
+            }
+            else
+            {
+               LoseLevel();
+               CurrencyWalletModel.Instance.AddCoins(Currency.Hard, -200);
+            }
+        }
+    }
+
+    /// <summary>
+    /// These events are static, so without unsubscribing they would keep calling this destroyed
+    /// object.
+    /// </summary>
+    private void OnDestroy()
+    {
+        CameraFollower.OnCameraStateChanged -= CameraFollower_OnCameraStateChanged;
+        Stage.OnStageCompleted -= Stage_OnStageCompleted;
+        if (ball != null)
+            ball.OnBallStopped -= Ball_OnBallStopped;
+        BezieControll.OnShot -= BezieControll_OnShot;
+        BezieControll.OnBallDrag -= BezieControll_OnBallDrag;
+        Generator.OnStageReset -= Generator_OnStageReset;
+        BonusStage.OnNeedResetLevel -= BonusStage_OnNeedResetLevel;
+        Stage.OnStageLose -= StageOnStageLose;
+        Stage.OnCoinsCollected -= Stage_OnCoinsCollected;
+        UserProfileModel.OnBallSkinUpdated -= UserProfileModel_OnBallSkinUpdated;
+    }
+
+    private void Update()
+    {
+        // In the editor only, this calls TestGetCoins every frame while on the last stage.
+        if (IsLastStage && Application.isEditor)
+        {
+            currentStages[stageIndex].TestGetCoins();
+        }
+    }
+
+    public void LevelReborned()
+    {
+        currentStages.ForEach(x => x.End());
+
+        for (int i = 0; i < currentStages.Count; i++)
+        {
+            Destroy(currentStages[i].gameObject);
+        }
+
+        ball.Remove();
+    }
+
+    private void CameraFollower_OnCameraStateChanged(CameraState lastState, CameraState currentState)
+    {
+        if (currentState == CameraState.Ready)
+        {
+            isCameraReady = true;
+
+            Stage nextStage = null;
+
+            // Only the first Ready at stage 0 spawns the player animation and offers stage 0
+            // itself. isPlayerOnBegin keeps this from happening twice.
+            if (stageIndex == 0 && !isPlayerOnBegin)
+            {
+                playerAnimation = Instantiate(playerAnimationPrefab, playerAnimationPrefab.transform.transform.position, Quaternion.identity, transform);
+                isPlayerOnBegin = true;
+                playerAnimation.PlayAnimationForBeginning();
+                nextStage = currentStages[stageIndex];
+            }
+
+            if (stageIndex >= 0)
+            {
+                // After the first call, the stage offered is the one after stageIndex, so
+                // stageIndex + 1 must be a valid list position here.
+                if (!isPlayerOnBegin)
+                    nextStage = currentStages[stageIndex + 1];
+
+                OnNextStageReady?.Invoke(nextStage);
+
+                if (!isCameraReady)
+                    return;
+
+                isShotAvailable = true;
+                isCameraReady = false;
+            }
+        }
+    }
+
+    private void Stage_OnStageCompleted(Stage stage)
+    {
+        // This is advanced before the progress event, so subscribers see the new index.
+        stageIndex++;
+        rewardedCoinsCount += stage.RewardedCoinsCount;
+        OnStageCompleted?.Invoke(CurrentLevelProgress.RoundWithMax(1));
+
+        if (!IsBonusLevel && !IsChallengeLevel)
+        {
+            PassengerController.Instance.SetPassengersTarget(stage.StageIndex - 1);
+        }
+
+        // Only non-Level stages replace the ball. A Level stage keeps the current one.
+        if (stage.StageType != StageType.Level)
+        {
+            SetBallOnNewStage(stage);
+        }
+
+        if (IsLastStage)
+        {
+            if (!IsBonusLevel && !IsChallengeLevel)
+            {
+                // The level completes only on regular levels, and only when the finished stage is
+                // a Level stage.
+                if (stage.StageType == StageType.Level)
+                {
+                    CompleteLevel();
+                    WalledPassengersController.Instance.StageCompleted();
+                }
+            }
+        }
+    }
+
+    private void BezieControll_OnShot(bool isAvailable, BezieCurve curve)
+    {
+        if (isAvailable)
+        {
+            // The shot is deferred so it fires only once the tutorial pop-ups or the pop-up queue
+            // run this callback. isShotAvailable is cleared only then.
+            TweenCallback TweenCallback = () =>
+            {
+                isShotAvailable = false;
+                ball.AddForceToBall(curve.GetComponentInParent<Aim>().transform.forward.normalized,
+                    Constants.StageMaxValues[currentStages[stageIndex].StageType]);
+
+                CameraFollower.Instance.ChangeState(CameraState.InGame);
+
+                if (currentStages[stageIndex].StageType == StageType.Finish)
+                {
+                    playerAnimation.PlayBeginningAnimation();
+                }
+            };
+
+            UserProfileModel profile = ProfilesFacade.Instance.CurrentUser;
+
+            if (!profile.IsShotCompletedTutorialSeen)
+            {
+                // The flag is set before showing, so the two chained tutorials appear only on the
+                // first shot.
+                profile.IsShotCompletedTutorialSeen = true;
+
+                UIManager.Instance.ShowPopUpTutorialScreen(ShootCompletedTutorial.FirstShot, Language.TutorialFirstShotMessage,
+                    -280f, Quaternion.Euler(0, 0, -45), PopUpTutorialTarget.BezieShootButton, () =>
+                    {
+                        UIManager.Instance.ShowPopUpTutorialScreen(ShootCompletedTutorial.HowSwipeWorks,
+                            Language.TutorialHowSwipeWorksMessage, 250f, Quaternion.identity,
+                            PopUpTutorialTarget.TutorialScreen, TweenCallback);
+                    });
+            }
+            else
+            {
+                ConstractorOfPopUps.Instance.CheckQueue(ConstractorOfPopUps.Instance.CurrentScreenName, TweenCallback);
+            }
+        }
+    }
+
+    private void Ball_OnBallStopped()
+    {
+        // The first stop while the stage is running raises OnMenuAimingStopped once. Any later
+        // stop under the same conditions counts as leaving the bounds.
+        if (!isStageCompleted && !isBallNotInGame && !isAimingStarted)
+        {
+            isAimingStarted = true;
+            OnMenuAimingStopped?.Invoke();
+            return;
+        }
+
+        if (!isBallNotInGame && !isStageCompleted)
+        {
+            BallOutBorders();
+        }
+
+    }
+
+    private void BezieControll_OnBallDrag(bool isAvailable, BezieCurve curve)
+    {
+        if (isAvailable)
+        {
+            CameraFollower.Instance.SetCameraOnTarget(new List<Transform>() 
+                {ball.transform, curve.firstCurvePoint,curve.lastCurvePoint, curve.LastBounce});
+        }
+    }
+
+    private void CompleteLevel()
+    {
+        isGameStarted = false;
+        isStageCompleted = true;
+        // This kills every running DOTween tween, including the delayed ball move queued on a skin
+        // change.
+        DOTween.KillAll();
+
+        OnLevelComplete?.Invoke(currentLevelType, specialLevelCoinsReward);
+    }
+
+    private void BallOutBorders()
+    {
+        // This shares the one-offer flag with StageOnStageLose. Here no coins are taken. The ball
+        // is removed and OnBallOutOfBorder is raised instead of losing.
+        if (CurrencyWalletModel.Instance.CoinsCount >= 200 && !ProfilesFacade.Instance.CurrentUser.IsSdogRemindLoseSeen)
+        {
+            ProfilesFacade.Instance.CurrentUser.IsSdogRemindLoseSeen = true;
+            ball.Remove();
+            OnBallOutOfBorder?.Invoke();
+
+            Debug.LogWarning("Ball Out of Boarder");
+        }
+        else
+        {
+            LoseLevel();
+        }
+    }
+
+    private void LoseLevel()
+    {
+        isGameStarted = false;
+        isStageCompleted = true;
+        Debug.LogWarning("Ban! Level Completed");
+
+        OnLevelLosed?.Invoke();
+    }   
+
+    private void Generator_OnStageReset(Stage newStage)
+    {
+    }
+
+    private void BonusStage_OnNeedResetLevel(Stage stage)
+    {
+    }
+
+    private void Stage_OnCoinsCollected(int coinsCount)
+    {
+        // Each collection adds two extra coins, so collecting 5 adds 7.
+        rewardedCoinsCount += coinsCount + 2;
+    }
+
+    private void UserProfileModel_OnBallSkinUpdated(string skinId)
+    {
+        ball.Remove();
+        CreateBall(ResourcesFacade.Instance.AllSkins.GetCurrentStandartBall(), 0, true);
+        ball.AddToCameraTarget();
+        ball.SetInitialPosition();
+
+        playerAnimation.ChangeBallOnPlayerHand();
+
+        BallHudView.ChangeBallSprite?.Invoke();
+        // This uses stageIndex as it is when the 0.5 s delay ends.
+        DOVirtual.DelayedCall(0.5f, () => currentStages[stageIndex].TryToMoveBallToTrain());
+    }
+
+    private void CreateBall(Ball ballPrefab, int stageIndex, bool isForce)
+    {
+        // The ball is spawned 5 units behind the stage's zero-force point and parented to the
+        // level.
+        ball = Instantiate(ballPrefab, currentStages[stageIndex].ZeroForceTrainPoint.position - Vector3.forward * 5, transform.localRotation, transform);
+        // Unity appends "(Clone)" to instantiated names. Removing it keeps the prefab name.
+        ball.name = ball.name.Replace("(Clone)", "");
+
+        ballChekerId = Guid.NewGuid().ToString();
+
+        ball.Initialize(currentStages[stageIndex].ZeroForceTrainPoint.position, currentStages[stageIndex].transform, ballChekerId);
+        CameraFollower.Instance.UpdateStageTarget(currentStages[stageIndex]);
+        OnBallCreated?.Invoke(ball);
+        
+        ball.OnBallStopped += Ball_OnBallStopped;
+    }
+
+    private void SetBallOnNewStage(Stage stage)
+    {
+        ball.Remove();
+
+        // Stage.StageIndex + 1 is used as a list position, so currentStages must be ordered by
+        // StageIndex with no gaps.
+        CreateBall(ResourcesFacade.Instance.AllSkins.GetCurrentStandartBall(), stage.StageIndex + 1, false);
+
+        for (int i = 0; i < ball.Trail.TrailRenderers.Count; i++)
+        {
+            // Each trail is matched by name against AllTrails. Find yields null when no name
+            // matches.
+            TrailRenderer trailPrefab = ResourcesFacade.Instance.AllSkins.AllTrails.Find(x => x.name == ball.Trail.TrailRenderers[i].name);
+            ball.Trail.SetTrailAfterBall(trailPrefab);
+        }
+
+        switch (stage.StageType)
+        {
+            case StageType.Cactus:
+            case StageType.Bonus:
+            case StageType.Finish:
+            case StageType.RandomLevel:
+            case StageType.Special:
+                ball.SetNoForceTrajectory();
+                break;
+        }
+
+        CameraFollower.Instance.ChangeState(CameraState.Ready);
+    }
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// None is zero, so an unassigned LevelType reads as None.
+/// </summary>
+public enum LevelType
+{
+    None,
+    Game,
+    Bonus,
+    Challenge
+}

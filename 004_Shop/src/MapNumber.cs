@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Spells an integer with one mesh child per digit, spaced along x.
+/// </summary>
+public class MapNumber : MonoBehaviour
+{
+    [SerializeField]
+    private List<NumberInfo> allNumbers;
+
+    [SerializeField]
+    private Transform meshParentTransform;
+
+    [SerializeField]
+    private float numberScale;
+
+    [SerializeField]
+    private float distanceBetweenNumbers;
+
+    private List<MeshFilter> existedMeshs = new List<MeshFilter>();
+
+    public void SetNumber(int number, Material material)
+    {
+        // The loop runs over a copy and the list is cleared afterward, so SetNumber can be called
+        // again without leaving old digits.
+        foreach (MeshFilter mesh in existedMeshs.ToList())
+        {
+            Destroy(mesh.gameObject);
+        }
+        existedMeshs.Clear();
+
+        char[] charNumbers = number.ToString().ToCharArray();
+
+        for (int i = 0; i < charNumbers.Length; i++)
+        {
+            var numberInfo = allNumbers.Find(value => value.Number == charNumbers[i]);
+
+            // Characters with no NumberInfo, such as '-' for negatives, are skipped, but i still
+            // advances and leaves a gap.
+            if (numberInfo == null) continue;
+
+            var go = new GameObject();
+            go.transform.parent = meshParentTransform;
+            go.transform.name = numberInfo.Number.ToString();
+            var meshRenderer = go.AddComponent<MeshRenderer>();
+            var meshFilter = go.AddComponent<MeshFilter>();
+            var position = go.transform.position;
+            // This is a world position. For example, a spacing of 2 puts "123" at x 0, 2 and 4.
+            position.x = i * distanceBetweenNumbers;
+            go.transform.position = position;
+            var scale = go.transform.localScale * numberScale;
+            go.transform.localScale = scale;
+
+
+            // Each digit gets its own copy so alpha can be forced to 1 without changing the shared
+            // material.
+            var oldMaterial = new Material(material);
+            var oldColor = oldMaterial.color;
+            oldColor.a = 1;
+            oldMaterial.color = oldColor;
+            meshRenderer.material = oldMaterial;
+            meshFilter.mesh = numberInfo.NumberMesh;
+            existedMeshs.Add(meshFilter);
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MovingFootballGoal : MonoBehaviour
+{
+	[SerializeField]
+	private List<Enemy> enemies;
+	[SerializeField]
+	private List<MovingObstacle> allMovingObstacles;
+	[SerializeField]
+	private RuntimeAnimatorController afterCollisionController;
+	private void Start()
+	{
+	}
+	/// <summary>
+	/// Freezes this goal and stops its collisions, swaps in the post-collision animator and shows
+	/// goal emojis. Null entries in both lists are skipped.
+	/// </summary>
+	private void RagdollHuman_OnRagdollEnable()
+	{
+		GetComponent<MovingObstacle>().enabled = false;
+		Animator component = GetComponent<Animator>();
+		if (component != null)
+		{
+			component.runtimeAnimatorController = afterCollisionController;
+		}
+		GetComponent<Collider>().enabled = false;
+		foreach (Enemy enemy in enemies)
+		{
+			if (enemy != null)
+			{
+				enemy.ShowEmojiOnGoal();
+			}
+		}
+		foreach (MovingObstacle allMovingObstacle in allMovingObstacles)
+		{
+			if (allMovingObstacle != null)
+			{
+				allMovingObstacle.enabled = false;
+			}
+		}
+		// The object survives four more seconds, but this component is removed at frame end.
+		Object.Destroy(base.gameObject, 4f);
+		Object.Destroy(this);
+	}
+}

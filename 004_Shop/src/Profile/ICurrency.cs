@@ -1,0 +1,11 @@
+namespace Profile
+{
+public interface ICurrency
+{
+    float Amount { get; set; }
+    /// <summary>
+    /// Amount has a setter; Copy returns a separate ICurrency.
+    /// </summary>
+    ICurrency Copy();
+}
+}

@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using Prinomex;
+using Profile;
+using Shop.CoolShop;
+
+namespace Shop.Impl
+{
+    /// <summary>
+    /// Инвентарь и абстракция для работы с хардкодом в базе
+    /// </summary>
+    public class CoolGoodsInventory : IGoodsInventory
+    {
+        /// <summary>
+        /// Built once by LoadInventory. Later profile changes raise OnInventoryUpdated but leave
+        /// these items' IsLocked as built.
+        /// </summary>
+        public List<IGood> Inventory { get; private set; }
+        public event Action OnInventoryUpdated;
+
+        private IUserProfileModel _userModel;
+
+        // Конфиг со списком скинов, которые вшиты в игру
+        private CoolShopGoods _coolShopGoods;
+
+        public void Initialize()
+        {
+            // The profile model comes from a static holder, which must be set before Initialize is
+            // called.
+            _userModel = CrosspromoViewScreenModel.UserProfileModel;
+            _userModel.OnInventoryUpdated += UserProfileModelOnInventoryUpdated;
+            
+            // Инветарь открывается только однажды, поэтому данные можно отдать однократно
+            LoadInventory();
+        }
+
+        public void Dispose()
+        {
+            // The null check lets Dispose run safely when Initialize never ran.
+            if (_userModel != null)
+            {
+                _userModel.OnInventoryUpdated -= UserProfileModelOnInventoryUpdated;
+            }
+        }
+
+        private void LoadInventory()
+        {
+            // Загружаем конфиг скинов
+            _coolShopGoods = CoolShopSettings.GetCurrentCoolShopSettings().CoolShopGoods;
+            
+            IList<IInventoryItem> userInventory = _userModel.GetInventory();
+            
+            Inventory = new List<IGood>();
+            // One item is made per configured good, in config order, and every item starts locked.
+            // Enum.Parse throws if ContentType is not an InventoryType name.
+            foreach (CoolShopGoods.CoolShopGood coolGood in _coolShopGoods.Goods)
+            {
+                // Создаем итем для инвентаря
+                CoolShopItem.Builder builder = new CoolShopItem.Builder
+                {
+                    Name = coolGood.Name,
+                    Category = coolGood.Category,
+                    Icon = CoolShopSettings.GetCurrentCoolShopSettings().GetIcon(coolGood.ItemId),
+                    Value = GetCurrency(coolGood.PriceType, coolGood.Price),
+                    IsLocked = true,
+                    InventoryType = (InventoryType)Enum.Parse(typeof(InventoryType), coolGood.ContentType),
+                    InventoryId = coolGood.ItemId,
+                    SkinPrefab = coolGood.PrefabName.Value
+                };
+
+                // Обновляем статус открытости в соответствии с инвентарем в профиле
+                for (int i = 0; i < userInventory.Count; i++)
+                {
+                    IInventoryItem userSkin = userInventory[i];
+                    // Any matching profile entry unlocks the item. Duplicates are harmless, since
+                    // the flag is only ever set to false.
+                    if (userSkin.InventoryId == builder.InventoryId)
+                    {
+                        builder.IsLocked = false;
+                    }
+                }
+
+                Inventory.Add(builder.Build());
+            }
+        }
+
+        /// <summary>
+        /// Получение стоимости из конфига или из монет/денег
+        /// </summary>
+        private ICurrency GetCurrency(CoolShopGoods.Currency currency, float price)
+        {
+            switch (currency)
+            {
+                case CoolShopGoods.Currency.Monetization:
+                    return new MonetizationCurrency
+                    {
+                        Amount = price
+                    };
+
+                case CoolShopGoods.Currency.Soft:
+                    return new SoftCurrency
+                    {
+                        Amount = price
+                    };
+                
+                case CoolShopGoods.Currency.ChallengeUnlock:
+                    return new ChallengeUnlockCurrency
+                    {
+                        Amount = price
+                    };
+                
+                case CoolShopGoods.Currency.AdvertismentUnlock:
+                    return new AdvertisementUnlockCurrency
+                    {
+                        Amount = price
+                    };
+            }
+
+            // An unlisted currency gives a null Value, and Cost then reads 0.
+            return null;
+        }
+        
+        /// <summary>
+        /// Сообщаем об обновлении инвентаря при обновлении профиля
+        /// </summary>
+        private void UserProfileModelOnInventoryUpdated()
+        {
+            // With no subscribers the event is null, so it is checked before the call.
+            if (OnInventoryUpdated != null)
+            {
+                OnInventoryUpdated();
+            }
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using Analytics;
+using Profile;
+using Rewards.Providers;
+using UnityEngine;
+
+namespace Shop.Impl
+{
+    public class UnlockWithAdsService : CoolUnlockService
+    {
+        public override bool Unlock(IGood item, bool isForce, Action<bool> callback)
+        {
+            // Only forced requests go to ads. Others are declined so the next service in the chain
+            // can take them.
+            if (!isForce)
+            {
+                return false;
+            }
+
+            bool result = false;
+
+            RewardProvider rewardProvider = CrosspromoViewScreenModel.RewardProvider;
+            
+            rewardProvider.StartRewardAwait(
+                success =>
+                {
+                    result = success;
+                    
+                    if (success)
+                    {
+                        // The item is saved before the callback so listeners already find it in
+                        // the profile.
+                        UnlockInternal(item);
+                    }
+
+                    if (callback != null)
+                    {
+                        callback(result);
+                    }
+                });
+            // True means only that the ad was requested. The unlock result arrives later through
+            // the callback.
+            return true;
+        }  
+    }
+}

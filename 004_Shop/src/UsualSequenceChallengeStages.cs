@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UsualSequenceChallengeStages : StagesBar
+{
+    private int completedStagesCount;
+
+    public override void SubscribeOnEvents()
+    {
+        base.SubscribeOnEvents();
+        Stage.OnNeedResetLevel += ChallengeStageOnNeedResetLevel;
+        UiManager.OnUiForCreatedLevelCreated += UiManagerOnUiForCreatedLevelCreated;
+    }
+
+    /// <summary>
+    /// Inactive image at the current index: reset it and move forward. Otherwise reset the previous
+    /// image and move back.
+    /// </summary>
+    private void ChallengeStageOnNeedResetLevel(Stage stage)
+    {
+        if (!existedStages[completedStagesCount].gameObject.activeSelf)
+        {
+            existedStages[completedStagesCount].Reset();
+            completedStagesCount++;
+        }
+        else
+        {
+            existedStages[completedStagesCount - 1].Reset();
+            completedStagesCount--;
+        }
+        
+        // Completion is tracked only once a reset has added this handler. Each reset call adds it
+        // again.
+        Stage.OnStageCompleted += StagOnStageCompleted;
+    }
+
+    public override void UnsubscribeOnEvents()
+    {
+        base.UnsubscribeOnEvents();
+        Stage.OnNeedResetLevel -= ChallengeStageOnNeedResetLevel;
+        UiManager.OnUiForCreatedLevelCreated -= UiManagerOnUiForCreatedLevelCreated;
+    }
+    
+    /// <summary>
+    /// Creates one image per stage to complete, based on the planet and on challenges already done
+    /// there. Images are appended to whatever existedStages already holds.
+    /// </summary>
+    private void UiManagerOnUiForCreatedLevelCreated(List<Stage> stages)
+    {
+        var stagesCount = LevelBalance.GetStagesToComplete(
+            GameData.CurrentPlayerPlanetData.CurrentPlanetId,
+            GameData.CurrentPlayer.ChallengesLevelsCompletedOnCurrentPlanet);
+
+        for (int i = 0; i < stagesCount; i++)
+        {
+            CreateStageImage();
+        }
+    }
+
+    /// <summary>
+    /// Fills images in order. completedStagesCount must stay below existedStages.Count.
+    /// </summary>
+    private void StagOnStageCompleted(int stageNumber)
+    {
+        existedStages[completedStagesCount].Fill();
+        completedStagesCount++;
+    }
+}
