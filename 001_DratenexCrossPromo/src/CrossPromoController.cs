@@ -16,6 +16,11 @@ namespace Dratenex.CrossPromo
 
         public bool CanShowBanner => _model.CanShowBanner;
 
+        public CrossPromoController(CrossPromoModel model)
+        {
+            _model = model;
+        }
+
         public void Bind(CrossPromoView crossPromoView)
         {
             _view = crossPromoView;
@@ -61,7 +66,7 @@ namespace Dratenex.CrossPromo
         private void OnBannerShown()
         {
             _model.OnBannedImpression();
-            _crossPromoAnalytics?.LogCrossPromoView();
+            _crossPromoAnalytics?.TrackImpression(_model.CurrentBanner.Value, _view?.Placement);
         }
 
         private void StartPlaying()
@@ -78,6 +83,7 @@ namespace Dratenex.CrossPromo
         public void OnBannerClicked()
         {
             _model.OnBannedClicked();
+            _crossPromoAnalytics?.TrackBannerClickedEvent(_model.CurrentBanner.Value, _view?.Placement);
         }
 
         /// <summary>

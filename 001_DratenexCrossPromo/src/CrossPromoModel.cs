@@ -38,9 +38,18 @@ namespace Dratenex.CrossPromo
         /// banner has been picked yet.
         /// </summary>
         public bool CanShowBanner =>
-            (repeatCounter <= _currentBannerData.Value.repeat || _currentBannerData.Value.repeat <= 0) &&
-            (_currentBannerData.Value.impressionLimit <= 0 || impressionCounter <= _currentBannerData.Value.impressionLimit) &&
-            (_currentBannerData.Value.clickLimit <= 0 || clickCounter <= _currentBannerData.Value.clickLimit);
+            (repeatCounter <= _currentBannerData.Value.Repeat || _currentBannerData.Value.Repeat <= 0) &&
+            (_currentBannerData.Value.ImpressionLimit <= 0 || impressionCounter <= _currentBannerData.Value.ImpressionLimit) &&
+            (_currentBannerData.Value.ClickLimit <= 0 || clickCounter <= _currentBannerData.Value.ClickLimit);
+
+        /// <param name="crossPromoCacheController">the app's shared cache; null makes one of its own in Init</param>
+        public CrossPromoModel(CrossPromoRepository crossPromoRepository, IGameStatsProvider gameStatsProvider,
+            CrossPromoCacheController crossPromoCacheController = null)
+        {
+            _crossPromoRepository = crossPromoRepository;
+            _gameStatsProvider = gameStatsProvider;
+            this.crossPromoCacheController = crossPromoCacheController;
+        }
 
         public void OnBannedClicked()
         {
@@ -54,6 +63,18 @@ namespace Dratenex.CrossPromo
         }
 
         /// <summary>
+        /// A banner whose video fails is dropped for this session and the next one is picked; with
+        /// none left the model reports that there is no banner.
+        /// </summary>
+        public void OnBannedError()
+        {
+            var failedAd = _currentBannerData?.Ad;
+            _crossPromoBanners = _crossPromoBanners?.FindAll(data => data.Ad != failedAd);
+            _currentBannerData = GetNextBannerData();
+            UpdateCurrentBanner();
+        }
+
+        /// <summary>
         /// hasShown is set before the asynchronous fetch completes.
         /// </summary>
         public void OnBannerRequested()
@@ -64,16 +85,17 @@ namespace Dratenex.CrossPromo
 
         public void Init()
         {
-            crossPromoCacheController = new CrossPromoCacheController();
-            this.crossPromoCacheController.OnCacheControllerUpdated += this.CrossPromoCacheControllerOnCacheControllerUpdated;
+            crossPromoCacheController = crossPromoCacheController ?? new CrossPromoCacheController();
+            this.crossPromoCacheController.OnCacheUpdated += this.CrossPromoCacheControllerOnCacheControllerUpdated;
         }
 
         /// <summary>
-        /// Only a cache update for the current banner's video refreshes it; others are ignored.
+        /// Only a cache update for the current banner's video refreshes it; others are ignored. The
+        /// cache reports the local file, so it is compared with the cached file of the video URL.
         /// </summary>
         public void CrossPromoCacheControllerOnCacheControllerUpdated(string url)
         {
-            if (_currentBannerData == null || _currentBannerData.Value.videoUrl != url) return;
+            if (_currentBannerData == null || crossPromoCacheController.GetFromCache(_currentBannerData.Value.BannerUrl) != url) return;
 
             UpdateCurrentBanner();
         }
@@ -87,7 +109,9 @@ namespace Dratenex.CrossPromo
                 return;
             }
 
-            CurrentBanner = _currentBannerData.Value.ConvertToBanner();
+            // The view plays the cached file of the video once the cache holds it.
+            var videoUrl = _currentBannerData.Value.BannerUrl;
+            CurrentBanner = _currentBannerData.Value.ConvertToBanner(crossPromoCacheController.HasCachedVersion(videoUrl) ? crossPromoCacheController.GetFromCache(videoUrl) : null);
             OnCrossPromoLoaded?.Invoke(CurrentBanner.Value);
         }
 
@@ -107,7 +131,7 @@ namespace Dratenex.CrossPromo
                 return;
             }
 
-            var crossPromoData = await _crossPromoRepository.LoadBanners(crosspromoId);
+            var crossPromoData = await _crossPromoRepository.GetCrossPromo(crosspromoId);
 
             if (crossPromoData == null)
             {
@@ -123,6 +147,8 @@ namespace Dratenex.CrossPromo
 
         public void NextBanner()
         {
+            // With no banners at all there is nothing to move to (hiding the view must not loop).
+            // MUTATION
             _currentBannerData = GetNextBannerData();
             UpdateCurrentBanner();
         }
@@ -136,8 +162,8 @@ namespace Dratenex.CrossPromo
             if (!HasBanners) return null;
             if (_crossPromoBanners.Count <= 1) return _crossPromoBanners[0];
 
-            var currentBannerId = _currentBannerData?.ad;
-            var otherBanners = _crossPromoBanners.FindAll(data => data.ad != currentBannerId);
+            var currentBannerId = _currentBannerData?.Ad;
+            var otherBanners = _crossPromoBanners.FindAll(data => data.Ad != currentBannerId);
             return GetWeightedBanner(otherBanners);
         }
 
@@ -150,14 +176,14 @@ namespace Dratenex.CrossPromo
             var summaryWeight = 0f;
             foreach (var banner in crossPromoBanners)
             {
-                summaryWeight += banner.weight;
+                summaryWeight += banner.Weight;
             }
 
             var rnd = UnityEngine.Random.Range(0f, summaryWeight);
             var currentWeight = 0f;
             foreach (var banner in crossPromoBanners)
             {
-                currentWeight += banner.weight;
+                currentWeight += banner.Weight;
                 if (currentWeight >= rnd)
                 {
                     return banner;

@@ -96,11 +96,11 @@ namespace Dratenex.CrossPromo
         {
             OnWillShowBanner?.Invoke(true);
             
-            _headerCopy.text = crossPromoBanner.headerCopy;
-            _footerCopy.text = crossPromoBanner.footerCopy;
-            _ctaButtonCopy.text = crossPromoBanner.playCopy;
+            _headerCopy.text = crossPromoBanner.Header;
+            _footerCopy.text = crossPromoBanner.Footer;
+            _ctaButtonCopy.text = crossPromoBanner.PlayButton;
             
-            _videoPlayer.url = UnityWebUtil.CapFolderByName(crossPromoBanner.videoUrl, "cache");
+            _videoPlayer.url = UnityWebUtil.CapFolderByName(crossPromoBanner.VideoUrl, "cache");
             // A new 1920x1920 texture is created on every load; the previous one is not released
             // here.
             _videoPlayer.targetTexture = new RenderTexture(1920, 1920, 0);

@@ -14,8 +14,38 @@ namespace Prinomex.Utils.Geolocation
   /// </summary>
   public class GeolocationManager : IGeoData
   {
-    private const string IP_GEO_API_URL = "https://extreme-ip-lookup.com/json/";
+    // The setting PRINOMEX_GEOLOCATION_URL points the lookup at another server (e.g. a local one).
+    private static string IP_GEO_API_URL => Environment.GetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL") ?? "https://extreme-ip-lookup.com/json/";
     private GeolocationManager.GeoDataHandler _geoData;
+    private Task<IGeoData> _geoTask;
+
+    /// <summary>
+    /// True once the shared lookup started by GetGeoData has finished (with or without a result).
+    /// </summary>
+    public bool GeoInitDone()
+    {
+      return this._geoTask != null && this._geoTask.IsCompleted;
+    }
+
+    /// <summary>
+    /// Starts the lookup on the first call and shares it afterwards; a failed lookup yields null.
+    /// </summary>
+    public Task<IGeoData> GetGeoData()
+    {
+      return this._geoTask ?? (this._geoTask = this.RequestGeoDataOrNullAsync());
+    }
+
+    private async Task<IGeoData> RequestGeoDataOrNullAsync()
+    {
+      try
+      {
+        return await this.GetIpGeoData().RequestGeoDataAsync();
+      }
+      catch (Exception)
+      {
+        return (IGeoData) null;
+      }
+    }
 
     public IGeoDataAsyncHandler GetIpGeoData()
     {

@@ -1,4 +1,3 @@
-using ValmeVex.CaptivePrince;
 using ValmeVex.ExtensionMethods;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,7 +18,7 @@ public class AdsButton : MonoBehaviour
     private void Start()
     {
         image = GetComponent<Image>();
-        ServiceLocator.Get<AdvertisingManager>().OnRewardedAvailable += AdvertisingManager_OnRewardedAvailable;
+        AdvertisingManager.OnRewardedAvailable += AdvertisingManager_OnRewardedAvailable;
     }
 
     private void OnDestroy()
@@ -28,7 +27,7 @@ public class AdsButton : MonoBehaviour
         // registered.
         if (ServiceLocator.IsRegistered(typeof(AdvertisingManager)) == true)
         {
-            ServiceLocator.Get<AdvertisingManager>().OnRewardedAvailable -= AdvertisingManager_OnRewardedAvailable;
+            AdvertisingManager.OnRewardedAvailable -= AdvertisingManager_OnRewardedAvailable;
         }
     }
 

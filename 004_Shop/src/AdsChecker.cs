@@ -1,10 +1,11 @@
 using System.Collections.Generic;
+using Integration.RemoteConfig;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
 /// <summary>
 /// Paces interstitials with a play timer that runs while a level is in progress, plus a round
-/// countdown taken from cashSec values.
+/// countdown taken from the remote config.
 /// </summary>
 public class AdsChecker : MonoBehaviour
 {
@@ -17,7 +18,7 @@ public class AdsChecker : MonoBehaviour
   {
     // The timer starts negative, so the first-show delay has to pass before any threshold can be
     // reached.
-    currentTime = -cashSec.FloatForMath(false, cashSec.FalseFloatKey.FIRST_SHOW_AD);
+    currentTime = -RemoteConfig.GetCurrent().MinTimeInterstitialForStart;
     gameNumber = -1;
     isStartTime = false;
   }
@@ -32,7 +33,7 @@ public class AdsChecker : MonoBehaviour
   private void RemoteConfig_OnInitialized()
   {
     AdvertisingManager.OnAdsShow += AdvertisingManager_OnAdsShow;
-    Level.OnLevelCompleted += Level_OnLevelCompleted;
+    LevelManager.OnLevelCompleted += Level_OnLevelCompleted;
     LevelManager.OnLevelCreated += LevelManager_OnLevelCreated;
     UiManager.OnRestart += UiManager_OnRestart;
   }
@@ -41,16 +42,16 @@ public class AdsChecker : MonoBehaviour
   {
     get
     {
-      // No interstitial is shown while LevelPosition is below the "DELAYIGNORINGINTER" value.
-      return Data.LevelPosition
-               < cashSec.IntForMath("DELAYIGNORINGINTER");
+      // No interstitial is shown while the last completed level is below MinLevelsForInterstitial.
+      return StatisticsManager.Instance.LastCompletedLevel
+               < RemoteConfig.GetCurrent().MinLevelsForInterstitial;
     }
   }
 
   private void OnDestroy()
   {
     AdvertisingManager.OnAdsShow -= AdvertisingManager_OnAdsShow;
-    Level.OnLevelCompleted -= Level_OnLevelCompleted;
+    LevelManager.OnLevelCompleted -= Level_OnLevelCompleted;
     LevelManager.OnLevelCreated -= LevelManager_OnLevelCreated;
     UiManager.OnRestart -= UiManager_OnRestart;
   }
@@ -67,7 +68,7 @@ public class AdsChecker : MonoBehaviour
   {
     isStartTime = false;
     // A negative deadline makes the next completion start a fresh interval from the current time.
-    timeToShowEnd = -cashSec.FloatForMath(false, cashSec.FalseFloatKey.BETWEENINTERTIME);
+    timeToShowEnd = -RemoteConfig.GetCurrent().MinTimeBetweenAds;
   }
 
   private void Level_OnLevelCompleted(LevelType levelType)
@@ -91,20 +92,20 @@ public class AdsChecker : MonoBehaviour
 
     if (timeToShowEnd < 0)
     {
-      timeToShowEnd = currentTime + cashSec.FloatForMath(false, cashSec.FalseFloatKey.BETWEENINTERTIME);
+      timeToShowEnd = currentTime + RemoteConfig.GetCurrent().MinTimeBetweenAds;
       if (gameNumber < 0)
       {
-        gameNumber = cashSec.IntForMath("FIRSTROUNDSNUMBER");
+        gameNumber = RemoteConfig.GetCurrent().MinGameBetweenAds;
       }
     }
 
-    if ((timeToShowEnd != -cashSec.FloatForMath(false, cashSec.FalseFloatKey.BETWEENINTERTIME)) &&
+    if ((timeToShowEnd != -RemoteConfig.GetCurrent().MinTimeBetweenAds) &&
       (currentTime > timeToShowEnd) && (gameNumber >= 0))
     {
       --gameNumber;
       if (gameNumber == 0)
       {
-        timeToShowEnd = cashSec.FloatForMath(false, cashSec.FalseFloatKey.BETWEENINTERTIME);
+        timeToShowEnd = RemoteConfig.GetCurrent().MinTimeBetweenAds;
         gameNumber = -1;
       }
 

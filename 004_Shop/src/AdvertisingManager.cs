@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using UnityEngine;
-using Crosspromo;
 using UnityEngine.Purchasing.Extension;
 using Prinomex;
+using Ui.Screens.Shop;
 
 public partial class AdvertisingManager : MonoBehaviour
 {
@@ -64,13 +64,13 @@ public partial class AdvertisingManager : MonoBehaviour
     {
         get
         {
-            // Persisted through UserSecurePlayerPrefs under "watched_ads_count".
-            return UserSecurePlayerPrefs.GetInt(WATCHED_ADS_COUNTS);
+            // Persisted through PlayerPrefs under "watched_ads_count".
+            return PlayerPrefs.GetInt(WATCHED_ADS_COUNTS);
         }
 
         set
         {
-            UserSecurePlayerPrefs.SetInt(WATCHED_ADS_COUNTS, value);
+            PlayerPrefs.SetInt(WATCHED_ADS_COUNTS, value);
         }
     }
 
@@ -80,9 +80,9 @@ public partial class AdvertisingManager : MonoBehaviour
         instance = this;
         rewardedObjects = new List<object>();
 
-        placement = cashSec.StringForMath("PLACEMENT");
+        placement = DEFAULT_INTERSTITIAL_PLACEMENT;
 
-        IapManager.OnIapPurchaseCompleted += IapManagerOnIapPurchaseCompleted;
+        IAPManager.OnIAPPurchaseCompleted += IapManagerOnIapPurchaseCompleted;
         Map.OnMapCreated += MapOnMapCreated;
         Map.OnMapDestroyed += MapOnMapDestroyed;
         MenuScreen.OnOpenShop += MenuScreenOnOpenShop;
@@ -91,7 +91,7 @@ public partial class AdvertisingManager : MonoBehaviour
 
     private void OnDestroy()
     {
-        IapManager.OnIapPurchaseCompleted -= IapManagerOnIapPurchaseCompleted;
+        IAPManager.OnIAPPurchaseCompleted -= IapManagerOnIapPurchaseCompleted;
         Map.OnMapCreated -= MapOnMapCreated;
         Map.OnMapDestroyed -= MapOnMapDestroyed;
         MenuScreen.OnOpenShop -= MenuScreenOnOpenShop;
@@ -126,8 +126,8 @@ public partial class AdvertisingManager : MonoBehaviour
             rewardedState = isSuccesses ? RewardedState.Success : RewardedState.Failed;
         }
 
-        // The close is handled after the reward. A reward and a close in one frame invoke the
-        // callback twice, true then false, and leave the state Closed.
+        // The close is handled after the reward. A reward and a close in one frame report the
+        // reward only, and leave the state Closed.
         if (isNeedClosed)
         {
             isNeedClosed = false;
@@ -172,8 +172,18 @@ public partial class AdvertisingManager : MonoBehaviour
         StartCoroutine(ShowRewardedVideoRoutine(placement, who, callback));
     }
 
+    /// <summary>
+    /// Shows an interstitial unless no-ads is owned or the player is in the shop.
+    /// </summary>
     public void ShowInterstitial()
     {
+        if (StatisticsManager.Instance.IsNoAds || isInShop)
+        {
+            return;
+        }
+
+        interstitialState = InterstitialState.Success;
+        IronSource.Agent.showInterstitial(placement);
     }
 
     private void InterstitialAdLoadFailedEvent(IronSourceError error)
@@ -188,12 +198,28 @@ public partial class AdvertisingManager : MonoBehaviour
         OnAdsShow?.Invoke();
     }
 
+    /// <summary>
+    /// Shows the banner unless no-ads is owned.
+    /// </summary>
     public void ShowBanner()
     {
+        if (StatisticsManager.Instance.IsNoAds)
+        {
+            return;
+        }
+
+        isNeedShowBanner = true;
+        IronSource.Agent.loadBanner(IronSourceBannerSize.BANNER, IronSourceBannerPosition.BOTTOM);
     }
 
     private void BannerAdLoadedEvent()
     {
+        isBannerCallbackAvailable = true;
+        bannerState = BannerState.Success;
+        if (isNeedShowBanner && !StatisticsManager.Instance.IsNoAds)
+        {
+            IronSource.Agent.displayBanner();
+        }
     }
 
     private void BannerAdLoadFailedEvent(IronSourceError error)
@@ -213,8 +239,17 @@ public partial class AdvertisingManager : MonoBehaviour
         isInShop = false;
     }
 
+    /// <summary>
+    /// Bought no-ads: the banner goes away.
+    /// </summary>
     private void IapManagerOnIapPurchaseCompleted(IAPType iapType, bool success)
     {
+        if (success && (iapType == IAPType.NoADS || iapType == IAPType.NoADSOffer))
+        {
+            isNeedShowBanner = false;
+            IronSource.Agent.hideBanner();
+            IronSource.Agent.destroyBanner();
+        }
     }
 
     private void MapOnMapCreated(Map map)
@@ -227,7 +262,10 @@ public partial class AdvertisingManager : MonoBehaviour
 
     private void AdsCompleted(bool isSuccess)
     {
-        rewardedCallback?.Invoke(isSuccess);
+        // One result per request: the close that follows a reward does not report again.
+        var callback = rewardedCallback;
+        rewardedCallback = null;
+        callback?.Invoke(isSuccess);
     }
 
     private enum BannerState

@@ -15,6 +15,7 @@ public class AimChallengeStages : StagesBar
     {
         base.UnsubscribeOnEvents();
         UiManager.OnUiForCreatedLevelCreated -= UiManagerOnUiForCreatedLevelCreated;
+        AimShootChallenge.OnAimTargetsCountChanged -= AimShootChallengeOnAimTargetsCountChanged;
     }
     
     /// <summary>
@@ -23,8 +24,9 @@ public class AimChallengeStages : StagesBar
     /// </summary>
     private void UiManagerOnUiForCreatedLevelCreated(List<Stage> stages)
     {
-        aimShootChallenge = GameData.CurrentGameMode as AimShootChallenge;
-        aimShootChallenge.AimTargetsCountChanged += AimShootChallengeOnAimTargetsCountChanged;
+        aimShootChallenge = stages.Find(stage => stage is AimShootChallenge) as AimShootChallenge;
+        AimShootChallenge.OnAimTargetsCountChanged -= AimShootChallengeOnAimTargetsCountChanged;
+        AimShootChallenge.OnAimTargetsCountChanged += AimShootChallengeOnAimTargetsCountChanged;
     }
 
     /// <summary>

@@ -29,6 +29,7 @@ public class AimShootChallenge : ChallengeStage
 
 	protected override void Awake()
 	{
+		base.Awake();
 		_visuals.SetActive(false);
 	}
 
@@ -50,9 +51,9 @@ public class AimShootChallenge : ChallengeStage
 		{
 			currentTargetsCount++;
 			DisplaySettingsManager.Instance.ShowImageAggroCounter(currentTargetsCount, targetsCount);
-			if (HapticManager.AllowVibrationOnCollisionWithMap)
+			if (Taptic.IsEnabled)
 			{
-				HapticManager.TinyVibration();
+				Taptic.Selection();
 			}
 		}
 		isCollisionInTarget = true;
@@ -64,9 +65,11 @@ public class AimShootChallenge : ChallengeStage
 
 	protected override void CheckStageOnComplete()
 	{
+		// The next shot may count a target again.
+		isCollisionInTarget = false;
 		if (currentTargetsCount >= targetsCount)
 		{
-			OnStageCompleted();
+			StageCompleted();
 		}
 		else
 		{

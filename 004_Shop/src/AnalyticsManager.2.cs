@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// A MonoBehaviour, so it exists only when attached to a GameObject.
 /// </summary>
-public class AnalyticsManager : MonoBehaviour, IAnalytics
+public partial class AnalyticsManager : MonoBehaviour, IAnalytics
 {
     
 }

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using Unity.Jelly.Bricks.Breaker.Game;
 using UnityEngine.Networking;
 using Shop.CoolShop;
 using Prinomex.Base;
@@ -89,7 +88,13 @@ public partial class AnalyticsManager : MonoBehaviour, IAnalytics
     {
         instance = this;
 
-        levelNumber = PlayerPrefs.GetInt("level_number");
+        levelNumber = StateController.GetCurrentLevel(LevelType.Main);
+        GetStandardParameters();
+    }
+
+    private void Start()
+    {
+        Init();
     }
 
     private void GetStandardParameters()
@@ -99,7 +104,8 @@ public partial class AnalyticsManager : MonoBehaviour, IAnalytics
             country = PlayerPrefs.GetString("country");
         }
 
-        coins = CurrencyManager.Instance.GetHighestCoins();
+        coins = Profile.Inst.GetCurrentCurrency(Profile.CurrencyType.Coin);
+        appVersion = Application.version;
 
         deviceModel = SystemInfo.deviceModel.ToLower();
         osVersion = (Application.platform == RuntimePlatform.Android ? "And_" : "Ios_") + SystemInfo.operatingSystem.ToLower();
@@ -117,17 +123,19 @@ public partial class AnalyticsManager : MonoBehaviour, IAnalytics
 
     private IEnumerator CoGetCountry()
     {
-        using UnityWebRequest webRequest = UnityWebRequest.Get("https://freegeoip.app/json/");
+        // The lookup service is the one the geolocation module uses; PRINOMEX_GEOLOCATION_URL points it elsewhere.
+        using UnityWebRequest webRequest = UnityWebRequest.Get(Environment.GetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL") ?? "https://freegeoip.app/json/");
         yield return webRequest.SendWebRequest();
         if (webRequest.result == UnityWebRequest.Result.Success)
         {
             var json = webRequest.downloadHandler.text;
 
-            CountryInfo countryInfo;
-            countryInfo = JsonUtility.FromJson<CountryInfo>(json);
+            GeoData countryInfo;
+            countryInfo = JsonUtility.FromJson<GeoData>(json);
             if (countryInfo != null)
             {
-                country = countryInfo.country_code;
+                country = countryInfo.country;
+                countryCode = countryInfo.countryCode;
 
                 PlayerPrefs.SetString("country", country);
 
@@ -140,6 +148,8 @@ public partial class AnalyticsManager : MonoBehaviour, IAnalytics
 
     public void Init()
     {
+        StartCoroutine(CoGetCountry());
+
 #if ONLY_FBTRACK
         InitFacebook();
 #endif
@@ -160,9 +170,33 @@ public partial class AnalyticsManager : MonoBehaviour, IAnalytics
 #endif
     }
 
+    /// <summary>
+    /// Sends the event with its parameters to Firebase Analytics; numbers stay numbers.
+    /// </summary>
     public void Track(string eventName, Dictionary<string, object> parameters = null)
     {
-        Track(eventName);
+        var firebaseParameters = new List<Firebase.Analytics.Parameter>();
+
+        foreach (var parameter in CustomParametersByDictionary(parameters))
+        {
+            firebaseParameters.Add(parameter.doubleValue != null
+                ? new Firebase.Analytics.Parameter(parameter.key, parameter.doubleValue.Value)
+                : new Firebase.Analytics.Parameter(parameter.key, parameter.stringValue ?? string.Empty));
+        }
+
+        Firebase.Analytics.FirebaseAnalytics.LogEvent(eventName, firebaseParameters.ToArray());
+    }
+
+    public void OnResourceSpent(Profile.CurrencyType currencyType, int amount, string itemType, string itemCategory, string itemId)
+    {
+        LogEvent("resource_spent", new List<CustomParameter>
+        {
+            new CustomParameter("currency", currencyType.ToString()),
+            new CustomParameter("amount", amount),
+            new CustomParameter("item_type", itemType),
+            new CustomParameter("item_category", itemCategory),
+            new CustomParameter("item_id", itemId),
+        });
     }
 
     private List<CustomParameter> CustomParametersByDictionary(Dictionary<string, object> parameters)
@@ -272,16 +306,48 @@ public partial class AnalyticsManager : MonoBehaviour, IAnalytics
         AppsFlyer.startSDK();
 #endif
     }
+    /// <summary>
+    /// Adds the player's level, session, coins, time in game, device and country.
+    /// </summary>
     static void AddStandartParameters(List<CustomParameter> parameters = null, bool isCustomSecInGame = false)
     {
+        if (parameters == null)
+        {
+            return;
+        }
 
+        var statistics = StatisticsManager.Instance;
+        levelNumber = StateController.GetCurrentLevel(LevelType.Main);
+        if (statistics != null)
+        {
+            sessionId = statistics.SessionId;
+            secsInGame = statistics.SecInSession;
+            openDay = statistics.DaysInGame.ToString();
+        }
+
+        parameters.Add(new CustomParameter("level_number", levelNumber));
+        parameters.Add(new CustomParameter("session_id", sessionId));
+        parameters.Add(new CustomParameter("coins", coins));
+        if (!isCustomSecInGame)
+        {
+            parameters.Add(new CustomParameter("secs_in_game", secsInGame));
+        }
+        parameters.Add(new CustomParameter("open_day", openDay));
+        parameters.Add(new CustomParameter("country", instance != null ? instance.CountryCode : countryCode));
+        parameters.Add(new CustomParameter("device_model", deviceModel));
+        parameters.Add(new CustomParameter("os_version", osVersion));
+        parameters.Add(new CustomParameter("app_version", appVersion));
     }
 
     public static void LogEvent(string message, List<CustomParameter> parameters = null, bool isCustomSecInGame = false, bool isNeedStandartParameters = true)
     {
         message = message.ToLower();
 
-        AddStandartParameters(parameters, isCustomSecInGame);
+        if (isNeedStandartParameters)
+        {
+            parameters = parameters ?? new List<CustomParameter>();
+            AddStandartParameters(parameters, isCustomSecInGame);
+        }
 
         Dictionary<string, object> dictionary = null;
 

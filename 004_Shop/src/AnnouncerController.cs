@@ -22,10 +22,9 @@ public class AnnouncerController : MonoBehaviour
 
     private void Awake()
     {
-        var ball = ServiceLocator.Get<LevelManager>().CurrentStage.Ball;
-        ball.CoinPhysics.OnBallCollided += BallPhysics_OnBallCollided;
-        ball.BezieControll.OnBonusCoinStartFly += ShowBonusCoinsAnnouncer;
-        ServiceLocator.Get<Level>().OnNextStageReady += Level_OnNextStageReady;
+        BallPhysics.OnBallCollided += BallPhysics_OnBallCollided;
+        BonusStage.OnBonusGoal += ShowBonusCoinsAnnouncer;
+        Level.OnNextStageReady += Level_OnNextStageReady;
     }
 
     private void BallPhysics_OnBallCollided(Collider other)
@@ -38,29 +37,17 @@ public class AnnouncerController : MonoBehaviour
     {
         // Every new stage's goal is subscribed; OnDestroy removes the handler only from the
         // current stage's goal.
-        stage.Ball.Goal.OnAnnounerGoal += FootballGoal_OnAnnounerGoal;
+        FootballGoal.OnAnnouncerGoal -= FootballGoal_OnAnnounerGoal;
+        FootballGoal.OnAnnouncerGoal += FootballGoal_OnAnnounerGoal;
     }
 
     private void OnDestroy()
     {
-        // Services may already be unregistered during teardown, so each one is checked first.
-        if(ServiceLocator.IsRegistered(typeof(LevelManager)) == true)
-        {
-            ServiceLocator.Get<LevelManager>().CurrentStage.Ball.Goal.OnAnnounerGoal -= FootballGoal_OnAnnounerGoal;
-        }
-        if(ServiceLocator.IsRegistered(typeof(Level)) == true)
-        {
-            ServiceLocator.Get<Level>().OnNextStageReady -= Level_OnNextStageReady;
-        }
-        if(ServiceLocator.IsRegistered(typeof(LevelManager)) == true)
-        {
-            var ball = ServiceLocator.Get<LevelManager>().CurrentStage.Ball;
-            if (ball != null)
-            {
-                ball.CoinPhysics.OnBallCollided -= BallPhysics_OnBallCollided;
-                ball.BezieControll.OnBonusCoinStartFly -= ShowBonusCoinsAnnouncer;
-            }
-        }
+        // The events are static, so they are dropped whatever is left of the level.
+        FootballGoal.OnAnnouncerGoal -= FootballGoal_OnAnnounerGoal;
+        Level.OnNextStageReady -= Level_OnNextStageReady;
+        BallPhysics.OnBallCollided -= BallPhysics_OnBallCollided;
+        BonusStage.OnBonusGoal -= ShowBonusCoinsAnnouncer;
     }
 
     private void FootballGoal_OnAnnounerGoal()

@@ -11,6 +11,21 @@ public class Ball : MonoBehaviour
     public static event Action OnShot;
     public static event Action<bool> OnTrailChanged;
     public event Action<Stage> OnBallOnNewStage;
+    /// <summary>
+    /// Raised when a kick ends with the ball resting off its stage.
+    /// </summary>
+    public event Action OnBallMissStage;
+    public static event Action OnEggCaught;
+    public static event Action OnBallFinished;
+
+    /// <summary>
+    /// The ball's own stop event lives on its BallPhysics.
+    /// </summary>
+    public event Action OnBallStopped
+    {
+        add => ballPhysics.OnBallStopped += value;
+        remove => ballPhysics.OnBallStopped -= value;
+    }
     [SerializeField] private Vector3 startEulerAngles;
     [SerializeField] private Transform trailTransform;
     [SerializeField] private int minStagesForFireTrail;
@@ -23,14 +38,104 @@ public class Ball : MonoBehaviour
     public Transform TrailTransform => trailTransform;
     public EffectHandler CurrentTrail => currentTrail;
     public BallPhysics BallPhysics => ballPhysics;
+    public Vector3 Position => transform.position;
+    public bool IsNoForceTrajectory { get; private set; }
+    public string Id { get; private set; }
+    public BezieControll BezieControll => bezieControll != null ? bezieControll : bezieControll = FindObjectOfType<BezieControll>();
+    public GameScreen GameScreenInstance => FindObjectOfType<GameScreen>();
 
     private BallPhysics ballPhysics;
+    private BezieControll bezieControll;
+    private Stage currentStage;
+    private Vector3 startPosition;
+    private BezieCurve aimedCurve;
 
     private void Awake()
     {
         ballPhysics = GetComponent<BallPhysics>();
 
         currentTrail = trail;
+        BezieControll.OnBallDrag += BezieControll_OnBallDrag;
+        ballPhysics.OnBallStopped += BallPhysics_OnBallStopped;
+    }
+
+    private void OnDestroy()
+    {
+        BezieControll.OnBallDrag -= BezieControll_OnBallDrag;
+        ballPhysics.OnBallStopped -= BallPhysics_OnBallStopped;
+    }
+
+    private void BezieControll_OnBallDrag(bool isAvailable, BezieCurve curve)
+    {
+        aimedCurve = curve;
+    }
+
+    private void BallPhysics_OnBallStopped()
+    {
+        OnBallFinished?.Invoke();
+        if (currentStage != null && ballPhysics.CurrentBallState == BallState.Stopped && !IsPositionOnStage())
+            OnBallMissStage?.Invoke();
+    }
+
+    /// <summary>
+    /// Remembers the stage spot and the check id; the ball is set on its spot.
+    /// </summary>
+    public void Initialize(Vector3 position, Transform stageTransform, string id)
+    {
+        startPosition = position;
+        Id = id;
+        transform.position = position;
+    }
+
+    public void SetInitialPosition()
+    {
+        transform.position = startPosition;
+        ballPhysics.Stop();
+    }
+
+    public void AddToCameraTarget()
+    {
+        CameraFollower.Instance.AddTarget(transform);
+    }
+
+    public void SetNoForceTrajectory()
+    {
+        IsNoForceTrajectory = true;
+    }
+
+    public void SetCurrentStage(Stage stage)
+    {
+        currentStage = stage;
+    }
+
+    /// <summary>
+    /// True while the ball lies over its stage's ground plane (height ignored).
+    /// </summary>
+    public bool IsPositionOnStage()
+    {
+        if (currentStage == null)
+            return false;
+
+        var bounds = currentStage.PlaneBounds;
+        var position = transform.position;
+        return position.x >= bounds.min.x && position.x <= bounds.max.x &&
+               position.z >= bounds.min.z && position.z <= bounds.max.z;
+    }
+
+    /// <summary>
+    /// Kicks along the curve being aimed, facing direction; maxForce caps the ball's speed.
+    /// </summary>
+    public void AddForceToBall(Vector3 direction, float maxForce)
+    {
+        if (direction != Vector3.zero)
+            transform.rotation = Quaternion.LookRotation(direction);
+        ballPhysics.MaxSpeed = maxForce;
+        Shot(aimedCurve);
+    }
+
+    public void Remove()
+    {
+        Destroy(gameObject);
     }
 
     private void OnDisable()
@@ -63,9 +168,8 @@ public class Ball : MonoBehaviour
     {
         {
             trailTransform.gameObject.SetActive(true);
-            // The curve is assigned before StartPush so the push follows it.
-            ballPhysics.BezieCurve = curve;
-            ballPhysics.StartPush();
+            // The push follows the curve.
+            ballPhysics.Shot(curve);
             transform.localEulerAngles = startEulerAngles;
             trail.IsEnable = true;
             // Both trails are enabled. Visibility is decided separately by ChangeTrail.

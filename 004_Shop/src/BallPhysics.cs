@@ -22,6 +22,10 @@ public class BallPhysics : MonoBehaviour
     }
     public Vector3 Velocity => mainRigidbody.velocity;
     public Rigidbody MainRigidbody => mainRigidbody;
+    /// <summary>
+    /// Upper bound of the flight speed; 0 leaves it free.
+    /// </summary>
+    public float MaxSpeed { get; set; }
 
     [SerializeField] private Rigidbody mainRigidbody;
     [SerializeField] private SphereCollider sphereCollider;
@@ -103,6 +107,8 @@ public class BallPhysics : MonoBehaviour
         // Speed scales with distance, so for any nonzero distance neededTime is 1 /
         // speedCoefficient, e.g. 0.5 for a coefficient of 2, whatever the curve length.
         speed = distance * speedCoefficient;
+        if (MaxSpeed > 0f)
+            speed = Mathf.Min(speed, MaxSpeed);
         
         float tempNeededTime = distance / speed;
         neededTime = tempNeededTime;
@@ -146,6 +152,7 @@ public class BallPhysics : MonoBehaviour
         if (currentTime / neededTime >= 1f)
         {
             customPhysicsUpdate = null;
+            Stop();
             return;
         }
 
@@ -164,6 +171,20 @@ public class BallPhysics : MonoBehaviour
         StartMoveOnCurve(backCurve, curve.FirstPoint.position, curve.SecondPoint.position, curve.Offset);
 
         isBallStopped = false;
+        CurrentBallState = BallState.Flying;
+    }
+
+    /// <summary>
+    /// The ball comes to rest where it is and OnBallStopped is raised.
+    /// </summary>
+    public void Stop()
+    {
+        customPhysicsUpdate = null;
+        if (mainRigidbody != null)
+            mainRigidbody.velocity = Vector3.zero;
+        isBallStopped = true;
+        CurrentBallState = BallState.Stopped;
+        OnBallStopped?.Invoke();
     }
 
     public void SetBallOnNewStage(Stage stage)

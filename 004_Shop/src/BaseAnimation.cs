@@ -1,7 +1,6 @@
-using ValmeVex.ExtensionMethods;
+using System;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Base for snap-style show and hide. The early returns in Show and Hide end only the base method,
@@ -73,6 +72,54 @@ public abstract class BaseAnimation : MonoBehaviour
         {
             return;
         }
+    }
+
+    /// <summary>
+    /// Snaps to the start state, then tweens to the end state with the show settings.
+    /// </summary>
+    public void Play(Action onComplete)
+    {
+        ToStart();
+        PlayTween(CreateTween(true, ShowTime), ShowUiAnimationInfo, onComplete);
+    }
+
+    /// <summary>
+    /// Tweens from the current state back to the start state with the hide settings.
+    /// </summary>
+    public void Reverse(Action onComplete)
+    {
+        PlayTween(CreateTween(false, HideTime), HideUiAnimationInfo, onComplete);
+    }
+
+    public void ToStart()
+    {
+        Show();
+    }
+
+    public void ToEnd()
+    {
+        Hide();
+    }
+
+    /// <summary>
+    /// Logs the timing settings; a missing settings object throws here.
+    /// </summary>
+    public void FillDebugMoveParameters()
+    {
+        Debug.Log(name + " show " + ShowTime + " hide " + HideTime);
+    }
+
+    /// <summary>
+    /// The tween to the end state (toEnd) or back to the start state.
+    /// </summary>
+    protected abstract Tween CreateTween(bool toEnd, float time);
+
+    private void PlayTween(Tween tween, UiAnimationInfo animationInfo, Action onComplete)
+    {
+        DOTween.Kill(gameObject);
+        SetInfo(tween, animationInfo);
+        tween.SetId(gameObject);
+        tween.OnComplete(() => onComplete?.Invoke());
     }
 
     private void OnDestroy()

@@ -48,16 +48,32 @@ public class BezieControll : MonoBehaviour, IDragHandler, IBeginDragHandler, IEn
     private bool isDragStarted = false;
 
     private Vector2 resolution;
+    private Vector3? stablePointOffset;
+
+    /// <summary>
+    /// How hard the current drag pulls, 0 at the centre of the screen.
+    /// </summary>
+    public float Intensity { get; private set; }
 
     private void Awake()
     {
         // Captured once, so later screen size changes are not seen.
         resolution = new Vector2(Screen.width, Screen.height);
+        LevelManager.OnLevelCreated += LevelManager_OnLevelCreated;
+        Level.OnNextStageReady += LevelOnNextStageReady;
+        Level.OnBallCreated += Level_OnBallCreated;
     }
 
     private void OnDestroy()
     {
-        
+        LevelManager.OnLevelCreated -= LevelManager_OnLevelCreated;
+        Level.OnNextStageReady -= LevelOnNextStageReady;
+        Level.OnBallCreated -= Level_OnBallCreated;
+    }
+
+    private void Level_OnBallCreated(Ball ball)
+    {
+        ballTransform = ball.transform;
     }
 
     public void OnDrag(PointerEventData eventData)
@@ -80,6 +96,7 @@ public class BezieControll : MonoBehaviour, IDragHandler, IBeginDragHandler, IEn
         float currentCoefficient = xOffset / maxXOffset;
 
         currentCoefficient = Mathf.Abs(currentCoefficient);
+        Intensity = currentCoefficient;
 
         // Near the centre, the coefficient is pulled 10% toward 0.5.
         if (Mathf.Abs(xOffset) <= 0.01f)
@@ -152,11 +169,27 @@ public class BezieControll : MonoBehaviour, IDragHandler, IBeginDragHandler, IEn
     private void LevelManager_OnLevelCreated(List<Stage> stages)
     {
         // stages must hold at least one stage.
-        ballPosition = stages[0].Ball.StartBallTransform.position;
+        ballPosition = stages[0].BallPosition;
     }
 
     private void LevelOnNextStageReady(Stage stage)
     {
+        TryChangeBezieCurve(stage);
+        KeepStablePointAtStage(stage);
+    }
+
+    /// <summary>
+    /// The curve's stable point keeps the place it has beside the first stage's ball spot, so a
+    /// drag aims alike on every stage.
+    /// </summary>
+    private void KeepStablePointAtStage(Stage stage)
+    {
+        if (stage == null || currentBezieCurve == null || currentBezieCurve.StablePosition1 == null)
+            return;
+
+        if (stablePointOffset == null)
+            stablePointOffset = currentBezieCurve.StablePosition1.position - stage.BallPosition;
+        currentBezieCurve.StablePosition1.position = stage.BallPosition + stablePointOffset.Value;
     }
 
     /// <summary>
@@ -165,7 +198,7 @@ public class BezieControll : MonoBehaviour, IDragHandler, IBeginDragHandler, IEn
     /// </summary>
     private void TryChangeBezieCurve(Stage stage)
     {
-        if (stage.Level.GetType() == typeof(BonusLevel))
+        if (stage is BonusStage)
         {
             var bezieCurves = transform.GetComponents<BezieCurve>();
 
@@ -188,12 +221,14 @@ public class BezieControll : MonoBehaviour, IDragHandler, IBeginDragHandler, IEn
         else
         {
             var bezieCurves = transform.GetComponents<BezieCurve>();
+            // A usual-sequence challenge has its own curve.
+            var curveType = stage is UsualSequenceChallenge ? typeof(UsualSequenceChallengeCurve) : typeof(UsualBezieCurve);
 
             foreach (var curve in bezieCurves)
             {
-                if (curve.GetType() == typeof(UsualBezieCurve))
+                if (curve.GetType() == curveType)
                 {
-                    currentBezieCurve = bezieCurve;
+                    currentBezieCurve = stage is UsualSequenceChallenge ? usualSequenceChallengeCurve : bezieCurve;
                     startBezieCurve = currentBezieCurve;
                     curve.enabled = true;
                 }

@@ -45,7 +45,7 @@ public class BonusGoalAnnouncer : BaseAnnouncer
     {
         // Shown amount is coins times BonusCoinWin. For example, 3 coins at 10 each show 30
         // between the plus and coin keys.
-        coinsText.text = Keys.COIN_PLUS_CHAR_KEY + count * ServiceLocator.Get<SettingsGetter>().Settings.BonusCoinWin + Keys.COIN_CHAR_KEY;
+        coinsText.text = Keys.COIN_PLUS_CHAR_KEY + count * SettingsGetter.Instance.Settings.BonusCoinWin + Keys.COIN_CHAR_KEY;
     }
 
     public override void Show(bool isImmediately = false)

@@ -27,13 +27,13 @@ public class BonusLevelStages : StagesBar
     public override void SubscribeOnEvents()
     {
         base.SubscribeOnEvents();
-        Stage.ShotEvent += BonusStageOnShot;
+        BonusStage.OnShot += BonusStageOnShot;
     }
 
     public override void UnsubscribeOnEvents()
     {
         base.UnsubscribeOnEvents();
-        Stage.ShotEvent -= BonusStageOnShot;
+        BonusStage.OnShot -= BonusStageOnShot;
     }
 
     /// <summary>

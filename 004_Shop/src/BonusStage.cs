@@ -27,9 +27,9 @@ public class BonusStage : Stage
 		_visuals.SetActive(false);
 	}
 
-	private void OnDestroy()
+	protected override void OnDestroy()
 	{
-		OnGoal -= FootballGoals_OnGoal;
+		base.OnDestroy();
 		// Unity's null check, since the ball may be destroyed before this stage.
 		if ((bool)ball)
 		{
@@ -110,7 +110,7 @@ public class BonusStage : Stage
 		{
 			base.State = WorldPartState.Complete;
 			LevelCompletedHandler.OnWorldPartPassed(this);
-			OnStageCompleted();
+			StageCompleted();
 		}
 	}
 }

@@ -13,7 +13,7 @@ public class ButtonTaptic : MonoBehaviour
         // instance.
         GetComponent<Button>().onClick.AddListener(() =>
         {
-            AudioManager.Instance?.OnClick();
+            SoundManger.Instance?.PlayButton();
             OnAnyButtonClick?.Invoke();
         });
     }

@@ -47,6 +47,11 @@ public class BuyHumanPopup : BasePopup
     private float timeToHide;
     private SkinWindowDrawer skinWindowDrawer;
     private BuyHumanPopupInfo buyHumanPopupInfo;
+
+    /// <summary>
+    /// Runs when the popup has hidden.
+    /// </summary>
+    public Action ContinueScript;
     
     private void Awake()
     {
@@ -63,7 +68,7 @@ public class BuyHumanPopup : BasePopup
 
             // The idle win effect stops as soon as Buy returns true. The callback drives the rest
             // and may run later.
-            if (coolShop.Buy(success =>
+            if (coolShop.Buy(bouthItem, success =>
             {
                 // The result can arrive after the popup was hidden. No tweens start on an inactive
                 // popup.
@@ -102,8 +107,8 @@ public class BuyHumanPopup : BasePopup
                             // The drawer is shown at 70% of its prefab scale.
                             skinWindowDrawer.transform.localScale = new Vector2(0.7f, 0.7f);
                             skinWindowDrawer.Draw(
-                                    Profile.NextRandomBall,
-                                    Profile.NextRandomHuman);
+                                    Profile.Inst.NextRandomBall,
+                                    Profile.Inst.NextRandomHuman);
 
                             coinIdleEffect.SetParticleState(false);
                         }
@@ -212,14 +217,34 @@ public class BuyHumanPopup : BasePopup
         CancelInvoke();
     }
 
+    /// <summary>
+    /// Shows the popup offering the first item for coins.
+    /// </summary>
+    public void Setup(IShopItem[] items)
+    {
+        Show(new BuyHumanPopupInfo
+        {
+            PlashkaInfo = new PlashkaInfo { Type = RewardType.Coins, ShopItem = items[0] },
+            TimeToHide = delayForShow
+        }, ContinueScript);
+    }
+
+    /// <summary>
+    /// Closes the popup as skipped.
+    /// </summary>
+    private void DoSkip()
+    {
+        OnSkip();
+        Hide();
+    }
+
     private void FindObject()
     {
         // Only Coins rewards get a shop and the UNLOCK term. Other types keep the prefab text and
         // any shop left from an earlier show.
         if (buyHumanPopupInfo.PlashkaInfo.Type == RewardType.Coins)
         {
-            coolShop = new CoinsShop(new CoolShopCollect(),
-                        new CoolShopWallet(), coolShopSettings);
+            coolShop = ServiceLocator.Get<IShop>();
 
             buyTextLocalize.SetTerm(BUY_WITH_COINS_TERM);
             buyTextLocalize.GetComponent<Shadow>().enabled = false;

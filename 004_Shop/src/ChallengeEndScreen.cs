@@ -1,22 +1,14 @@
-using Evrora;
 using Prinomex;
-using App.Scripts.Foundation.Services;
 using DG.Tweening;
+using I2.Loc;
 using Services;
 using Ui.Screens;
 using Ui.Screens.Shop;
-using Services.ObjectPool;
-using Services.ObjectPool.Internal;
-using Services.Sounds;
 using Services.Economic;
 using Services.Economic.Parameters;
-using Services.ResourceProvider;
 using Services.Tips;
-using Services.ABTest;
-using Services.Keys;
 using Shop;
 using Shop.CoolShop;
-using Stores.RandomChest;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -61,8 +53,8 @@ public class ChallengeEndScreen : EndScreen
 		coinsRewardText.text = screenReward.ToString();
 		coinAmount.text = screenReward.ToString();
 
-		claimButton.GetComponentInChildren<Text>().text = LocalizationService.GetText(LocalizationCategory.INTERFACE, "ENDSCREEN_CLAIM");
-		claimX5Button.GetComponentInChildren<Text>().text = LocalizationService.GetText(LocalizationCategory.INTERFACE, "ENDSCREEN_CLAIM");
+		claimButton.GetComponentInChildren<Text>().text = LocalizationManager.GetTranslation("ENDSCREEN_CLAIM");
+		claimX5Button.GetComponentInChildren<Text>().text = LocalizationManager.GetTranslation("ENDSCREEN_CLAIM");
 	}
 
 	private void FillPrizeInfo(ChallengeRewardInfo challengeRewardInfo)
@@ -85,9 +77,9 @@ public class ChallengeEndScreen : EndScreen
 		if (coolShopSettings.isChallengeSkinEnabled)
 		{
 			// Finds the shop good named by challengeSkinName, then offers every shop item whose
-			// price equals that good's Currency.
-			CoolShopGoods.CoolShopGood neededShopGood = coolShopSettings.coolShopGoods.goodsList.Find((CoolShopGoods.CoolShopGood value) => value.coolShopGoodData.itemName == coolShopSettings.challengeSkinName);
-			List<IShopItem> matchedItemList = coolShop.GetItemsByCondition((IShopItem value) => value.GetPrice() == neededShopGood.Currency);
+			// price equals that good's Price.
+			CoolShopGoods.CoolShopGood neededShopGood = coolShopSettings.CoolShopGoods.Goods.Find((CoolShopGoods.CoolShopGood value) => value.Name == coolShopSettings.challengeSkinName);
+			List<IShopItem> matchedItemList = coolShop.Goods.FindAll((IShopItem value) => value.GetPrice() == neededShopGood.Price);
 
 			// The skin window is created only when at least one item matches. Otherwise
 			// skinWindowDrawer stays null.

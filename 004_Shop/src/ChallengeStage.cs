@@ -8,6 +8,9 @@ public class ChallengeStage : Stage
 
 	private bool isEventSend;
 
+	[SerializeField]
+	private TrampolineChecker stageCheckerOnTrampoline;
+
 	protected bool isShot;
 
 	public static event Action<int> OnShotsCountChanged;
@@ -33,8 +36,8 @@ public class ChallengeStage : Stage
 		base.Awake();
 		DeadScreen.OnReborn += DeadScreenOnReborn;
 		_visuals.SetActive(false);
-		// Raises OnNeedResetLevel during Awake, so only handlers already subscribed hear it.
-		LevelOnBallOutOfBorder();
+		// A ball out of the level's borders asks for a reset.
+		Level.OnBallOutOfBorder += LevelOnBallOutOfBorder;
 	}
 
 	private void LevelOnBallOutOfBorder()
@@ -67,14 +70,15 @@ public class ChallengeStage : Stage
 		}
 	}
 
-	private void OnDestroy()
+	protected override void OnDestroy()
 	{
+		base.OnDestroy();
+		Level.OnBallOutOfBorder -= LevelOnBallOutOfBorder;
 		if ((bool)ball)
 		{
 			ball.BallPhysics.OnBallStopped -= BallPhysics_OnBallStopped;
-			ball.MoveHandler.OnBallMoveStardted -= Ball_OnShot;
+			Ball.OnShot -= Ball_OnShot;
 		}
-		OnGoal -= FootballGoals_OnGoal;
 		DeadScreen.OnReborn -= DeadScreenOnReborn;
 	}
 
@@ -82,7 +86,7 @@ public class ChallengeStage : Stage
 	{
 		base.SetBall(ball);
 		ball.BallPhysics.OnBallStopped += BallPhysics_OnBallStopped;
-		ball.MoveHandler.OnBallMoveStardted += Ball_OnShot;
+		Ball.OnShot += Ball_OnShot;
 	}
 
 	protected virtual void BallPhysics_OnBallStopped()
@@ -108,7 +112,7 @@ public class ChallengeStage : Stage
 		// Only exactly zero completes. Subclasses override this with their own rule.
 		if (shotCount == 0)
 		{
-			OnStageCompleted();
+			StageCompleted();
 		}
 	}
 

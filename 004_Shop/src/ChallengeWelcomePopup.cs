@@ -99,6 +99,19 @@ public class ChallengeWelcomePopup : BasePopup
         });
     }
 
+    /// <summary>
+    /// Shows the prize of the challenge the info names.
+    /// </summary>
+    public override void Show(object info = null, Action hidedCallback = null)
+    {
+        base.Show(info, hidedCallback);
+
+        if (info is ChallengeRewardInfo challengeRewardInfo)
+        {
+            FindObject(challengeRewardInfo);
+        }
+    }
+
     public override void Hide()
     {
         base.Hide();
@@ -207,6 +220,6 @@ public class ChallengeWelcomePopup : BasePopup
         }
 
         // A fresh shop is built on every call.
-        coolShop = new CoinsShop(new CoolShopCollect(), new CoolShopWallet(), coolShopSettings);
+        coolShop = ServiceLocator.Get<IShop>();
     }
 }

@@ -12,7 +12,14 @@ public class ChooseShopButton : MonoBehaviour
     [SerializeField] private float activeYPosition;
     [SerializeField] private float defaultYPosition;
     [SerializeField] private AnimationInfo animationInfo;
+    [SerializeField] private bool isHumanButton;
     private RectTransform rectTransform;
+    private static ChooseShopButton selectedButton;
+
+    /// <summary>
+    /// Raised on a click with the tab the button stands for: true for Heroes, false for Balls.
+    /// </summary>
+    public event Action<bool> OnSelectCallback;
 
 
 
@@ -20,6 +27,20 @@ public class ChooseShopButton : MonoBehaviour
     {
         rectTransform = GetComponent<RectTransform>();
         animationInfo.Init(rectTransform);
+        AddListener(() => OnSelectCallback?.Invoke(isHumanButton));
+    }
+
+    /// <summary>
+    /// Highlights this tab and lowers the one highlighted before.
+    /// </summary>
+    public void Select()
+    {
+        if (selectedButton != null && selectedButton != this)
+        {
+            selectedButton.ActiveButton(false);
+        }
+        selectedButton = this;
+        ActiveButton(true);
     }
 
     /// <summary>

@@ -27,24 +27,24 @@ public class CloudParallax : MonoBehaviour
             // Each layer shifts on x by the camera's z advance times (1 - parallaxCoef). The width
             // terms cancel out. A 2-unit advance with a coefficient of 0.75 moves the layer 0.5
             // units.
-            var leftSide = layers[i].transform.position.x - layers[i].width / 2 +
+            var leftSide = layers[i].cloudLayer.position.x - layers[i].width / 2 +
                            (cameraTransform.position.z - lastCameraZPosition) *
-                           (1 - layers[i].parallaxCoef);
-            layers[i].transform.position = new Vector3(leftSide + layers[i].width / 2,
-                layers[i].transform.position.y,
-                layers[i].transform.position.z);
+                           (1 - layers[i].distanceCoefficient);
+            layers[i].cloudLayer.position = new Vector3(leftSide + layers[i].width / 2,
+                layers[i].cloudLayer.position.y,
+                layers[i].cloudLayer.position.z);
 
             // Images are shown when the layer is closer than fieldOfView + width in z, for example
             // 60 + 20 = 80. They are hidden beyond that. The flag makes SetActive run only when
             // the state changes.
-            if (layers[i].transform.position.z - cameraTransform.position.z <
+            if (layers[i].cloudLayer.position.z - cameraTransform.position.z <
                 cameraTransform.GetComponent<Camera>().fieldOfView + layers[i].width && layers[i].invisible)
             {
                 layers[i].invisible = false;
                 layers[i].image1.gameObject.SetActive(true);
                 layers[i].image2.gameObject.SetActive(true);
             }
-            else if (layers[i].transform.position.z - cameraTransform.position.z >
+            else if (layers[i].cloudLayer.position.z - cameraTransform.position.z >
                      cameraTransform.GetComponent<Camera>().fieldOfView + layers[i].width && !layers[i].invisible)
             {
                 layers[i].invisible = true;

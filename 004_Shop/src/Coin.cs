@@ -18,6 +18,8 @@ public class Coin : MonoBehaviour
 
 	public static event Action<Coin> OnCoinCollected;
 
+	public CoinStatus status;
+
 	public int AddedCoinsCount
 	{
 		get
@@ -28,14 +30,14 @@ public class Coin : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		MarketingAgingHandler component = other.GetComponent<MarketingAgingHandler>();
-		// Custom skins never collect. The flag blocks repeat triggers, because Destroy only takes
+		Ball component = other.GetComponent<Ball>();
+		// Only the ball collects. The flag blocks repeat triggers, because Destroy only takes
 		// effect at the end of the frame.
-		if ((bool)component && !component.SkinRoot.RootSkin.IsCustomSkin && !isCoinsCollected)
+		if ((bool)component && !isCoinsCollected)
 		{
-			if (ScoreManager.Instance != null)
+			if (CurrencyWalletModel.Instance != null)
 			{
-				ScoreManager.Instance.AddCoins(addedCoinsCount);
+				CurrencyWalletModel.Instance.AddCoins(Currency.Hard, addedCoinsCount);
 			}
 			if ((bool)collisionEffectPrefab)
 			{
@@ -43,9 +45,10 @@ public class Coin : MonoBehaviour
 				// The effect object removes itself after its own Duration.
 				UnityEngine.Object.Destroy(effectHandler.gameObject, effectHandler.Duration);
 			}
-			SoundManager.PlaySound(Sound.CoinCollected);
-			HapticManager.ImpactMedium();
+			SoundManger.Instance?.Play(GameSoundType.CoinCollect);
+			Taptic.TryPlay(MoreMountains.NiceVibrations.HapticTypes.MediumImpact);
 			isCoinsCollected = true;
+			status = CoinStatus.fly;
 			if (OnCoinsCollected != null)
 			{
 				OnCoinsCollected(this);

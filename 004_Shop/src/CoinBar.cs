@@ -1,4 +1,5 @@
 using System;
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -58,6 +59,8 @@ public class CoinBar : MonoBehaviour
     // Use this for initialization
     private void Start()
     {        
+        beginXPosition = animationTransform.localPosition.x + xOffset;
+        showHideId = "coin_bar_show_hide_" + GetInstanceID();
         coinText.text = CoinsCount.ToString();
         // Profile.Inst outlives this bar, so the handler is removed again in OnDestroy.
         Profile.Inst.OnWalletUpdated += UserProfileModel_OnWalletUpdated;
@@ -72,25 +75,36 @@ public class CoinBar : MonoBehaviour
     {
         gameObject.SetActive(true);
 
-        var hideParams = showHideAnimationInfo.ToParams();
-        // MoveFrom places the transform at this local X and tweens it back to where it stands now.
-        hideParams.Add(iT.MoveFrom.X, beginXPosition);
-        hideParams.Add(iT.MoveFrom.LocalSpace, true);
-
-        // The coin image scale is reset to beginScale only once the slide-in ends.
-        hideParams.Add(iT.MoveFrom.OnComplete, (Action)(() =>
-        {
-            coinImage.rectTransform.localScale = Vector3.one * beginScale;
-        }));
-
-        // The name tag lets this tween be found by showHideId.
-        hideParams.Add(iT.MoveFrom.Name, showHideId);
-
-        iTween.MoveFrom(animationTransform.gameObject, hideParams);
+        // From places the transform at this local X and tweens it back to where it stands now.
+        DOTween.Kill(showHideId);
+        animationTransform.DOLocalMoveX(beginXPosition, showHideAnimationInfo.Time).From()
+            .SetDelay(showHideAnimationInfo.Delay).SetEase(showHideAnimationInfo.Ease)
+            // The name tag lets this tween be found by showHideId.
+            .SetId(showHideId)
+            // The coin image scale is reset to beginScale only once the slide-in ends.
+            .OnComplete(() =>
+            {
+                coinImage.rectTransform.localScale = Vector3.one * beginScale;
+            });
     }
 
+    /// <summary>
+    /// Slides the bar out to its hidden X, then deactivates it; the bar's own X is kept for Show.
+    /// </summary>
     public void Hide()
     {
+        DOTween.Kill(showHideId);
+        float shownX = animationTransform.localPosition.x;
+        animationTransform.DOLocalMoveX(beginXPosition, showHideAnimationInfo.Time)
+            .SetEase(showHideAnimationInfo.Ease)
+            .SetId(showHideId)
+            .OnComplete(() =>
+            {
+                gameObject.SetActive(false);
+                var position = animationTransform.localPosition;
+                position.x = shownX;
+                animationTransform.localPosition = position;
+            });
     }
 
     private void UserProfileModel_OnWalletUpdated(Profile.ICurrency currency, float difference)

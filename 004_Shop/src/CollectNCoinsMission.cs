@@ -1,15 +1,16 @@
+using Profile;
 using UnityEngine;
 
 public class CollectNCoinsMission : BaseMission
 {
     private void Start()
     {
-        Game.UserProfileModel.OnWalletUpdated += UserProfileModelOnWalletUpdated;
+        Inst.OnWalletUpdated += UserProfileModelOnWalletUpdated;
     }
 
     private void OnDestroy()
     {
-        Game.UserProfileModel.OnWalletUpdated -= UserProfileModelOnWalletUpdated;
+        Inst.OnWalletUpdated -= UserProfileModelOnWalletUpdated;
     }
 
     private void UserProfileModelOnWalletUpdated(Profile.ICurrency currency, float difference)

@@ -10,15 +10,15 @@ public class CompleteLevelWithFirstTime : BaseMission
         // Open until the first level is created.
         canCompleteMission = true;
 
-        LevelManager.Get.OnLevelCreated += LevelManagerOnLevelCreated;
-        LevelManager.Get.OnLevelCompleted += LevelManagerOnLevelCompleted;
+        LevelManager.OnLevelCreated += LevelManagerOnLevelCreated;
+        LevelManager.OnLevelCompleted += LevelManagerOnLevelCompleted;
         DeadScreen.OnReborn += DeadScreenOnReborn;
     }
 
     private void OnDestroy()
     {
-        LevelManager.Get.OnLevelCreated -= LevelManagerOnLevelCreated;
-        LevelManager.Get.OnLevelCompleted -= LevelManagerOnLevelCompleted;
+        LevelManager.OnLevelCreated -= LevelManagerOnLevelCreated;
+        LevelManager.OnLevelCompleted -= LevelManagerOnLevelCompleted;
         DeadScreen.OnReborn -= DeadScreenOnReborn;
     }
 
@@ -26,7 +26,7 @@ public class CompleteLevelWithFirstTime : BaseMission
     {
         // Only CurrentLevel 1 keeps the chance open. Any other level closes it until the next
         // level is created.
-        bool isCanCompleteMission = LevelManager.Get.CurrentLevel == 1;
+        bool isCanCompleteMission = StateController.GetCurrentLevel(LevelType.Main) == 1;
         canCompleteMission = isCanCompleteMission;
     }
 

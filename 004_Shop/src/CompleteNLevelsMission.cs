@@ -4,12 +4,12 @@ public class CompleteNLevelsMission : BaseMission
 {
     private void Start()
     {
-        LevelManager.Get.OnLevelCompleted += LevelManagerOnLevelCompleted;
+        LevelManager.OnLevelCompleted += LevelManagerOnLevelCompleted;
     }
 
     private void OnDestroy()
     {
-        LevelManager.Get.OnLevelCompleted -= LevelManagerOnLevelCompleted;
+        LevelManager.OnLevelCompleted -= LevelManagerOnLevelCompleted;
     }
 
     private void LevelManagerOnLevelCompleted(LevelType type)

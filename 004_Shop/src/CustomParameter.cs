@@ -9,6 +9,30 @@ public class CustomParameter
 
   public string key;
 
+  public CustomParameter()
+  {
+  }
+
+  /// <summary>
+  /// Numbers are kept as doubleValue, anything else as its text.
+  /// </summary>
+  public CustomParameter(string name, object value)
+  {
+    key = name;
+    if ( value is int || value is long || value is float || value is double )
+    {
+      doubleValue = System.Convert.ToDouble(value);
+    }
+    else
+    {
+      stringValue = value?.ToString();
+    }
+  }
+
+  public string name => key;
+
+  public object value => Value;
+
   public object Value {
     get
     {

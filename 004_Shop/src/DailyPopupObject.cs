@@ -29,7 +29,7 @@ public class DailyPopupObject : MonoBehaviour
     [SerializeField] private GameObject giftPrize;
     [SerializeField] private GameObject coinPrize;
     [SerializeField] private Text coinText;
-    [SerializeField] private DailyReward dailyReward;
+    [SerializeField] private DailyRewardView dailyReward;
     [Header("Effects")]
     [SerializeField] private EffectHandler collectCoinEffect;
     [SerializeField] private Transform collectEffectTransform;
@@ -42,6 +42,7 @@ public class DailyPopupObject : MonoBehaviour
     private IShopItem item;
     private Profile.InventoryType inventoryType;
     private int coinCount;
+    private string rewardId;
 
     private bool isGiftReward;
 
@@ -80,6 +81,7 @@ public class DailyPopupObject : MonoBehaviour
             DailyReward.RewardInfos.Count - number - 1]);
 
         dayText.text = DayText;
+        daysInGame = PlayerPrefs.GetInt(ShopTestLogic.SHOP_DAY, 0);
 
         // For example, with DAY_COUNT 7 and daysInGame 9, day 2 is current. Cells past it keep
         // their default look.
@@ -173,6 +175,7 @@ public class DailyPopupObject : MonoBehaviour
         }
 
         bool isSkinReward = dailyRewardInfo.Reward.Type is RewardType.Ball or RewardType.Human;
+        rewardId = dailyRewardInfo.Reward.Name;
 
         ballPrize.SetActive(dailyRewardInfo.Reward.Type is RewardType.Ball);
         humanPrize.SetActive(dailyRewardInfo.Reward.Type is RewardType.Human);
@@ -222,7 +225,7 @@ public class DailyPopupObject : MonoBehaviour
 
                         humanPrize.SetActive(true);
 
-                        Player.Profile.StartShopHumanSequence();
+                        Profile.Inst.GiveItem(new Profile.Item(rewardId, Profile.InventoryType.Human));
                     }
 
                     break;
@@ -237,7 +240,7 @@ public class DailyPopupObject : MonoBehaviour
 
                         ballPrize.SetActive(true);
 
-                        Player.Profile.StartShopBallSequence();
+                        Profile.Inst.GiveItem(new Profile.Item(rewardId, Profile.InventoryType.Ball));
                     }
 
                     break;
@@ -344,6 +347,7 @@ public class DailyPopupObject : MonoBehaviour
                 // The day advances only after the effect time. The new count is passed to
                 // SetLevel.
                 daysInGame++;
+                PlayerPrefs.SetInt(ShopTestLogic.SHOP_DAY, daysInGame);
                 CompanyAPI.GetInstance().firebase.Base.SetLevel(daysInGame);
 
                 callback?.Invoke();
@@ -360,8 +364,8 @@ public class DailyPopupObject : MonoBehaviour
             .AppendCallback(() =>
             {
                 // Adds one spin to the stored roulette count, starting from 0 when unset.
-                PlayerPrefs.SetInt(Profile.ROULETTE_SPIN_COUNT_NAME,
-                    PlayerPrefs.GetInt(Profile.ROULETTE_SPIN_COUNT_NAME, 0) + 1);
+                PlayerPrefs.SetInt(Profile.Inst.ROULETTE_SPIN_COUNT_NAME,
+                    PlayerPrefs.GetInt(Profile.Inst.ROULETTE_SPIN_COUNT_NAME, 0) + 1);
 
                 callback?.Invoke();
             });
@@ -371,11 +375,10 @@ public class DailyPopupObject : MonoBehaviour
     {
         collectSkinEffect.SetParticleState(false);
 
-        Sound.PlaySound(Sound.CoinCollectSound);
+        SoundManger.Instance?.Play(GameSoundType.CoinCollect);
 
-        // The balance is captured now and set to start + amount at the end, so coin changes made
-        // during the animation are overwritten.
-        int startValue = Player.Profile.Coins;
+        // The balance is captured now; the amount is added to the balance at the end.
+        int startValue = Profile.Inst.GetCurrentCurrency(Profile.CurrencyType.Coin);
         int addAmount = coinCount;
 
         int value = 0;
@@ -397,7 +400,7 @@ public class DailyPopupObject : MonoBehaviour
                     // the modulo divides by zero.
                     if (v % (int)(coinAnimationInfo.maxGainSkip / coinAnimationInfo.speed) == 0)
                     {
-                        Sound.PlaySound(Sound.CoinCollectSound);
+                        SoundManger.Instance?.Play(GameSoundType.CoinCollect);
                     }
                 }
 
@@ -409,10 +412,11 @@ public class DailyPopupObject : MonoBehaviour
             .AppendCallback(() =>
             {
                 daysInGame++;
+                PlayerPrefs.SetInt(ShopTestLogic.SHOP_DAY, daysInGame);
                 CompanyAPI.GetInstance().firebase.Base.SetLevel(daysInGame);
 
                 // Coins are credited only after the count and the wait have finished.
-                Player.Profile.Coins = startValue + addAmount;
+                Profile.Inst.AddCoins(addAmount);
 
                 callback?.Invoke();
             })

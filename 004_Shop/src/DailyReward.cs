@@ -11,4 +11,6 @@ public class DailyReward : ScriptableObject
     public int startCoinCount;
     public int additionalCoinCount;
 
+    public List<DailyRewardInfo> RewardInfos => dailyRewardInfos;
+
 }

@@ -1,23 +1,13 @@
 using System;
 using System.Collections;
-using Services.Ads;
-using Services.ActionHandling;
-using Services.Attribution;
 using DG.Tweening;
+using I2.Loc;
+using Profile;
 using Ui.Screens;
-using Services.Levels;
-using Services.ObjectPool;
-using Services.ObjectPool.Internal;
 using Services.Economic;
 using Services.Economic.Parameters;
-using Services.ResourceProvider;
-using Services.Save;
-using Services.Sounds;
 using Services.Tips;
-using Services.ABTest;
 using Shop.CoolShop;
-using Stores.ShopSKU;
-using Ui.Screens.DailyRewards;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -36,7 +26,7 @@ public class DeadScreen : BaseScreen
 	[SerializeField] private Text timerText;
 	[SerializeField] private Image timerImage;
 
-	private float timerTime;
+	[SerializeField] private float timerTime;
 	private float curveTime;
 	private float timerTimeTMP;
 	private bool isFirstPress;
@@ -59,7 +49,10 @@ public class DeadScreen : BaseScreen
 			coroutine = StartCoroutine(dieTimerCoroutine());
 		}
 
-		restartText.text = LocalizationService.GetText(LocalizationCategory.INTERFACE, "DEADSCREEN_RESTART");
+		restartText.text = LocalizationManager.GetTranslation("DEADSCREEN_RESTART");
+
+		continueButton.onClick.AddListener(Continue);
+		continueCircleButton.onClick.AddListener(Continue);
 	}
 
 	public override void Show(object screenInfo = null)
@@ -72,8 +65,8 @@ public class DeadScreen : BaseScreen
 		if (TipsService.CheckTip(TipsSKU.THERD_DEATH) && GameContext.Level == TipsService.THERD_DEATH_LEVEL)
 		{
 			ScreenService.ShowTip(
-				LocalizationService.GetText(LocalizationCategory.TIPS, "TIPS_THERD_TIP_LABAL"),
-				LocalizationService.GetText(LocalizationCategory.TIPS, "TIPS_THERD_TIP_TEXT"),
+				LocalizationManager.GetTranslation("TIPS_THERD_TIP_LABAL"),
+				LocalizationManager.GetTranslation("TIPS_THERD_TIP_TEXT"),
 				TipsSKU.THERD_DEATH
 			);
 		}
@@ -81,14 +74,19 @@ public class DeadScreen : BaseScreen
 		if (TipsService.CheckTip(TipsSKU.FOUTH_DEATH) && GameContext.Level == TipsService.FOUTH_DEATH_LEVEL)
 		{
 			ScreenService.ShowTip(
-				LocalizationService.GetText(LocalizationCategory.TIPS, "TIPS_FOUTH_TIP_LABAL"),
-				LocalizationService.GetText(LocalizationCategory.TIPS, "TIPS_FOUTH_TIP_TEXT"),
+				LocalizationManager.GetTranslation("TIPS_FOUTH_TIP_LABAL"),
+				LocalizationManager.GetTranslation("TIPS_FOUTH_TIP_TEXT"),
 				TipsSKU.FOUTH_DEATH
 			);
 		}
 	}
 
-	private void OnEnable() => restartButton.onClick.AddListener(() => OnRestart?.Invoke());
+	private void OnEnable()
+	{
+		// Listeners are replaced, so each enable leaves exactly one restart listener.
+		restartButton.onClick.RemoveAllListeners();
+		restartButton.onClick.AddListener(() => OnRestart?.Invoke());
+	}
 
 	private IEnumerator dieTimerCoroutine()
 	{
@@ -119,7 +117,7 @@ public class DeadScreen : BaseScreen
 
 			if (timerPersent <= 20 && !isPrecentChanged)
 			{
-				percentText.text = LocalizationService.GetText(LocalizationCategory.INTERFACE, "DEADSCREEN_PERSENT");
+				percentText.text = LocalizationManager.GetTranslation("DEADSCREEN_PERSENT");
 				isPrecentChanged = true;
 			}
 
@@ -179,6 +177,7 @@ public class DeadScreen : BaseScreen
 			continueButton.enabled = true;
 			isFirstPress = true;
 			continueCircleButton.enabled = true;
+			OnReborn?.Invoke();
 		});
 	}
 

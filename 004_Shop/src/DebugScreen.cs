@@ -1,26 +1,14 @@
 using System;
-using Services.Ads;
+using Common;
 using DG.Tweening;
+using Profile;
 using Services;
-using Services.Levels;
 using Ui.Screens;
-using Services.ObjectPool;
-using Services.ObjectPool.Internal;
 using Services.Economic;
 using Services.Economic.Parameters;
-using Services.ResourceProvider;
-using Services.Save;
-using Services.Sounds;
 using Services.Tips;
-using Services.ABTest;
-using Services.FortuneWheel;
-using Stores.RandomChest;
-using Ui.Screens.DailyRewards;
 using UnityEngine;
 using UnityEngine.UI;
-using Services.Keys;
-using Assets.Scripts.Services.Ads.Applovin;
-using Services.Analytics;
 
 /// <summary>
 /// Developer screen. Every control is wired once in Start.
@@ -72,7 +60,7 @@ public class DebugScreen : BaseScreen
 			// Bumps the stored video count from keysService, or starts it at 1 when the key is
 			// absent, before notifying OnAddKey.
 			if (PlayerPrefs.HasKey("countKeyWatchVideoForChest"))
-				PlayerPrefs.SetInt("countKeyWatchVideoForChest", keysService.VideosWatchedCount + 1);
+				PlayerPrefs.SetInt("countKeyWatchVideoForChest", PlayerPrefs.GetInt("countKeyWatchVideoForChest") + 1);
 			else
 				PlayerPrefs.SetInt("countKeyWatchVideoForChest", 1);
 			OnAddKey?.Invoke();
@@ -82,25 +70,18 @@ public class DebugScreen : BaseScreen
 		{
 			// The amount is parsed three times. A bad entry throws at the analytics call, before
 			// any coins are added.
-			analyticsService.OnResourceSpent(CurrencyType.Coin, Int32.Parse(coinAmount.text), "BuySomething", "Hats", "CoolHat"/*itemID*/);
-			PlayerData.I.coins += Int32.Parse(coinAmount.text);
-			// coins and coinsWallet both grow by the same amount, and the views are then
-			// refreshed.
-			PlayerData.I.coinsWallet += Int32.Parse(coinAmount.text);
-			coinsView.Show();
+			AnalyticsManager.Instance.OnResourceSpent(CurrencyType.Coin, Int32.Parse(coinAmount.text), "BuySomething", "Hats", "CoolHat"/*itemID*/);
+			// The wallet grows by the amount, and the views are then refreshed.
+			Inst.AddCoins(Int32.Parse(coinAmount.text));
+			UiManager.Instance.NeedShowCoinBar();
 			selectShopDrawer.SetVisibility();
 		}));
 
 		showTestPopupButton.onClick.AddListener((delegate
 		{
 			var typeValue = testPopupDropDown.captionText.text;
-			// The dropdown caption must match a prefab key suffix, for example "TestPopUp" plus
-			// the caption.
-			var testPopUP = screenPrefabs[$"TestPopUp{typeValue}"];
-			// This changes the prefab entry itself, so the setting carries over to later shows.
-			testPopUP.objectSettings.isPersistentScreen = false;
-			var screenInstance = screenService.ShowScreen(testPopUP);
-			screenInstance.Show(new MenuScreen.ScreenInfo(Skin.SKIN_EASY));
+			// The dropdown caption must name a PopupType, for example "GameKey".
+			PopupManager.Instance.SHOW_TEST_POPUP((PopupType)Enum.Parse(typeof(PopupType), typeValue));
 		}));
 		isAllOpen.onValueChanged.AddListener((bool type) => debugService.debugData.isAllOpen = type);
 

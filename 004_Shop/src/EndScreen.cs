@@ -1,53 +1,6 @@
 using System;
 using DG.Tweening;
-using Services.Analytics;
-using Services.Levels.Info;
-using Evrora.MiniGame.Chain;
-using Services.ABTest;
-using Services.Ads;
-using Services.ActionHandling;
-using Services.Attribution;
-using Services.Economic;
-using Services.Economic.Parameters;
-using Services.GameTime;
-using Services.Location;
-using Services.ObjectPool;
-using Services.ObjectPool.Internal;
-using Services.Promotions;
-using Services.RealMoneyOffers;
-using Services.ResourceProvider;
-using Services.Save;
-using Services.MuzzleMoney;
-using Services.Scratcher;
-using Services.Sounds;
-using Services.Tips;
-using ServiceLocator;
-using Services.Shop;
-using Services.InappFactory;
-using Services.Keys;
-using Services.Promotions.ScratcherPromos;
-using Services.Sale;
-using Services.CustomSales;
-using Services.Ads.Applovin.Fullscreen;
-using Services.Ads.InterRewarded;
-using Services.Promotions.BannerOffers;
-using Services.Promotions.BoostPromos;
-using Services.Tournament;
-using Services.Tournament.TournamentLeaderboard;
-using Services.Tournament.TournamentStates;
 using Shop.CoolShop;
-using Stores.RandomChest;
-using Stores.ShopSKU;
-using Stores.Sku;
-using Stores.Sku.Conditions;
-using Ui.Screens.DailyRewards;
-using Ui.Statusbar;
-using UiScreens.RateUs;
-using Services.DailyTask;
-using Services.DailyTask.DailyTaskDataProvider;
-using Services.DailyTask.DailyTaskView;
-using Services.Shop.States;
-using Stores.Economic.OfferTriggers;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -128,8 +81,9 @@ public class EndScreen : BaseScreen
 	/// </summary>
 	protected void StartCoinAnimation(Action callback)
 	{
-		
-		topPanel.PlayCoinAnimation(new Vector2(), screenReward);
+		// The coins fly from the reward label into the balance; callback runs when they landed.
+		UiManager.Instance.StartCoroutine(UiManager.Instance.StartCoinAnimation(
+			new CoinAnimationInfo(coinsRewardText.transform.position, GameSoundType.CoinCollect), screenReward, callback, null));
 	}
 
 	/// <summary>

@@ -5,4 +5,6 @@ public class EndScreenInfo
 {
     public int coinsCount;
     public int coinMultiplier;
+    public string skinName;
+    public int challengeScore;
 }

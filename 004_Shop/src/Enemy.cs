@@ -27,26 +27,74 @@ public class Enemy : MonoBehaviour
 	private GoalKeeperAnimation goalKeeperAnimation;
 	private HumanInfo currentHumanInfo;
 	private Collider[] groundOverlapResults;
-	private bool IsFlamingoAvailable => false;
-	public Ragdoll Ragdoll => null;
-	public EnemyAnimation EnemyAnimation => null;
+	private bool IsFlamingoAvailable => isForceFlamingo || (isFlamingoAvailable && isStageFlamingoAvailable);
+	public Ragdoll Ragdoll => ragdoll;
+	public EnemyAnimation EnemyAnimation => enemyAnimation;
+	private IAnimation CurrentAnimation => goalKeeperAnimation != null ? (IAnimation)goalKeeperAnimation : enemyAnimation;
 	private void Awake()
 	{
+		ragdoll = GetComponentInChildren<Ragdoll>();
+		enemyAnimation = GetComponent<EnemyAnimation>();
+		goalKeeperAnimation = GetComponent<GoalKeeperAnimation>();
+		groundOverlapResults = new Collider[4];
+		var profile = ProfilesFacade.Instance.Profile;
+		if (profile != null)
+			profile.OnHumanSkinUpdated += UserProfileModel_OnSkinUpdated;
 	}
+	/// <summary>
+	/// A knocked-down enemy stops animating and shows its ragdoll emoji.
+	/// </summary>
 	private void RagdollOnRagdollEnable()
 	{
+		CurrentAnimation?.DisableAnimation();
+		currentHumanInfo?.TryShowEmoji(EmojiShowType.OnRagdoll);
 	}
 	private void Start()
 	{
+		CreateHuman();
+		if (ragdoll != null)
+			ragdoll.OnRagdollEnable += RagdollOnRagdollEnable;
 	}
 	private void OnDestroy()
 	{
+		if (ragdoll != null)
+			ragdoll.OnRagdollEnable -= RagdollOnRagdollEnable;
+		var profile = ProfilesFacade.Instance.Profile;
+		if (profile != null)
+			profile.OnHumanSkinUpdated -= UserProfileModel_OnSkinUpdated;
 	}
+	/// <summary>
+	/// Builds the enemy's human (the test one, else the content's) in enemy colours and lets its
+	/// animator drive the enemy or goalkeeper animation. Without a human the animation stays off.
+	/// </summary>
 	private void CreateHuman()
 	{
+		if (currentHumanInfo != null)
+			Destroy(currentHumanInfo.gameObject);
+		var content = LevelManager.Instance != null ? LevelManager.Instance.Content : null;
+		var humanPrefab = testHumanInfo != null ? testHumanInfo : (content != null ? content.GetHuman() : null);
+		var animation = CurrentAnimation;
+		if (humanPrefab == null)
+		{
+			animation?.DisableAnimation();
+			return;
+		}
+		currentHumanInfo = Instantiate(humanPrefab, transform);
+		currentHumanInfo.CreateHuman(false, IsFlamingoAvailable, isCosmosHatAvailable, true);
+		if (animation == null || currentHumanInfo.animator == null)
+		{
+			animation?.DisableAnimation();
+			return;
+		}
+		animation.SetAnimator(currentHumanInfo.animator);
+		if (enemyAnimation != null && currentHumanInfo.enemyAnimationEvent != null)
+			enemyAnimation.SetEnemyAnimationEvent(currentHumanInfo.enemyAnimationEvent);
+		animation.EnableAnimation();
+		animation.Play();
 	}
 	private void UserProfileModel_OnSkinUpdated(string skinID)
 	{
+		CreateHuman();
 	}
 	/// <summary>
 	/// These three show the matching emoji type. They do nothing while no HumanInfo is assigned,
@@ -54,20 +102,35 @@ public class Enemy : MonoBehaviour
 	/// </summary>
 	public void ShowEmojiOnGoal()
 	{
-		currentHumanInfo?.TryShowEmoji(EmojiShowType.Goal);
+		currentHumanInfo?.TryShowEmoji(EmojiShowType.OnGoal);
 	}
 	public void ShowOnNewStage()
 	{
-		currentHumanInfo?.TryShowEmoji(EmojiShowType.NewStage);
+		currentHumanInfo?.TryShowEmoji(EmojiShowType.OnNewStage);
 	}
 	public void ShowOnTarget()
 	{
-		currentHumanInfo?.TryShowEmoji(EmojiShowType.Target);
+		currentHumanInfo?.TryShowEmoji(EmojiShowType.OnTarget);
+	}
+	/// <summary>
+	/// A copy of this enemy's settings on a new object; its human is built on Start.
+	/// </summary>
+	public Enemy Copy()
+	{
+		return Instantiate(this, transform.parent);
 	}
 	private void OnDrawGizmos()
 	{
+		Gizmos.DrawWireSphere(transform.position + downHumanOffset, downHumanRadius);
 	}
+	/// <summary>
+	/// An enemy that must stand on the ground falls limp once it drops below it.
+	/// </summary>
 	private void Update()
 	{
+		if (!checkOnGround || ragdoll == null || ragdoll.IsRagdollEnabled)
+			return;
+		if ((transform.position + downHumanOffset).y < -downHumanRadius)
+			ragdoll.EnableRagdoll();
 	}
 }

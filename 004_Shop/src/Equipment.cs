@@ -31,8 +31,17 @@ public class Equipment : MonoBehaviour
 			mainRigidbody.velocity = vector;
 		}
 	}
+	/// <summary>
+	/// The first hit by the ball reports the ball's speed and position.
+	/// </summary>
 	private void OnCollisionEnter(Collision other)
 	{
+		if (wasBallCollision || other.gameObject.GetComponent<Ball>() == null)
+		{
+			return;
+		}
+		wasBallCollision = true;
+		OnBallCollision?.Invoke(other.relativeVelocity, other.transform.position);
 	}
 	public void Disable()
 	{

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Snaps the alpha of every child Graphic on show and hide.
+/// Snaps the alpha of every child Graphic on show and hide, and fades it on play and reverse.
 /// </summary>
 public class FadeAnimation : BaseAnimation
 {
@@ -48,6 +48,18 @@ public class FadeAnimation : BaseAnimation
             color.a = endAlpha;
             CallForAllGraphics(g => g.color = color);
         }
+    }
+
+    protected override Tween CreateTween(bool toEnd, float time)
+    {
+        float alpha = toEnd ? beginAlpha : endAlpha;
+        return DOTween.To(() => alpha, value =>
+        {
+            alpha = value;
+            var color = Color.white;
+            color.a = value;
+            CallForAllGraphics(g => g.color = color);
+        }, toEnd ? endAlpha : beginAlpha, time);
     }
 
     private void CallForAllGraphics(System.Action<Graphic> action)

@@ -5,5 +5,8 @@ public enum FillType
 {
     None,
     Half,
-    Full
+    Full,
+    UncompletedTask,
+    CompletedTask,
+    CompletedMission
 }

@@ -22,7 +22,7 @@ public class FootballGoal : MonoBehaviour
 	/// Latches on the first scoring ball so effects and OnGoal run once. Only ResetGoal clears it.
 	/// </summary>
 	private bool isGoal = false;
-	public Transform KeyTransform => null;
+	public Transform KeyTransform => keyTransform;
 	private void OnDestroy()
 	{
 		StopAllCoroutines();
@@ -43,8 +43,8 @@ public class FootballGoal : MonoBehaviour
 		if (!(component == null))
 		{
 			isGoal = true;
-			Haptics.TryPlay(MoreMountains.NiceVibrations.HapticTypes.Success);
-			Sound_UI.instance.PlayCompleted();
+			Taptic.TryPlay(MoreMountains.NiceVibrations.HapticTypes.Success);
+			SoundManger.Instance?.Play(GameSoundType.Goal);
 			if (goalBigEffectPrefab != null)
 			{
 				goalBigEffectPrefab.StartBigEffect(goalBigTransforms, goalBigEffectDelay);
@@ -71,6 +71,7 @@ public class FootballGoal : MonoBehaviour
 			}
 			// Falls back to the ball's position when no key transform is assigned.
 			Vector3 position = (keyTransform == null) ? component.transform.position : keyTransform.position;
+			OnAnnouncerGoal?.Invoke();
 			this.OnGoal?.Invoke(position);
 		}
 	}

@@ -28,13 +28,13 @@ public class GameKey : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		MarketingAgingHandler component = other.GetComponent<MarketingAgingHandler>();
-		if ((bool)component && !component.SkinRoot.RootSkin.IsCustomSkin && !isKeyCollected)
+		Ball component = other.GetComponent<Ball>();
+		if ((bool)component && !isKeyCollected)
 		{
 			// The key itself stays. Only the idle effect is swapped for the collect effect.
 			Object.Destroy(currentEffect.gameObject);
 			currentEffect = Object.Instantiate(collectEffect, collectEffectTransform.position, Quaternion.identity, collectEffectTransform);
-			SoundManager.PlaySound(Sound.KeyMetless);
+			SoundManger.Instance?.Play(GameSoundType.KeyCollect);
 			// Later triggers are ignored, so the sound and event happen once.
 			isKeyCollected = true;
 			if (this.OnGameKeyCollected != null)

@@ -1,5 +1,4 @@
 using System;
-using Analytics;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -39,7 +40,7 @@ public class GameScreen : BaseScreen
     {
         // These are static events, so they must be removed in OnDestroy, or a destroyed screen
         // keeps getting the calls.
-        Stage.OnBallDragChangedEvent += BezieControllOnBallDrag;
+        BezieControll.OnBallDrag += BezieControllOnBallDrag;
         Stage.OnCoinsCollected += StageOnCoinsCollected;
     }
 
@@ -48,6 +49,7 @@ public class GameScreen : BaseScreen
     {
         // The coin count is read once here; later wallet changes do not update it.
         coinAmount = Profile.Inst.GetCurrentCurrency(Profile.CurrencyType.Coin);
+        backChallegeButton.onClick.AddListener(() => OnChallengeClose?.Invoke());
 
         ActiveTutor();
     }
@@ -59,7 +61,7 @@ public class GameScreen : BaseScreen
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        Stage.OnBallDragChangedEvent -= BezieControllOnBallDrag;
+        BezieControll.OnBallDrag -= BezieControllOnBallDrag;
         Stage.OnCoinsCollected -= StageOnCoinsCollected;
     }
 
@@ -69,7 +71,7 @@ public class GameScreen : BaseScreen
 
     private void ActiveCloseButton()
     {
-        Timer.Schedule(this, 0.1f, () =>
+        DOVirtual.DelayedCall(0.1f, () =>
         {
             coinBar.gameObject.SetActive(false);
             backChallegeButton.gameObject.SetActive(false);

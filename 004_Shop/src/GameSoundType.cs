@@ -34,5 +34,6 @@ public enum GameSoundType
     OpenReward,
     ClaimReward,
     TrafficLightHit,
-    ButtonPress
+    ButtonPress,
+    KeyCollect
 }

@@ -54,44 +54,44 @@ public class Generator : MonoBehaviour
     /// </summary>
     private int LastCompletedStageType
     {
-        get => DataController.UserData.GetInt(LAST_STAGE_TYPE_NUMBER, -1);
-        set => DataController.UserData.SetInt(LAST_STAGE_TYPE_NUMBER, value);
+        get => PlayerPrefs.GetInt(LAST_STAGE_TYPE_NUMBER, -1);
+        set => PlayerPrefs.SetInt(LAST_STAGE_TYPE_NUMBER, value);
     }
     
     private int LastGeneratedStageType
     {
-        get => DataController.UserData.GetInt(LAST_GENERATED_WITHOUT_BONUS_STAGE_TYPE_NUMBER, -1);
-        set => DataController.UserData.SetInt(LAST_GENERATED_WITHOUT_BONUS_STAGE_TYPE_NUMBER, value);
+        get => PlayerPrefs.GetInt(LAST_GENERATED_WITHOUT_BONUS_STAGE_TYPE_NUMBER, -1);
+        set => PlayerPrefs.SetInt(LAST_GENERATED_WITHOUT_BONUS_STAGE_TYPE_NUMBER, value);
     }
     
     private int LastLevelWithCollectedGameKey
     {
-        get => DataController.UserData.GetInt(LAST_LEVEL_WITH_GAME_KEY, -1);
-        set => DataController.UserData.SetInt(LAST_LEVEL_WITH_GAME_KEY, value);
+        get => PlayerPrefs.GetInt(LAST_LEVEL_WITH_GAME_KEY, -1);
+        set => PlayerPrefs.SetInt(LAST_LEVEL_WITH_GAME_KEY, value);
     }
 
     private int LastStageNumberWithKey
     {
-        get => DataController.UserData.GetInt(LAST_STAGE_NUMBER_WITH_KEY);
-        set => DataController.UserData.SetInt(LAST_STAGE_NUMBER_WITH_KEY, value);
+        get => PlayerPrefs.GetInt(LAST_STAGE_NUMBER_WITH_KEY);
+        set => PlayerPrefs.SetInt(LAST_STAGE_NUMBER_WITH_KEY, value);
     }
 
     private int LastLevelNumberWithKey
     {
-        get => DataController.UserData.GetInt(LAST_LEVEL_NUMBER_WITH_KEY);
-        set => DataController.UserData.SetInt(LAST_LEVEL_NUMBER_WITH_KEY, value);
+        get => PlayerPrefs.GetInt(LAST_LEVEL_NUMBER_WITH_KEY);
+        set => PlayerPrefs.SetInt(LAST_LEVEL_NUMBER_WITH_KEY, value);
     }
     
     private int LastCompletedLevelNumberInSpecialEvent
     {
-        get => DataController.UserData.GetInt(LAST_SPECIAL_EVENT_LEVEL_NUMBER);
-        set => DataController.UserData.SetInt(LAST_SPECIAL_EVENT_LEVEL_NUMBER, value);
+        get => PlayerPrefs.GetInt(LAST_SPECIAL_EVENT_LEVEL_NUMBER);
+        set => PlayerPrefs.SetInt(LAST_SPECIAL_EVENT_LEVEL_NUMBER, value);
     }
     
     private int CompletedSpecialLevelsCount
     {
-        get => DataController.UserData.GetInt(COMPLETED_SPECIAL_LEVELS_COUNT);
-        set => DataController.UserData.SetInt(COMPLETED_SPECIAL_LEVELS_COUNT, value);
+        get => PlayerPrefs.GetInt(COMPLETED_SPECIAL_LEVELS_COUNT);
+        set => PlayerPrefs.SetInt(COMPLETED_SPECIAL_LEVELS_COUNT, value);
     }
     
     [SerializeField] private List<Stage> TESTLEVELS;
@@ -122,6 +122,81 @@ public class Generator : MonoBehaviour
     private int nextLevelNumber;
     private Dictionary<string, Stage> loadedPrefabs;
     private List<string> earlierGeneratedStages;
+    private LevelType lastLevelType;
+    private int currentLevelNumber;
+    private int loseLevelNumber;
+    private MeshFilter groundMeshFilter;
+
+    /// <summary>
+    /// Number of the level built last, and its index counted from 0.
+    /// </summary>
+    public int CurrentLevelNumber => currentLevelNumber;
+    public int CurrentLevelIndex => Mathf.Max(0, currentLevelNumber - 1);
+    public int LoseLevelIndex => Mathf.Max(0, loseLevelNumber - 1);
+    /// <summary>
+    /// The lost level that a reborn replays.
+    /// </summary>
+    public int RebornLevelIndex => loseLevelNumber;
+    public bool IsRebornedLevel { get; private set; }
+    public bool HasNextLevel => pregeneratedStages.Count > 0 || challengeStages.Count > 0;
+
+    public IEnumerable<Stage> GetAllStages() => stages;
+
+    /// <summary>
+    /// A stage prefab known under path, for levels built without Resources.
+    /// </summary>
+    public void RegisterPrefab(string path, Stage prefab)
+    {
+        loadedPrefabs[path] = prefab;
+    }
+
+    /// <summary>
+    /// Debug jump: the next level built is levelNumber. Returns it as the new level number.
+    /// </summary>
+    public int SetLevel(int levelNumber)
+    {
+        var lastGroup = pregeneratedStages[pregeneratedStages.Count - 1];
+        LastCompletedStageType = Mathf.Clamp(levelNumber - lastGroup.stageNumber, 0, lastGroup.levels.Count) - 1;
+        nextLevelType = LevelType.Pregenerated;
+        earlierGeneratedStages.Clear();
+        return levelNumber;
+    }
+
+    /// <summary>
+    /// The current level was lost: its stages go, and a restart builds the same paths again.
+    /// </summary>
+    public void LoseCurrentLevel()
+    {
+        loseLevelNumber = currentLevelNumber;
+        ResetGenerator();
+    }
+
+    /// <summary>
+    /// The current level was won: its stages go, and the next build generates a new level.
+    /// </summary>
+    public void SelectNextLevel()
+    {
+        IsRebornedLevel = false;
+        ResetGenerator();
+        earlierGeneratedStages.Clear();
+    }
+
+    /// <summary>
+    /// Builds again the stages of the level built last; empty when none was built.
+    /// </summary>
+    public List<Stage> ReloadLevel(out LevelType levelType)
+    {
+        levelType = lastLevelType;
+        var paths = new List<string>(earlierGeneratedStages);
+        ResetGenerator();
+        if (paths.Count == 0)
+        {
+            return new List<Stage>();
+        }
+
+        InstantiateLevel(paths);
+        return stages.GetRange(stages.Count - paths.Count, paths.Count);
+    }
     
     private void Awake()
     {
@@ -134,11 +209,13 @@ public class Generator : MonoBehaviour
         // One slot per map entry: previous levels, next levels and the current one. With the
         // defaults 3 and 4 that is 8 slots.
         nextGeneratedStagesPrefabs = new Stage[mapPreviousLevelsCount + mapNextLevelsCount + 1];
+        requests = new ResourceRequest[nextGeneratedStagesPrefabs.Length];
         nextLevelType = LevelType.Pregenerated;
         nextLevelNumber = 1;
 
         allPrefabPaths = new List<string>();
         loadedPrefabs = new Dictionary<string, Stage>();
+        earlierGeneratedStages = new List<string>();
         stagePrefabsByExistedStages = new Dictionary<Stage, string>();
 
         // Platform-specific prefab folders, tried in order by GetStagePrefabAsync when a path does
@@ -282,6 +359,8 @@ public class Generator : MonoBehaviour
         List<Stage> generatedLevel = new List<Stage>();
 
         List<string> generatedStagesPaths = GenerateLevel(levelNumber, LastCompletedStageType, true, out levelType);
+        currentLevelNumber = levelNumber;
+        lastLevelType = levelType;
         
         // Incremented on every call, even when no paths were generated.
         LastLevelNumberWithKey++;
@@ -327,12 +406,12 @@ public class Generator : MonoBehaviour
                     {
                         LastCompletedStageType++;
                     }
-                    else if (DataController.UserData.GetInt(CURRENT_LAST_STAGE_NUMBER_PREFIX+"challenge_level") < lastCompletedStageType + 2) // если надо сгенерировать челендж
+                    else if (PlayerPrefs.GetInt(CURRENT_LAST_STAGE_NUMBER_PREFIX+"challenge_level") < lastCompletedStageType + 2) // если надо сгенерировать челендж
                     {
                         // Stores the number of the last level in the last group. With stageNumber
                         // 10 and 5 levels that is 14, so the next check against
                         // lastCompletedStageType + 2 decides whether another challenge is due.
-                        DataController.UserData.SetInt(CURRENT_LAST_STAGE_NUMBER_PREFIX+"challenge_level", pregeneratedStages[pregeneratedStages.Count - 1].stageNumber + pregeneratedStages[pregeneratedStages.Count - 1].levels.Count - 1);
+                        PlayerPrefs.SetInt(CURRENT_LAST_STAGE_NUMBER_PREFIX+"challenge_level", pregeneratedStages[pregeneratedStages.Count - 1].stageNumber + pregeneratedStages[pregeneratedStages.Count - 1].levels.Count - 1);
                         generatedStagesPaths.Add(challengeStages[UnityEngine.Random.Range(0, challengeStages.Count)].path);
                         levelTypeOut = LevelType.Challenge;
                         return generatedStagesPaths;
@@ -468,6 +547,7 @@ public class Generator : MonoBehaviour
         Stage stage = stageGameObject.AddComponent<Stage>();
         Stage prefab = nextGeneratedStagesPrefabs[0];
         stage.Type = prefab.Type;
+        stage.StageIndex = stages.Count;
 
         // Only the prefab's children are copied, under a new object with a fresh Stage. Each child
         // keeps its x and z but is set to y = 0.
@@ -676,7 +756,7 @@ public class Generator : MonoBehaviour
             resourceRequest.completed += delegate(AsyncOperation operation)
             {
                 Stage prefab = resourceRequest.asset as Stage;
-                loadedPrefabs.Add(path, prefab);
+                loadedPrefabs[path] = prefab;
             };
         }
 
@@ -717,6 +797,7 @@ public class Generator : MonoBehaviour
     /// </summary>
     private void InstantiateLevel(List<string> generatedStagesPaths)
     {
+        earlierGeneratedStages = new List<string>(generatedStagesPaths);
         tribunes.Add(lastFieldTribunePrefab);
         
         // The end piece moves to the current end of the track before this batch is appended.
@@ -725,20 +806,13 @@ public class Generator : MonoBehaviour
             lastStageGameObject.transform.position = new Vector3(0, 0, generatePos);
         }
         
+        int stageIndex = 0;
         foreach (string s in generatedStagesPaths)
         {
-            GameObject stageGameObject = new GameObject("Stage");
-            stageGameObject.transform.position = new Vector3(0, 0, generatePos);
-            Stage stage = stageGameObject.AddComponent<Stage>();
-            stage.Type = pregeneratedStages[pregeneratedStages.Count - 1].levels[LastCompletedStageType].Type;
-
-            foreach (Transform t in loadedPrefabs[s].transform)
-            {
-                Vector3 localPos = t.localPosition;
-                localPos.y = 0;
-                GameObject obj = Instantiate(t.gameObject, localPos, Quaternion.identity);
-                obj.transform.SetParent(stageGameObject.transform, false);
-            }
+            // The prefab itself is instantiated, so its Stage subclass and references stay.
+            Stage stage = Instantiate(GetLoadedPrefab(s), new Vector3(0, 0, generatePos), Quaternion.identity, transform);
+            GameObject stageGameObject = stage.gameObject;
+            stage.StageIndex = stageIndex++;
             
             GameObject tribune = Instantiate(fieldTribunePrefab);
             tribune.transform.position = new Vector3(stage.width * 0.95f, 0f, generatePos + 0.25f);
@@ -779,8 +853,41 @@ public class Generator : MonoBehaviour
         CreateGroundMesh();
     }
 
+    private Stage GetLoadedPrefab(string path)
+    {
+        if (!loadedPrefabs.TryGetValue(path, out Stage prefab))
+        {
+            GetStagePrefabAsync(path, out prefab);
+            loadedPrefabs[path] = prefab;
+        }
+        return prefab;
+    }
+
+    /// <summary>
+    /// Merges the ground planes of the built stages into one mesh under the generator.
+    /// </summary>
     private void CreateGroundMesh()
     {
+        var instances = new List<CombineInstance>();
+        foreach (var stage in stages)
+        {
+            if (stage == null || stage.planeMesh == null || stage.planeMesh.sharedMesh == null)
+                continue;
+            instances.Add(new CombineInstance { mesh = stage.planeMesh.sharedMesh, transform = stage.planeMesh.transform.localToWorldMatrix });
+        }
+        combine = instances.ToArray();
+
+        if (groundMeshFilter == null)
+        {
+            var ground = new GameObject("Ground");
+            ground.transform.SetParent(transform, false);
+            groundMeshFilter = ground.AddComponent<MeshFilter>();
+            ground.AddComponent<MeshRenderer>();
+        }
+
+        var mesh = new Mesh();
+        mesh.CombineMeshes(combine);
+        groundMeshFilter.mesh = mesh;
     }
     
     private void DestroyStage(Stage stage)

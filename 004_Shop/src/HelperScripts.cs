@@ -21,6 +21,19 @@ public static partial class HelperScripts
 		}
 	}
 
+	/// <summary>
+	/// n choose k, e.g. 4 choose 2 is 6.
+	/// </summary>
+	public static int CalculateBinomicalCoefficent(int n, int k)
+	{
+		int result = 1;
+		for (int i = 1; i <= k; i++)
+		{
+			result = result * (n - k + i) / i;
+		}
+		return result;
+	}
+
 	public static Vector3 GetBezierPositionForTime(float time, List<Vector3> bezierPoints)
 	{
 		if (bezierPoints.Count == 0)

@@ -15,6 +15,12 @@ public class HumanChallengeStages : StagesBar
     {
         base.UnsubscribeOnEvents();
         UiManager.OnUiForCreatedLevelCreated -= UiManagerOnUiForCreatedLevelCreated;
+        if (humanShootChallenge != null)
+        {
+            humanShootChallenge.HumanCountChanged -= HumanShootChallengeOnHumanCountChanged;
+        }
+        ChallengeStage.OnShotsCountChanged -= ChallengeStageOnShotsCountChanged;
+        DeadScreen.OnReborn -= DeadScreenOnReborn;
     }
     
     /// <summary>
@@ -23,10 +29,12 @@ public class HumanChallengeStages : StagesBar
     /// </summary>
     private void UiManagerOnUiForCreatedLevelCreated(List<Stage> stages)
     {
-        humanShootChallenge = GameData.CurrentGameMode as HumanShootChallenge;
+        humanShootChallenge = stages.Find(stage => stage is HumanShootChallenge) as HumanShootChallenge;
         humanShootChallenge.HumanCountChanged += HumanShootChallengeOnHumanCountChanged;
-        humanShootChallenge.ShotsCountChanged += ChallengeStageOnShotsCountChanged;
-        humanShootChallenge.OnReborn += DeadScreenOnReborn;
+        ChallengeStage.OnShotsCountChanged -= ChallengeStageOnShotsCountChanged;
+        ChallengeStage.OnShotsCountChanged += ChallengeStageOnShotsCountChanged;
+        DeadScreen.OnReborn -= DeadScreenOnReborn;
+        DeadScreen.OnReborn += DeadScreenOnReborn;
     }
 
     /// <summary>

@@ -61,10 +61,32 @@ public class HumanInfo : MonoBehaviour
 	}
 	protected virtual void SetMaterials(bool isPlayer)
 	{
+		if (skinnedMeshRenderer != null)
+		{
+			skinnedMeshRenderer.materials = isPlayer ? playerMaterials : enemyMaterials;
+		}
+		foreach (RendererMaterials materials in rendererMaterials)
+		{
+			materials.SetMaterials(isPlayer);
+		}
 	}
+	/// <summary>
+	/// Dresses the figure as the player or an enemy, shows the flamingo and the hat when asked,
+	/// and returns the equipment a ball can knock off.
+	/// </summary>
 	public List<Equipment> CreateHuman(bool isPlayer, bool isFlamingoAvailable = false, bool isHatAvailable = false, bool isEmoji = false)
 	{
-		return null;
+		SetMaterials(isPlayer);
+		if (flamingoTransform != null)
+		{
+			flamingoTransform.gameObject.SetActive(isFlamingoAvailable);
+		}
+		if (cosmosHatTransform != null)
+		{
+			cosmosHatTransform.gameObject.SetActive(isHatAvailable);
+		}
+		this.isEmoji = isEmoji;
+		return equipments;
 	}
 	public void FILL_BONES_DEBUG()
 	{

@@ -1,4 +1,5 @@
 using System; 
+using System.Collections; 
 using System.Collections.Generic; 
 
 using Gameplay;
@@ -14,7 +15,12 @@ public class HumanShootChallenge : ChallengeStage
     [SerializeField] private List<Ragdoll> humanList;
     private List<Arrow> arrowList;
 
-    private int humansCount, currentHumansCount;
+    private int humansCount, currentHumansCount, enemiesCount;
+
+    /// <summary>
+    /// Raised each time one more human is knocked down.
+    /// </summary>
+    public event Action HumanCountChanged;
 
     protected override void Awake()
     {
@@ -22,20 +28,35 @@ public class HumanShootChallenge : ChallengeStage
         // Counts down once per ragdoll event. If a human fires twice, it is counted twice.
         humansCount = humanList.Count;
         currentHumansCount = humansCount;
+        enemiesCount = humansCount;
+        arrowList = new List<Arrow>();
+        var content = LevelManager.Instance != null ? LevelManager.Instance.Content : null;
 
         foreach (var human in humanList)
         {
-            human.OnRagdollEnable.AddListener(Human_OnRagdollEnable);
+            human.OnRagdollEnable += Human_OnRagdollEnable;
 
             // Colliders and animators start off so the humans stay still until knocked over.
             human.GetComponentInChildren<BoxCollider>().enabled = false;
             human.GetComponentInChildren<Animator>().enabled = false;
+
+            // An arrow over each human brings it in; the human stands up when the arrow lands.
+            if (content != null && content.ArrowPrefab != null)
+            {
+                var arrow = Instantiate(content.ArrowPrefab, human.transform).GetComponent<Arrow>();
+                if (arrow != null)
+                {
+                    arrow.Ragdoll = human;
+                    arrowList.Add(arrow);
+                }
+            }
         }
     }
 
     private void Human_OnRagdollEnable()
     {
         currentHumansCount -= 1;
+        HumanCountChanged?.Invoke();
 
         if (currentHumansCount <= 0)
         {
@@ -54,6 +75,19 @@ public class HumanShootChallenge : ChallengeStage
         {
             StartCoroutine(OnComplete(true));
         }
+    }
+
+    /// <summary>
+    /// Ends the challenge as won: right away when the last shot ends it, after a short pause when
+    /// the last human has just fallen.
+    /// </summary>
+    private IEnumerator OnComplete(bool isShotEnded)
+    {
+        if (!isShotEnded)
+            yield return new WaitForSeconds(1f);
+
+        if (!isStageEnd)
+            StageCompleted();
     }
 
     public override void FILL_LIST_DEBUG()

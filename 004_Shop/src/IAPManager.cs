@@ -269,6 +269,14 @@ public class IAPManager : MonoBehaviour, IStoreListener
     public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
     {
         Debug.Log(string.Format("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", product.definition.storeSpecificId, failureReason));
+
+        // The purchase started by BuyProductID ends here unpaid; its buyer hears so.
+        if (productInfoTemp != null)
+        {
+            var failedType = productInfoTemp.iapType;
+            productInfoTemp = null;
+            OnIAPPurchaseCompleted?.Invoke(failedType, false);
+        }
     }
 
     private void OnTransactionsRestored(bool success)
@@ -314,8 +322,36 @@ public class IAPManager : MonoBehaviour, IStoreListener
             ? product.metadata.localizedPriceString
             : "";
     }
+    /// <summary>
+    /// The product's price as the offer popup shows it; null when the store has no price for it.
+    /// </summary>
+    public IapInfo GetIapInfo(int shopId)
+    {
+        var price = GetPrice((IAPType)shopId);
+        return string.IsNullOrEmpty(price) ? null : new IapInfo { price_string = price, old_price = "", currency_code = "" };
+    }
+
+    /// <summary>
+    /// Grants what the store has paid for: a configured no-ads product sets the one no-ads flag.
+    /// An id that no configured product has grants nothing.
+    /// </summary>
     private void PurchaseCompleted(string productId, string transactionID)
     {
+        var productInfo = productInfos.Find((a) => a.iapType != IAPType.Non && a.ProductId == productId);
+        if (productInfo == null)
+        {
+            Debug.LogWarning("PurchaseCompleted: unknown product " + productId);
+            return;
+        }
+
+        if (productInfo.iapType == IAPType.NoADS || productInfo.iapType == IAPType.NoADSOffer)
+        {
+            StatisticsManager.Instance.IsNoAds = true;
+        }
+
+        productInfoTemp = null;
+        Debug.Log("PurchaseCompleted: " + productId + " " + transactionID);
+        OnIAPPurchaseCompleted?.Invoke(productInfo.iapType, true);
     }
 
 } // end of class IAPManager

@@ -8,4 +8,5 @@ public enum IAPType
 {
     NoADS,
     NoADSOffer,
+    Non,
 }

@@ -13,4 +13,17 @@ public class InstagramUnlockSettings : ScriptableObject
         public string link;
     } 
 
+    [SerializeField] private InstagramLinkInfo linkInfo;
+
+    /// <summary>
+    /// The link of Resources/InstagramUnlockSettings; empty when it is not shipped.
+    /// </summary>
+    public static string Link
+    {
+        get
+        {
+            var settings = Resources.Load<InstagramUnlockSettings>("InstagramUnlockSettings");
+            return settings != null && settings.linkInfo != null ? settings.linkInfo.link : "";
+        }
+    }
 }

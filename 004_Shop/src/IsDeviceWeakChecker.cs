@@ -14,7 +14,7 @@ public static partial class IsDeviceWeakChecker
 	{
 		// Any check can mark the device weak. A quality level the user picked overrides all of
 		// them at the end.
-		IsDeviceWeak = SystemInfo.batteryLevel < 30f;
+		IsDeviceWeak = SystemInfo.batteryLevel < 0.3f;
 		int systemMemorySize = SystemInfo.systemMemorySize;
 		// systemMemorySize is in megabytes; 0 means unknown and is treated as weak.
 		if (systemMemorySize == 0 || systemMemorySize <= 1500)

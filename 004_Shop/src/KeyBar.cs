@@ -65,6 +65,15 @@ public class KeyBar : MonoBehaviour
 
     private void StageOnGameKeyCollected()
     {
+        Profile.Inst.AddKeys(1);
+    }
+
+    /// <summary>
+    /// Redraws the keys from the saved key count.
+    /// </summary>
+    public void Refresh()
+    {
+        CheckKeys(StatisticsManager.Instance.UserProfileModel.GetWallet<Shop.Impl.KeyCurrency>(), 0f);
     }
 
     private void ShowAndHideAfterDelay(float delay)

@@ -7,6 +7,29 @@ public class KeyImage : MonoBehaviour
     [SerializeField] public Image image;
     [SerializeField] private AnimationCurve scaleAnimationInfo;
     [SerializeField] private float filledScale;
+    [SerializeField] private CanvasGroup viewCanvasGroup;
+
+    public Image Image => image;
+
+    /// <summary>
+    /// The key's fade group: the serialized one, else the CanvasGroup on this object (added when
+    /// missing).
+    /// </summary>
+    public CanvasGroup ViewCanvasGroup
+    {
+        get
+        {
+            if (viewCanvasGroup == null)
+            {
+                viewCanvasGroup = GetComponent<CanvasGroup>();
+            }
+            if (viewCanvasGroup == null)
+            {
+                viewCanvasGroup = gameObject.AddComponent<CanvasGroup>();
+            }
+            return viewCanvasGroup;
+        }
+    }
     
 
     private void Awake()

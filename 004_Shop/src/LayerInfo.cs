@@ -9,4 +9,8 @@ internal class LayerInfo
 {
     public Transform cloudLayer;
     public float distanceCoefficient;
+    public float width;
+    public bool invisible;
+    public Transform image1;
+    public Transform image2;
 }

@@ -18,7 +18,7 @@ public partial class Level : MonoBehaviour
 
     public StageType LevelLocationType => StageType.Level;
     public int LevelCoinsReward => levelCoinsReward;
-    private bool IsBonusLevel => currentLevelType == LevelType.BonusCoins;
+    private bool IsBonusLevel => currentLevelType == LevelType.Bonus;
     private bool IsChallengeLevel => currentLevelType == LevelType.Challenge;
 
     public float CurrentLevelProgress
@@ -32,6 +32,16 @@ public partial class Level : MonoBehaviour
             return levprog;
         }
     }
+
+    public bool IsLastStage => currentStages != null && stageIndex >= currentStages.Count;
+    public int CurrentStageNumber => stageIndex + 1;
+    public int StagesCount => currentStages != null ? currentStages.Count : 0;
+    public StageType StagesType => CurrentStage != null ? CurrentStage.Type : StageType.Simple;
+    public int CurrentStageNumberForLabel => CurrentStageNumber;
+    public int StageCountForLabel => StagesCount;
+    public Stage CurrentStage => currentStages != null && stageIndex < currentStages.Count ? currentStages[stageIndex] : null;
+    public List<Stage> Stages => currentStages;
+    public int LevelLoseCount { get; private set; }
 
     public float levprog;
     [SerializeField] private PlayerAnimation playerAnimationPrefab;
@@ -71,6 +81,9 @@ public partial class Level : MonoBehaviour
         isGameStarted = false;
         isPlayerOnBegin = false;
         isCameraReady = false;
+        isAimingStarted = false;
+        isBallNotInGame = false;
+        rewardedCoinsCount = 0;
 
         // ClearLevel also removes the ball, so a ball must exist whenever stages do.
         if (currentStages != null && currentStages.Count > 0)
@@ -86,7 +99,7 @@ public partial class Level : MonoBehaviour
 
         CameraFollower.Instance.SetInitialPosition(firstStage);
 
-        CreateBall(ResourcesFacade.Instance.AllSkins.GetCurrentStandartBall(), 0, true);
+        CreateBall(LevelManager.Instance.Content.GetBall(), 0, true);
         ball.AddToCameraTarget();
         ball.SetInitialPosition();
     }
@@ -105,6 +118,48 @@ public partial class Level : MonoBehaviour
         ball.Remove();
     }
 
+    /// <summary>
+    /// Tears the running level down: its stages, its ball and the kicker.
+    /// </summary>
+    public void DestroyCurrentLevel()
+    {
+        if (currentStages != null && currentStages.Count > 0)
+            ClearLevel();
+        currentStages = null;
+
+        if (playerAnimation != null)
+            Destroy(playerAnimation.gameObject);
+    }
+
+    /// <summary>
+    /// Shows again the children hidden when this level object was cloned for the next level.
+    /// </summary>
+    public void UnpackAll()
+    {
+        foreach (Transform child in transform)
+            child.gameObject.SetActive(true);
+    }
+
+    /// <summary>
+    /// Credits coins earned on this level to the wallet.
+    /// </summary>
+    public void Rewarded(int coinsCount)
+    {
+        CurrencyWalletModel.Instance.AddCoins(Currency.Hard, coinsCount);
+    }
+
+    /// <summary>
+    /// Sends the level's match event (level, stage and loss count) to analytics, then goes on.
+    /// </summary>
+    public void SetLevelsDataToFirebase(LevelDataAnalyticsManager.MatchEvent matchEvent, Action onSent)
+    {
+        FirebaseAnalytics.LogEvent(matchEvent.ToString(),
+            new Parameter("level_type", currentLevelType.ToString()),
+            new Parameter("stage", CurrentStageNumber),
+            new Parameter("lose_count", LevelLoseCount));
+        onSent?.Invoke();
+    }
+
     private void Awake()
     {
         CameraFollower.OnCameraStateChanged += CameraFollower_OnCameraStateChanged;
@@ -113,9 +168,10 @@ public partial class Level : MonoBehaviour
         BezieControll.OnBallDrag += BezieControll_OnBallDrag;
         Generator.OnStageReset += Generator_OnStageReset;
         BonusStage.OnNeedResetLevel += BonusStage_OnNeedResetLevel;
+        ChallengeStage.OnNeedResetLevel += BonusStage_OnNeedResetLevel;
         Stage.OnStageLose += StageOnStageLose;
         Stage.OnCoinsCollected += Stage_OnCoinsCollected;
-        UserProfileModel.OnBallSkinUpdated += UserProfileModel_OnBallSkinUpdated;
+        ProfilesFacade.Instance.Profile.OnBallSkinUpdated += UserProfileModel_OnBallSkinUpdated;
     }
 
     private void StageOnStageLose(Stage obj)
@@ -138,7 +194,7 @@ public partial class Level : MonoBehaviour
 
                 FirebaseAnalytics.LogEvent("level_lose_menu", "level_type", currentLevelType.ToString());
 
-                UIManager.Instance.ShowPeekShotScreen(UIManager.ScreenError, LevelType.Regular, () =>
+                UIManager.Instance.ShowPeekShotScreen(UIManager.ScreenError, LevelType.Game, () =>
                 {
                     CurrencyWalletModel.Instance.AddCoins(Currency.Hard, -200);
                     ProfilesFacade.Instance.CurrentUser.IsSdogRemindLoseSeen = false;
@@ -156,7 +212,7 @@ public partial class Level : MonoBehaviour
     /// These events are static, so without unsubscribing they would keep calling this destroyed
     /// object.
     /// </summary>
-    private void OnDestroy()
+    public void OnDestroy()
     {
         CameraFollower.OnCameraStateChanged -= CameraFollower_OnCameraStateChanged;
         Stage.OnStageCompleted -= Stage_OnStageCompleted;
@@ -166,9 +222,10 @@ public partial class Level : MonoBehaviour
         BezieControll.OnBallDrag -= BezieControll_OnBallDrag;
         Generator.OnStageReset -= Generator_OnStageReset;
         BonusStage.OnNeedResetLevel -= BonusStage_OnNeedResetLevel;
+        ChallengeStage.OnNeedResetLevel -= BonusStage_OnNeedResetLevel;
         Stage.OnStageLose -= StageOnStageLose;
         Stage.OnCoinsCollected -= Stage_OnCoinsCollected;
-        UserProfileModel.OnBallSkinUpdated -= UserProfileModel_OnBallSkinUpdated;
+        ProfilesFacade.Instance.Profile.OnBallSkinUpdated -= UserProfileModel_OnBallSkinUpdated;
     }
 
     private void Update()
@@ -192,7 +249,7 @@ public partial class Level : MonoBehaviour
         ball.Remove();
     }
 
-    private void CameraFollower_OnCameraStateChanged(CameraState lastState, CameraState currentState)
+    private void CameraFollower_OnCameraStateChanged(CameraState currentState, CameraState lastState)
     {
         if (currentState == CameraState.Ready)
         {
@@ -214,8 +271,8 @@ public partial class Level : MonoBehaviour
             {
                 // After the first call, the stage offered is the one after stageIndex, so
                 // stageIndex + 1 must be a valid list position here.
-                if (!isPlayerOnBegin)
-                    nextStage = currentStages[stageIndex + 1];
+                if (nextStage == null)
+                    nextStage = currentStages[stageIndex];
 
                 OnNextStageReady?.Invoke(nextStage);
 
@@ -241,7 +298,7 @@ public partial class Level : MonoBehaviour
         }
 
         // Only non-Level stages replace the ball. A Level stage keeps the current one.
-        if (stage.StageType != StageType.Level)
+        if (stage.Type != StageType.Level && !IsLastStage)
         {
             SetBallOnNewStage(stage);
         }
@@ -250,9 +307,8 @@ public partial class Level : MonoBehaviour
         {
             if (!IsBonusLevel && !IsChallengeLevel)
             {
-                // The level completes only on regular levels, and only when the finished stage is
-                // a Level stage.
-                if (stage.StageType == StageType.Level)
+                // The level completes only on regular levels, once its last stage is finished.
+                if (IsLastStage)
                 {
                     CompleteLevel();
                     WalledPassengersController.Instance.StageCompleted();
@@ -263,25 +319,32 @@ public partial class Level : MonoBehaviour
 
     private void BezieControll_OnShot(bool isAvailable, BezieCurve curve)
     {
-        if (isAvailable)
+        if (isAvailable && isShotAvailable)
         {
             // The shot is deferred so it fires only once the tutorial pop-ups or the pop-up queue
             // run this callback. isShotAvailable is cleared only then.
             TweenCallback TweenCallback = () =>
             {
                 isShotAvailable = false;
+                if (!isGameStarted)
+                {
+                    isGameStarted = true;
+                    OnGameStart?.Invoke();
+                }
                 ball.AddForceToBall(curve.GetComponentInParent<Aim>().transform.forward.normalized,
-                    Constants.StageMaxValues[currentStages[stageIndex].StageType]);
+                    Constants.StageMaxValues[currentStages[stageIndex].Type]);
+                if (aim != null)
+                    aim.DisableAim();
 
                 CameraFollower.Instance.ChangeState(CameraState.InGame);
 
-                if (currentStages[stageIndex].StageType == StageType.Finish)
+                if (currentStages[stageIndex].Type == StageType.Finish)
                 {
                     playerAnimation.PlayBeginningAnimation();
                 }
             };
 
-            UserProfileModel profile = ProfilesFacade.Instance.CurrentUser;
+            ProfileUser profile = ProfilesFacade.Instance.CurrentUser;
 
             if (!profile.IsShotCompletedTutorialSeen)
             {
@@ -326,6 +389,8 @@ public partial class Level : MonoBehaviour
     {
         if (isAvailable)
         {
+            if (aim != null)
+                aim.UpdateAim(curve);
             CameraFollower.Instance.SetCameraOnTarget(new List<Transform>() 
                 {ball.transform, curve.firstCurvePoint,curve.lastCurvePoint, curve.LastBounce});
         }
@@ -364,6 +429,7 @@ public partial class Level : MonoBehaviour
     {
         isGameStarted = false;
         isStageCompleted = true;
+        LevelLoseCount++;
         Debug.LogWarning("Ban! Level Completed");
 
         OnLevelLosed?.Invoke();
@@ -373,8 +439,13 @@ public partial class Level : MonoBehaviour
     {
     }
 
+    /// <summary>
+    /// A bonus or challenge stage that has used up its shots ends its level.
+    /// </summary>
     private void BonusStage_OnNeedResetLevel(Stage stage)
     {
+        if (currentStages != null && currentStages.Contains(stage) && !isStageCompleted)
+            CompleteLevel();
     }
 
     private void Stage_OnCoinsCollected(int coinsCount)
@@ -386,7 +457,7 @@ public partial class Level : MonoBehaviour
     private void UserProfileModel_OnBallSkinUpdated(string skinId)
     {
         ball.Remove();
-        CreateBall(ResourcesFacade.Instance.AllSkins.GetCurrentStandartBall(), 0, true);
+        CreateBall(LevelManager.Instance.Content.GetBall(), 0, true);
         ball.AddToCameraTarget();
         ball.SetInitialPosition();
 
@@ -394,20 +465,21 @@ public partial class Level : MonoBehaviour
 
         BallHudView.ChangeBallSprite?.Invoke();
         // This uses stageIndex as it is when the 0.5 s delay ends.
-        DOVirtual.DelayedCall(0.5f, () => currentStages[stageIndex].TryToMoveBallToTrain());
+        DOVirtual.DelayedCall(0.5f, () => currentStages[stageIndex].SetBall(ball));
     }
 
     private void CreateBall(Ball ballPrefab, int stageIndex, bool isForce)
     {
         // The ball is spawned 5 units behind the stage's zero-force point and parented to the
         // level.
-        ball = Instantiate(ballPrefab, currentStages[stageIndex].ZeroForceTrainPoint.position - Vector3.forward * 5, transform.localRotation, transform);
+        ball = Instantiate(ballPrefab, currentStages[stageIndex].BallPosition - Vector3.forward * 5, transform.localRotation, transform);
         // Unity appends "(Clone)" to instantiated names. Removing it keeps the prefab name.
         ball.name = ball.name.Replace("(Clone)", "");
 
         ballChekerId = Guid.NewGuid().ToString();
 
-        ball.Initialize(currentStages[stageIndex].ZeroForceTrainPoint.position, currentStages[stageIndex].transform, ballChekerId);
+        ball.Initialize(currentStages[stageIndex].BallPosition, currentStages[stageIndex].transform, ballChekerId);
+        currentStages[stageIndex].SetBall(ball);
         CameraFollower.Instance.UpdateStageTarget(currentStages[stageIndex]);
         OnBallCreated?.Invoke(ball);
         
@@ -420,17 +492,17 @@ public partial class Level : MonoBehaviour
 
         // Stage.StageIndex + 1 is used as a list position, so currentStages must be ordered by
         // StageIndex with no gaps.
-        CreateBall(ResourcesFacade.Instance.AllSkins.GetCurrentStandartBall(), stage.StageIndex + 1, false);
+        CreateBall(LevelManager.Instance.Content.GetBall(), stage.StageIndex + 1, false);
 
-        for (int i = 0; i < ball.Trail.TrailRenderers.Count; i++)
+        for (int i = 0; i < ball.CurrentTrail.TrailsRenderer.Count; i++)
         {
             // Each trail is matched by name against AllTrails. Find yields null when no name
             // matches.
-            TrailRenderer trailPrefab = ResourcesFacade.Instance.AllSkins.AllTrails.Find(x => x.name == ball.Trail.TrailRenderers[i].name);
-            ball.Trail.SetTrailAfterBall(trailPrefab);
+            TrailRenderer trailPrefab = LevelManager.Instance.Content.AllTrails.Find(x => x.name == ball.CurrentTrail.TrailsRenderer[i].name);
+            ball.CurrentTrail.SetTrailAfterBall(trailPrefab);
         }
 
-        switch (stage.StageType)
+        switch (stage.Type)
         {
             case StageType.Cactus:
             case StageType.Bonus:

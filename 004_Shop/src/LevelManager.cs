@@ -3,24 +3,18 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Assets.Code.Core;
-using Assets.Code.Core.Localization;
-using CrosspromoServiceLocator;
 using DG.Tweening;
 using Gameplay.Saving;
 using Prinomex;
-using RALMEVIA;
 using RALMEVIA.Advertising;
 using RALMEVIA.Analytics;
 using RALMEVIA.Core;
-using RALMEVIA.Locales;
-using RALMEVIA.UI;
 using Shop;
 using ShootasPackage.Scripts.Shop;
 using Shop.CoolShop;
-using Shop.CoolShop.CoolShopGoods;
 using UnityEngine;
 using UnityEngine.UI;
-using Random = RALMEVIA.Tools.Random;
+using Random = UnityEngine.Random;
 
 public partial class LevelManager : MonoBehaviour {
     public static event System.Action<List<Stage>> OnLevelCreated;
@@ -34,6 +28,17 @@ public partial class LevelManager : MonoBehaviour {
     public const string HUMAN_BUY_TRY_COUNT_PREFIX = "human_buy_try_count_";
 
     public static LevelManager Instance => instance;
+    public static LevelManager Get => instance;
+    public static event Action OnLevelStart { add => Level.OnGameStart += value; remove => Level.OnGameStart -= value; }
+    public static event Action OnLevelLosed { add => Level.OnLevelLosed += value; remove => Level.OnLevelLosed -= value; }
+    public static event Action OnAimingStopped { add => Level.OnMenuAimingStopped += value; remove => Level.OnMenuAimingStopped -= value; }
+    public Level CurrentLevel => level;
+    public Stage CurrentStage => level ? level.CurrentStage : null;
+    /// <summary>
+    /// The level being played, counted from 0.
+    /// </summary>
+    public int RankedLevelIndex => LastCompletedChallenge - 1;
+    public MapGenerator MapGenerator => FindObjectOfType<MapGenerator>();
     public GameKey GameKeyPrefab => gameKeyPrefab;
     public Ball Ball => ball;
     /// <summary>
@@ -86,7 +91,7 @@ public partial class LevelManager : MonoBehaviour {
     private Ball ball;
     private int leftLevelsCountForHumanPopup;
     private ChallengeType currentChallengeType = ChallengeType.MainGame;
-    private LevelType currentLevelType = LevelType.Regular;
+    private LevelType currentLevelType = LevelType.Game;
     private bool isRebornedLevel;
     private bool isMap;
     private Camera mainCamera;
@@ -100,19 +105,19 @@ public partial class LevelManager : MonoBehaviour {
         {
             instance = this;
 
-            IapManager.OnIapPurchaseCompleted += IapManager_OnIapPurchaseCompleted;
+            IAPManager.OnIAPPurchaseCompleted += IapManager_OnIapPurchaseCompleted;
             
             CoreApplication.SceneSwitcher.LoadingStepLog ("**LevelManager Start**", "");
             CoreApplication.SceneSwitcher.LoadingStepLog ( "TryLoadLevelData", "LevelStart");
 
             // With no saved value, progress starts at 1.
-            LastCompletedChallenge = SaveProvider.GetInt ("LastCompletedChallenge", 1);
+            LastCompletedChallenge = PlayerPrefs.GetInt ("LastCompletedChallenge", 1);
 
             LevelSaveData loadedData = LevelSaver.LoadData(LastCompletedChallenge);
             CoreApplication.SceneSwitcher.LoadingStepLog("", $"challenge: {LastCompletedChallenge};");
             LevelsReadLoadedData(loadedData);
 
-            coolShop = FindObjectOfType<Shop.CoolShop.CoolShop>();
+            coolShop = CoolShopManager.Instance.Shop;
             
             CoreApplication.SceneSwitcher.LoadingStepLog ("", "");
             CoreApplication.SceneSwitcher.LoadingStepLog ( "TryLoadLevelData", "LevelEnd");
@@ -136,7 +141,7 @@ public partial class LevelManager : MonoBehaviour {
     
     private void IapManager_OnIapPurchaseCompleted(IAPType type, bool success)
     {
-        if (type == IAPType.NoAds && success)
+        if (type == IAPType.NoADS && success)
         {
             GameManager.NativeAdsEnabled = false;
         }
@@ -175,8 +180,8 @@ public partial class LevelManager : MonoBehaviour {
 
     private void OnDestroy()
     {
-        IapManager.OnIapPurchaseCompleted -= IapManager_OnIapPurchaseCompleted;
-        Generator.OnBallCreated -= LevelOnBallCreated;
+        IAPManager.OnIAPPurchaseCompleted -= IapManager_OnIapPurchaseCompleted;
+        Level.OnBallCreated -= LevelOnBallCreated;
         // Clearing DOTween kills every running tween, including pending delayed calls such as the
         // level creation after the welcome popup.
         DOTween.Clear();
@@ -185,15 +190,21 @@ public partial class LevelManager : MonoBehaviour {
             Ball.OnEggCaught  -= GameScreenOnChallengeClose;
             Player.OnPlayerDied  -= GameScreenOnChallengeClose;
             Ball.OnBallFinished  -= GameScreenOnChallengeClose;
-            Level.OnLevelComplete  -= Level_OnLevelComplete;
+            level.OnLevelComplete  -= Level_OnLevelComplete;
             TweenPath.OnEggAbductionStart  -= GameScreenOnChallengeClose;
             ChallengeWelcomePopup.OnChallengeStart  -= ChallengeWelcomePopapOnChallengeStart;
         }
+        DebugScreen.OnSetLevel -= DebugScreenOnSetLevel;
+        GameScreen.OnChallengeClose -= GameScreenOnChallengeClose;
+        Map.OnMapDestroyed -= MapOnMapDestroyed;
+        Level.OnBallOutOfBorder -= LevelOnBallOutOfBorder;
+        EndScreen.OnNextLevel -= EndScreenOnNextLevel;
+        UiManager.OnSkip -= UiManagerOnSkip;
     }
 
     private void MapOnMapDestroyed()
     {
-        MapScript.OnMapDestroyed -= MapOnMapDestroyed;
+        Map.OnMapDestroyed -= MapOnMapDestroyed;
         // Dropping all OnLevelDestroyed listeners keeps handlers from the previous scene from
         // firing again.
         OnLevelDestroyed = null;
@@ -202,7 +213,7 @@ public partial class LevelManager : MonoBehaviour {
     private void GameScreenOnChallengeClose()
     {
         GameScreen.OnChallengeClose -= GameScreenOnChallengeClose;
-        MapScript.OnMapDestroyed -= MapOnMapDestroyed;
+        Map.OnMapDestroyed -= MapOnMapDestroyed;
 
         OnLevelDestroyed = null;
         // Closing a challenge always returns to the map scene.
@@ -221,18 +232,116 @@ public partial class LevelManager : MonoBehaviour {
             }
         }
 
+        // Cleared before the level is built, so the tweens the level start begins survive.
+        DOTween.Clear();
+        Level.OnBallCreated += LevelOnBallCreated;
+
         if (SceneManager.IsGameScene)
             CreateNewLevel();
 
-        Generator.OnBallCreated += LevelOnBallCreated;
         EndScreen.OnNextLevel += EndScreenOnNextLevel;
         UiManager.OnSkip += UiManagerOnSkip;
-        DOTween.Clear();
+        DebugScreen.OnSetLevel += DebugScreenOnSetLevel;
+        GameScreen.OnChallengeClose += GameScreenOnChallengeClose;
+        Map.OnMapDestroyed += MapOnMapDestroyed;
+        Level.OnBallOutOfBorder += LevelOnBallOutOfBorder;
+    }
+
+    /// <summary>
+    /// A missed ball with coins to spare: the pay-to-retry offer opens; paying takes 200 coins.
+    /// </summary>
+    private void LevelOnBallOutOfBorder()
+    {
+        UIManager.Instance.ShowPeekShotScreen(UIManager.ScreenError, currentLevelType, () =>
+        {
+            CurrencyWalletModel.Instance.AddCoins(Currency.Hard, -200);
+            ProfilesFacade.Instance.CurrentUser.IsSdogRemindLoseSeen = false;
+        });
     }
  
+    /// <summary>
+    /// The generator builds the stages of the current level and the level object lays them out.
+    /// </summary>
     private void CreateNewLevel () 
     {
+        // The generator's pointer follows the saved level number, so a restarted game builds the
+        // level it left.
+        generator.SetLevel(LastCompletedChallenge);
+        var newStages = generator.GenerateAndInstantiateLevel(LastCompletedChallenge, out LevelType generatedLevelType);
+        // Inside the pregenerated groups the level is the one at the generator's pointer.
+        if (newStages == null || newStages.Count == 0)
+            newStages = generator.GenerateAndInstantiateChallenge();
+        if (currentLevelType != LevelType.Reborn)
+            currentLevelType = generatedLevelType;
+        BuildLevel(newStages);
+    }
+
+    private void BuildLevel(List<Stage> newStages)
+    {
+        stages = newStages;
+        level.OnLevelComplete -= Level_OnLevelComplete;
+        level.OnLevelComplete += Level_OnLevelComplete;
+        level.SetNewStages(stages, currentLevelType);
         OnLevelCreated?.Invoke (stages);
+    }
+
+    /// <summary>
+    /// Tears the running level down and builds the same level again.
+    /// </summary>
+    private void ReloadLevel()
+    {
+        OnLevelDestroyed?.Invoke();
+        level.DestroyCurrentLevel();
+        var newStages = generator.ReloadLevel(out LevelType reloadedLevelType);
+        if (newStages.Count == 0)
+        {
+            CreateNewLevel();
+            return;
+        }
+        if (currentLevelType != LevelType.Reborn)
+            currentLevelType = reloadedLevelType;
+        BuildLevel(newStages);
+    }
+
+    private void LevelsReadLoadedData(LevelSaveData loadedData)
+    {
+        // Nothing saved for this level: it starts from its first stage.
+        if (loadedData == null)
+            return;
+
+        LastCompletedChallenge = loadedData.levelNumber;
+    }
+
+    public void RestartLevel() => DeadScreenOnRestart();
+
+    public void MoveToNextLevel() => ClaimReward(false);
+
+    /// <summary>
+    /// The dead screen offers a reborn: the level to replay is prepared as on a reborn.
+    /// </summary>
+    public void CreateLevelsForDeadScreen() => DeadScreenOnReborn();
+
+    /// <summary>
+    /// Obstacles are built with their stages, so there is nothing to cache ahead.
+    /// </summary>
+    public void CacheObstacles(int levelsCount)
+    {
+    }
+
+    /// <summary>
+    /// From the map: the current level is built in this scene.
+    /// </summary>
+    public void LoadLevel()
+    {
+        isMap = false;
+        SceneManager.Instance.LoadScene(SceneManager.Instance.LastLoadedGameScene);
+        CreateNewLevel();
+    }
+
+    private bool TryShowLeaderboard()
+    {
+        // There is no leaderboard in this game.
+        return false;
     }
 
     private void LevelOnBallCreated(Ball obj)
@@ -304,7 +413,10 @@ public partial class LevelManager : MonoBehaviour {
         defaultLevelForRateUs++;
         leftLevelsCountForHumanPopup--;
 
-        FirebaseManager.Instance.SendAdjustLevelGoal(GameScreen.currentConfig.Name);
+        OnLevelCompleted?.Invoke(levelType);
+        UiManager.Instance?.LevelCompleted(levelType, coinsCount);
+
+        FirebaseManager.Instance.SendAdjustLevelGoal(CLevelConfigConfig.GetLevelConfigById(LastCompletedChallenge).Name);
 
         if (levelType == LevelType.Challenge || levelType == LevelType.Chest)
         {
@@ -323,11 +435,11 @@ public partial class LevelManager : MonoBehaviour {
         
         void EndCurrentLevel()
         {
-            RALMEVIA.AudioManager.instance.PlaySound(SoundId.SoundWin, transform.position);
+            SoundManger.Instance?.Play(GameSoundType.Crowd);
             LastCompletedChallenge++;
 
-            FirebaseManager.Instance.LogLvlFinishEvent (GameScreen.currentConfig.LevelSerialNumerForFirebase);
-            SaveProvider.SetInt ("LastCompletedChallenge", LastCompletedChallenge);
+            FirebaseManager.Instance.LogLvlFinishEvent (CLevelConfigConfig.GetLevelConfigById(LastCompletedChallenge).LevelSerialNumerForFirebase);
+            PlayerPrefs.SetInt ("LastCompletedChallenge", LastCompletedChallenge);
             LevelSaver.ClearData ();
             GameManager.TournamentManager.OnLevelCompleted();
             PrinomexUnityPlaceKit.successReport(DifficultyLevel.Medium);
@@ -341,7 +453,7 @@ public partial class LevelManager : MonoBehaviour {
             }
             
             
-            MapScript mapScript = MapScript.GetInstance ();
+            Map mapScript = Map.GetInstance ();
             
             // Social goals and the rate-us, offer and leaderboard chain only run when the last
             // loaded scene is the map. Progress is already saved by this point either way.
@@ -358,11 +470,11 @@ public partial class LevelManager : MonoBehaviour {
         
         void EndCurrentLevel2()
         {
-            RALMEVIA.AudioManager.instance.PlaySound(SoundId.SoundWin, transform.position);
+            SoundManger.Instance?.Play(GameSoundType.Crowd);
             LastCompletedChallenge++;
 
-            FirebaseManager.Instance.LogLvlFinishEvent (GameScreen.currentConfig.LevelSerialNumerForFirebase);
-            SaveProvider.SetInt ("LastCompletedChallenge", LastCompletedChallenge);
+            FirebaseManager.Instance.LogLvlFinishEvent (CLevelConfigConfig.GetLevelConfigById(LastCompletedChallenge).LevelSerialNumerForFirebase);
+            PlayerPrefs.SetInt ("LastCompletedChallenge", LastCompletedChallenge);
             LevelSaver.ClearData ();
             GameManager.TournamentManager.OnLevelCompleted();
             PrinomexUnityPlaceKit.successReport(DifficultyLevel.Medium);
@@ -378,7 +490,7 @@ public partial class LevelManager : MonoBehaviour {
 
         // The stored value is read before it is overwritten below, so the analytics value refers
         // to the previous completion, not this one.
-        var lastChallengeForRateUs = SaveProvider.GetInt ("LastChallengeForRateUs");
+        var lastChallengeForRateUs = PlayerPrefs.GetInt ("LastChallengeForRateUs");
 
         if (generator.CurrentLevelIndex != 0)
         {
@@ -396,7 +508,7 @@ public partial class LevelManager : MonoBehaviour {
             AdManager.ShowInterstitial("Restart");
         }
         
-        SaveProvider.SetInt ("LastChallengeForRateUs", generator.CurrentLevelNumber);
+        PlayerPrefs.SetInt ("LastChallengeForRateUs", generator.CurrentLevelNumber);
 
         // Below levelForDailyReward only the bookkeeping runs. From that index on, the post-level
         // popups can run too.
@@ -413,7 +525,7 @@ public partial class LevelManager : MonoBehaviour {
 
     
     public int CalcProgressPercent () {
-        return 50;
+        return level ? Mathf.RoundToInt(level.CurrentLevelProgress * 100) : 0;
     }
 
     public int LevelForDailyReward => levelForDailyReward;
@@ -526,8 +638,10 @@ public partial class LevelManager : MonoBehaviour {
             }
 
             // The old level's own cleanup runs before its objects are destroyed.
+            OnLevelDestroyed?.Invoke();
             CurrentLevel.OnDestroy();
             level.DestroyCurrentLevel();
+            Destroy(level.gameObject);
 
             // The new container is a clone of the current level object. Its children start
             // inactive until the next level is built.
@@ -571,7 +685,7 @@ public partial class LevelManager : MonoBehaviour {
         GameScreen gameScreen = LevelManager.Instance.Ball.GameScreenInstance;
         if (gameScreen == null)
         {
-            gameScreen = GameScreen.GetInstance();
+            gameScreen = FindObjectOfType<GameScreen>();
         }
         if (gameScreen == null)
         {
@@ -585,10 +699,10 @@ public partial class LevelManager : MonoBehaviour {
             if (LastCompletedChallenge == keysLevels[i])
             {
                 // The key is saved as collected before the popup is shown.
-                SaveProvider.SetInt($"KeyOfChallenge_{LastCompletedChallenge}", 1);
-                KeysManager.Instance.CollectedKey();
+                PlayerPrefs.SetInt($"KeyOfChallenge_{LastCompletedChallenge}", 1);
+                GameKeyManager.CurrentKeysCount++;
                 FirebaseManager.Instance.SendFreeKeyObtained();
-                gameScreen.IAPManager.ShowPopup (IAPManager.PopupType.KeyGained, callback);
+                Common.PopupManager.Instance.ShowKeyPopup(callback);
                 return true;
             }
         }
@@ -678,8 +792,8 @@ public partial class LevelManager : MonoBehaviour {
         if (trp.IsPrizeAvailable())
         {
             GameScreen gameScreen = LevelManager.Instance.Ball.GameScreenInstance;
-            gameScreen.ShowPopup(false, callback);
-            gameScreen.MissionController.EndCurrentSession();
+            Common.PopupManager.Instance.ShowGiftPopup(callback, new PrizePopupInfo { isPrizeByAds = false });
+            GameManager.MissionController.EndCurrentSession();
             levelsCountForPrize = 0;
             return true;
         }
@@ -703,7 +817,7 @@ public partial class LevelManager : MonoBehaviour {
 
             
 
-            var noAdsBought = SaveProvider.GetInt ("IAP_noAds", 0) != 0;
+            var noAdsBought = PlayerPrefs.GetInt ("IAP_noAds", 0) != 0;
 
             if (noAdsBought)
                 return false;
@@ -729,7 +843,7 @@ public partial class LevelManager : MonoBehaviour {
                 Assets.Code.PopUps.TimeHolder.Instance.WriteTime ();
             }
             
-            CoreApplication.NativeUi.OpenScreen(isHuman : false, AllScreens.SpectialOfferPanel, popupOffer);
+            CoreApplication.NativeUi.OpenScreen(isHuman : false, AllScreens.SpectialOfferPanel, callback);
 
 
             return true;
@@ -767,7 +881,7 @@ public partial class LevelManager : MonoBehaviour {
         // The level reloads before the new number is saved.
         ReloadLevel ();
 
-        SaveProvider.SetInt ("LastCompletedChallenge", LastCompletedChallenge);
+        PlayerPrefs.SetInt ("LastCompletedChallenge", LastCompletedChallenge);
     }
 
     public IShopItem ShopItemForHumanPopup()

@@ -6,5 +6,16 @@ public enum LevelType
     None,
     Game,
     Bonus,
-    Challenge
+    Challenge,
+    Chest,
+    Reborn,
+    Pregenerated,
+    Infinity,
+    Main,
+    Win,
+    BirthdayChallenge,
+    ChallengeBaloon,
+    ChallengeIceWater,
+    ChallengeTraffic,
+    ChallengeTutorial
 }

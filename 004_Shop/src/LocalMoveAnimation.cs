@@ -45,4 +45,9 @@ public class LocalMoveAnimation : BaseAnimation
             rectTransform.anchoredPosition3D = endPosition;
         }
     }
+
+    protected override Tween CreateTween(bool toEnd, float time)
+    {
+        return rectTransform.DOAnchorPos3D(toEnd ? endPosition : beginPosition, time);
+    }
 }

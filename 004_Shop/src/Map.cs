@@ -41,17 +41,33 @@ public class Map : MonoBehaviour
 
     private int currentLevelIndex = -1;
 
+    public static Map instance { get; private set; }
+
+    public static Map GetInstance() => instance;
+
+    /// <summary>
+    /// The enemies standing on the map.
+    /// </summary>
+    public List<Enemy> GetClone() => new List<Enemy>(GetComponentsInChildren<Enemy>());
+
+    private void Awake()
+    {
+        instance = this;
+    }
+
     public void GenerateMap(int nextLevelIndex, List<StageType> stageTypes, int startLevelNumber)
     {
         ballPositions = new List<Vector3>();
         this.startLevelNumber = startLevelNumber;
         var stages = generator.GenerateMap(stageTypes, nextLevelIndex, startLevelNumber);
+        existedStages = stages;
         playerAnimation = Instantiate(playerAnimationPrefab);
         // nextLevelIndex must be a valid index into the list the generator returns.
         var mainMapStage = stages[nextLevelIndex];
         playerAnimation.Setup(mainMapStage, nextLevelIndex, startLevelNumber);
 
         ball.SetOnNewStage(mainMapStage);
+        OnBallInNeededPlace?.Invoke(true);
 
         // Both bounds start at the extremes so the first goal sets both. If no stage has a
         // TwoGoal, they stay at those extremes.
@@ -92,6 +108,8 @@ public class Map : MonoBehaviour
 
     private void OnDestroy()
     {
+        if (instance == this)
+            instance = null;
         // The animation was instantiated as a separate object, not a child, so it has to be
         // destroyed here.
         if (playerAnimation != null)

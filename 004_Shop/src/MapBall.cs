@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Shop.CoolShop;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -39,7 +40,7 @@ public class MapBall : MonoBehaviour
         transform.position = stage.TwoGoal.BallTransform.position;
 
         var ballSkinId = PlayerPrefsKeeper.ActiveSkinid;
-        var ballSkinGood = coolShopGoods.Goods.Find(value => value.BallSkinId == ballSkinId);
+        var ballSkinGood = coolShopGoods.Goods.Find(value => value.InventoryId == ballSkinId);
         // An empty or whitespace skin id means the default skin. Trails are hidden, the default
         // sprite is set and the method returns early.
         var isDefaultSkin = string.IsNullOrWhiteSpace(ballSkinId);
@@ -52,9 +53,9 @@ public class MapBall : MonoBehaviour
                     trails[i].gameObject.SetActive(false);
                 }
             }
-            var defaultSkinInfo = coolShopGoods.DefaultGood;
+            var defaultSkinInfo = coolShopGoods.Goods.Find(value => value.InventoryType == Profile.InventoryType.Ball);
             var simpleImagesHandler = GetComponent<SimpleImagesHandler>();
-            simpleImagesHandler.SetSprite(defaultSkinInfo.BackgroundSprite);
+            simpleImagesHandler.SetSprite(defaultSkinInfo?.Icon);
             return;
         }
 
@@ -66,9 +67,9 @@ public class MapBall : MonoBehaviour
             {
                 var effectHandler = trails[i];
                 var needActiveEffect = false;
-                for (int j = 0; j < ballSkinGood.Trails.Count; j++)
+                for (int j = 0; j < Trails(ballSkinGood).Count; j++)
                 {
-                    var trailPrefab = ballSkinGood.Trails[j];
+                    var trailPrefab = Trails(ballSkinGood)[j];
                     if (effectHandler.name == trailPrefab.name)
                     {
                         needActiveEffect = true;
@@ -89,13 +90,23 @@ public class MapBall : MonoBehaviour
         }
         // First skin with trails: one instance per trail prefab, parented to the ball so they
         // follow it.
-        trails = new EffectHandler[ballSkinGood.Trails.Count];
+        trails = new EffectHandler[Trails(ballSkinGood).Count];
         for (int i = 0; i < trails.Length; i++)
         {
-            var trailPrefab = ballSkinGood.Trails[i];
+            var trailPrefab = Trails(ballSkinGood)[i];
             var trail = Instantiate(trailPrefab, transform);
             trails[i] = trail;
         }
+    }
+
+    /// <summary>
+    /// The trail effects of a ball skin's prefab; none for an unknown skin.
+    /// </summary>
+    private static List<EffectHandler> Trails(CoolShopGoods.CoolShopGood good)
+    {
+        if (good == null || good.SkinPrefab == null)
+            return new List<EffectHandler>();
+        return new List<EffectHandler>(good.SkinPrefab.GetComponentsInChildren<EffectHandler>(true));
     }
 
     public void StartMove()

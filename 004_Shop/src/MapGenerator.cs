@@ -66,6 +66,7 @@ public class MapGenerator : MonoBehaviour
         materials = new List<Material>();
         numberTransforms = new Dictionary<int, Transform>();
         existedStages = new List<MapStage>();
+        var allStages = new List<MapStage>();
 
         ourLevelNumber = startLevelNumber - (mainStageIndex % ScrolledLevels);
         for (var i = 0; i < stageTypes.Count; i++)
@@ -73,14 +74,16 @@ public class MapGenerator : MonoBehaviour
             var stageType = stageTypes[i];
             // A Zero stage creates nothing, but i still advances, so later stages keep their
             // index-based z spacing.
-            if (stageType == StageType.Zero)
+            if (stageType == StageType.None)
             {
+                allStages.Add(null);
                 continue;
             }
 
             var mapStage = Instantiate(GetStageByType(stageType), transform);
             mapStage.USECurrentTexture(UnityEngine.Random.value > .5f);
             mapStage.Lock();
+            allStages.Add(mapStage);
 
             mapStage.name = i.ToString();
             var position = mapStage.transform.position;
@@ -111,8 +114,8 @@ public class MapGenerator : MonoBehaviour
         var numberPositions = GenerateMapNumbers(existedStages, mainStageIndex, startLevelNumber);
         CreateGround();
 
-        // Returns the serialized prefab list, not the instances created above.
-        return stages;
+        // Returns the instances created above, null where no stage was made.
+        return allStages;
     }
 
     /// <summary>
@@ -138,6 +141,26 @@ public class MapGenerator : MonoBehaviour
         existedStages = newExistesStage;
         GenerateMapNumbers(existedStages, 0, ourLevelNumber + 2);
         CreateGround();
+    }
+
+    /// <summary>
+    /// Removes the generated map: its stages, numbers and ground.
+    /// </summary>
+    public void Clear()
+    {
+        if (existedStages != null)
+            existedStages.ForEach(stage => Destroy(stage.gameObject));
+        if (notGeneratedMapStages != null)
+            notGeneratedMapStages.ForEach(stage => Destroy(stage.gameObject));
+        if (numberTransforms != null)
+            foreach (var numberTransform in numberTransforms.Values)
+                Destroy(numberTransform.gameObject);
+        existedStages = new List<MapStage>();
+        notGeneratedMapStages = new List<MapStage>();
+        numberTransforms = new Dictionary<int, Transform>();
+        combineInstances = new List<CombineInstance>();
+        materials = new List<Material>();
+        groundMeshFilter.mesh = null;
     }
 
     private MapStage GetStageByType(StageType stageType) => stages.Find(value => value.StageType == stageType);

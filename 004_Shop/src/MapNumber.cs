@@ -35,7 +35,7 @@ public class MapNumber : MonoBehaviour
 
         for (int i = 0; i < charNumbers.Length; i++)
         {
-            var numberInfo = allNumbers.Find(value => value.Number == charNumbers[i]);
+            var numberInfo = allNumbers.Find(value => value.number == charNumbers[i]);
 
             // Characters with no NumberInfo, such as '-' for negatives, are skipped, but i still
             // advances and leaves a gap.
@@ -43,7 +43,7 @@ public class MapNumber : MonoBehaviour
 
             var go = new GameObject();
             go.transform.parent = meshParentTransform;
-            go.transform.name = numberInfo.Number.ToString();
+            go.transform.name = numberInfo.number.ToString();
             var meshRenderer = go.AddComponent<MeshRenderer>();
             var meshFilter = go.AddComponent<MeshFilter>();
             var position = go.transform.position;
@@ -61,7 +61,7 @@ public class MapNumber : MonoBehaviour
             oldColor.a = 1;
             oldMaterial.color = oldColor;
             meshRenderer.material = oldMaterial;
-            meshFilter.mesh = numberInfo.NumberMesh;
+            meshFilter.mesh = numberInfo.meshFilterPrefab.sharedMesh;
             existedMeshs.Add(meshFilter);
         }
     }

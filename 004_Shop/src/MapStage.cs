@@ -24,6 +24,46 @@ public class MapStage : MonoBehaviour
     /// </summary>
     public float ZSize => planeRenderer.bounds.size.z;
     public MeshRenderer PlaneRenderer => planeRenderer;
+    public MeshRenderer MeshRenderer => planeRenderer;
+    public MeshFilter MeshFilter => planeRenderer.GetComponent<MeshFilter>();
+    /// <summary>
+    /// The stage's goal pair: its platform and the ball spot before it; null without goals.
+    /// </summary>
+    public MapStage TwoGoal => footballGoalsTransform != null ? this : null;
+    public Transform PlatformTransform => footballGoalsTransform;
+    public Transform BallTransform => ballTransformPosition;
+    public bool IsLocked { get; private set; }
+
+    [SerializeField]
+    private Material currentTexture;
+    [SerializeField]
+    private Material otherTexture;
+    [SerializeField]
+    private GameObject lockObject;
+
+    /// <summary>
+    /// Picks the plane's look: the current texture or the other one.
+    /// </summary>
+    public void USECurrentTexture(bool isCurrent)
+    {
+        var material = isCurrent ? currentTexture : otherTexture;
+        if (material != null)
+            planeRenderer.material = material;
+    }
+
+    public void Lock()
+    {
+        IsLocked = true;
+        if (lockObject != null)
+            lockObject.SetActive(true);
+    }
+
+    public void UnLock()
+    {
+        IsLocked = false;
+        if (lockObject != null)
+            lockObject.SetActive(false);
+    }
 
     private void Awake()
     {

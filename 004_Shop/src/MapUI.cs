@@ -23,7 +23,7 @@ public class MapUI : MonoBehaviour
     {
         // The generated map is cleared before the level loads.
         playButton.onClick.AddListener(() => { LevelManager.Get.MapGenerator.Clear();  LevelManager.Get.LoadLevel();  });
-        Map.MapSwipeController.OnSwipeAvailable += MapSwipeControllerOnSwipeAvailable;
+        MapSwipeController.OnSwipeAvailable += MapSwipeControllerOnSwipeAvailable;
     }
 
     private void Start()
@@ -37,8 +37,8 @@ public class MapUI : MonoBehaviour
     private void OnDestroy()
     {
         // Also removed here, in case no swipe ever happened.
-        Map.MapSwipeController.OnBeginSwipe -= MapSwipeControllerOnBeginSwipe;
-        Map.MapSwipeController.OnSwipeAvailable -= MapSwipeControllerOnSwipeAvailable;
+        MapSwipeController.OnBeginSwipe -= MapSwipeControllerOnBeginSwipe;
+        MapSwipeController.OnSwipeAvailable -= MapSwipeControllerOnSwipeAvailable;
     }
 
     private void StartAnimation()
@@ -62,13 +62,13 @@ public class MapUI : MonoBehaviour
 
         // Subscribes again on each start. The handler removes itself after the first swipe and
         // hides the hint.
-        Map.MapSwipeController.OnBeginSwipe += MapSwipeControllerOnBeginSwipe;
+        MapSwipeController.OnBeginSwipe += MapSwipeControllerOnBeginSwipe;
     }
 
     private void MapSwipeControllerOnBeginSwipe(UnityEngine.EventSystems.PointerEventData eventData)
     {
         cameraTutorialAnimation.gameObject.SetActive(false);
-        Map.MapSwipeController.OnBeginSwipe -= MapSwipeControllerOnBeginSwipe;
+        MapSwipeController.OnBeginSwipe -= MapSwipeControllerOnBeginSwipe;
     }
 
     private void MapSwipeControllerOnSwipeAvailable()

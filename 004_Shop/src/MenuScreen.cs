@@ -109,8 +109,10 @@ public class MenuScreen : BaseScreen
     
     private void Awake()
     {      
-        IAPManager.OnIapPurchaseCompleted += IapManagerOnIapPurchaseCompleted;
-       
+        IAPManager.OnIAPPurchaseCompleted += IapManagerOnIapPurchaseCompleted;
+        shopButton.onClick.AddListener(() => OnOpenShop?.Invoke());
+        restoreButton.onClick.AddListener(() => IAPManager.Instance.RestorePurchases());
+        adsButton.onClick.AddListener(() => Common.PopupManager.Instance.ShowNoAdsPopup());
     }
 
     private void IapManagerOnIapPurchaseCompleted(IAPType type, bool success)
@@ -122,7 +124,7 @@ public class MenuScreen : BaseScreen
     private void Start()
     {
         IShop shop = ShopManager.Inst.Find(ShopType.Balls);
-        List<ShopItemDetails> items = shop.Items;
+        List<IShopItem> items = shop.Goods;
 
         if (Profile.Inst.WinsOvertimeChallenges.OverallWins >= 5)
         {
@@ -159,7 +161,7 @@ public class MenuScreen : BaseScreen
 
     private void IShopOnShowRoomUpdated()
     {
-        adsButton.gameObject.SetActive(Advertisement.Inst.AdvertisementSettings);
+        adsButton.gameObject.SetActive(!StatisticsManager.Instance.IsNoAds);
 
         UpdateAvailableItemsHighlight();
     }
@@ -180,7 +182,7 @@ public class MenuScreen : BaseScreen
         if (isWaitAds)
         {
             newSprite = soundOffSprite;
-        } else if (Advertisement.Inst.IsSoundActive)
+        } else if (SoundManger.Instance.IsSoundOn)
         {
             newSprite = soundOnSprite;
         }
@@ -225,7 +227,7 @@ public class MenuScreen : BaseScreen
 
     private void OnDisable()
     {
-        IAPManager.OnIapPurchaseCompleted -= IapManagerOnIapPurchaseCompleted;
+        IAPManager.OnIAPPurchaseCompleted -= IapManagerOnIapPurchaseCompleted;
     }
 
     public static void SendDeleteDataEmail()
@@ -248,6 +250,6 @@ public class MenuScreen : BaseScreen
 
     private void UpdateMissionsAlert()
     {
-        alertForMissionObject.SetActive(Challenges.Inst.IsAnyNotCompletedMissions());
+        alertForMissionObject.SetActive(Common.MissionManager.Instance != null && Common.MissionManager.Instance.IsAlertForMissionCompletedAvailable);
     }
 }

@@ -11,4 +11,9 @@ public struct MissionRewardInfo
     public CoolShopGoods.CoolShopGood good;
     public DateTime endDateTime;
 
+    public bool wasCustomReward;
+    public CoolShopGoods.GoodType goodType;
+    public int itemCount;
+    public bool markOnForm;
+    public string postfix;
 }

@@ -5,7 +5,14 @@
         CollectNCoins,
         CompleteLevelWithFirstTime,
         KnockDownNHumans,
-        ScoreNGoals
+        ScoreNGoals,
+        BALLS_DROP,
+        RUSH,
+        ECONOMY,
+        ACHIEVEMENTS,
+        USE_BOOST,
+        RATE_UP,
+        EXPERIENCE
     }
 
     /// <summary>

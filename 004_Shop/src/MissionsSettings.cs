@@ -57,10 +57,20 @@ public class MissionsSettings : ScriptableObject
     private AnimationCurve missionComplexityCurve;
     [SerializeField]
     private List<MissionSettings> missionsInfos;
+    [SerializeField]
+    private MissionType[] sequence;
+    [SerializeField]
+    private List<ProgressScope> progressScops;
+
+    /// <summary>
+    /// The mission types created, in order, when no saved missions exist.
+    /// </summary>
+    public MissionType[] Sequence => sequence;
+    public List<ProgressScope> ProgressScops => progressScops;
 
     public MissionInfo GetValueForMission(MissionType missionType)
     {
-        int currentCompletedMissions = Game.UserProfileModel.CurrentProfile.DailyMissions.CompletedMissions;
+        int currentCompletedMissions = Common.MissionManager.Instance.CompletedMissionsForGift;
         // Capped, so the curve input never goes past 1.
         currentCompletedMissions = Mathf.Min(currentCompletedMissions, maxCompletedMissionsForCurve);
         
@@ -84,4 +94,14 @@ public class MissionsSettings : ScriptableObject
         var currentMissionSettings = missionsInfos.Find(value => value.MissionType == missionType);
         return currentMissionSettings.MissionText;
     }
+}
+
+/// <summary>
+/// How many entries of ProgressScops, from the first of its type, a mission type spans.
+/// </summary>
+[System.Serializable]
+public class ProgressScope
+{
+    public MissionType Type;
+    public int MaxCount;
 }

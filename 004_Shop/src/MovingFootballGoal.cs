@@ -9,8 +9,28 @@ public class MovingFootballGoal : MonoBehaviour
 	private List<MovingObstacle> allMovingObstacles;
 	[SerializeField]
 	private RuntimeAnimatorController afterCollisionController;
+	/// <summary>
+	/// The goal stops once one of its enemies is knocked down.
+	/// </summary>
 	private void Start()
 	{
+		foreach (Enemy enemy in enemies)
+		{
+			if (enemy != null && enemy.Ragdoll != null)
+			{
+				enemy.Ragdoll.OnRagdollEnable += RagdollHuman_OnRagdollEnable;
+			}
+		}
+	}
+	private void OnDestroy()
+	{
+		foreach (Enemy enemy in enemies)
+		{
+			if (enemy != null && enemy.Ragdoll != null)
+			{
+				enemy.Ragdoll.OnRagdollEnable -= RagdollHuman_OnRagdollEnable;
+			}
+		}
 	}
 	/// <summary>
 	/// Freezes this goal and stops its collisions, swaps in the post-collision animator and shows

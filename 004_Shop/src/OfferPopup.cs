@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Analytics;
 using DG.Tweening;
 using Shop;
 using TMPro;
@@ -122,7 +121,7 @@ public class OfferPopup : BasePopup
 		});
 		// Runs ShowPrice again once the store finishes initialising, since Start may run before
 		// prices are known.
-		IapManager.Instance.OnPurchasingInitialize += IapManagerOnPurchasingInitialize;
+		IAPManager.OnPurchasingInitialize += IapManagerOnPurchasingInitialize;
 		offerButton.onClick.AddListener(delegate
 		{
 			// Takes off the hide callback that Start may have set, so closing through a purchase
@@ -261,9 +260,9 @@ public class OfferPopup : BasePopup
 	/// </summary>
 	private void ShowPrice()
 	{
-		if (IapManager.Instance.IsInitialised && item != null)
+		if (IAPManager.Instance.IsInitialized() && item != null)
 		{
-			IapInfo iapInfo = IapManager.Instance.GetIapInfo(item.GetItemData().ShopID);
+			IapInfo iapInfo = IAPManager.Instance.GetIapInfo(item.GetItemData().ShopID);
 			if (iapInfo != null)
 			{
 				oldPrice.text = iapInfo.old_price + " " + iapInfo.currency_code;
@@ -370,5 +369,53 @@ public class OfferPopup : BasePopup
 			this.Analytics().ShowScreen(new ScreenVisit(ScreenType.OfferScreen, item.GetItemData().Name, 0));
 			break;
 		}
+	}
+
+	/// <summary>
+	/// The free reward of the popup: coinAmount coins after a rewarded video.
+	/// </summary>
+	private void Reward()
+	{
+		AdvertisingManager.Instance.ShowRewardedVideo("PLACEMENT_OFFER", this, delegate(bool result)
+		{
+			if (result)
+			{
+				this.Wallet().Add(coinAmount);
+			}
+		});
+	}
+
+	/// <summary>
+	/// The time offer: shown now (isShow) or, once closed, left running for its day.
+	/// </summary>
+	private void SimpleOffer(bool isShow)
+	{
+		if (isShow)
+		{
+			Common.PopupManager.Instance.ShowOfferPopup(null);
+		}
+		else if (string.IsNullOrEmpty(StatisticsManager.Instance.EndOfferTime))
+		{
+			StatisticsManager.Instance.EndOfferTime = DateTime.Now.AddDays(1.0).ToString();
+		}
+	}
+
+	/// <summary>
+	/// The offer still waiting for its time: shown now (isShow), else left as it is.
+	/// </summary>
+	private void WaitOffer(bool isShow)
+	{
+		if (isShow)
+		{
+			Common.PopupManager.Instance.ShowOfferPopup(null);
+		}
+	}
+
+	/// <summary>
+	/// Closed without a choice: the time offer keeps running.
+	/// </summary>
+	private void OnHideFinish()
+	{
+		SimpleOffer(isShow: false);
 	}
 }

@@ -14,19 +14,54 @@ public class Player : MonoBehaviour
 	private int playerLayer;
 	private PlayerAnimation playerAnimation;
 	private HumanInfo currentHumanInfo;
+	public static event System.Action OnHit;
+	public static event System.Action OnPlayerDied;
+	public static event System.Action OnPlayerJumpStart;
 	private void Awake()
 	{
+		playerAnimation = GetComponent<PlayerAnimation>();
+		var profile = ProfilesFacade.Instance.Profile;
+		if (profile != null)
+			profile.OnHumanSkinUpdated += UserProfileModel_OnSkinUpdated;
 	}
 	private void Start()
 	{
+		CreateHuman();
 	}
 	private void OnDestroy()
 	{
+		var profile = ProfilesFacade.Instance.Profile;
+		if (profile != null)
+			profile.OnHumanSkinUpdated -= UserProfileModel_OnSkinUpdated;
 	}
+	/// <summary>
+	/// Dresses the kicker in the worn skin: the human model is built under this object and its
+	/// animator and animation events drive PlayerAnimation; the ball hit raises OnHit.
+	/// </summary>
 	private void CreateHuman()
 	{
+		if (currentHumanInfo != null)
+			Destroy(currentHumanInfo.gameObject);
+		var humanPrefab = content != null ? content.GetHuman() : null;
+		if (humanPrefab == null)
+			return;
+		currentHumanInfo = Instantiate(humanPrefab, transform);
+		currentHumanInfo.CreateHuman(true);
+		currentHumanInfo.gameObject.layer = playerLayer;
+		if (currentHumanInfo.animator != null)
+		{
+			if (controller != null)
+				currentHumanInfo.animator.runtimeAnimatorController = controller;
+			playerAnimation?.SetAnimator(currentHumanInfo.animator);
+		}
+		if (currentHumanInfo.playerAnimationEvent != null)
+		{
+			playerAnimation?.SetPLayerAnimationEvents(currentHumanInfo.playerAnimationEvent);
+			currentHumanInfo.playerAnimationEvent.OnBallHit += () => OnHit?.Invoke();
+		}
 	}
 	private void UserProfileModel_OnSkinUpdated(string skinID)
 	{
+		CreateHuman();
 	}
 }

@@ -11,6 +11,10 @@ public class PlayerAnimation : MonoBehaviour
     private const string HIT = "Hit";
     private const string IDLE = "IdleHit";
     private const string RUN_BACK = "RunBack";
+    /// <summary>
+    /// The map lies this far off the level along x.
+    /// </summary>
+    public const float X_POS = 3000f;
     [SerializeField] private float yPosition;
     [SerializeField] private float zOffset;
     [SerializeField] private float xOffset;
@@ -41,14 +45,17 @@ public class PlayerAnimation : MonoBehaviour
 
     public void SetPLayerAnimationEvents(PlayerAnimationEvent playerAnimationEvent)
     {
-        playerAnimationEvent.OnHitRunEnded += () => humanRunEndedCallback?.Invoke();
+        playerAnimationEvent.OnHitRunEnded += PlayerAnimationEvent_OnHitRunEnded;
     }
+
+    private void PlayerAnimationEvent_OnHitRunEnded() => humanRunEndedCallback?.Invoke();
 
     private void OnDestroy()
     {
         var playerAnimationEvent = GetComponentInChildren<PlayerAnimationEvent>();
 
-        playerAnimationEvent.OnHitRunEnded -= () => humanRunEndedCallback?.Invoke();
+        if (playerAnimationEvent != null)
+            playerAnimationEvent.OnHitRunEnded -= PlayerAnimationEvent_OnHitRunEnded;
     }
 
     /// <summary>
@@ -85,6 +92,50 @@ public class PlayerAnimation : MonoBehaviour
         }
         else
             MoveOnCurve();
+    }
+
+    /// <summary>
+    /// The kicker waits beside the current ball, ready to run up.
+    /// </summary>
+    public void PlayAnimationForBeginning()
+    {
+        var ball = LevelManager.Instance != null ? LevelManager.Instance.Ball : null;
+        if (ball != null)
+            StandBesideBall(ball.transform.position);
+    }
+
+    /// <summary>
+    /// The kick: the kicker runs up to the ball and plays the hit.
+    /// </summary>
+    public void PlayBeginningAnimation()
+    {
+        if (animator == null)
+            return;
+        StartMoveAnimation(() => animator.CrossFade(HIT, 0.1f));
+    }
+
+    /// <summary>
+    /// A new ball (after a skin change) lies at the spot: the kicker turns to it again.
+    /// </summary>
+    public void ChangeBallOnPlayerHand()
+    {
+        PlayAnimationForBeginning();
+    }
+
+    /// <summary>
+    /// On the map the kicker stands at the ball spot of the current level's stage.
+    /// </summary>
+    public void Setup(MapStage mapStage, int stageIndex, int startLevelNumber)
+    {
+        StandBesideBall(mapStage.BallPosition);
+    }
+
+    private void StandBesideBall(Vector3 ballPosition)
+    {
+        ChangeBallPosition(ballPosition);
+        transform.position = beginPosition;
+        if (animator != null)
+            animator.CrossFade(IDLE, 0f);
     }
 
     public void StartMoveAnimation(Action hitAction)
@@ -144,7 +195,7 @@ public class PlayerAnimation : MonoBehaviour
         // and the run takes about 0.8 s.
         var time = newAnimationTime;
 
-        Tween.Delay(newAnimationTime, () =>
+        DOVirtual.DelayedCall(newAnimationTime, () =>
         {
             animator.CrossFade("Run", 0f);
             CoroutinePerformer.PerformRepeating(() => time >= 0 && time <= 1, () =>

@@ -46,4 +46,9 @@ public class ScaleAnimation : BaseAnimation
             transform.localScale = Vector3.one * beginScale;
         }
     }
+
+    protected override Tween CreateTween(bool toEnd, float time)
+    {
+        return transform.DOScale(Vector3.one * (toEnd ? endScale : beginScale), time);
+    }
 }

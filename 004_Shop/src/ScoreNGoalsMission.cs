@@ -1,10 +1,8 @@
-using Profile;
-
 public class ScoreNGoalsMission : BaseMission
 {
     private void Start()
     {
-        EventHolder.Get.OnGoalAnnouncedEventHandler += FootballGoalOnAnnouncerGoal;
+        FootballGoal.OnAnnouncerGoal += FootballGoalOnAnnouncerGoal;
     }
 
     private void FootballGoalOnAnnouncerGoal()
@@ -15,6 +13,6 @@ public class ScoreNGoalsMission : BaseMission
 
     private void OnDestroy()
     {
-        EventHolder.Get.OnGoalAnnouncedEventHandler -= FootballGoalOnAnnouncerGoal;
+        FootballGoal.OnAnnouncerGoal -= FootballGoalOnAnnouncerGoal;
     }
 }

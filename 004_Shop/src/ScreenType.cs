@@ -12,5 +12,8 @@ public enum ScreenType
     Restart,
     Shop,
     BonusEnd,
-    ChallengeEnd
+    ChallengeEnd,
+    Popup,
+    Reward,
+    OfferScreen
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Show and Hide have empty bodies, so calling them leaves the button unchanged.
+/// One button of the settings column; Show slides it out and Hide slides it back.
 /// </summary>
 public class SettingButton : MonoBehaviour
 {
@@ -17,15 +17,37 @@ public class SettingButton : MonoBehaviour
     private Button button;
 
 
+    private Vector2 hiddenPosition;
+
     private void Start()
     {
+        rectTransform = (RectTransform)transform;
+        button = GetComponent<Button>();
     }
     
+    /// <summary>
+    /// Slides out from currentRectTransform to namber + 1 steps of yOffset after delay.
+    /// </summary>
     public void Show(float delay, Vector2 currentRectTransform, Vector2 yOffset, int namber)
     {     
+        rectTransform = (RectTransform)transform;
+        hiddenPosition = currentRectTransform;
+        gameObject.SetActive(true);
+        rectTransform.DOKill();
+        rectTransform.anchoredPosition = currentRectTransform;
+        rectTransform.DOAnchorPos(currentRectTransform + yOffset * (namber + 1), settingAnim1.AnimationTime)
+            .SetDelay(delay).SetEase(settingAnim1.Ease).SetLink(gameObject);
     }
 
+    /// <summary>
+    /// Slides back to where Show started after delay, then deactivates.
+    /// </summary>
     public void Hide(float delay)
     {    
+        rectTransform = (RectTransform)transform;
+        rectTransform.DOKill();
+        rectTransform.DOAnchorPos(hiddenPosition, settingAnim1.AnimationTime)
+            .SetDelay(delay).SetEase(settingAnim1.Ease).SetLink(gameObject)
+            .OnComplete(() => gameObject.SetActive(false));
     }
 }

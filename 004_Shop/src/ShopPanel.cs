@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Shop;
 using UnityEngine;
-using Server;
-using Shop.Offers;
-using Shop.Offers.PackOffers;
 using Ui.Screens.Shop;
 
 public class ShopPanel : MonoBehaviour
@@ -11,21 +8,50 @@ public class ShopPanel : MonoBehaviour
     [SerializeField] private ShopListElement elementPrefab;
     [SerializeField] private Transform elementsParentTransform;
 
-    private CoolShop.CoolShopCategory category;
+    [SerializeField] private ShopLayout[] layouts = new ShopLayout[0];
+
+    private Shop.CoolShop.CoolShopCategory category;
     private int maxElementsCount;
     
     private List<ShopListElement> elements = new();
     private List<string> itemIds = new();
 
-    public CoolShop.CoolShopCategory Category => category;
+    public Shop.CoolShop.CoolShopCategory Category => category;
+
+    public Shop.CoolShop.CoolShopCategory CoolShopCategory
+    {
+        get => category;
+        set => Initialize(value);
+    }
+
+    /// <summary>
+    /// The cell groups of the panel, each with a first cell and ElementCount more.
+    /// </summary>
+    public ShopLayout[] Layouts => layouts;
 
     public List<ShopListElement> Elements => elements;
 
     public List<string> ItemIds => itemIds;
 
-    public void Initialize(CoolShop.CoolShopCategory coolShopCategory)
+    public void Initialize(Shop.CoolShop.CoolShopCategory coolShopCategory)
     {
         category = coolShopCategory;
+    }
+
+    /// <summary>
+    /// Collects the cells of the layouts into Elements, in layout order.
+    /// </summary>
+    public void Init()
+    {
+        elements.Clear();
+        foreach (ShopLayout layout in layouts)
+        {
+            elements.Add(layout.CachedBasicElement);
+            for (int i = 0; i < layout.ElementCount; i++)
+            {
+                elements.Add(layout.ShopListElements[i]);
+            }
+        }
     }
 
     /// <summary>

@@ -48,18 +48,44 @@ public class SoundManger : MonoBehaviour {
         audioSourceTemp = audioSource1;
     }
 
+    /// <summary>
+    /// Plays the sound listed for that type on its channel, with its delay and loop, and its volume
+    /// and pitch moved at random by up to their amplitudes when asked.
+    /// </summary>
     public void Play(GameSoundType gameSoundType) {
         if (IsSoundOn) {
+            soundInfoNow = System.Array.Find(soundList, x => x.soundType == gameSoundType);
+            if (soundInfoNow == null) {
+                return;
+            }
+
+            audioSourceTemp = soundInfoNow.isSecondChenal ? audioSource2 : audioSource1;
+            audioSourceTemp.clip = soundInfoNow.audioClip;
+            audioSourceTemp.loop = soundInfoNow.isLoop;
+            audioSourceTemp.volume = soundInfoNow.volume + (soundInfoNow.isRandomVolume ? Random.Range(-soundInfoNow.volumeRandomAmplitude, soundInfoNow.volumeRandomAmplitude) : 0f);
+            audioSourceTemp.pitch = soundInfoNow.pitch + (soundInfoNow.isRandomPitch ? Random.Range(-soundInfoNow.pitchRandomAmplitude, soundInfoNow.pitchRandomAmplitude) : 0f);
+            audioSourceTemp.PlayDelayed(soundInfoNow.delay);
         }
     }
 
     public void PlayButton() {
+        if (IsSoundOn) {
+            var buttonSound = System.Array.Find(soundList, x => x.soundType == GameSoundType.ButtonPress);
+            if (buttonSound != null) {
+                audioSourceButton.clip = buttonSound.audioClip;
+            }
+            audioSourceButton.Play();
+        }
     }
 
     public void Stop(bool isSecondChenal) {
+        (isSecondChenal ? audioSource2 : audioSource1).Stop();
     }
 
 
     private void OnDestroy() {
+        if (instance == this) {
+            instance = null;
+        }
     }
 }

@@ -25,6 +25,9 @@ public class Stage : MonoBehaviour
   [SerializeField] private List<Coin> coins;
   [SerializeField] private bool isOverrideStageSettings;
   [SerializeField] private StageSettings stageSettings;
+  [SerializeField] protected GameObject _visuals;
+  [SerializeField] private Transform speedZoneRight;
+  [SerializeField] private string path;
   
   protected bool isStageEnd;
   private GameKey gameKey;
@@ -61,7 +64,28 @@ public class Stage : MonoBehaviour
     {
       return stageType;
     }
+    set
+    {
+      stageType = value;
+    }
   }
+
+  /// <summary>
+  /// Position of this stage in its level, set by the Generator.
+  /// </summary>
+  public int StageIndex { get; set; }
+  public int RewardedCoinsCount { get; private set; }
+  public bool IsChallengeStage => this is ChallengeStage;
+  public WorldPartState State { get; set; }
+  public Ball Ball => currentBall;
+  public BezieCurve BezieCurve => stageSettings != null ? stageSettings.bezieCurve : null;
+  public Transform SpeedZoneRight => speedZoneRight;
+  public string Path => path;
+  public float width => planeRenderer.bounds.size.x;
+  public float length => ZSize;
+  public Bounds PlaneBounds => planeRenderer.bounds;
+  protected Ball ball => currentBall;
+  protected int coinsCount => coins.Count;
 
   public StageComplexityType StageComplexityType
   {
@@ -96,6 +120,7 @@ public class Stage : MonoBehaviour
     // Parenting to the ball anchor makes the ball follow the stage. The subscription below is
     // dropped in OnBallOnNewStage once the ball reaches another stage.
     currentBall = ball;
+    State = WorldPartState.HalfToComplete;
     currentBall.transform.SetParent(ballPositionTransform);
     ball.SetCurrentStage(this);
     currentBall.OnBallOnNewStage += OnBallOnNewStage;
@@ -110,6 +135,7 @@ public class Stage : MonoBehaviour
     {
       currentBall.OnBallOnNewStage -= OnBallOnNewStage;
       isBallOnThisStage = false;
+      State = WorldPartState.Passed;
     }
     else
     {
@@ -152,6 +178,14 @@ public class Stage : MonoBehaviour
       footballGoals[i].OnGoal += FootballGoals_OnGoal;
     }
 
+    if (coins != null)
+    {
+      for (int i = 0; i < coins.Count; i++)
+      {
+        coins[i].OnCoinsCollected += Coin_OnCoinCollected;
+      }
+    }
+
     // Infinite stages take the map's enemy clone when a map exists, replacing the list built
     // above.
     if (Type == StageType.Infinite)
@@ -172,12 +206,74 @@ public class Stage : MonoBehaviour
   /// <summary>
   /// Removes the goal subscriptions made in Awake.
   /// </summary>
-  private void OnDestroy()
+  protected virtual void OnDestroy()
   {
+    if (footballGoals == null)
+      return;
     for (int i = 0; i < footballGoals.Count; i++)
     {
       footballGoals[i].OnGoal -= FootballGoals_OnGoal;
     }
+  }
+
+  /// <summary>
+  /// The level is done with this stage: a pending loss is dropped and its coins stop crediting.
+  /// </summary>
+  public void End()
+  {
+    CancelInvoke("Lose");
+    isStageEnd = true;
+    if (coins != null)
+    {
+      foreach (var coin in coins.ToArray())
+      {
+        if (coin != null)
+          coin.OnCoinsCollected -= Coin_OnCoinCollected;
+      }
+    }
+  }
+
+  /// <summary>
+  /// A freshly built stage starts as New and not ended.
+  /// </summary>
+  public void Initial()
+  {
+    State = WorldPartState.New;
+    isStageEnd = false;
+  }
+
+  /// <summary>
+  /// Editor cheat: collects every coin left on the stage.
+  /// </summary>
+  public void TestGetCoins()
+  {
+    if (coins == null)
+      return;
+    foreach (var coin in coins.ToArray())
+    {
+      if (coin != null)
+        Coin_OnCoinCollected(coin);
+    }
+  }
+
+  protected bool HasCoing(Coin coin) => coins.Contains(coin);
+
+  /// <summary>
+  /// A new level was built: a stage of it learns its place in it.
+  /// </summary>
+  public void SubscribeOnEvent(List<Stage> stages)
+  {
+    if (stages != null && stages.Contains(this))
+      StageIndex = stages.IndexOf(this);
+  }
+
+  /// <summary>
+  /// The player jumped: the stage's moving obstacles start moving.
+  /// </summary>
+  public void ObstacleInvoke()
+  {
+    foreach (var obstacle in GetComponentsInChildren<MovingObstacle>())
+      obstacle.enabled = true;
   }
 
   public void CreateGameKey()
@@ -226,7 +322,7 @@ public class Stage : MonoBehaviour
     AddRegion(availableRegions, negativeMaxX, negativeMinX, minZ, maxZ);
 
     // Parenting to the stage makes the key move and deactivate with it.
-    gameKey = Instantiate(gameKey, availableRegions[UnityEngine.Random.Range(0, availableRegions.Count - 1)], Quaternion.identity, transform);
+    gameKey = Instantiate(LevelManager.Instance.GameKeyPrefab, availableRegions[UnityEngine.Random.Range(0, availableRegions.Count - 1)], Quaternion.identity, transform);
     gameKey.name = "GameKey";
     gameKey.OnGameKeyCollected += GameKey_OnGameKeyCollected;
     
@@ -238,11 +334,11 @@ public class Stage : MonoBehaviour
     // Unsubscribing first means this key raises OnGameKeyCollected at most once.
     gameKey.OnGameKeyCollected -= GameKey_OnGameKeyCollected;
 
-    var sfxAudioSource = SfxAudioSource.Instance;
+    var sfxAudioSource = SoundManger.Instance;
 
     if (sfxAudioSource != null)
     {
-      sfxAudioSource.GetKey(transform.position);
+      sfxAudioSource.Play(GameSoundType.OpenReward);
     }
 
     IsKeyOnStage = false;
@@ -259,6 +355,10 @@ public class Stage : MonoBehaviour
   // Override
   protected virtual void FootballGoals_OnGoal(Vector3 position)
   {
+    if (isStageEnd)
+      return;
+    ShowEmojiOnGoal();
+    StageCompleted();
   }
 
   protected void StageCompleted()
@@ -285,6 +385,7 @@ public class Stage : MonoBehaviour
   
   protected void CoinsCollected(int count)
   {
+    RewardedCoinsCount += count;
     OnCoinsCollected?.Invoke(count);
   }
 
@@ -294,7 +395,7 @@ public class Stage : MonoBehaviour
   protected void RemoveCoin(Coin coin)
   {
     coins.Remove(coin);
-    coin.OnCoinCollected -= Coin_OnCoinCollected;
+    coin.OnCoinsCollected -= Coin_OnCoinCollected;
   }
   
   public MeshFilter planeMesh;

@@ -8,5 +8,20 @@ public enum StageType
     Beach,
     City,
     Winter,
-    Moon
+    Moon,
+    None,
+    Simple,
+    Level,
+    Regular,
+    EasyRegular,
+    MediumRegular,
+    HardRegular,
+    Boss,
+    Bonus,
+    Finish,
+    Cactus,
+    RandomLevel,
+    Special,
+    Finite,
+    Infinite
 }

@@ -35,22 +35,68 @@ public class StagesBar : MonoBehaviour
 
     protected virtual void Awake()
     {
+        SubscribeOnEvents();
     }
 
     protected virtual void OnDestroy()
     {
+        UnsubscribeOnEvents();
+        animaionTransform?.DOKill();
     }
 
+    /// <summary>
+    /// Slides the bar in from yOffset above its place.
+    /// </summary>
     public virtual void Show()
     {
+        isHided = false;
+        gameObject.SetActive(true);
+        if (animaionTransform == null)
+        {
+            return;
+        }
+
+        beginYPosition ??= animaionTransform.anchoredPosition.y;
+        animaionTransform.DOKill();
+        animaionTransform.anchoredPosition = new Vector2(animaionTransform.anchoredPosition.x, beginYPosition.Value + yOffset);
+        animaionTransform.DOAnchorPosY(beginYPosition.Value, showAnimationInfo.AnimationTime)
+            .SetDelay(showAnimationInfo.Delay).SetEase(showAnimationInfo.Ease).SetLink(gameObject);
     }
 
+    /// <summary>
+    /// Slides the bar yOffset up out of its place, at once when isImmediately.
+    /// </summary>
     public virtual void Hide(bool isImmediately = false)
     {
+        isHided = true;
+        if (animaionTransform == null)
+        {
+            return;
+        }
+
+        beginYPosition ??= animaionTransform.anchoredPosition.y;
+        animaionTransform.DOKill();
+        if (isImmediately)
+        {
+            animaionTransform.anchoredPosition = new Vector2(animaionTransform.anchoredPosition.x, beginYPosition.Value + yOffset);
+            return;
+        }
+
+        animaionTransform.DOAnchorPosY(beginYPosition.Value + yOffset, showAnimationInfo.AnimationTime)
+            .SetEase(showAnimationInfo.Ease).SetLink(gameObject);
     }
     
     private void ClearBar()
     {
+        foreach (var stage in existedStages)
+        {
+            if (stage != null)
+            {
+                Destroy(stage.gameObject);
+            }
+        }
+
+        existedStages.Clear();
     }
 
     /// <summary>
@@ -59,12 +105,12 @@ public class StagesBar : MonoBehaviour
     /// </summary>
     public virtual void SubscribeOnEvents()
     {
-        Level.OnLevelDestroyed += LevelManagerOnLevelDestroyed;
+        LevelManager.OnLevelDestroyed += LevelManagerOnLevelDestroyed;
     }
 
     public virtual void UnsubscribeOnEvents()
     {
-        Level.OnLevelDestroyed -= LevelManagerOnLevelDestroyed;
+        LevelManager.OnLevelDestroyed -= LevelManagerOnLevelDestroyed;
     }
 
     protected void LevelManagerOnLevelDestroyed()

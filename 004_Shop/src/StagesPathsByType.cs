@@ -10,4 +10,8 @@ internal class StagesPathsByType
 {
     public StageType type;
     public List<string> paths;
+    /// <summary>
+    /// Cached paths.Count.
+    /// </summary>
+    public int stagesCount;
 }

@@ -266,6 +266,12 @@ public class StatisticsManager : MonoBehaviour, Prinomex.Base.IGameStatsProvider
         {
             BonusLevelNumber = 0;
         }
+        PlayerPrefsX.SetIntArray("Installed", new[] { DateTime.Now.Day, DateTime.Now.Month, DateTime.Now.Year });
+
+        // Instance and the profile model are set here, so other components can read them from
+        // their own Start.
+        instance = this;
+        UserProfileModel = new UserProfileModel();
 
         lastTime = -1;
         PlayerPrefsX.SetBool("isNotTutorial", true);
@@ -274,11 +280,6 @@ public class StatisticsManager : MonoBehaviour, Prinomex.Base.IGameStatsProvider
 
     private void Start()
     {
-        // Instance is assigned in Start, not Awake, so it is null during every Awake and can be
-        // null in another script's Start that runs earlier.
-        instance = this;
-        UserProfileModel = new UserProfileModel();
-
         // The flag defaults to true and is cleared just below, so isFirstOpen is true only on the
         // first launch; FirstOpenTime is written then and only rewritten with its own value
         // afterwards.
@@ -311,10 +312,10 @@ public class StatisticsManager : MonoBehaviour, Prinomex.Base.IGameStatsProvider
             Ack.StartGame();
         }
 
-        LevelController.OnStageCompleted += Level_OnStageCompleted;
-        ManagerLocator.Instance.Level.OnLevelComplete += LevelOnLevelComplete;
-        ManagerLocator.Instance.Level.OnBallCreated += Level_OnBallCreated;
-        ManagerLocator.Instance.UI.OnDeadScreenReborn += DeadScreenOnReborn;
+        Level.OnStageCompleted += Level_OnStageCompleted;
+        LevelManager.OnLevelCompleted += LevelOnLevelComplete;
+        Level.OnBallCreated += Level_OnBallCreated;
+        DeadScreen.OnReborn += DeadScreenOnReborn;
     }
 
     private void OnDestroy()
@@ -322,10 +323,11 @@ public class StatisticsManager : MonoBehaviour, Prinomex.Base.IGameStatsProvider
         // The static event outlives this object, so all its subscribers are dropped here.
         OnCompletedLevelsChanged = null;
 
-        LevelController.OnStageCompleted -= Level_OnStageCompleted;
-        ManagerLocator.Instance.Level.OnLevelComplete -= LevelOnLevelComplete;
-        ManagerLocator.Instance.Level.OnBallCreated -= Level_OnBallCreated;
-        ManagerLocator.Instance.UI.OnDeadScreenReborn -= DeadScreenOnReborn;
+        Level.OnStageCompleted -= Level_OnStageCompleted;
+        LevelManager.OnLevelCompleted -= LevelOnLevelComplete;
+        Level.OnBallCreated -= Level_OnBallCreated;
+        DeadScreen.OnReborn -= DeadScreenOnReborn;
+        Level.OnLevelLosed -= Level_OnLevelLosed;
 
         // This session's seconds are added to the stored total only while isNeedSendLastSecInGame
         // is set; SetNotLastSecInGame clears it.
@@ -340,10 +342,10 @@ public class StatisticsManager : MonoBehaviour, Prinomex.Base.IGameStatsProvider
 
     private void Level_OnBallCreated(Ball ball)
     {
-        // Each created ball adds one more subscription of both handlers, and every subscription
-        // runs on each event.
-        Ball.OnBallOnNewStage += Ball_OnBallOnNewStage;
-        ManagerLocator.Instance.UI.OnDeadScreen += Level_OnLevelLosed;
+        // Each created ball gets its own new-stage handler; the loss handler is kept to one.
+        ball.OnBallOnNewStage += Ball_OnBallOnNewStage;
+        Level.OnLevelLosed -= Level_OnLevelLosed;
+        Level.OnLevelLosed += Level_OnLevelLosed;
     }
 
     private void Ball_OnBallOnNewStage(Stage stage)
@@ -351,13 +353,13 @@ public class StatisticsManager : MonoBehaviour, Prinomex.Base.IGameStatsProvider
         // The stored stage number is the active scene's build index.
         int completedLevelNumber = SceneManager.GetActiveScene().buildIndex;
         CurrentStageNumber = completedLevelNumber;
-        // The previous CurrentStageName is fed back into the format, so with catalog "C", previous
-        // name "X" and stage 2 of 5 the result is "C X 2/5".
+        // The previous CurrentStageName is fed back into the format, so with level type "Game",
+        // previous name "X" and stage 2 of 5 the result is "Game X 2/5".
         CurrentStageName = string.Format("{0} {1} {2}/{3}",
-            Levels.Instance.Catalogs[Levels.Instance.CatalogIndex].Name, 
+            LevelManager.Instance.CurrentLevelType, 
             CurrentStageName,
-            ManagerLocator.Instance.Level.CurrentStageNumberForLabel,
-            ManagerLocator.Instance.Level.StageCountForLabel);
+            LevelManager.Instance.CurrentStageNumber,
+            LevelManager.Instance.CurrentStagesCount);
     }
 
     private void Level_OnLevelLosed()

@@ -20,6 +20,9 @@ public class SwipeControllerV : MonoBehaviour, IBeginDragHandler, IEndDragHandle
     [SerializeField] private Sprite dotsSelectionSprite;
     [SerializeField] private int swipeDelay = 100;
     public Action<int> OnPageChanged;
+    public static event Action SwipeCallback;
+
+    public int CurrentPage => startPlane;
     
     private float sizeOfImage;
     private float initialSizeOfImage;
@@ -100,6 +103,8 @@ public class SwipeControllerV : MonoBehaviour, IBeginDragHandler, IEndDragHandle
     /// </summary>
     public void OnEndDrag(PointerEventData eventData)
     {
+        int pageBeforeDrag = startPlane;
+        SwipeCallback?.Invoke();
         if (beginDrag - scrollRect.content.localPosition.x > 0)
         {
             if (amountOfImages - 1 != startPlane)
@@ -121,6 +126,37 @@ public class SwipeControllerV : MonoBehaviour, IBeginDragHandler, IEndDragHandle
             {
                 GoToPage(startPlane);
             }
+        }
+
+        if (startPlane != pageBeforeDrag)
+        {
+            OnPageChanged?.Invoke(startPlane);
+        }
+    }
+
+    /// <summary>
+    /// Moves to the page at once, without the slide.
+    /// </summary>
+    public void JumpToPage(int page)
+    {
+        startPlane = page;
+        if (ScrollRectRectTransform != null)
+        {
+            scrollRect.content.localPosition = ScrollRectRectTransform.sizeDelta.x * page * Vector2.left;
+            Move();
+        }
+        SetDotsImage();
+    }
+
+    /// <summary>
+    /// Slides to the page; with notify, raises OnPageChanged for it.
+    /// </summary>
+    public void GoToPage(int page, bool notify)
+    {
+        GoToPage(page);
+        if (notify)
+        {
+            OnPageChanged?.Invoke(page);
         }
     }
     
@@ -148,11 +184,11 @@ public class SwipeControllerV : MonoBehaviour, IBeginDragHandler, IEndDragHandle
             Move();
         }
 
-        // startPlane and the dots update only after this yield. Code reading startPlane right
-        // after calling GoToPage still sees the old page.
-        await Task.Yield();
-        
+        // startPlane is set at once, so the caller reads the new page; the dots update after this
+        // yield.
         startPlane = page;
+
+        await Task.Yield();
         
         SetDotsImage();
     }

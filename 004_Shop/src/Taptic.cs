@@ -23,6 +23,15 @@ public static class Taptic {
         }
     }
 
+    /// <summary>
+    /// Plays one haptic of the given type when haptics are on.
+    /// </summary>
+    public static void TryPlay(HapticTypes hapticType) {
+        if(IsEnabled) {
+            MMVibrationManager.Haptic(hapticType);
+        }
+    }
+
     public static void Selection() {
         if(IsEnabled) {
             // A fixed one-off haptic with the values 1 and 0.6, played only when enabled.

@@ -1,4 +1,5 @@
 using System;
+using MoreMountains.NiceVibrations;
 
 [Serializable]
 public class TapticSettings
@@ -12,4 +13,9 @@ public class TapticSettings
     public bool isNotification;
     public TapticPlugin.NotificationFeedback iosNotification;
     public int androidMilliseconds;
+
+    public HapticTypes HapticType;
+    public bool AddDefaultAmplitudeAndFrequency;
+    public bool Instant;
+    public int Duration;
 }

@@ -26,17 +26,19 @@ public class Taptics : MonoBehaviour {
     bool isVibrate = false;
 
     private void Awake() {
+        // Haptics play only while the vibration setting is on.
+        MMVibrationManager.SetHapticsActive(Taptic.IsEnabled);
         UiManager.OnCoinEndFlying += UiManagerOnCoinEndFlying;
         Stage.OnStageCompleted += Stage_OnStageCompleted;
         BallPhysics.OnBallCollided += BallPhysics_OnBallCollided;
         Ball.OnShot += Ball_OnShot;
         Ball.OnTrailChanged += Ball_OnTrailChanged;
-        ManagerLocator.Instance.UI.OnSkip += UiManagerOnOnSkip;
-        ManagerLocator.Instance.Level.OnLevelLosed += LevelOnOnLevelLosed;
+        UiManager.OnSkip += UiManagerOnOnSkip;
+        Level.OnLevelLosed += LevelOnOnLevelLosed;
         GiftPopup.OnClickReward += GameKeyRewardButtonOnChestButton;
         GiftPopup.OnOpenPrize += PrizePopupOnOpenPrize;
-        Coin.CoinCollected += CoinOnCoinCollected;
-        Buttons.OnAnyButtonClick += ButtonTapticOnAnyButtonClick;
+        Coin.OnCoinCollected += CoinOnCoinCollected;
+        ButtonTaptic.OnAnyButtonClick += ButtonTapticOnAnyButtonClick;
     }
 
     private void OnDestroy() {
@@ -45,17 +47,17 @@ public class Taptics : MonoBehaviour {
         BallPhysics.OnBallCollided -= BallPhysics_OnBallCollided;
         Ball.OnShot -= Ball_OnShot;
         Ball.OnTrailChanged -= Ball_OnTrailChanged;
-        // ManagerLocator.Instance may already be gone during teardown, and this check skips those
+        // UiManager.Instance may already be gone during teardown, and this check skips those
         // two unsubscribes when it is.
-        if(ManagerLocator.Instance != null)
+        if(UiManager.Instance != null)
         {
-           ManagerLocator.Instance.UI.OnSkip -= UiManagerOnOnSkip;
-           ManagerLocator.Instance.Level.OnLevelLosed -= LevelOnOnLevelLosed;
+           UiManager.OnSkip -= UiManagerOnOnSkip;
+           Level.OnLevelLosed -= LevelOnOnLevelLosed;
         }
         GiftPopup.OnClickReward -= GameKeyRewardButtonOnChestButton;
         GiftPopup.OnOpenPrize -= PrizePopupOnOpenPrize;
-        Coin.CoinCollected -= CoinOnCoinCollected;
-        Buttons.OnAnyButtonClick -= ButtonTapticOnAnyButtonClick;
+        Coin.OnCoinCollected -= CoinOnCoinCollected;
+        ButtonTaptic.OnAnyButtonClick -= ButtonTapticOnAnyButtonClick;
     }
 
     private void UiManagerOnCoinEndFlying() {

@@ -10,6 +10,7 @@ public class TouchManager : MonoBehaviour
     }
 
     public static event System.Action OnDebug;
+    public static event System.Action OnShopWindow;
 
     private static TouchManager instance;
     [SerializeField]

@@ -52,15 +52,15 @@ public class TutorialAnimation : MonoBehaviour
 
     private void Start()
     {
-        var levelManager = ServiceLocator.Get<LevelManager>();
+        var levelManager = LevelManager.Instance;
         ball = levelManager.CurrentStage.Ball;
-        ball.BezieControll.OnBallDrag += BezieControll_OnBallDrag;
+        BezieControll.OnBallDrag += BezieControll_OnBallDrag;
         TryStartAnimation();
     }
 
     private void OnDestroy()
     {
-        ball.BezieControll.OnBallDrag -= BezieControll_OnBallDrag;
+        BezieControll.OnBallDrag -= BezieControll_OnBallDrag;
     }
 
     private void TryStartAnimation()

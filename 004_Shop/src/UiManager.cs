@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using ExtensionsLib;
-using Game.Utility;
 using Dratenex.CrossPromo;
-using Shop;
-using TMPro;
-using UI.World;
+using Ui.Screens.Shop;
+using Common;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -119,7 +116,7 @@ public partial class UiManager : MonoBehaviour
     {
         get
         {
-            return ScreenManager.Instance.ScreenToWorldPosition(GameManager.CoinSprite.transform.position, default(Vector3));
+            return coinBar.CoinPosition;
         }
     }
 
@@ -144,19 +141,19 @@ public partial class UiManager : MonoBehaviour
         BasePopup.OnPopupHide += BasePopupOnPopupHide;
         GdprPopupManager.GdprPopupControl.onGdprPopupActiveStateChanged += GdprPopupOnGdprPopupActiveStateChanged;
 
-        ChallengeWelcomePopap.OnChallengeStart += ChallengeWelcomePopapOnChallengeStart;
+        ChallengeWelcomePopup.OnChallengeStart += ChallengeWelcomePopapOnChallengeStart;
         GameScreen.OnChallengeClose += GameScreenOnChallengeClose;
     }
 
     private void GameScreenOnChallengeClose()
     {
-        ShowCurrentScreen(ScreenType.EndChallenge);
+        ShowCurrentScreen(ScreenType.ChallengeEnd);
     }
 
     private void ChallengeWelcomePopapOnChallengeStart()
     {
-        InitBar(LevelType.BirthdayChallenge, ChallengeType.BirthDay);
-        HideCurrentAndShow(ScreenType.GameScreen);
+        ShowStageBar(LevelType.BirthdayChallenge, ChallengeType.BirthDay);
+        HideCurrentAndShow(ScreenType.Game);
     }
 
     private void GdprPopupOnGdprPopupActiveStateChanged(bool isOpen)
@@ -222,10 +219,10 @@ public partial class UiManager : MonoBehaviour
 
     private void Start()
     {
-        LevelManager.OnLevelStart += Level_OnGameStart;
-        LevelManager.OnLevelLosed += Level_OnLevelLosed;
+        Level.OnGameStart += Level_OnGameStart;
+        Level.OnLevelLosed += Level_OnLevelLosed;
         LevelManager.OnLevelCreated += LevelManager_OnLevelCreated;
-        LevelManager.OnAimingStopped += LevelOnMenuAiminStopped;
+        Level.OnMenuAimingStopped += LevelOnMenuAiminStopped;
 
         ShopWindow.OnBackClicked += ShopWindowOnBackClicked;
 
@@ -238,11 +235,15 @@ public partial class UiManager : MonoBehaviour
 
         EndScreen.OnNextLevel += EndScreenOnNextLevel;
 
-        DebugScreen.OnChangedLevelManually += DebugScreenOnSetLevel;
-        DebugScreen.OnCloseDebugScreen += DebugScreenOnClose;
+        DebugScreen.OnSetLevel += DebugScreenOnSetLevel;
+        DebugScreen.OnClose += DebugScreenOnClose;
 
-        TouchManager.OnDebugWindow += TouchManagerOnDebug;
+        TouchManager.OnDebug += TouchManagerOnDebug;
         TouchManager.OnShopWindow += MenuScreenOnOpenShop;
+
+        skipButton.onClick.AddListener(() => OnSkip());
+
+        HideCurrentAndShow(ScreenType.Menu);
     }
 
     public void LevelCompleted(LevelType levelType, int coinsCount)
@@ -252,19 +253,19 @@ public partial class UiManager : MonoBehaviour
         System.Action callback = delegate
         {
             OnCoinEndFlying();
-            if (current == ScreenType.GameScreen)
+            if (current == ScreenType.Game)
             {
-                ShowCurrentScreen(ScreenType.EndLevel);
+                ShowCurrentScreen(ScreenType.End, new EndScreenInfo { coinsCount = coinsCount });
             }
 
-            RemoveScreen(ScreenType.Death);
+            RemoveScreen(ScreenType.Dead);
             HideCurrentBar();
             keyBar?.Refresh();
         };
 
         // Coins start from the second stage's screen position, so the current level needs at least
         // two stages.
-        StartCoroutine(StartCoinAnimation(new CoinAnimationInfo(Camera.main.WorldToScreenPoint(LevelManager.Instance.CurrentLevel.Stages[1].transform.position), SoundManager.SoundID.coinImpact1), coinsCount, callback, (count) =>
+        StartCoroutine(StartCoinAnimation(new CoinAnimationInfo(Camera.main.WorldToScreenPoint(LevelManager.Instance.CurrentLevel.Stages[1].transform.position), GameSoundType.CoinCollect), coinsCount, callback, (count) =>
          {
              LevelManager.Instance.CurrentLevel.Rewarded(count);
          }));
@@ -274,25 +275,25 @@ public partial class UiManager : MonoBehaviour
     {
         // The game screen is shown first, so the check below reads the screen that the loss
         // interrupted.
-        ShowCurrentScreen(ScreenType.GameScreen);
+        ShowCurrentScreen(ScreenType.Game);
 
         if (currentScreen != null && currentScreen.Type != ScreenType.Reward)
         {
-            ShowCurrentScreen(ScreenType.Death);
+            ShowCurrentScreen(ScreenType.Dead);
 
             // The flag is cleared only when the delayed ad runs, after timeToShowDead seconds.
             if (GamePlayPrefs.IsNeedShowAdvOnNextScreen)
             {
-                ToDelayEventCalled.DoActionDelay(timeToShowDead, () =>
+                DOVirtual.DelayedCall(timeToShowDead, () =>
                 {
-                    BaseAdsManager.Instance.ShowAutoAds(AdsPlaceType.Death);
+                    AdvertisingManager.Instance.ShowInterstitial();
                     GamePlayPrefs.IsNeedShowAdvOnNextScreen = false;
                 });
             }
         }
         else
         {
-            ShowCurrentScreen(ScreenType.Death);
+            ShowCurrentScreen(ScreenType.Dead);
         }
 
         keyBar?.Refresh();
@@ -371,7 +372,7 @@ public partial class UiManager : MonoBehaviour
 
     private void LevelOnMenuAiminStopped()
     {
-        HideCurrentAndShow(ScreenType.GameScreen);
+        HideCurrentAndShow(ScreenType.Game);
     }
 
     private void HideCurrentAndShow(ScreenType type, object screenInfo = null)
@@ -396,6 +397,11 @@ public partial class UiManager : MonoBehaviour
 
     private void LevelManager_OnLevelCreated(List<Stage> stages)
     {
+        // The bar is removed when a level ends, so each new level gets a fresh one.
+        if (currentBar == null)
+        {
+            ShowStageBar(LevelManager.Instance.CurrentLevelType);
+        }
 
         OnUiForCreatedLevelCreated(stages);
     }
@@ -406,7 +412,7 @@ public partial class UiManager : MonoBehaviour
         PopupManager.OnPopupShow -= PopupManagerOnPopupShow;
         BasePopup.OnPopupHide -= BasePopupOnPopupHide;
 
-        ChallengeWelcomePopap.OnChallengeStart -= ChallengeWelcomePopapOnChallengeStart;
+        ChallengeWelcomePopup.OnChallengeStart -= ChallengeWelcomePopapOnChallengeStart;
         GameScreen.OnChallengeClose -= GameScreenOnChallengeClose;
         GdprPopupManager.GdprPopupControl.onGdprPopupActiveStateChanged -= GdprPopupOnGdprPopupActiveStateChanged;
 
@@ -422,14 +428,14 @@ public partial class UiManager : MonoBehaviour
         EndScreen.OnNextLevel -= EndScreenOnNextLevel;
 
         LevelManager.OnLevelCreated -= LevelManager_OnLevelCreated;
-        LevelManager.OnLevelStart -= Level_OnGameStart;
-        LevelManager.OnLevelLosed -= Level_OnLevelLosed;
-        LevelManager.OnAimingStopped -= LevelOnMenuAiminStopped;
+        Level.OnGameStart -= Level_OnGameStart;
+        Level.OnLevelLosed -= Level_OnLevelLosed;
+        Level.OnMenuAimingStopped -= LevelOnMenuAiminStopped;
 
-        DebugScreen.OnChangedLevelManually -= DebugScreenOnSetLevel;
-        DebugScreen.OnCloseDebugScreen -= DebugScreenOnClose;
+        DebugScreen.OnSetLevel -= DebugScreenOnSetLevel;
+        DebugScreen.OnClose -= DebugScreenOnClose;
 
-        TouchManager.OnDebugWindow -= TouchManagerOnDebug;
+        TouchManager.OnDebug -= TouchManagerOnDebug;
         TouchManager.OnShopWindow -= MenuScreenOnOpenShop;
     }
 
@@ -437,12 +443,19 @@ public partial class UiManager : MonoBehaviour
 
     public System.Collections.IEnumerator StartCoinAnimation(CoinAnimationInfo coinAnimationInfo, int reward, System.Action callback, System.Action<int> onStartFly, CoinAnimation coinPrefab = null)
     {
-        // A reward of zero creates no coins and no tweens, so the callback is never invoked.
+        // A reward of zero creates no coins and no tweens, so the callback is invoked at once.
+        if (reward <= 0)
+        {
+            callback?.Invoke();
+            yield break;
+        }
+
         CoinAnimation[] coinAnimations = new CoinAnimation[reward];
 
         GameObject go;
 
-        var position = ScreenManager.Instance.ScreenToWorldPosition(coinAnimationInfo.position, default(Vector3));
+        // The screen canvas is an overlay, so a screen point is already the UI world position.
+        var position = coinAnimationInfo.position;
 
         for (int i = 0; i < reward; i++)
         {
@@ -458,7 +471,8 @@ public partial class UiManager : MonoBehaviour
             go.transform.position = position;
 
             coinAnimations[i] = go.GetComponent<CoinAnimation>();
-            coinAnimations[i].Show();
+            coinAnimations[i].Initialize(position, screenTransform, coinAnimationInfo, 1);
+            flyingCoins.Add(coinAnimations[i]);
         }
 
 
@@ -472,12 +486,12 @@ public partial class UiManager : MonoBehaviour
             {
                 // The per-level coin count only grows while a screen other than the game screen is
                 // current. The total grows by one as each coin lands.
-                if (currentScreen != null && currentScreen.Type != ScreenType.GameScreen)
+                if (currentScreen != null && currentScreen.Type != ScreenType.Game)
                 {
                     GameData.CoinsOnLevel++;
                 }
 
-                GameData.Coins++;
+                Profile.Inst.AddCoins(1);
 
                 TrailData.Coins(1);
                 // Completion is tied to the last coin, which starts last. It destroys every coin
@@ -492,7 +506,8 @@ public partial class UiManager : MonoBehaviour
 
             // Start times are staggered by 0.05 s per coin, so with 10 coins the last one starts
             // after 0.45 s.
-            coinAnimations[i].Animate(GameManager.CoinSprite.transform.position, coinAnimationInfo.sound, onStartFly, cb, index * 0.05f);
+            var coinAnimation = coinAnimations[i];
+            DOVirtual.DelayedCall(index * 0.05f, () => coinAnimation.StartAnimation(CoinPosition, onStartFly, () => cb()));
         }
 
         // The coroutine ends after one frame. The flight itself is driven by the tweens.
@@ -501,17 +516,17 @@ public partial class UiManager : MonoBehaviour
 
     public void SHOW_TEST_SCREEN(ScreenType type)
     {
-        ShowScreen(type, null);
+        ShowScreen(type, (object)null);
     }
 
     public void NeedShowCoinBar()
     {
-        coinBar?.ShowCoinBar();
+        coinBar?.Show();
     }
 
     public void NeedHideCoinBar()
     {
-        coinBar?.HideCoinBar();
+        coinBar?.Hide();
     }
 
     #endregion
@@ -526,7 +541,7 @@ public partial class UiManager : MonoBehaviour
         }
         else
         {
-            StagesBarUI stagesBarUI;
+            StagesBar stagesBarUI;
 
             // The bar is chosen by both the level type and the challenge type. If several entries
             // match, the first one wins.
@@ -535,8 +550,8 @@ public partial class UiManager : MonoBehaviour
             if (info != null)
             {
                 currentBar = Instantiate(info.stageBarPrefab, stageBarTransform);
-                stagesBarUI = currentBar.GetComponent<StagesBarUI>();
-                stagesBarUI?.ShowStageBar();
+                stagesBarUI = currentBar.GetComponent<StagesBar>();
+                stagesBarUI?.Show();
             }
             else
             {

@@ -11,6 +11,9 @@ public class UiMissionPanel : MonoBehaviour
 	private CoinAnimationInfo coinAnimationInfo;
 
 	[SerializeField]
+	private float progressUpdateTime;
+
+	[SerializeField]
 	private Button missionButton;
 
 	[SerializeField]
@@ -34,12 +37,11 @@ public class UiMissionPanel : MonoBehaviour
 
 	private void Awake()
 	{
-		BoostersController boosterController = GameData.Instance.GetBoosterController();
-		// Adds the mission's booster count, then raises the static event. The button is
+		// Pays the mission's coin reward, then raises the static event. The button is
 		// interactable only while the mission is completed.
 		missionButton.onClick.AddListener(delegate
 		{
-			boosterController.GetScope().Add(ConnectedBaseMission.BoosterCount);
+			Profile.Inst.AddCoins(ConnectedBaseMission.BoosterCount);
 			OnMissionCompleted?.Invoke(this);
 		});
 	}
@@ -55,7 +57,7 @@ public class UiMissionPanel : MonoBehaviour
 		missionButton.interactable = ConnectedBaseMission.IsCompleted;
 		// Bar fraction, e.g. 3 of 5 gives 0.6. NeedValue must be above zero.
 		float value = (float)baseMission.CurrentValue / (float)baseMission.NeedValue;
-		progressImage.transform.DOScaleX(value, coinAnimationInfo.InterUpdateTime).SetUpdate(isIndependentUpdate: true);
+		progressImage.transform.DOScaleX(value, progressUpdateTime).SetUpdate(isIndependentUpdate: true);
 		if (baseMission.IsComplete())
 		{
 			completeMissionImage.gameObject.SetActive(value: true);

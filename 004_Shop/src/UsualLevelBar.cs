@@ -15,7 +15,9 @@ public class UsualLevelBar : StagesBar
 
     private void Start()
     {
-        int currentLevel = LevelManager.Instance.RankedLevelIndex + 1;
+        int currentLevel = StateController.GetCurrentLevel(LevelType.Main);
+        currentLevelText.text = currentLevel.ToString();
+        nextLevelText.text = (currentLevel + 1).ToString();
     }
 
     public override void SubscribeOnEvents()
@@ -37,19 +39,25 @@ public class UsualLevelBar : StagesBar
     {
         if (GameData.CurrentGameMode is UsualMode)
         {
-            int currentLevel = LevelManager.Instance.RankedLevelIndex + 1;
+            int currentLevel = StateController.GetCurrentLevel(LevelType.Main);
 
             if (currentLevel % LevelBalance.BonusAfterLevels == 0)
             {
                 return;
             }
         }
+
+        // Stage images are filled in order as stages complete.
+        if (stageNumber < existedStages.Count)
+        {
+            existedStages[stageNumber].Fill();
+        }
     }
 
     private void UiManager_OnUiForCreatedLevelCreated(List<Stage> levels)
     {
         // Level number counted from 1.
-        int currentLevel = LevelManager.Instance.RankedLevelIndex + 1;
+        int currentLevel = StateController.GetCurrentLevel(LevelType.Main);
 
         // Every BonusAfterLevels-th level builds no stages; with a value of 5 that means levels 5,
         // 10, 15.

@@ -10,7 +10,7 @@ public class UsualSequenceChallengeStages : StagesBar
     public override void SubscribeOnEvents()
     {
         base.SubscribeOnEvents();
-        Stage.OnNeedResetLevel += ChallengeStageOnNeedResetLevel;
+        ChallengeStage.OnNeedResetLevel += ChallengeStageOnNeedResetLevel;
         UiManager.OnUiForCreatedLevelCreated += UiManagerOnUiForCreatedLevelCreated;
     }
 
@@ -33,13 +33,13 @@ public class UsualSequenceChallengeStages : StagesBar
         
         // Completion is tracked only once a reset has added this handler. Each reset call adds it
         // again.
-        Stage.OnStageCompleted += StagOnStageCompleted;
+        Level.OnStageCompleted += StagOnStageCompleted;
     }
 
     public override void UnsubscribeOnEvents()
     {
         base.UnsubscribeOnEvents();
-        Stage.OnNeedResetLevel -= ChallengeStageOnNeedResetLevel;
+        ChallengeStage.OnNeedResetLevel -= ChallengeStageOnNeedResetLevel;
         UiManager.OnUiForCreatedLevelCreated -= UiManagerOnUiForCreatedLevelCreated;
     }
     
@@ -49,9 +49,7 @@ public class UsualSequenceChallengeStages : StagesBar
     /// </summary>
     private void UiManagerOnUiForCreatedLevelCreated(List<Stage> stages)
     {
-        var stagesCount = LevelBalance.GetStagesToComplete(
-            GameData.CurrentPlayerPlanetData.CurrentPlanetId,
-            GameData.CurrentPlayer.ChallengesLevelsCompletedOnCurrentPlanet);
+        var stagesCount = stages.Count;
 
         for (int i = 0; i < stagesCount; i++)
         {

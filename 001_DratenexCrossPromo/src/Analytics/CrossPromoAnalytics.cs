@@ -17,9 +17,25 @@ namespace Dratenex.CrossPromo.Analytics
 
 		private ICrossPromoAnalytics _crossPromoAnalytics;
 
+		/// <summary>
+		/// The sinks every view's analytics sends to; set once by whoever builds the cross-promo.
+		/// </summary>
+		public static IAnalytics Analytics;
+
+		public static ICrossPromoAnalytics CrossPromoTracker;
+
+		/// <summary>
+		/// Analytics for one bound view; the view's placement is passed with each event.
+		/// </summary>
+		public CrossPromoAnalytics(CrossPromoView view)
+		{
+			_analytics = Analytics;
+			_crossPromoAnalytics = CrossPromoTracker;
+		}
+
 		public void TrackImpression(CrossPromoBanner banner, string placement)
 		{
-			_analytics.TrackEvent(CrossPromoConstants.CrossPromoImpression, CreateParameters(banner, placement));
+			_analytics.Track(CrossPromoConstants.CrossPromoImpression, CreateParameters(banner, placement));
 			// Runs after the generic event, so an exception here does not stop that event from
 			// being recorded.
 			_crossPromoAnalytics.TrackImpression(banner);
@@ -27,7 +43,7 @@ namespace Dratenex.CrossPromo.Analytics
 
 		public void TrackBannerClickedEvent(CrossPromoBanner banner, string placement)
 		{
-			_analytics.TrackEvent(CrossPromoConstants.CrossPromoClick, CreateParameters(banner, placement));
+			_analytics.Track(CrossPromoConstants.CrossPromoClick, CreateParameters(banner, placement));
 			// For the AppsFlyer tracker this opens the store page.
 			_crossPromoAnalytics.TrackClick(banner);
 		}

@@ -12,5 +12,12 @@ namespace Dratenex.CrossPromo.Cache
 		public readonly string eTag;
 
 		public readonly String filePath;
+
+		public CacheEntity(string entityId, string eTag, string filePath)
+		{
+			this.entityId = entityId;
+			this.eTag = eTag;
+			this.filePath = filePath;
+		}
 	}
 }

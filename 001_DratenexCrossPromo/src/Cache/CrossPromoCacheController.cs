@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Core.Resources;
-using Core.Services.DownloadService;
 using Core.Utils;
 using Core.Utils.Debug;
 using Dratenex.CrossPromo.Data;
@@ -13,8 +14,8 @@ using UnityEngine;
 namespace Dratenex.CrossPromo.Cache
 {
 	/// <summary>
-	/// Keeps banner files for promoted games on disk, keyed by URL, and raises OnCacheUpdated with
-	/// a file path whenever an entry is added or removed.
+	/// Keeps banner files for promoted games on disk, keyed by the id of their URL (as the files are
+	/// named), and raises OnCacheUpdated with a file path whenever an entry is added or removed.
 	/// </summary>
 	public class CrossPromoCacheController
 	{
@@ -62,12 +63,34 @@ namespace Dratenex.CrossPromo.Cache
 		}
 
 		/// <summary>
+		/// InitAsync does its work (registry loaded, downloads started) before it returns, so the
+		/// controller is ready whenever it is awaited.
+		/// </summary>
+		public TaskAwaiter GetAwaiter()
+		{
+			return Task.CompletedTask.GetAwaiter();
+		}
+
+		/// <summary>
+		/// Whether the cache holds a file for this key (a URL); false before InitAsync.
+		/// </summary>
+		public bool HasCachedVersion(string key)
+		{
+			return cacheRegistry != null && cacheRegistry.ContainsKey(Key(key));
+		}
+
+		/// <summary>
 		/// Returns null when the URL has no cached file yet; valid only after InitAsync has filled
 		/// the registry.
 		/// </summary>
 		public string GetFromCache(string bannerUrl)
 		{
-			return cacheRegistry.TryGetValue(bannerUrl, out var entity) ? entity.filePath : null;
+			return cacheRegistry.TryGetValue(Key(bannerUrl), out var entity) ? entity.filePath : null;
+		}
+
+		private static string Key(string url)
+		{
+			return CacheNameConverter.Default.EncodeUrl(url);
 		}
 
 		private void WarmUp(CrossPromoCachePrimer cachePrimer)
@@ -104,7 +127,7 @@ namespace Dratenex.CrossPromo.Cache
 		private void RemoveObsoleteEntities(IEnumerable<string> excludeUrls)
 		{
 			// A null list counts as empty, so every cached entry is removed.
-			var excluded = new HashSet<string>(excludeUrls ?? new string[0]);
+			var excluded = new HashSet<string>((excludeUrls ?? new string[0]).Select(Key));
 
 			// Iterates over a copy of the keys because entries are removed from the registry
 			// inside the loop.
@@ -132,7 +155,7 @@ namespace Dratenex.CrossPromo.Cache
 
 		private async Task DownloadFileAsync(string url, string etag)
 		{
-			if (cacheRegistry.TryGetValue(url, out var existingCacheRecord))
+			if (cacheRegistry.TryGetValue(Key(url), out var existingCacheRecord))
 			{
 				// if there is a newer file cashed -> remove the old one
 				if (!string.Equals(etag, existingCacheRecord.eTag))
@@ -182,10 +205,10 @@ namespace Dratenex.CrossPromo.Cache
 
 					// The server's ETag becomes part of the file name, so a changed file gets a
 					// new path.
-					var etagValue = httpResponse.GetResponseHeader(HttpResponseHeader.ETag);
-					cacheRegistry[url] = await cacheStorageStorage.CacheStream(url, etagValue, stream);
+					var etagValue = httpResponse.Headers[HttpResponseHeader.ETag];
+					cacheRegistry[Key(url)] = await cacheStorageStorage.CacheStream(url, etagValue, stream);
 
-					Log.Debug($"Added new cache file: {cacheRegistry[url].filePath}");
+					Log.Debug($"Added new cache file: {cacheRegistry[Key(url)].filePath}");
 				}
 			}
 		}

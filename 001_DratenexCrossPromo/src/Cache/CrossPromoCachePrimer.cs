@@ -28,6 +28,14 @@ namespace Dratenex.CrossPromo.Cache
 
 		#endregion
 
+		/// <summary>
+		/// Reads the promo list of the user's cross-promo manager.
+		/// </summary>
+		public CrossPromoCachePrimer()
+		{
+			Init();
+		}
+
 		private void Init()
 		{
 			crossPromoConfig = new List<CrossPromoData>(UserController.Instance.CrossPromoManager.CrossPromoList);

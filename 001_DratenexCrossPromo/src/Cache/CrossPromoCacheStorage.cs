@@ -70,7 +70,9 @@ namespace Dratenex.CrossPromo.Cache
 
 		public void RemoveEntry(CacheEntity cacheEntity)
 		{
-			RemoveEntry(cacheEntity.entityId, cacheEntity.eTag);
+			// The entity's id is already the hashed URL, so its own path is removed.
+			if (File.Exists(cacheEntity.filePath))
+				File.Delete(cacheEntity.filePath);
 		}
 
 		public void RemoveEntry(string url, string etag)

@@ -12,9 +12,10 @@ namespace Dratenex.CrossPromo.Configuration
         public string featurePrefix;
 
         /// <summary>
-        /// Development builds read the stage URL, release builds the prod URL.
+        /// Development builds read the stage URL, release builds the prod URL; the setting
+        /// CROSSPROMO_CONFIG_URL, when set, points both at another server (e.g. a local one).
         /// </summary>
-        public string ConfigurationUrl => Debug.isDebugBuild ? stageConfigurationUrl : prodConfigurationUrl;
+        public string ConfigurationUrl => System.Environment.GetEnvironmentVariable("CROSSPROMO_CONFIG_URL") ?? (Debug.isDebugBuild ? stageConfigurationUrl : prodConfigurationUrl);
 
         public string FeaturePrefix => featurePrefix;
     }

@@ -31,5 +31,13 @@ namespace Dratenex.CrossPromo.Data
 		public int ClickLimit;
 
 		public int Repeat;
+
+		public string ClickUrl;
+
+		public string AppleAppId;
+
+		public string PlayStoreUrl;
+
+		public string AppStoreUrl;
 	}
 }

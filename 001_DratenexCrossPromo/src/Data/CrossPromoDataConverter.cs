@@ -1,4 +1,7 @@
 using System.Runtime.InteropServices;
+using Dratenex.CrossPromo.RemoteConfig.Model;
+using Dratenex.CrossPromo.Utils;
+using UnityEngine;
 
 namespace Dratenex.CrossPromo.Data
 {
@@ -11,19 +14,59 @@ namespace Dratenex.CrossPromo.Data
         public static CrossPromoBanner ConvertToBanner(this CrossPromoData data, [Optional] string bannerUrl)
         {
             return new CrossPromoBanner(
-                data.campaignId,
-                data.ad,
+                data.CampaignId,
+                data.Ad,
                 bannerUrl,
-                data.header,
-                data.footer,
-                data.playButton,
-                data.videoUrl,
-                data.clickUrl,
-                data.repeat,
-                data.appleAppId,
-                data.playStoreUrl,
-                data.appStoreUrl
-            );
+                data.Header,
+                data.Footer,
+                data.PlayButton,
+                data.BannerUrl,
+                data.ClickUrl,
+                data.Repeat,
+                data.AppleAppId,
+                data.PlayStoreUrl,
+                data.AppStoreUrl
+            ) { PackageName = data.PackageName };
+        }
+
+        /// <summary>
+        /// The texts and video of one segment's content.
+        /// </summary>
+        public static CrossPromoBanner ConvertToBanner(this CrossPromoFeature.Entry.Content content)
+        {
+            return new CrossPromoBanner(null, null, null, content.header, content.footer, content.playButton,
+                content.bannerUrl, null, 0, null, null, null);
+        }
+
+        /// <summary>
+        /// The banner's texts and video with the entry's ids, store pages and segmented weight and the
+        /// feature's limits. The country the entry was kept for needs no field of its own.
+        /// </summary>
+        public static CrossPromoData ConvertToData(this CrossPromoBanner banner, CrossPromoFeature feature,
+            CrossPromoFeature.Entry entry, string countryCode)
+        {
+            var weight = entry.weight?.SegmentedValue();
+            var storeUrl = Application.platform == RuntimePlatform.IPhonePlayer ? entry.appStoreUrl : entry.playStoreUrl;
+            return new CrossPromoData
+            {
+                PackageName = entry.package,
+                Weight = weight == null ? 0f : weight.value,
+                Header = banner.Header,
+                Footer = banner.Footer,
+                PlayButton = banner.PlayButton,
+                StoreUrl = storeUrl,
+                BannerUrl = banner.VideoUrl,
+                CampaignId = entry.campaignId,
+                Ad = entry.ad,
+                MinLevelNumber = feature.minLevelNumber,
+                ImpressionLimit = feature.impressionLimit,
+                ClickLimit = feature.clickLimit,
+                Repeat = feature.repeat,
+                ClickUrl = storeUrl,
+                AppleAppId = entry.appleAppId,
+                PlayStoreUrl = entry.playStoreUrl,
+                AppStoreUrl = entry.appStoreUrl,
+            };
         }
     }
 }

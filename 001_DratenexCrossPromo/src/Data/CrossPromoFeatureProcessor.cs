@@ -22,6 +22,14 @@ namespace Dratenex.CrossPromo.Data
         private ICrossPromoFeatureSelector crossPromoFeatureSelector;
         private ICrossPromoConfig crossPromoConfig;
 
+        public CrossPromoFeatureProcessor(GeolocationManager geolocationManager,
+            ICrossPromoFeatureSelector crossPromoFeatureSelector, ICrossPromoConfig crossPromoConfig)
+        {
+            this.geolocationManager = geolocationManager;
+            this.crossPromoFeatureSelector = crossPromoFeatureSelector;
+            this.crossPromoConfig = crossPromoConfig;
+        }
+
         public async Task<Dictionary<string, List<CrossPromoData>>> Process(Dictionary<string, object> features)
         {
             var logBuilder = new StringBuilder();
@@ -30,7 +38,7 @@ namespace Dratenex.CrossPromo.Data
             var validFeatures = new Dictionary<string, List<CrossPromoData>>();
             foreach (var feature in features)
             {
-                var deserializedFeature = crossPromoFeatureSelector.GetFeatureByIdentifier(feature.Key);
+                var deserializedFeature = crossPromoFeatureSelector.GetFeatureByIdentifier(feature.Key, feature.Value);
                 // Unknown identifiers are logged and skipped rather than failing the whole batch.
                 if (deserializedFeature == null)
                 {

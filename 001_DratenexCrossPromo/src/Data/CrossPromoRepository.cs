@@ -16,6 +16,15 @@ namespace Dratenex.CrossPromo.Data
         private CrossPromoFeatureProcessor crossPromoFeatureProcessor;
         private TaskAwaiter? jsonResponseAwaiter;
 
+        /// <param name="crossPromoCacheController">the app's shared cache; null makes one of its own</param>
+        public CrossPromoRepository(CrossPromoStorage crossPromoStorage, CrossPromoFeatureProcessor crossPromoFeatureProcessor,
+            CrossPromoCacheController crossPromoCacheController = null)
+        {
+            this.crossPromoStorage = crossPromoStorage;
+            this.crossPromoFeatureProcessor = crossPromoFeatureProcessor;
+            this.crossPromoCacheController = crossPromoCacheController;
+        }
+
         /// <summary>
         /// Lets the repository itself be awaited; the first await starts loading and every later
         /// await shares that same load.
@@ -43,12 +52,13 @@ namespace Dratenex.CrossPromo.Data
             // first.
             await crossPromoCacheController;
             var json = await crossPromoStorage.FetchJson();
-            _crossPromoBanners = await crossPromoFeatureProcessor.ProcessCrossPromoJson(json);
+            // No JSON (offline without a copy on disk, or "{}") gives no banners, not a broken load.
+            _crossPromoBanners = json == null ? new Dictionary<string, List<CrossPromoData>>() : await crossPromoFeatureProcessor.Process(json);
         }
 
         private async Task InitCache()
         {
-            crossPromoCacheController = new CrossPromoCacheController();
+            crossPromoCacheController = crossPromoCacheController ?? new CrossPromoCacheController();
             await FetchBanners();
         }
 

@@ -16,6 +16,15 @@ namespace Dratenex.CrossPromo.Data
         private ICrossPromoConfig crossPromoConfig;
 
         /// <summary>
+        /// The copy of the JSON is kept in the persistent data folder.
+        /// </summary>
+        public CrossPromoStorage(ICrossPromoConfig crossPromoConfig)
+        {
+            this.crossPromoConfig = crossPromoConfig;
+            CACHE_PATH = Application.persistentDataPath;
+        }
+
+        /// <summary>
         /// Network data wins and overwrites the cache; only when the request fails is the cached
         /// copy read. Null means neither source gave usable JSON.
         /// </summary>

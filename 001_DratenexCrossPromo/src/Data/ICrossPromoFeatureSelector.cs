@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using Dratenex.CrossPromo.RemoteConfig.Model;
 
 namespace Dratenex.CrossPromo.Data
 {
@@ -12,5 +13,11 @@ namespace Dratenex.CrossPromo.Data
 		bool IsCrossPromo(string featureKey);
 
 		string CrossPromoName(string featureKey);
+
+		/// <summary>
+		/// The feature held by a cross-promo key, read from its JSON value; null for other keys and
+		/// for values that are not a feature.
+		/// </summary>
+		CrossPromoFeature? GetFeatureByIdentifier(string featureKey, object featureJson);
 	}
 }

@@ -3,10 +3,8 @@ namespace Common
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Common;
     using Shop.CoolShop;
-    using Shop.CoolShop.CoolShopGoods;
-    using UI.Popup;
+    using static Shop.CoolShop.CoolShopGoods;
     using UnityEngine;
 
     /// <summary>
@@ -80,24 +78,43 @@ namespace Common
                 Instance = this;
             }
 
+            UiMissionPanel.OnMissionCompleted += UiMissionPanelOnMissionCompleted;
+            BaseMission.OnMissionCompleted += BaseMissionOnMissionCompleted;
+
             beginDateForSpecialPrize = new DateTime(
-                beginCustomDateForSpecialPrize.Year,
-                beginCustomDateForSpecialPrize.Month,
-                beginCustomDateForSpecialPrize.Day,
+                beginCustomDateForSpecialPrize.year,
+                beginCustomDateForSpecialPrize.month,
+                beginCustomDateForSpecialPrize.day,
                 0, 0, 0);
 
             // The end is set to the last second of its day, so equal begin and end dates cover
             // that whole UTC day.
             endDateForSpecialPrize = new DateTime(
-                endCustomDateForSpecialPrize.Year,
-                endCustomDateForSpecialPrize.Month,
-                endCustomDateForSpecialPrize.Day,
+                endCustomDateForSpecialPrize.year,
+                endCustomDateForSpecialPrize.month,
+                endCustomDateForSpecialPrize.day,
                 23, 59, 59);
         }
 
         private void Start()
         {
             CreateMissionsProcess();
+        }
+
+        private void OnDestroy()
+        {
+            UiMissionPanel.OnMissionCompleted -= UiMissionPanelOnMissionCompleted;
+            BaseMission.OnMissionCompleted -= BaseMissionOnMissionCompleted;
+        }
+
+        private void BaseMissionOnMissionCompleted(BaseMission mission)
+        {
+            IsAlertForMissionCompletedAvailable = true;
+        }
+
+        private void UiMissionPanelOnMissionCompleted(UiMissionPanel panel)
+        {
+            CompleteMission(panel.ConnectedBaseMission);
         }
 
         /// <summary>
@@ -128,6 +145,7 @@ namespace Common
                     {
                         GoalValue   = info.goalValue,
                         CoinsReward = info.coinsRewrad,
+                        MissionText = missionsSettings.GetMissionText(info.missionType),
                     };
 
                     // The saved goal and reward are passed in, and the mission keeps the progress
@@ -158,7 +176,7 @@ namespace Common
                     BaseMission mission = Instantiate(missionPrefab, transform);
 
                     // New missions get no MissionInfo, unlike loaded ones.
-                    SetupMission(mission, GetKeyForMissionProgress(i), null);
+                    SetupMission(mission, GetKeyForMissionProgress(i), missionsSettings.GetValueForMission(sequence[i]));
 
                     currentMissions.Add(mission);
                 }
@@ -224,7 +242,7 @@ namespace Common
                     missionTypeString = missionTypeString.Replace("_", "-");
                 }
                 string missionTypeName = "m" + missionTypeString;
-                AnalyticsManager.Instance.LogEvent(AnalyticsCatalog.EVENT_PLAY_MISSION, missionTypeName);
+                AnalyticsManager.LogEvent(AnalyticsCatalog.EVENT_PLAY_MISSION, new List<CustomParameter> { new CustomParameter("mission", missionTypeName) });
             }
 
             AdjustManager.Instance.TrackMissionCompletedEventEveryTime(mission.Type);
@@ -282,7 +300,7 @@ namespace Common
                 {
                     // For every index whose progress key exists, the saved key array must hold an
                     // entry at that index.
-                    var missionData = PlayerPrefsExtensions.GetStringArray(CURRENT_MISSIONS);
+                    var missionData = PlayerPrefsX.GetStringArray(CURRENT_MISSIONS);
 
                     var missionInfo = new LoadedMissionInfo()
                     {
@@ -424,11 +442,26 @@ namespace Common
                         PlayerPrefs.SetInt(missionInfo6.missionProgressKey + "_coins_reward",
                             missionInfo6.coinsRewrad);
                         break;
+                    default:
+                        LoadedMissionInfo missionInfo = new LoadedMissionInfo()
+                        {
+                            missionProgressKey = GetKeyForMissionProgress(i),
+                            missionType        = currentMissions[i].Type,
+                            goalValue          = currentMissions[i].GoalValue,
+                            coinsRewrad        = currentMissions[i].CoinsReward,
+                        };
+                        currentMissionsProgressKeys[i] = missionInfo.missionProgressKey;
+                        PlayerPrefs.SetInt(missionInfo.missionProgressKey + "_type", (int) missionInfo.missionType);
+                        PlayerPrefs.SetInt(missionInfo.missionProgressKey + "_goal_value",
+                            missionInfo.goalValue);
+                        PlayerPrefs.SetInt(missionInfo.missionProgressKey + "_coins_reward",
+                            missionInfo.coinsRewrad);
+                        break;
                 }
             }
 
             // Written last, after every per-mission value.
-            PlayerPrefsExtensions.SetStringArray(CURRENT_MISSIONS, currentMissionsProgressKeys);
+            PlayerPrefsX.SetStringArray(CURRENT_MISSIONS, currentMissionsProgressKeys);
         }
 
         /// <summary>
@@ -455,8 +488,8 @@ namespace Common
                 PlayerPrefs.DeleteKey(CURRENT_MISSIONS);
             if (PlayerPrefs.HasKey(COMPLETED_MISSIONS_COUNT))
                 PlayerPrefs.DeleteKey(COMPLETED_MISSIONS_COUNT);
-            if (PlayerPrefs.HasKey(COMPLETED_MISSIONS_IN_CURRENT_ROADMAP_COUNT))
-                PlayerPrefs.DeleteKey(COMPLETED_MISSIONS_IN_CURRENT_ROADMAP_COUNT);
+            if (PlayerPrefs.HasKey(StateController.GetCurrentLevel(LevelType.Main) + COMPLETED_MISSIONS_IN_CURRENT_ROADMAP_COUNT))
+                PlayerPrefs.DeleteKey(StateController.GetCurrentLevel(LevelType.Main) + COMPLETED_MISSIONS_IN_CURRENT_ROADMAP_COUNT);
         }
 
         private string GetKeyForMissionProgress(int missionIndex)
@@ -470,7 +503,7 @@ namespace Common
 
         public void ShowPrize(Action callback)
         {
-            UIManager.Instance.Show<ChallengePopup>();
+            PopupManager.Instance.ShowGiftPopup(callback, null);
         }
 
         /// <summary>
@@ -488,7 +521,7 @@ namespace Common
             }
 
             var goods = ShopContainer.Instance.GetGoodsByTypes(new List<GoodType>() { goodTypeForSpecialPrize })
-                .Where(good => good.State == ShopItemState.Default);
+                .Where(good => good.GoodInfo.State != GoodState.Unlocked);
 
             if (goods.Count() > 0)
             {
@@ -497,9 +530,9 @@ namespace Common
                 return new MissionRewardInfo() {
                     wasCustomReward = true,
                     goodType = good.GoodType,
-                    itemCount = good.Count,
-                    markOnForm = good.MarkOnForm,
-                    postfix = good.Postfix,
+                    itemCount = 1,
+                    markOnForm = false,
+                    postfix = good.additionalInfo,
                 };
             }
 

@@ -1,7 +1,7 @@
 namespace Common
 {
+    using System;
     using System.Collections.Generic;
-    using Common;
     using UnityEngine;
 
     public class NotificationManager : MonoBehaviour
@@ -18,6 +18,8 @@ namespace Common
         private Color32 notificationColor;
         [SerializeField]
         private Vector2 time;
+        [SerializeField]
+        private string oneSignalAppId;
 
         private float minNotificationTime;
         private float maxNotificationTime;
@@ -30,19 +32,32 @@ namespace Common
 
         private void Start()
         {
-            time = new Vector2(minNotificationTime, maxNotificationTime);
+            minNotificationTime = time.x;
+            maxNotificationTime = time.y;
             InitMessages();
+            StateController.OnComplete += SendNotificationOnComplete;
         }
         private void Awake()
         {
     #if !PLATFORM_STANDALONE_WIN
+            OneSignal.StartInit(oneSignalAppId).EndInit();
             OneSignal.promptForPushNotificationsWithUserResponse(OneSignal_promptForPushNotificationsReponse);
         #endif
         }
 
+        /// <summary>
+        /// One message per text; an X in a text stands for the level number.
+        /// </summary>
         private void InitMessages()
         {
-            
+            var titles = new[]
+            {
+                PffOnlyLevelX, YouCanEasily, YourLastLevelX, TapHereToBeat, QuittingAfterLevelX,
+                DontDropЕheBall, LetsPlay, YoureAtLevelX, TheNextGoalIs, StoppingAfterLevelX,
+                ThatsRedRard, YouGotHall, BeatLevelX, LevelXAlready, ScoreAnotherGoal
+            };
+
+            notificationMessages = Array.ConvertAll(titles, title => new NotificationMessage { title = title, subtitle = string.Empty });
         }
 
         string PffOnlyLevelX
@@ -178,14 +193,40 @@ namespace Common
 
         private void OneSignal_promptForPushNotificationsReponse(bool accepted)
         {
+            Debug.Log("Push notifications accepted: " + accepted);
         }
 
         public void OnAction(string identifier)
         {
+            Debug.Log("Notification action: " + identifier);
         }
 
-        private void StartSendNotification(List<Stage> stages)
+        /// <summary>
+        /// Schedules the next message, in turn, after a random delay in seconds between time.x and
+        /// time.y; a pending one is replaced.
+        /// </summary>
+        private void StartSendNotification(int passedLevels)
         {
+            if (notificationMessages == null || notificationMessages.Length == 0)
+            {
+                return;
+            }
+
+            OneSignal.ClearOneSignalNotifications();
+
+            var message = notificationMessages[notificationNumber % notificationMessages.Length];
+            notificationNumber++;
+            delay = UnityEngine.Random.Range(minNotificationTime, maxNotificationTime);
+            id = notificationNumber;
+
+            var level = (passedLevels + 1).ToString();
+            OneSignal.PostNotification(new Dictionary<string, object>
+            {
+                { "headings", new Dictionary<string, string> { { "en", message.title.Replace("X", level) } } },
+                { "contents", new Dictionary<string, string> { { "en", message.subtitle.Replace("X", level) } } },
+                { "send_after", DateTime.UtcNow.AddSeconds(delay).ToString("u") },
+                { "data", new Dictionary<string, object> { { "id", id } } }
+            });
         }
     }
 }

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Purchasing;
-using UI.Popup;
 using UnityEngine;
 
 namespace Common
@@ -20,7 +18,7 @@ namespace Common
         [SerializeField] private List<BasePopup> allPopupsPrefabs;
         [SerializeField] private Transform popupTransform;
 
-        private List<string> gdprCountryCodeList;
+        [SerializeField] private List<string> gdprCountryCodeList;
         private bool inGDPR;
 
         private List<BasePopup> activePopups;
@@ -34,6 +32,11 @@ namespace Common
                 activePopups = new List<BasePopup>();
 
                 Instance = this;
+
+                IAPManager.OnIAPPurchaseStarted += IapManagerOnOnIapPurchaseStarted;
+                IAPManager.OnIAPPurchaseCompleted += IapManagerOnIapPurchaseCompleted;
+                Splashstrap.OnGameSceneLoad += SplashstrapOnGameSceneLoad;
+                AnalyticsManager.OnGetCountryCode += AnalyticsManagerOnGetCountryCode;
             }
             else
             {
@@ -50,6 +53,16 @@ namespace Common
             popupTransform.gameObject.SetActive(false);
         }
 
+        private void IapManagerOnIapPurchaseCompleted(IAPType type, bool success)
+        {
+            popupTransform.gameObject.SetActive(true);
+        }
+
+        public static BasePopup[] GetActivePopup()
+        {
+            return Instance != null ? Instance.activePopups.ToArray() : null;
+        }
+
         private void SplashstrapOnGameSceneLoad()
         {
             isSceneLoad = true;
@@ -60,12 +73,26 @@ namespace Common
             TryShowGDPRPopup();
         }
 
+        /// <summary>
+        /// The GDPR popup shows once the player's country is known to be in the GDPR list, until
+        /// it is accepted.
+        /// </summary>
         private void TryShowGDPRPopup()
         {
+            inGDPR = gdprCountryCodeList != null && gdprCountryCodeList.Contains(AnalyticsManager.countryCode);
+
+            if (inGDPR && PlayerPrefs.GetInt(GDPR_ACCEPT, 0) == 0)
+            {
+                ShowGdpr();
+            }
         }
 
         private void TryShowDailyPopup()
         {
+            if (IsDailyPopupAvailable && !activePopups.Exists(popup => popup.PopupType == PopupType.Daily))
+            {
+                ShowDailyPopup();
+            }
         }
 
         public bool IsDailyPopupAvailable
@@ -82,27 +109,46 @@ namespace Common
             }
         }
 
+        /// <summary>
+        /// Closing the GDPR popup accepts it.
+        /// </summary>
         public void ShowGdpr(string placement = "false")
         {
+            GdprPopupManager.GdprPopupControl.onGdprPopupActiveStateChanged?.Invoke(true);
+            ShowPopup(PopupType.GDPR, () =>
+            {
+                PlayerPrefs.SetInt(GDPR_ACCEPT, 1);
+                GdprPopupManager.GdprPopupControl.onGdprPopupActiveStateChanged?.Invoke(false);
+            });
         }
 
         private void OnDestroy()
         {
+            if (Instance != this)
+            {
+                return;
+            }
+
+            IAPManager.OnIAPPurchaseStarted -= IapManagerOnOnIapPurchaseStarted;
+            IAPManager.OnIAPPurchaseCompleted -= IapManagerOnIapPurchaseCompleted;
+            Splashstrap.OnGameSceneLoad -= SplashstrapOnGameSceneLoad;
+            AnalyticsManager.OnGetCountryCode -= AnalyticsManagerOnGetCountryCode;
+            Instance = null;
         }
 
         public void ShowKeyPopup(Action onClaimed)
         {
-            ShowPopup(PopupType.KeyPopup, onClaimed);
+            ShowPopup(PopupType.GameKey, onClaimed);
         }
 
         public void ShowBuyHumanPopup(BuyHumanPopupInfo buyHumanPopupInfo, Action onClaimed)
         {
-            ShowPopup(PopupType.BuyMotionPopup, onClaimed, buyHumanPopupInfo);
+            ShowPopup(PopupType.BuyHuman, onClaimed, buyHumanPopupInfo);
         }
 
         public void ShowGiftPopup(Action onClaimed, PrizePopupInfo prizePopupInfo)
         {
-            ShowPopup(PopupType.PrizePopup, onClaimed, prizePopupInfo);
+            ShowPopup(PopupType.Prize, onClaimed, prizePopupInfo);
         }
 
         public void ShowRateUs(Action onClaimed)
@@ -112,17 +158,17 @@ namespace Common
 
         public void ShowOfferPopup(Action onClaimed)
         {
-            ShowPopup(PopupType.OfferPopup, onClaimed);
+            ShowPopup(PopupType.Offer, onClaimed);
         }
 
         public void ShowDailyPopup(Action onClaimed = null)
         {
-            ShowPopup(PopupType.DailyPrize, onClaimed);
+            ShowPopup(PopupType.Daily, onClaimed);
         }
 
         public void ShowNoAdsPopup()
         {
-            ShowPopup(PopupType.NoAdsPopup, null);
+            ShowPopup(PopupType.NoAds, null);
         }
 
         private void ShowPopup(
@@ -155,9 +201,12 @@ namespace Common
                     // than once.
                     activePopups.RemoveAll(activePopup => activePopup.PopupType == popupType);
 
+                    hidedCallback?.Invoke();
+                    OnPopupHide?.Invoke();
+
                     // After any other popup closes, the daily popup gets a chance to show. This is
                     // skipped when the daily popup itself closes.
-                    if (popupType != PopupType.DailyPrize)
+                    if (popupType != PopupType.Daily)
                     {
                         TryShowDailyPopup();
                     }
@@ -170,7 +219,7 @@ namespace Common
 
         public void ShowChallengeWelcomePopup()
         {
-            ShowPopup(PopupType.ChallengeWelcomePopup);
+            ShowPopup(PopupType.ChallengeWelcome);
 
         }
 
@@ -181,7 +230,7 @@ namespace Common
 
         public void ShowMissions()
         {
-            UIManager.Instance.Show<MissionsPopup2>();
+            ShowPopup(PopupType.Mission);
 
         }
     }

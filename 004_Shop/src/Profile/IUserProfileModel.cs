@@ -27,6 +27,8 @@ public interface IUserProfileModel
     void AddItem(IInventoryItem item);
     List<IInventoryItem> InventoryItems { get; }
     bool HasItem(IInventoryItem item);
+    bool TryAddShopItem(Shop.IShopItem item);
+    void Save();
 
     string CurrentSkinId { get; set; }
     string CurrentBallSkinId { get; set;}

@@ -16,5 +16,19 @@ public interface IShop
     void Purchase(IShopItem item, [CanBeNull] Action<bool> callback = null, bool isForce = false);
     void Close();
     IEnumerable<IShopItem> GetCategoryGoods(int categoryId);
+
+    List<IShopItem> HumanSkinView { get; }
+    List<IShopItem> BallSkinView { get; }
+    IShopItem GetSkin(string id);
+    void ChangeShowRoomFor(bool isHuman);
+    /// <summary>
+    /// Asks to unlock the item; true when a way to unlock it took the request (the result comes
+    /// through the callback).
+    /// </summary>
+    bool Buy(IShopItem item, [CanBeNull] Action<bool> callback);
+    bool Buy([CanBeNull] Action<bool> callback);
+    void BuyItem(int shopId, [CanBeNull] Action<bool> callback);
+    IShopItem GetItemByID(int shopId);
+    bool HaveAvailebleForPurchaseItems(int coins);
 }
 }

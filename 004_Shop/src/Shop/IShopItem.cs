@@ -1,4 +1,7 @@
 using Profile;
+using Shop.CoolShop;
+using Shop.Impl;
+using Ui.Screens.Shop;
 using UnityEngine;
 
 
@@ -15,5 +18,13 @@ public interface IShopItem : IInventoryItem
     int CategoryId { get; }
     float Cost { get; }
     string Name { get; }
+    CoolShopCategory Category { get; }
+
+    string Id => InventoryId;
+    bool IsUnlockedForAds => this is IGood good && good.Value is AdvertisementUnlockCurrency;
+    ShopListElement ShopListElement => ShopListElement.Of(InventoryId);
+    object Environment => null;
+    float GetPrice() => Cost;
+    ShopItemData GetItemData() => new ShopItemData(Name, -1);
 }
 }

@@ -1,3 +1,4 @@
+using System;
 using Integration.RemoteConfig.OptionsMonitor;
 
 namespace Integration.RemoteConfig
@@ -38,5 +39,47 @@ namespace Integration.RemoteConfig
 		public int MinLevelForRateUs { get; set; }
 
 		public string CrossPromoFeature { get; set; }
+
+		private static FirebaseRemoteOptionsMonitor<RemoteConfig> monitor;
+
+		/// <summary>
+		/// Raised once, when the first remote values have been read.
+		/// </summary>
+		public static event Action OnInitialized;
+
+		public static bool IsInitialized { get; private set; }
+
+		/// <summary>
+		/// The game's options monitor, started on first use.
+		/// </summary>
+		public static IOptionsMonitor<RemoteConfig> Monitor
+		{
+			get
+			{
+				if (monitor == null)
+				{
+					monitor = new FirebaseRemoteOptionsMonitor<RemoteConfig>();
+					monitor.OnUpdated += (sender, args) =>
+					{
+						if (!IsInitialized)
+						{
+							IsInitialized = true;
+							OnInitialized?.Invoke();
+						}
+					};
+					monitor.Initialize();
+				}
+
+				return monitor;
+			}
+		}
+
+		/// <summary>
+		/// The current options: the code's defaults until the remote values are read.
+		/// </summary>
+		public static RemoteConfig GetCurrent()
+		{
+			return Monitor.CurrentValue;
+		}
 	}
 }

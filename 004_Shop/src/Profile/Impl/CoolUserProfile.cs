@@ -14,7 +14,7 @@ namespace Profile.Impl
 
         public override string ToString()
         {
-            return default;
+            return $"{Data?.Name} skin:{Data?.SkinId} ball:{Data?.BallId} score:{Stats?.TotalScore} currencies:{Inventory?.Currencies?.Count} items:{Inventory?.Items?.Count}";
         }
 
         public class UserData : IUserData

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Profile;
+using Ui.Screens.Shop;
 using UnityEngine;
 
 namespace Shop.CoolShop
@@ -22,7 +23,32 @@ namespace Shop.CoolShop
         [NonSerialized] private List<CoolShopGood> goods;
         public List<CoolShopGood> Goods
         {
-            get { return default; }
+            get
+            {
+                if (goods == null)
+                {
+                    goods = new List<CoolShopGood>();
+                    goods.AddRange(HumanGoods ?? new List<CoolShopGood>());
+                    goods.AddRange(BallGoods ?? new List<CoolShopGood>());
+                    goods.Sort();
+                }
+                return goods;
+            }
+        }
+
+        /// <summary>
+        /// Raised whenever the player's key count changes.
+        /// </summary>
+        public static event Action KeysAmountUpdated;
+
+        public static void RaiseKeysAmountUpdated()
+        {
+            KeysAmountUpdated?.Invoke();
+        }
+
+        public List<CoolShopGood> Get()
+        {
+            return Goods;
         }
 
         /// <summary>
@@ -37,7 +63,8 @@ namespace Shop.CoolShop
             Instagram,
             Challenge,
             SpecialMissions,
-            Daily
+            Daily,
+            Monetization
         }
 
         /// <summary>
@@ -140,20 +167,97 @@ namespace Shop.CoolShop
             public Currency Currency;
             public string additionalInfo;
 
+            [NonSerialized] private List<GoodInfo> goodInfoList;
+
             public InventoryType InventoryType
             {
-                get { return default; }
+                get { return _inventoryType; }
             }
 
             public string InventoryId
             {
-                get { return default; }
+                get { return _inventoryId; }
             }
 
             public int CompareTo(CoolShopGood other)
             {
-                return default;
+                return numberInShop.CompareTo(other.numberInShop);
             }
+
+            /// <summary>
+            /// One unlock task per good, of the kind its price currency names.
+            /// </summary>
+            public List<GoodInfo> GoodInfoList
+            {
+                get { return goodInfoList ?? (goodInfoList = new List<GoodInfo> { new GoodInfo(this, (UnlockType)Currency) }); }
+            }
+
+            public GoodInfo GoodInfo => GoodInfoList[0];
+
+            public bool IsInfoExist(UnlockType unlockType)
+            {
+                return GoodInfoList.Exists(info => info.UnlockType == unlockType);
+            }
+
+            public void SetNewInfoState(GoodInfo goodInfo, GoodState state)
+            {
+                goodInfo.State = state;
+            }
+
+            public void SetNewInfoState(UnlockType unlockType, GoodState state)
+            {
+                GoodInfoList.FindAll(info => info.UnlockType == unlockType).ForEach(info => info.State = state);
+            }
+
+            public RewardType RewardType => _inventoryType == InventoryType.Ball ? RewardType.Ball : RewardType.Human;
+
+            public float CoinCount => Price;
+
+            public Reward Get()
+            {
+                return new Reward { Type = RewardType, CoinCount = CoinCount, Name = _inventoryId };
+            }
+
+            public static bool operator !(CoolShopGood good)
+            {
+                return good == null;
+            }
+        }
+
+        /// <summary>
+        /// The shown state of one unlock task of a good. Until the shop sets it, it follows the
+        /// profile: Unlocked when the player owns the good, else Locked.
+        /// </summary>
+        public class GoodInfo
+        {
+            private readonly CoolShopGood good;
+            private GoodState state = GoodState.Undefined;
+
+            public GoodInfo(CoolShopGood good, UnlockType unlockType)
+            {
+                this.good = good;
+                UnlockType = unlockType;
+            }
+
+            public UnlockType UnlockType { get; }
+
+            public GoodState State
+            {
+                get
+                {
+                    if (state != GoodState.Undefined)
+                    {
+                        return state;
+                    }
+                    IUserProfileModel profile = StatisticsManager.Instance != null ? StatisticsManager.Instance.UserProfileModel : null;
+                    return profile != null && profile.HasItem(good) ? GoodState.Unlocked : GoodState.Locked;
+                }
+                set { state = value; }
+            }
+
+            public bool IsAvailable => State != GoodState.Unlocked;
+
+            public ShopListElement TaskElementView => ShopListElement.Of(good.InventoryId);
         }
     }
 }

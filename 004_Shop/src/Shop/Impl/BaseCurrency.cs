@@ -9,6 +9,8 @@ namespace Shop.Impl
         where T : ICurrency, new()
     {
         public float Amount { get; set; }
+
+        public virtual CurrencyType Type => CurrencyType.None;
             
         public ICurrency Copy()
         {

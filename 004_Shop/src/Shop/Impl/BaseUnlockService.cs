@@ -13,6 +13,11 @@ namespace Shop.Impl
         
         protected IUserProfileModel UserProfileModel => _userProfileModel;
 
+        protected BaseUnlockService(IUserProfileModel userProfileModel)
+        {
+            _userProfileModel = userProfileModel;
+        }
+
         /// <summary>
         /// Метод для разблокировки итема
         /// </summary>
@@ -28,14 +33,14 @@ namespace Shop.Impl
             IInventoryItem inventoryItem = ConvertGoodToInventory(item);
             
             // Если итему уже был сохранен статус разблокировки, то записывать его в профиль не нужно
-            if (_userProfileModel.IsExistInInventory(inventoryItem.InventoryId))
+            if (_userProfileModel.HasItem(inventoryItem))
             {
                 return;
             }
             
             // The item is added before Save so the saved profile contains it. Repeated unlocks
             // return above and never save again.
-            _userProfileModel.AddToInventory(inventoryItem);
+            _userProfileModel.AddItem(inventoryItem);
             _userProfileModel.Save();
         }
 

@@ -27,7 +27,7 @@ namespace Shop.Impl
         {
             // The profile model comes from a static holder, which must be set before Initialize is
             // called.
-            _userModel = CrosspromoViewScreenModel.UserProfileModel;
+            _userModel = StatisticsManager.Instance.UserProfileModel;
             _userModel.OnInventoryUpdated += UserProfileModelOnInventoryUpdated;
             
             // Инветарь открывается только однажды, поэтому данные можно отдать однократно
@@ -48,7 +48,7 @@ namespace Shop.Impl
             // Загружаем конфиг скинов
             _coolShopGoods = CoolShopSettings.GetCurrentCoolShopSettings().CoolShopGoods;
             
-            IList<IInventoryItem> userInventory = _userModel.GetInventory();
+            IList<IInventoryItem> userInventory = _userModel.InventoryItems;
             
             Inventory = new List<IGood>();
             // One item is made per configured good, in config order, and every item starts locked.
@@ -60,12 +60,12 @@ namespace Shop.Impl
                 {
                     Name = coolGood.Name,
                     Category = coolGood.Category,
-                    Icon = CoolShopSettings.GetCurrentCoolShopSettings().GetIcon(coolGood.ItemId),
-                    Value = GetCurrency(coolGood.PriceType, coolGood.Price),
+                    Icon = CoolShopSettings.GetCurrentCoolShopSettings().GetIcon(coolGood.InventoryId),
+                    Value = GetCurrency(coolGood.Currency, coolGood.Price),
                     IsLocked = true,
-                    InventoryType = (InventoryType)Enum.Parse(typeof(InventoryType), coolGood.ContentType),
-                    InventoryId = coolGood.ItemId,
-                    SkinPrefab = coolGood.PrefabName.Value
+                    InventoryType = coolGood.InventoryType,
+                    InventoryId = coolGood.InventoryId,
+                    SkinPrefab = coolGood.SkinPrefab
                 };
 
                 // Обновляем статус открытости в соответствии с инвентарем в профиле
@@ -97,23 +97,35 @@ namespace Shop.Impl
                         Amount = price
                     };
 
-                case CoolShopGoods.Currency.Soft:
+                case CoolShopGoods.Currency.Coin:
                     return new SoftCurrency
                     {
                         Amount = price
                     };
                 
-                case CoolShopGoods.Currency.ChallengeUnlock:
+                case CoolShopGoods.Currency.Challenge:
                     return new ChallengeUnlockCurrency
                     {
                         Amount = price
                     };
                 
-                case CoolShopGoods.Currency.AdvertismentUnlock:
+                case CoolShopGoods.Currency.Ad:
                     return new AdvertisementUnlockCurrency
                     {
                         Amount = price
                     };
+
+                case CoolShopGoods.Currency.Key:
+                    return new KeyCurrency { Amount = price };
+
+                case CoolShopGoods.Currency.Instagram:
+                    return new InstagramUnlockCurrency { Amount = price };
+
+                case CoolShopGoods.Currency.SpecialMissions:
+                    return new SpecialMissionsUnlockCurrency { Amount = price };
+
+                case CoolShopGoods.Currency.Daily:
+                    return new DailyUnlockCurrency { Amount = price };
             }
 
             // An unlisted currency gives a null Value, and Cost then reads 0.
@@ -125,6 +137,7 @@ namespace Shop.Impl
         /// </summary>
         private void UserProfileModelOnInventoryUpdated()
         {
+            LoadInventory();
             // With no subscribers the event is null, so it is checked before the call.
             if (OnInventoryUpdated != null)
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Profile;
 using Shop.CoolShop;
 
 namespace Shop.Impl
@@ -19,6 +20,7 @@ namespace Shop.Impl
         private readonly IGoodsInventory _inventory;
         private readonly IUnlockManager _unlockManager;
         private readonly CoolShopGoods _coolShopGoods;
+        private bool _isHumanShowRoom = true;
         
         /// <summary>
         /// The list passed in is rewritten in place by ListShopItems, so the caller's list sees the
@@ -90,13 +92,13 @@ namespace Shop.Impl
             CoolShopCategory category = item.Category;
             // First throws InvalidOperationException if no configured good has this category. With
             // several, the first one's ItemId and ContentType are used.
-            CoolShopGoods.CoolShopGood coolGood = _coolShopGoods.Goods.First(cg => cg.Category == category);
+            CoolShopGoods.CoolShopGood coolGood = _coolShopGoods.Goods.First(cg => cg.InventoryId == item.InventoryId);
             
             ICoolShopItem coolItem = item as ICoolShopItem;
             CoolShopItem.Builder builder = new CoolShopItem.Builder
             {
-                InventoryId = coolGood.ItemId,
-                InventoryType = (Profile.InventoryType)Enum.Parse(typeof(Profile.InventoryType), coolGood.ContentType),
+                InventoryId = coolGood.InventoryId,
+                InventoryType = coolGood.InventoryType,
                 Category = item.Category,
                 Icon = item.Icon,
                 IsLocked = item.IsLocked,
@@ -114,6 +116,80 @@ namespace Shop.Impl
             // The query is lazy: it reads Goods when enumerated, so a later ListShopItems changes
             // what it yields.
             return Goods.Where(item => item.CategoryId == categoryId);
+        }
+
+        /// <summary>
+        /// Every hero, in shop order, with its current lock state.
+        /// </summary>
+        public List<IShopItem> HumanSkinView => SkinView(InventoryType.Human);
+
+        public List<IShopItem> BallSkinView => SkinView(InventoryType.Ball);
+
+        /// <summary>
+        /// The item with this id; else the first item of the shown tab.
+        /// </summary>
+        public IShopItem GetSkin(string id)
+        {
+            IShopItem skin = SkinView(InventoryType.Human).Concat(SkinView(InventoryType.Ball)).FirstOrDefault(item => item.InventoryId == id);
+            return skin ?? SkinView(_isHumanShowRoom ? InventoryType.Human : InventoryType.Ball).FirstOrDefault();
+        }
+
+        public void ChangeShowRoomFor(bool isHuman)
+        {
+            _isHumanShowRoom = isHuman;
+            OnShowRoomUpdated?.Invoke();
+        }
+
+        public bool Buy(IShopItem item, Action<bool> callback)
+        {
+            return _unlockManager.Unlock(GoodFromItem(item), false, callback);
+        }
+
+        /// <summary>
+        /// A shop bound to no item asks nothing: the request is granted at once.
+        /// </summary>
+        public bool Buy(Action<bool> callback)
+        {
+            callback?.Invoke(true);
+            return true;
+        }
+
+        /// <summary>
+        /// Buys the store product whose IAPType is shopId; the callback gets the store's answer.
+        /// </summary>
+        public void BuyItem(int shopId, Action<bool> callback)
+        {
+            IAPType type = (IAPType)shopId;
+            Action<IAPType, bool> onCompleted = null;
+            onCompleted = (completedType, success) =>
+            {
+                if (completedType != type)
+                {
+                    return;
+                }
+                IAPManager.OnIAPPurchaseCompleted -= onCompleted;
+                callback?.Invoke(success);
+            };
+            IAPManager.OnIAPPurchaseCompleted += onCompleted;
+            IAPManager.Instance.Buy(type);
+        }
+
+        public IShopItem GetItemByID(int shopId)
+        {
+            return new IapShopItem((IAPType)shopId);
+        }
+
+        /// <summary>
+        /// True when a locked good sold for coins costs no more than the coins given.
+        /// </summary>
+        public bool HaveAvailebleForPurchaseItems(int coins)
+        {
+            return _inventory.Inventory.Exists(good => good.IsLocked && good.Value is SoftCurrency && good.Value.Amount <= coins);
+        }
+
+        private List<IShopItem> SkinView(InventoryType type)
+        {
+            return _inventory.Inventory.Where(good => good.InventoryType == type).Cast<IShopItem>().ToList();
         }
     }
 }

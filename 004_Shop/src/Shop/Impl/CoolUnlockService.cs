@@ -1,14 +1,15 @@
-using Analytics;
-using Crosspromo.Analytics;
 using GameAnalyticsSDK;
 using Profile;
-using Rewards.Providers;
 using UnityEngine;
 
 namespace Shop.Impl
 {
     public abstract class CoolUnlockService : BaseUnlockService
     {
+        protected CoolUnlockService(IUserProfileModel userProfileModel) : base(userProfileModel)
+        {
+        }
+
         protected override IInventoryItem ConvertGoodToInventory(IGood item)
         {
             // Goods not built as CoolShopItem throw InvalidCastException. Only InventoryId and

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Analytics;
-using Crosspromo.Analytics;
 using GameAnalyticsSDK;
 using Profile;
 using Shop;
@@ -14,12 +12,21 @@ namespace Shop.Impl
         private List<IUnlockService> _unlockService;
 
         /// <summary>
+        /// The services are asked in list order.
+        /// </summary>
+        public UnlockManager(IUserProfileModel profileModel, List<IUnlockService> unlockService)
+        {
+            _profileModel = profileModel;
+            _unlockService = unlockService;
+        }
+
+        /// <summary>
         /// Проверяем, доступно ли использование итема
         /// </summary>
         public bool IsLocked(IGood item)
         {
             // Делегируем проверку наличия итема в инвентаре профилю
-            return _profileModel.IsExistInInventory(item.InventoryId);
+            return !_profileModel.HasItem(item);
         }
 
         /// <summary>

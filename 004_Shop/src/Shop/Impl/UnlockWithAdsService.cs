@@ -1,13 +1,17 @@
 using System;
-using Analytics;
 using Profile;
-using Rewards.Providers;
 using UnityEngine;
 
 namespace Shop.Impl
 {
     public class UnlockWithAdsService : CoolUnlockService
     {
+        private const string PLACEMENT_SHOP_ADS = "PLACEMENT_SHOP_ADS";
+
+        public UnlockWithAdsService(IUserProfileModel userProfileModel) : base(userProfileModel)
+        {
+        }
+
         public override bool Unlock(IGood item, bool isForce, Action<bool> callback)
         {
             // Only forced requests go to ads. Others are declined so the next service in the chain
@@ -19,9 +23,7 @@ namespace Shop.Impl
 
             bool result = false;
 
-            RewardProvider rewardProvider = CrosspromoViewScreenModel.RewardProvider;
-            
-            rewardProvider.StartRewardAwait(
+            AdvertisingManager.Instance.ShowRewardedVideo(PLACEMENT_SHOP_ADS, this,
                 success =>
                 {
                     result = success;

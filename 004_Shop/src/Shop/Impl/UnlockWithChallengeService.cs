@@ -1,5 +1,4 @@
 using System;
-using Analytics;
 using Planets.Challenges;
 using Planets.Tutorial;
 using Profile;

@@ -1,4 +1,5 @@
 using System;
+using Profile;
 using UnityEngine;
 
 namespace Shop.Impl
@@ -8,9 +9,27 @@ namespace Shop.Impl
 	/// </summary>
 	public class UnlockWithDailyMissionsService : CoolUnlockService
 	{
+		public UnlockWithDailyMissionsService(IUserProfileModel userProfileModel) : base(userProfileModel)
+		{
+		}
+
+		/// <summary>
+		/// Takes goods priced in days played: unlocks once the player has played that many days.
+		/// </summary>
 		public override bool Unlock(IGood item, bool isForce, Action<bool> callback)
 		{
-			return default;
+			if (isForce || !(item.Value is DailyUnlockCurrency))
+			{
+				return false;
+			}
+
+			bool isUnlocked = StatisticsManager.Instance.DaysInGame >= item.Value.Amount;
+			if (isUnlocked)
+			{
+				UnlockInternal(item);
+			}
+			callback?.Invoke(isUnlocked);
+			return true;
 		}
 	}
 }

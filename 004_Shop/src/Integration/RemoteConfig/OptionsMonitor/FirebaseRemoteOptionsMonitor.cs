@@ -23,9 +23,13 @@ namespace Integration.RemoteConfig.OptionsMonitor
 
 		public event EventHandler<OptionsUpdateArgs> OnUpdated;
 
+		/// <summary>
+		/// The options start as the code's defaults; the fetched values replace them later.
+		/// </summary>
 		public void Initialize()
 		{
 			_service = FirebaseService.Current;
+			_options = SetDefaults();
 
 			if (_service.IsInitialized)
 			{
@@ -98,7 +102,9 @@ namespace Integration.RemoteConfig.OptionsMonitor
 
 		private void LoadOptions()
 		{
-			var options = new TOptions();
+			// Keys missing from the remote values keep the defaults (carried over from the current
+			// options once there are some).
+			var options = SetDefaults();
 			var configs = GetOptionsFields();
 
 			// Keys with no matching property are skipped. Properties with no key keep the value
@@ -184,28 +190,17 @@ namespace Integration.RemoteConfig.OptionsMonitor
 			// value.
 			if (_options != null)
 			{
-				try
-				{
-					SetDefaults();
-				}
-				catch (Exception exception)
-				{
-					//ignore
-				}
-
 				var oldValue = _options;
 				_options = opts;
 				_service.Invoke(() => OnUpdated?.Invoke(this, new OptionsUpdateArgs(oldValue)));
 			}
 			else
 			{
-				SetDefaults();
-
 				_options = opts;
 			}
 		}
 
-		private void SetDefaults()
+		private TOptions SetDefaults()
 		{
 			var current = _options as RemoteConfig;
 			var config = new RemoteConfig();
@@ -226,8 +221,10 @@ namespace Integration.RemoteConfig.OptionsMonitor
 			// The cast succeeds only when TOptions is RemoteConfig or one of its base types.
 			if ((object)config is TOptions typed)
 			{
-				_options = typed;
+				return typed;
 			}
+
+			return new TOptions();
 		}
 	}
 }

@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CustomMovement.Scripts;
 using DG.Tweening;
-using FiestaPackLocalization;
 using I2.Loc;
-using LoaderServiceLocator;
 using Profile;
-using ServiceLocatorScripts;
 using Shop;
 using Shop.CoolShop;
+using Shop.Impl;
 using UnityEngine;
 using UnityEngine.UI;
 using Localize = I2.Loc.Localize;
@@ -107,8 +104,8 @@ namespace Ui.Screens.Shop
         private SkinWindowDrawer _skinWindowDrawer;
         private Vector3 beginBuyCoinsButtonLocalPosition;
         /// <summary>
-        /// The guide shows only when the stored flag is 1, the swipe tutorial status key is missing
-        /// or not 3, and the current page has more than two items. The setter writes only the flag
+        /// The guide shows only when the stored flag is 1 (or unset), the swipe tutorial status key
+        /// is missing or not 3, and the current page has more than two items. The setter writes only the flag
         /// and never touches the tutorial status key.
         /// </summary>
         private bool IsCategoryGuidAvailable
@@ -116,7 +113,7 @@ namespace Ui.Screens.Shop
             get
             {
                 bool guidShown = !PlayerPrefs.HasKey("GameTutorials_CategorySwipe_Status") || PlayerPrefs.GetInt("GameTutorials_CategorySwipe_Status") != 3;
-                return PlayerPrefs.GetInt(SHOULD_SHOW_CATEGORY_GUID, 0) == 1 && guidShown && ShopItems.Count > 2;
+                return PlayerPrefs.GetInt(SHOULD_SHOW_CATEGORY_GUID, 1) == 1 && guidShown && ShopItems.Count > 2;
             }
             set
             {
@@ -124,33 +121,27 @@ namespace Ui.Screens.Shop
             }
         }
         /// <summary>
-        /// Page 0 gives the human skins. Any other page gives the ball skins. The list is re-read
-        /// on every access, so it follows page changes.
+        /// The Heroes tab gives the human skins, the Balls tab the ball skins. The list is re-read
+        /// on every access, so it follows tab changes.
         /// </summary>
-        private List<IShopItem> ShopItems => _pager.CurrentPage == 0 ? _shop.HumanSkinView : _shop.BallSkinView;
+        private List<IShopItem> ShopItems => isHumanShop ? _shop.HumanSkinView : _shop.BallSkinView;
         private List<ShopPanel> allShopPanels;
         private Dictionary<CoolShopCategory, List<ShopListElement>> allElementsByCategoryType;
 
         private string SkinId
         {
-            get => _pager.CurrentPage == 0 ? _userProfileModel.CurrentHumanSkinId : _userProfileModel.CurrentBallSkinId;
-            // A new BallRoom replaces UserRoom, and only the part for the current page changes.
-            // Page 0 swaps the human room id. Page 1 swaps the ball room path. The other part and
-            // the rotation are carried over from the old room.
+            get => isHumanShop ? _userProfileModel.CurrentSkinId : _userProfileModel.CurrentBallSkinId;
+            // The Heroes tab sets the worn hero, the Balls tab the worn ball.
             set
             {
-                var room = _userProfileModel.UserRoom;
-
-                switch (_pager.CurrentPage)
+                switch (isHumanShop ? 0 : 1)
                 {
                     case 0:
-                        var newSkin = new BallRoom(room.CurrentBallRoomPath, value, room.BallRotationAmount);
-                        _userProfileModel.UserRoom = newSkin;
+                        _userProfileModel.CurrentSkinId = value;
                         break;
 
                     case 1:
-                        var newBall = new BallRoom(value, room.CurrentHumanRoomId, room.BallRotationAmount);
-                        _userProfileModel.UserRoom = newBall;
+                        _userProfileModel.CurrentBallSkinId = value;
                         break;
 
                     default:
@@ -170,8 +161,8 @@ namespace Ui.Screens.Shop
 
         private void Awake()
         {
-            _shop = ServiceLocator.Current.Get<IShop>();
-            _userProfileModel = ServiceLocator.Current.Get<IUserProfileModel>();
+            _shop = ServiceLocator.Get<IShop>();
+            _userProfileModel = ServiceLocator.Get<IUserProfileModel>();
             // The drawer is a sibling of this window, not a child, so the window's scale and move
             // tweens do not move it.
             _skinWindowDrawer = Instantiate(_skinWindowDrawerPrefab, transform.parent, false);
@@ -179,13 +170,16 @@ namespace Ui.Screens.Shop
             // and the pager's current page.
             _currentSkin = _shop.GetSkin(SkinId);
             _skinWindowDrawer.Initialize(_currentSkin);
-            // PageNumberByItem reads isHumanShop, which is still true here.
-            _pager.Initialize(PageNumberByItem(_currentSkin));
+            // The pager pages through the categories of the Heroes tab, the tab shown first.
+            _pager.Initialize(coolShopSettings.FilteredHumanCategories.Count);
 
             CoolShopGoods.KeysAmountUpdated += CheckRandomButtonOnAvailable;
-            var model = ServiceLocator.Current.Get<IUserProfileModel>();
-            model.OnShowRoomUpdated += OnShowRoomUpdated;
+            _shop.OnShowRoomUpdated += OnShowRoomUpdated;
             beginBuyCoinsButtonLocalPosition = BuyCoins.transform.localPosition;
+            BuyCoins.onClick.AddListener(OnBuyCoinsClicked);
+            CoinsUnlockSkin.onClick.AddListener(OnBuyForCoins);
+            AdUnlockSkin.onClick.AddListener(OnBuyForAds);
+            FollowInstagramUnlockButton.onClick.AddListener(OnBuyForInstagram);
 
             // On this app version the flag is cleared every time the window wakes, so the category
             // guide never shows there.
@@ -202,6 +196,7 @@ namespace Ui.Screens.Shop
             // KeysAmountUpdated is static, so it must be removed here or it keeps calling into a
             // destroyed window.
             CoolShopGoods.KeysAmountUpdated -= CheckRandomButtonOnAvailable;
+            _shop.OnShowRoomUpdated -= OnShowRoomUpdated;
             if (allShopPanels != null && allShopPanels.Count > 0)
             {
                 for (int i = 0; i < allShopPanels.Count; i++)
@@ -329,7 +324,7 @@ namespace Ui.Screens.Shop
             
             // When the configurations are missing, key dropping counts as unavailable. This
             // overrides the keys button state set during content setup.
-            var isDropKeys = ServiceLocator.Current.Get<GameplayConfigurationsLoader>().Configurations
+            var isDropKeys = ServiceLocator.Get<GameplayConfigurationsLoader>()?.Configurations
                 ?.IsKeysDroppingAvailable ?? false;
             
             KeysUnlockSkin.gameObject.SetActive(isDropKeys);
@@ -361,12 +356,10 @@ namespace Ui.Screens.Shop
             
             CheckRandomButtonOnAvailable();
 
-            Profile.ICurrency coins = _userProfileModel.Wallet.GetCurrency(CurrencyType.Coins);
-            coins.OnWalletUpdated -= OnWalletUpdate;
-            coins.OnWalletUpdated += OnWalletUpdate;
+            _userProfileModel.OnWalletUpdated -= OnWalletUpdate;
+            _userProfileModel.OnWalletUpdated += OnWalletUpdate;
 
-            PlayNDaysText.text = string.Format(PLAY_DAYS_LOCALIZE_TEXT, ServiceLocator.Current
-                .Get<LocalDataController>().LastData.TotalLaunchCount);
+            PlayNDaysText.text = string.Format(PLAY_DAYS_LOCALIZE_TEXT, StatisticsManager.Instance.DaysInGame);
             SetChallengeText(challengeReward.UnlockedChallengeCount);
             
             humanShopButton.OnSelectCallback -= OnChooseButtonClicked;
@@ -413,13 +406,11 @@ namespace Ui.Screens.Shop
         
         private void SwipeControllerVOnPageChanged(int page)
         {
-            // These run before isHumanShop is updated, so they still read the previous page's
-            // value.
+            // The page is a category of the shown tab; the tab itself changes only by its buttons.
             SelectCurrentCategory();
             UpdateCategoryUi();
             UpdateButtons();
             
-            isHumanShop = page == 0;
             BuyCoins.gameObject.SetActive(isHumanShop);
             CheckShopButtons();
         }
@@ -431,6 +422,8 @@ namespace Ui.Screens.Shop
         private void OnShowRoomUpdated()
         {
             var skin = _shop.GetSkin(SkinId);
+            if (allShopPanels != null)
+                FillContentList();
             _skinWindowDrawer.gameObject.SetActive(true);
             _skinWindowDrawer.Initialize(skin);
         }
@@ -455,10 +448,10 @@ namespace Ui.Screens.Shop
         {
             _skinWindowDrawer.Initialize(skin);
 
-            if (_pager.CurrentPage == 0)
-                _userProfileModel.PlayerHumanSkin = ((HumanSkin) skin).Skin;
+            if (isHumanShop)
+                _userProfileModel.CurrentSkinId = skin.Id;
             else
-                _userProfileModel.PlayerBallSkin = ((BallSkin) skin).Skin;
+                _userProfileModel.CurrentBallSkinId = skin.Id;
 
             BindShopElementEvents(skin.ShopListElement);
             OnUnlockCancelClicked();
@@ -552,12 +545,12 @@ namespace Ui.Screens.Shop
         
         private int PageNumberByItem(IShopItem shopItem)
         {
-            // The first category is skipped and the rest are searched. With [Home, A, B], category
-            // B gives page 1. The result is -1 when the category is the first entry or is absent.
+            // The page of the item's category in the tab's list [Home, A, B]: category B gives page
+            // 2. An absent category gives the Home page, 0.
             var categorySkips = isHumanShop
                 ? coolShopSettings.FilteredHumanCategories
                 : coolShopSettings.FilteredBallCategories;
-            return categorySkips.Skip(1).ToList().FindIndex(c => c == shopItem.Category);
+            return Mathf.Max(0, categorySkips.FindIndex(c => c == shopItem.Category));
         }
 
         private void SelectCurrentCategory()
@@ -620,6 +613,8 @@ namespace Ui.Screens.Shop
                 {
                     var element = view[i];
                     element.Initialize(item);
+                    UnbindShopElementEvents(element);
+                    BindShopElementEvents(element);
                     element.ChangeGoodsState(GetGoodByItem(item)?.GoodInfo.State ?? GoodState.Undefined);
                 }
             }
@@ -685,31 +680,47 @@ namespace Ui.Screens.Shop
             // result. Only a successful result unlocks the ad entry.
             AudioManager.Instance.DisableBackgroundMusic();
             
-            _userProfileModel.RewardedAdsConfiguration.DefineInstanceType(RewardedInstanceType.ItemUnlock, 
+            _shop.Purchase(item, 
                 result =>
             {
-                _userProfileModel.RewardedAdsConfiguration.OnSkinReward(result);
                 AudioManager.Instance.EnableBackgroundMusic();
                 if(!result)
                     return;
 
                 good.SetNewInfoState(UnlockType.AdsWatching, GoodState.Unlocked);
-            });
+            }, true);
 
             var view = good.GoodInfo.TaskElementView;
             // This runs right away and does not wait for the ad callback.
             ShowRewardedButtons(!view.IsViewActive);
         }
 
+        /// <summary>
+        /// Unlocks, after a rewarded video, a random locked item of the page that opens by ads,
+        /// then selects it.
+        /// </summary>
         public void OnUnlockRandom()
         {
+            var lockedItems = GetLockedForAdsItems();
+            if (lockedItems.Count == 0)
+                return;
+
+            var item = lockedItems[UnityEngine.Random.Range(0, lockedItems.Count)];
+            _shop.Purchase(item, result =>
+            {
+                if (!result)
+                    return;
+
+                PlayOpenSkinEffect();
+                SelectSkin(_shop.GetSkin(item.InventoryId), true);
+            }, true);
         }
 
         private IShopItem SelectedSkinItem()
         {
             // The selected item is the first one on the current page whose view is active. The
             // result is null when none is active.
-            var element = ShopItems.FirstOrDefault(s => s.ShopListElement.IsViewActive);
+            var element = ShopItems.FirstOrDefault(s => s.ShopListElement?.IsViewActive == true);
             return element;
         }
         
@@ -728,14 +739,15 @@ namespace Ui.Screens.Shop
 
         private void OnChooseButtonClicked(bool isHumanButton)
         {
+            isHumanShop = isHumanButton;
             _shop.ChangeShowRoomFor(isHumanButton);
-            // The human button leads to page 0 and the ball button to page 1.
-            _pager.GoToPage(isHumanButton ? 0 : 1, true);
+            // Either tab opens on its Home page.
+            _pager.GoToPage(0, true);
         }
 
         private void CheckShopButtons()
         {
-            switch (_pager.CurrentPage)
+            switch (isHumanShop ? 0 : 1)
             {
                 case 0:
                     humanShopButton.Select();
@@ -748,13 +760,8 @@ namespace Ui.Screens.Shop
 
         private CoolShopGoods.CoolShopGood GetGoodByItem(IShopItem item)
         {
-            // The item's position in the current page's list indexes the same goods list for both
-            // pages, so the two lists must be in matching order. An item not on the current page
-            // gives null.
-            int index = ShopItems.IndexOf(item);
-            if (index >= 0)
-                return coolShopSettings.CoolShopGoods.CoolShopGoodList[index];
-            return null;
+            // The good with the item's id; null when no good has it.
+            return coolShopSettings.CoolShopGoods.Goods.Find(good => good.InventoryId == item.InventoryId);
         }
 
         private void SetChallengeText(int challengesCount)
@@ -765,6 +772,8 @@ namespace Ui.Screens.Shop
 
         private void PlayOpenSkinEffect()
         {
+            openEffect.transform.position = openEffectTransform.position;
+            openEffect.PlayEffect();
         }
     }
 }

@@ -13,6 +13,7 @@ namespace Ui.Screens.Shop
         [SerializeField] private GameObject lightObject;
         [SerializeField] private Vector3 ballRotateSpeeds;
         [SerializeField] private Material blackMaterial;
+        [SerializeField] private CoolShopSettings coolShopSettings;
 
         [CanBeNull] private GameObject _currentView;
         [CanBeNull] private IShopItem _currentSkin;
@@ -23,6 +24,49 @@ namespace Ui.Screens.Shop
             lightObject.SetActive(false);
         }
         
+        /// <summary>
+        /// Draws the skin with the drawer's shop settings.
+        /// </summary>
+        public void Initialize(IShopItem skin)
+        {
+            DrawSkin(skin, coolShopSettings != null ? coolShopSettings : CoolShopSettings.GetCurrentCoolShopSettings());
+        }
+
+        /// <summary>
+        /// Draws the hero when one is given, else the ball.
+        /// </summary>
+        public void Draw(IShopItem ball = null, IShopItem human = null)
+        {
+            Initialize(human ?? ball);
+        }
+
+        /// <summary>
+        /// Draws the first of the items whose name is listed, else the first item.
+        /// </summary>
+        public void InitializeWindow(System.Collections.Generic.List<IShopItem> items, System.Collections.Generic.List<string> names, string windowName)
+        {
+            if (items.Count == 0)
+            {
+                return;
+            }
+            Initialize(items.Find(item => names.Contains(item.Name)) ?? items[0]);
+        }
+
+        /// <summary>
+        /// Moves the preview to the middle of its parent.
+        /// </summary>
+        public Tween ProcessToCenter()
+        {
+            return transform.DOLocalMove(Vector3.zero, UiAnimationConfig.PreviewAppearenceAnimationTime);
+        }
+
+        /// <summary>
+        /// The drawer holds no buttons of its own, so there is nothing to move.
+        /// </summary>
+        public void CheckButtonsPosition()
+        {
+        }
+
         public void DrawSkin(IShopItem skin, CoolShopSettings coolShopSettings, bool isDarkPreview = false)
         {
             // Returns before rebuilding when the same item reference is passed again, so the

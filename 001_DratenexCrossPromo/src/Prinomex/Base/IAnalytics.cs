@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace Prinomex.Base
+{
+    /// <summary>
+    /// The game's generic analytics sink: one named event with its parameters.
+    /// </summary>
+    public interface IAnalytics
+    {
+        void Track(string eventName, Dictionary<string, object> parameters);
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace Assets.Code.Core
+{
+    /// <summary>
+    /// The game's scenes by name. Map and game run in the one loaded scene, so loading a scene
+    /// records it as the last loaded one.
+    /// </summary>
+    public class SceneManager
+    {
+        public static SceneManager Instance { get; } = new SceneManager();
+
+        /// <summary>
+        /// True where the level is played (the default); false while the map is shown.
+        /// </summary>
+        public static bool IsGameScene { get; set; } = true;
+
+        public string SceneMap => "Map";
+        public string SceneGame => "Game";
+        public string LastLoadedSceneName { get; private set; } = "Game";
+        public string LastLoadedGameScene { get; private set; } = "Game";
+
+        public void LoadScene(string sceneName)
+        {
+            Debug.Log("Load scene " + sceneName);
+            LastLoadedSceneName = sceneName;
+            LastLoadedGameScene = sceneName;
+            IsGameScene = sceneName != SceneMap;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace Assets.Code.Sound
+{
+    /// <summary>
+    /// Pauses the game's sounds while something else (a store review) has the foreground.
+    /// </summary>
+    public class SoundManager
+    {
+        public static SoundManager instance { get; } = new SoundManager();
+
+        public bool IsPaused { get; private set; }
+
+        public void PauseSounds()
+        {
+            IsPaused = true;
+            SoundManger.Instance?.Stop(false);
+        }
+
+        public void UnPauseSounds()
+        {
+            IsPaused = false;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// The player's data-deletion request.
+/// </summary>
+public static class DataCollector
+{
+    /// <summary>
+    /// Logs the request; send says whether a mail should go out (the menu passes false).
+    /// </summary>
+    public static void OnGetUserIdAndSendEmail(string content, bool send)
+    {
+        Debug.Log($"Data deletion request ({(send ? "mail" : "no mail")}): {content}");
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// Player data settings; Quality holds the graphics quality the player picked, if any, in
+/// PlayerPrefs under "quality_level".
+/// </summary>
+public class DataManager
+{
+    public static DataManager Instance { get; } = new DataManager();
+
+    public QualityData Quality { get; } = new QualityData();
+
+    public class QualityData
+    {
+        private const string QUALITY_LEVEL = "quality_level";
+
+        public bool IsQualitySelectedByUser => PlayerPrefs.HasKey(QUALITY_LEVEL);
+
+        public int ProjectQualityLevel
+        {
+            get { return PlayerPrefs.GetInt(QUALITY_LEVEL, 0); }
+            set { PlayerPrefs.SetInt(QUALITY_LEVEL, value); }
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+
+namespace Integration.RemoteConfig.OptionsMonitor
+{
+	/// <summary>
+	/// Marks a class as remote options, read from the remote config as the given type.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Class)]
+	public class RemoteOptionsAttribute : Attribute
+	{
+		public RemoteOptionsAttribute(Type optionsType)
+		{
+			OptionsType = optionsType;
+		}
+
+		public Type OptionsType { get; }
+	}
+
+	/// <summary>
+	/// The remote key a property is read from, when it differs from the property name.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Property)]
+	public class RemoteConfigAttribute : Attribute
+	{
+		public RemoteConfigAttribute(string name)
+		{
+			Name = name;
+		}
+
+		public string Name { get; }
+	}
+
+	/// <summary>
+	/// Carries the options object that a new load replaced.
+	/// </summary>
+	public class OptionsUpdateArgs : EventArgs
+	{
+		public OptionsUpdateArgs(object oldValue)
+		{
+			OldValue = oldValue;
+		}
+
+		public object OldValue { get; }
+	}
+}

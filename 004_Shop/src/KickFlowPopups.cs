@@ -1,0 +1,93 @@
+using System;
+using DG.Tweening;
+using UnityEngine;
+
+public enum ShootCompletedTutorial
+{
+    FirstShot,
+    HowSwipeWorks
+}
+
+public enum PopUpTutorialTarget
+{
+    BezieShootButton,
+    TutorialScreen
+}
+
+/// <summary>
+/// In-level popups of the kick flow: the tutorial hints and the pay-to-retry offer after a lost
+/// stage, shown through the game's UiManager.
+/// </summary>
+public class UIManager
+{
+    public const string ScreenError = "ScreenError";
+
+    public static UIManager Instance { get; } = new UIManager();
+
+    private Action onPeekShotPaid;
+
+    /// <summary>
+    /// Shows the hint text and continues with onClosed once it is read (at once here).
+    /// </summary>
+    public void ShowPopUpTutorialScreen(ShootCompletedTutorial tutorial, string message, float yOffset, Quaternion rotation, PopUpTutorialTarget target, TweenCallback onClosed)
+    {
+        Debug.Log($"Tutorial {tutorial}: {message}");
+        onClosed?.Invoke();
+    }
+
+    /// <summary>
+    /// Opens the restart screen as the offer; restarting from it pays (onPaid).
+    /// </summary>
+    public void ShowPeekShotScreen(string screenName, LevelType levelType, Action onPaid)
+    {
+        onPeekShotPaid = onPaid;
+        RestartScreen.OnRestartNew -= RestartScreen_OnRestartNew;
+        RestartScreen.OnRestartNew += RestartScreen_OnRestartNew;
+        Debug.Log($"Peek shot offer ({screenName}, {levelType})");
+        if (UiManager.Instance != null)
+            UiManager.Instance.SHOW_TEST_SCREEN(ScreenType.Restart);
+    }
+
+    private void RestartScreen_OnRestartNew()
+    {
+        RestartScreen.OnRestartNew -= RestartScreen_OnRestartNew;
+        var onPaid = onPeekShotPaid;
+        onPeekShotPaid = null;
+        onPaid?.Invoke();
+    }
+}
+
+/// <summary>
+/// Localisation terms of the kick tutorial.
+/// </summary>
+public static class Language
+{
+    public const string TutorialFirstShotMessage = "Tutorial/FirstShot";
+    public const string TutorialHowSwipeWorksMessage = "Tutorial/HowSwipeWorks";
+}
+
+/// <summary>
+/// The queue of popups waiting to be shown before play goes on; the kick waits for it.
+/// </summary>
+public class ConstractorOfPopUps
+{
+    public static ConstractorOfPopUps Instance { get; } = new ConstractorOfPopUps();
+
+    public string CurrentScreenName => UiManager.Instance != null ? UiManager.Instance.name : string.Empty;
+
+    /// <summary>
+    /// No popup is queued for screenName, so onEmpty runs at once.
+    /// </summary>
+    public void CheckQueue(string screenName, TweenCallback onEmpty)
+    {
+        onEmpty?.Invoke();
+    }
+}
+
+/// <summary>
+/// The ball icon of the HUD redraws itself when this is raised.
+/// </summary>
+public static class BallHudView
+{
+    public static Action ChangeBallSprite;
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// How an offer was taken.
+/// </summary>
+public enum OfferState
+{
+    QuickBuy,
+    QuickBuyFromWait,
+    QuickBuyFromHuman
+}

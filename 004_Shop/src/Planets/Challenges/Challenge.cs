@@ -1,0 +1,25 @@
+namespace Planets.Challenges
+{
+    /// <summary>
+    /// A challenge's set-up: its length and score goal, how points are generated and counted, and
+    /// the tutorial shown first.
+    /// </summary>
+    public class Challenge
+    {
+        public Challenge(ScoreLevelDuration duration, FruitGeneratorManager generatorManager, PointsCountingStrategy countingStrategy,
+            IFruitGenerator pointsGenerator, Tutorial.TutorialBuffDescriptionShower tutorial)
+        {
+            Duration = duration;
+            GeneratorManager = generatorManager;
+            CountingStrategy = countingStrategy;
+            PointsGenerator = pointsGenerator;
+            Tutorial = tutorial;
+        }
+
+        public ScoreLevelDuration Duration { get; }
+        public FruitGeneratorManager GeneratorManager { get; }
+        public PointsCountingStrategy CountingStrategy { get; }
+        public IFruitGenerator PointsGenerator { get; }
+        public Tutorial.TutorialBuffDescriptionShower Tutorial { get; }
+    }
+}

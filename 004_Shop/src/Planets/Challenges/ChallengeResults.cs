@@ -1,0 +1,8 @@
+namespace Planets.Challenges
+{
+    public enum ChallengeResults
+    {
+        Win,
+        Lose
+    }
+}

@@ -1,0 +1,7 @@
+namespace Planets.Challenges
+{
+    public enum PointsCountingStrategy
+    {
+        AddBonusPoints
+    }
+}

@@ -1,0 +1,19 @@
+namespace Planets.Challenges
+{
+    /// <summary>
+    /// The score to reach, the seconds given and the seconds added per bonus.
+    /// </summary>
+    public class ScoreLevelDuration
+    {
+        public ScoreLevelDuration(int targetScore, int seconds, int bonusSeconds)
+        {
+            TargetScore = targetScore;
+            Seconds = seconds;
+            BonusSeconds = bonusSeconds;
+        }
+
+        public int TargetScore { get; }
+        public int Seconds { get; }
+        public int BonusSeconds { get; }
+    }
+}

@@ -1,0 +1,20 @@
+namespace Planets.Tutorial
+{
+    /// <summary>
+    /// The tutorial shown before a challenge, by its name.
+    /// </summary>
+    public class TutorialBuffDescriptionShower
+    {
+        public TutorialBuffDescriptionShower(string tutorial)
+        {
+            Tutorial = tutorial;
+        }
+
+        public string Tutorial { get; }
+    }
+
+    public static class CrosspromoProjectConfig
+    {
+        public const string CrosspromoTutorial = "crosspromo_tutorial";
+    }
+}

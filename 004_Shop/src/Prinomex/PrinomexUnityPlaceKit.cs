@@ -1,0 +1,22 @@
+using UnityEngine;
+
+namespace Prinomex
+{
+    public enum DifficultyLevel
+    {
+        Easy,
+        Medium,
+        Hard
+    }
+
+    /// <summary>
+    /// Reports a passed level of the given difficulty to the analytics log.
+    /// </summary>
+    public static class PrinomexUnityPlaceKit
+    {
+        public static void successReport(DifficultyLevel difficultyLevel)
+        {
+            Debug.Log("Level success report: " + difficultyLevel);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Shop.CoolShop
+{
+/// <summary>
+/// Shown state of a good or of one of its unlock tasks.
+/// </summary>
+public enum GoodState
+{
+    Undefined,
+    Locked,
+    Unlocked
+}
+}

@@ -1,0 +1,53 @@
+// Stand-in for Unity's UnityEngine.Events: UnityAction delegates and UnityEvent(<T...>) with
+// runtime listeners (AddListener/RemoveListener/RemoveAllListeners/Invoke). Listeners run in the
+// engine's synchronization context, so awaits in click handlers resume inside the frame loop.
+// Runtime listeners are not serialized, so Instantiate does not copy them (as in Unity).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [NonSerialized] internal List<Delegate> m_Listeners = new List<Delegate>();
+        internal void Add(Delegate d) { (m_Listeners ??= new List<Delegate>()).Add(d); }
+        internal void Remove(Delegate d) { int i = m_Listeners?.LastIndexOf(d) ?? -1; if (i >= 0) m_Listeners.RemoveAt(i); }
+        public void RemoveAllListeners() => m_Listeners?.Clear();
+        internal void Raise(Action<Delegate> call)
+        {
+            if (m_Listeners == null) return;
+            using (EngineCore.EnterContext())
+                foreach (var d in m_Listeners.ToArray())
+                    try { call(d); } catch (Exception e) { Debug.LogException(e); }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => Add(call);
+        public void RemoveListener(UnityAction call) => Remove(call);
+        public void Invoke() => Raise(d => ((UnityAction)d)());
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => Add(call);
+        public void RemoveListener(UnityAction<T0> call) => Remove(call);
+        public void Invoke(T0 a) => Raise(d => ((UnityAction<T0>)d)(a));
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) => Add(call);
+        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
+        public void Invoke(T0 a, T1 b) => Raise(d => ((UnityAction<T0, T1>)d)(a, b));
+    }
+}
