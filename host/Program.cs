@@ -47,7 +47,7 @@ static class Program
             {
                 switch (cmd)
                 {
-                    case "quit": return 0;
+                    case "quit": Quit(); return 0;
                     case "show": Show(); continue;
                     case "wait": EngineLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture)); continue;
                     case "click": Click(arg); break;
@@ -62,11 +62,20 @@ static class Program
             catch (Exception e)
             {
                 // Unity logs an exception thrown by game code and keeps running.
-                Console.WriteLine("Exception: " + e);
+                Debug.LogException(e);
             }
             Frames(FramesBetweenCommands);
         }
+        Quit();
         return 0;
+    }
+
+    /// <summary>As Unity on quitting: OnApplicationQuit to the live objects, then PlayerPrefs saved.</summary>
+    static void Quit()
+    {
+        foreach (var go in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Select(m => m.gameObject).Distinct().ToList())
+            Send(() => go.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver));
+        PlayerPrefs.Save();
     }
 
     static void Frames(int n)
@@ -124,24 +133,24 @@ static class Program
         var data = Pointer(start);
         data.pointerDrag = target;
         data.dragging = true;
-        ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.beginDragHandler);
+        Send(() => ExecuteEvents.Execute(target, data, ExecuteEvents.beginDragHandler));
         const int steps = 5;
         for (int i = 1; i <= steps; i++)
         {
             var at = start + new Vector2(dx, dy) * (i / (float)steps);
             data.delta = at - data.position;
             data.position = at;
-            ExecuteEvents.Execute(target, data, ExecuteEvents.dragHandler);
+            Send(() => ExecuteEvents.Execute(target, data, ExecuteEvents.dragHandler));
             EngineLoop.Step();
         }
         data.dragging = false;
-        ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.endDragHandler);
+        Send(() => ExecuteEvents.Execute(target, data, ExecuteEvents.endDragHandler));
     }
 
-    static bool Is(Type t, string baseName)
+    /// <summary>One input event; an exception in its handler is logged and the input goes on, as in Unity.</summary>
+    static void Send(Action send)
     {
-        for (; t != null; t = t.BaseType) if (t.Name == baseName) return true;
-        return false;
+        try { send(); } catch (Exception e) { Debug.LogException(e); }
     }
 
     /// <summary>The active screens and popups with their texts and buttons, the rest of the UI
@@ -149,13 +158,12 @@ static class Program
     static void Show()
     {
         var sb = new StringBuilder();
-        var views = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
-            .Where(m => m.isActiveAndEnabled && (Is(m.GetType(), "BaseScreen") || Is(m.GetType(), "BasePopup")))
-            .OrderBy(m => Is(m.GetType(), "BasePopup")).ThenBy(m => PathOf(m.transform)).ToList();
+        var views = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(m => m.isActiveAndEnabled && (m is BaseScreen || m is BasePopup))
+            .OrderBy(m => m is BasePopup).ThenBy(m => PathOf(m.transform)).ToList();
         if (views.Count == 0) sb.AppendLine("(no active screen)");
         foreach (var m in views)
         {
-            sb.AppendLine((Is(m.GetType(), "BasePopup") ? "popup " : "screen ") + m.GetType().Name + "  " + PathOf(m.transform));
+            sb.AppendLine((m is BasePopup ? "popup " : "screen ") + m.GetType().Name + "  " + PathOf(m.transform));
             Describe(m.transform, sb, null);
         }
         var hud = new StringBuilder();

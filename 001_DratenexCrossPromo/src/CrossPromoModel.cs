@@ -148,7 +148,7 @@ namespace Dratenex.CrossPromo
         public void NextBanner()
         {
             // With no banners at all there is nothing to move to (hiding the view must not loop).
-            // MUTATION
+            if (!HasBanners) return;
             _currentBannerData = GetNextBannerData();
             UpdateCurrentBanner();
         }

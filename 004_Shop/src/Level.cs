@@ -20,6 +20,7 @@ public partial class Level : MonoBehaviour
     public int LevelCoinsReward => levelCoinsReward;
     private bool IsBonusLevel => currentLevelType == LevelType.Bonus;
     private bool IsChallengeLevel => currentLevelType == LevelType.Challenge;
+    private bool IsShotCountingStage => CurrentStage is ChallengeStage || CurrentStage is BonusStage;
 
     public float CurrentLevelProgress
     {
@@ -314,6 +315,11 @@ public partial class Level : MonoBehaviour
                     WalledPassengersController.Instance.StageCompleted();
                 }
             }
+            else if (!isStageCompleted)
+            {
+                // A bonus or challenge level ends with its last stage as well.
+                CompleteLevel();
+            }
         }
     }
 
@@ -380,6 +386,13 @@ public partial class Level : MonoBehaviour
 
         if (!isBallNotInGame && !isStageCompleted)
         {
+            // Bonus and challenge stages count their own shots: the next ball waits at the spot.
+            if (IsShotCountingStage)
+            {
+                SetBallOnCurrentStage();
+                return;
+            }
+
             BallOutBorders();
         }
 
@@ -484,6 +497,13 @@ public partial class Level : MonoBehaviour
         OnBallCreated?.Invoke(ball);
         
         ball.OnBallStopped += Ball_OnBallStopped;
+    }
+
+    private void SetBallOnCurrentStage()
+    {
+        ball.Remove();
+        CreateBall(LevelManager.Instance.Content.GetBall(), stageIndex, false);
+        CameraFollower.Instance.ChangeState(CameraState.Ready);
     }
 
     private void SetBallOnNewStage(Stage stage)

@@ -271,8 +271,7 @@ public partial class LevelManager : MonoBehaviour {
         // Inside the pregenerated groups the level is the one at the generator's pointer.
         if (newStages == null || newStages.Count == 0)
             newStages = generator.GenerateAndInstantiateChallenge();
-        if (currentLevelType != LevelType.Reborn)
-            currentLevelType = generatedLevelType;
+        currentLevelType = generatedLevelType;
         BuildLevel(newStages);
     }
 

@@ -1,5 +1,5 @@
-// Stand-in for the Facebook SDK (Facebook.Unity.FB): Init
-// succeeds at once; each app event is logged and kept in FB.LoggedEvents.
+// Stand-in for the Facebook SDK (Facebook.Unity.FB): Init succeeds at once; each app event is
+// logged and kept in FB.LoggedEvents.
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,4 +1,5 @@
-// Stand-in for the GameAnalytics SDK (GameAnalyticsSDK: GameAnalytics, GAProgressionStatus): each event is logged and kept in GameAnalytics.LoggedEvents.
+// Stand-in for the GameAnalytics SDK (GameAnalyticsSDK: GameAnalytics, GAProgressionStatus): each
+// event is logged and kept in GameAnalytics.LoggedEvents.
 using System.Collections.Generic;
 
 namespace GameAnalyticsSDK

@@ -1,6 +1,7 @@
 // Stand-in for the IronSource ads SDK (IronSource, IronSourceEvents, IronSourcePlacement,
 // IronSourceError, banner size/position): interstitial and rewarded video are always available,
-// shown at once, and report opened/closed (and the reward) through IronSourceEvents on the next frame.
+// shown at once, and report closed (and, for a rewarded video, the reward first) through
+// IronSourceEvents on the next frame; init reports the rewarded video available.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -56,38 +56,3 @@ public class UIManager
         onPaid?.Invoke();
     }
 }
-
-/// <summary>
-/// Localisation terms of the kick tutorial.
-/// </summary>
-public static class Language
-{
-    public const string TutorialFirstShotMessage = "Tutorial/FirstShot";
-    public const string TutorialHowSwipeWorksMessage = "Tutorial/HowSwipeWorks";
-}
-
-/// <summary>
-/// The queue of popups waiting to be shown before play goes on; the kick waits for it.
-/// </summary>
-public class ConstractorOfPopUps
-{
-    public static ConstractorOfPopUps Instance { get; } = new ConstractorOfPopUps();
-
-    public string CurrentScreenName => UiManager.Instance != null ? UiManager.Instance.name : string.Empty;
-
-    /// <summary>
-    /// No popup is queued for screenName, so onEmpty runs at once.
-    /// </summary>
-    public void CheckQueue(string screenName, TweenCallback onEmpty)
-    {
-        onEmpty?.Invoke();
-    }
-}
-
-/// <summary>
-/// The ball icon of the HUD redraws itself when this is raised.
-/// </summary>
-public static class BallHudView
-{
-    public static Action ChangeBallSprite;
-}
