@@ -26,6 +26,8 @@ static class Blank
         }
     }
 
+    public static void Clear() { assets.Clear(); prefabs = null; }
+
     /// <summary>A blank object; under a UI object (RectTransform) it is a UI object too.</summary>
     public static GameObject Go(string name, Transform parent, params Type[] components) => Go(name, parent, parent is RectTransform, components);
 
@@ -93,7 +95,8 @@ static class Blank
         if (t == typeof(GameObject)) return Go(name, prefab || holder == null ? Prefabs : holder, holder is RectTransform);
         if (typeof(Component).IsAssignableFrom(t))
         {
-            if (t.IsAbstract) return null;
+            // An abstract type (a screen, a stage image): its first concrete kind.
+            if (t.IsAbstract && (t = Array.Find(t.Assembly.GetTypes(), k => t.IsAssignableFrom(k) && !k.IsAbstract)) == null) return null;
             var go = Go(name, prefab || holder == null ? Prefabs : holder, holder is RectTransform);
             var c = t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t);
             if (depth > 0) foreach (var part in go.GetComponents<Component>()) Fill(part, depth - 1);
@@ -141,6 +144,11 @@ static class Blank
             return;
         }
         Debug.LogWarning($"host: no field {field} on {o.GetType().Name}");
+    }
+
+    public static void Set(object o, params (string field, object value)[] values)
+    {
+        foreach (var (f, v) in values) Set(o, f, v);
     }
 
     public static object Get(object o, string field)

@@ -13,131 +13,115 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-static class Program
+public static class Program
 {
     const int FramesBetweenCommands = 5;
 
-    static int Main(string[] args)
+    static int Main()
     {
-        // Saves (PlayerPrefs, caches) survive a restart: GAME_DATA_DIR, else a folder in the
-        // user's local application data.
-        var data = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-        if (string.IsNullOrEmpty(data))
-            data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "KickGame");
-        Directory.CreateDirectory(data);
-        Application.persistentDataPath = Path.GetFullPath(data);
-        // Settings: the Resources folder copied beside the binary (GAME_RESOURCES_DIR overrides).
-        var res = Environment.GetEnvironmentVariable("GAME_RESOURCES_DIR");
-        Resources.RootPath = Path.GetFullPath(string.IsNullOrEmpty(res) ? Path.Combine(AppContext.BaseDirectory, "Resources") : res);
-
-        Scene.Build();
-        Frames(FramesBetweenCommands);
-        Console.WriteLine("host: ready (show | click PATH | drag PATH DX DY | wait SECONDS | quit)");
-
+        Start(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), Environment.GetEnvironmentVariable("GAME_RESOURCES_DIR"));
         string line;
         while ((line = Console.ReadLine()) != null)
-        {
-            line = line.Trim();
-            if (line.Length == 0 || line.StartsWith("#")) continue;
-            Console.WriteLine("> " + line);
-            var sp = line.IndexOf(' ');
-            var cmd = sp < 0 ? line : line.Substring(0, sp);
-            var arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
-            try
-            {
-                switch (cmd)
-                {
-                    case "quit": Quit(); return 0;
-                    case "show": Show(); continue;
-                    case "wait": EngineLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture)); continue;
-                    case "click": Click(arg); break;
-                    case "drag":
-                        var p = arg.Split(' ');
-                        if (p.Length < 3) { Console.WriteLine("host: drag PATH DX DY"); continue; }
-                        Drag(string.Join(" ", p.Take(p.Length - 2)), float.Parse(p[p.Length - 2], CultureInfo.InvariantCulture), float.Parse(p[p.Length - 1], CultureInfo.InvariantCulture));
-                        break;
-                    default: Console.WriteLine("host: unknown command " + cmd); continue;
-                }
-            }
-            catch (Exception e)
-            {
-                // Unity logs an exception thrown by game code and keeps running.
-                Debug.LogException(e);
-            }
-            Frames(FramesBetweenCommands);
-        }
+            if (!Command(line)) return 0;
         Quit();
         return 0;
     }
 
+    /// <summary>Saves (PlayerPrefs, caches) go to dataDir, else a folder in the user's local
+    /// application data, so they survive a restart; settings come from resourcesDir, else the
+    /// Resources folder copied beside the binary. Then the scene is built and runs a few frames.</summary>
+    public static void Start(string dataDir = null, string resourcesDir = null)
+    {
+        if (string.IsNullOrEmpty(dataDir))
+            dataDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "KickGame");
+        Directory.CreateDirectory(dataDir);
+        Application.persistentDataPath = Path.GetFullPath(dataDir);
+        Resources.RootPath = Path.GetFullPath(string.IsNullOrEmpty(resourcesDir) ? Path.Combine(AppContext.BaseDirectory, "Resources") : resourcesDir);
+        Scene.Build();
+        for (int i = 0; i < FramesBetweenCommands; i++) EngineLoop.Step();
+        Console.WriteLine("host: ready (show | click PATH | drag PATH DX DY | wait SECONDS | quit)");
+    }
+
+    /// <summary>Runs one typed command, then a few frames; false on quit.</summary>
+    public static bool Command(string line)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#")) return true;
+        Console.WriteLine("> " + line);
+        var p = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        var arg = string.Join(" ", p.Skip(1));
+        try
+        {
+            switch (p[0])
+            {
+                case "quit": Quit(); return false;
+                case "show": Show(); return true;
+                case "wait": EngineLoop.Run(Number(arg)); return true;
+                case "click": Click(arg); break;
+                case "drag" when p.Length >= 4: Drag(string.Join(" ", p.Skip(1).Take(p.Length - 3)), Number(p[p.Length - 2]), Number(p[p.Length - 1])); break;
+                default: Console.WriteLine("host: unknown command (show | click PATH | drag PATH DX DY | wait SECONDS | quit)"); return true;
+            }
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e); // as Unity: logged, and the game runs on
+        }
+        for (int i = 0; i < FramesBetweenCommands; i++) EngineLoop.Step();
+        return true;
+    }
+
+    static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
     /// <summary>As Unity on quitting: OnApplicationQuit to the live objects, then PlayerPrefs saved.</summary>
-    static void Quit()
+    public static void Quit()
     {
         foreach (var go in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Select(m => m.gameObject).Distinct().ToList())
             Send(() => go.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver));
         PlayerPrefs.Save();
     }
 
-    static void Frames(int n)
-    {
-        for (int i = 0; i < n; i++) EngineLoop.Step();
-    }
-
-    static IEnumerable<Transform> Roots() =>
-        UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
-
-    /// <summary>An object by its path from a root, e.g. "UI/Screens/MenuScreen(Clone)/playButton".</summary>
-    static GameObject Find(string path)
-    {
-        var parts = path.Trim('/').Split(new[] { '/' }, 2);
-        foreach (var root in Roots().Where(r => r.name == parts[0]))
-        {
-            var t = parts.Length == 1 ? root : root.Find(parts[1]);
-            if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-        }
-        Console.WriteLine("host: no active object at " + path);
-        return null;
-    }
+    static IEnumerable<Transform> Roots() => UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
 
     public static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
-    /// <summary>Input reaches the game only through an active, enabled EventSystem, as in Unity.</summary>
-    static bool InputOn()
+    /// <summary>The active object at a path from a root ("UI/Screens/MenuScreen(Clone)/shopButton");
+    /// input reaches it only through an active EventSystem, as in Unity.</summary>
+    static GameObject Target(string path)
     {
-        if (EventSystem.current != null && EventSystem.current.isActiveAndEnabled) return true;
-        Console.WriteLine("host: input is off (no active EventSystem)");
-        return false;
+        var parts = path.Trim('/').Split(new[] { '/' }, 2);
+        var go = Roots().Where(r => r.name == parts[0]).Select(r => parts.Length == 1 ? r : r.Find(parts[1]))
+            .FirstOrDefault(t => t != null && t.gameObject.activeInHierarchy)?.gameObject;
+        if (go == null) Console.WriteLine("host: no active object at " + path);
+        else if (EventSystem.current == null || !EventSystem.current.isActiveAndEnabled) Console.WriteLine("host: input is off (no active EventSystem)");
+        else return go;
+        return null;
     }
 
-    static PointerEventData Pointer(Vector2 at) =>
-        new PointerEventData(EventSystem.current) { position = at, pressPosition = at, button = PointerEventData.InputButton.Left, clickCount = 1 };
+    static PointerEventData Pointer() => new PointerEventData(EventSystem.current)
+        { position = new Vector2(Screen.width / 2f, Screen.height / 2f), pressPosition = new Vector2(Screen.width / 2f, Screen.height / 2f), clickCount = 1 };
 
     static void Click(string path)
     {
-        var go = Find(path);
-        if (go == null || !InputOn()) return;
-        var data = Pointer(new Vector2(Screen.width / 2f, Screen.height / 2f));
-        data.pointerPress = go;
-        if (ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler) == null)
+        var go = Target(path);
+        if (go != null && ExecuteEvents.ExecuteHierarchy(go, Pointer(), ExecuteEvents.pointerClickHandler) == null)
             Console.WriteLine("host: nothing at " + path + " takes a click");
     }
 
-    /// <summary>Begin drag, drag in steps (a frame between each), end drag, from the screen centre.</summary>
+    /// <summary>Begin drag, drag in 5 steps (a frame after each), end drag, from the screen centre.</summary>
     static void Drag(string path, float dx, float dy)
     {
-        var go = Find(path);
-        if (go == null || !InputOn()) return;
+        var go = Target(path);
+        if (go == null) return;
         var target = ExecuteEvents.GetEventHandler<IDragHandler>(go);
         if (target == null) { Console.WriteLine("host: nothing at " + path + " takes a drag"); return; }
-        var start = new Vector2(Screen.width / 2f, Screen.height / 2f);
-        var data = Pointer(start);
+        var data = Pointer();
+        var start = data.position;
         data.pointerDrag = target;
         data.dragging = true;
         Send(() => ExecuteEvents.Execute(target, data, ExecuteEvents.beginDragHandler));
-        const int steps = 5;
-        for (int i = 1; i <= steps; i++)
+        for (int i = 1; i <= 5; i++)
         {
-            var at = start + new Vector2(dx, dy) * (i / (float)steps);
+            var at = start + new Vector2(dx, dy) * (i / 5f);
             data.delta = at - data.position;
             data.position = at;
             Send(() => ExecuteEvents.Execute(target, data, ExecuteEvents.dragHandler));
@@ -147,7 +131,7 @@ static class Program
         Send(() => ExecuteEvents.Execute(target, data, ExecuteEvents.endDragHandler));
     }
 
-    /// <summary>One input event; an exception in its handler is logged and the input goes on, as in Unity.</summary>
+    /// <summary>One input event: an exception in its handler is logged and the input goes on, as in Unity.</summary>
     static void Send(Action send)
     {
         try { send(); } catch (Exception e) { Debug.LogException(e); }

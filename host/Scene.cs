@@ -13,7 +13,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Blank;
 
-static class Scene
+public static class Scene
 {
     static readonly Type[] Game = typeof(LevelManager).Assembly.GetTypes();
 
@@ -30,24 +30,23 @@ static class Scene
                 if (f.FieldType == fieldType) { f.SetValue(o, value); return; }
     }
 
+    /// <summary>Builds the scene (again after EngineLoop.Reset: nothing of an earlier one is kept).</summary>
     public static void Build()
     {
+        stages.Clear();
+        Blank.Clear();
         var content = Asset<Conten>();
 
         // --- prefabs -----------------------------------------------------------------------
         // Each skin good carries its own blank ball or hero prefab, named after the good.
-        Set(content, "testBallPrefab", BallPrefab("Ball"));
-        Set(content, "humanTestInfo", HumanPrefab("Human"));
+        Set(content, ("testBallPrefab", BallPrefab("Ball")), ("humanTestInfo", HumanPrefab("Human")));
         foreach (var good in content.CoolShopGoods.Goods)
             good.SkinPrefab = good.InventoryType == Profile.InventoryType.Ball ? BallPrefab(good.Name + "Ball").gameObject : HumanPrefab(good.Name).gameObject;
 
         var kicker = Prefab<PlayerAnimation>("Kicker", k =>
         {
             k.gameObject.AddComponent<Player>();
-            Set(k, "moveTime", 0.5f);
-            Set(k, "zOffset", -1.5f);
-            Set(k, "playerMoveAnimationCurve", Line);
-            Set(k, "curveScale", 1f);
+            Set(k, ("moveTime", 0.5f), ("zOffset", -1.5f), ("playerMoveAnimationCurve", Line), ("curveScale", 1f));
         });
 
         // --- camera, input ---------------------------------------------------------------------
@@ -65,7 +64,8 @@ static class Scene
         // --- level: aim, drag area, level, generator, level manager ----------------------------
         // The drag target: a full-screen image on the UI canvas with BezieControll and the three
         // kick curves it switches between. Curve end points lie on the goal line: BezieControll
-        // puts them 100 short of StablePosition1.
+        // puts them 100 short of StablePosition1; a straight drag (540 960) lifts the control
+        // point 4 above it, to the middle of the goal.
         var aim = Make<Aim>("Aim");
         var ui = Make<Canvas>("UI", null, c => c.gameObject.AddComponent<CanvasScaler>(), true);
         Make<BezieControll>("DragArea", ui.transform, b =>
@@ -75,36 +75,19 @@ static class Scene
             {
                 var curve = b.gameObject.AddComponent(kind);
                 Fill(curve);
-                ((Transform)Get(curve, "stablePosition1")).localPosition = new Vector3(0, 1.5f, 127);
+                ((Transform)Get(curve, "stablePosition1")).localPosition = new Vector3(0, -2.5f, 127);
                 Set(b, field, curve);
             }
-            Set(b, "maxXOffset", 10f);
-            Set(b, "maxYOffset", 6f);
-            Set(b, "minOffset", 0.5f);
+            Set(b, ("maxXOffset", 10f), ("maxYOffset", 6f), ("minOffset", 0.5f));
         });
 
         var level = Make<Level>("Level", null, l =>
         {
-            Set(l, "playerAnimationPrefab", kicker);
-            Set(l, "aim", aim);
-            Set(l, "levelCoinsReward", 20);
-            Set(l, "specialLevelCoinsReward", 50);
-            Set(l, "delayForNexStage", 1f);
-            Set(l, "minYPosition", -5f);
-            Set(l, "minXPosition", -30f);
-            Set(l, "maxXPosition", 30f);
+            Set(l, ("playerAnimationPrefab", kicker), ("aim", aim), ("levelCoinsReward", 20),
+                ("specialLevelCoinsReward", 50), ("delayForNexStage", 1f), ("minYPosition", -5f),
+                ("minXPosition", -30f), ("maxXPosition", 30f));
         });
         var generator = Make<Generator>("Generator", null, Generate);
-        Make<LevelManager>("LevelManager", null, m =>
-        {
-            Set(m, "level", level);
-            Set(m, "generator", generator);
-            Set(m, "content", content);
-            Set(m, "gameKeyPrefab", Prefab<GameKey>("GameKey", k => k.gameObject.AddComponent<SphereCollider>().isTrigger = true));
-            Set(m, "minLevelsForGift", 5);
-            Set(m, "minLevelsBetweenHumanPopup", 5);
-            Set(m, "levelForDailyReward", 15);
-        });
 
         // --- UI: screens, bars, popups ----------------------------------------------------------
         var screens = Go("Screens", ui.transform);
@@ -118,81 +101,123 @@ static class Scene
             var s = (BaseScreen)Make(kind, type + "Screen", Prefabs, ui: true, set: c =>
             {
                 SetKind(c, typeof(ScreenType), type);
+                if (c is DeadScreen) Set(c, "timerTime", 10f);
+                if (c is GameScreen) Set(c, "timeShowTutor", 3f);
                 if (!(c is Ui.Screens.Shop.ShopWindow)) return;
                 // The shop: one colour per category page (Home first), the category order.
-                Set(c, "categoryPriority", Enum.GetValues(typeof(Shop.CoolShop.CoolShopCategory)).Cast<Shop.CoolShop.CoolShopCategory>().ToList());
-                Set(c, "CategoryColor", new List<Color> { Color.white, Color.yellow, Color.green, Color.blue, Color.red });
-                Set(c, "enabledButtonColor", Color.white);
-                Set(c, "disabledButtonColor", Color.gray);
-                Set(c, "RevealAnimationCurve", Line);
-                Set(c, "DisappearAnimationCurve", Line);
+                Set(c, ("categoryPriority", Enum.GetValues(typeof(Shop.CoolShop.CoolShopCategory)).Cast<Shop.CoolShop.CoolShopCategory>().ToList()),
+                    ("CategoryColor", new List<Color> { Color.white, Color.yellow, Color.green, Color.blue, Color.red }),
+                    ("enabledButtonColor", Color.white), ("disabledButtonColor", Color.gray),
+                    ("RevealAnimationCurve", Line), ("DisappearAnimationCurve", Line));
             });
             screenPrefabs.Add(s);
         }
         Make<UiManager>("UiManager", ui.transform, u =>
         {
-            Set(u, "allScreensPrefabs", screenPrefabs);
-            Set(u, "screenTransform", screens.transform);
-            Set(u, "stageBarTransform", Go("StageBar", ui.transform).transform);
-            Set(u, "keyBarTransform", Go("KeyBar", ui.transform).transform);
-            Set(u, "coinBarTransform", Go("CoinBar", ui.transform).transform);
-            Set(u, "needShowCoinsScreenTypes", new List<ScreenType> { ScreenType.Menu, ScreenType.End, ScreenType.Shop });
-            Set(u, "timeToShowDead", 1f);
-            Set(u, "timeToShowEnd", 1f);
-            Set(u, "skipLevelScaleSize", 1.2f);
-            Set(u, "levelsCountForSkipButtonSize", 3);
-            Set(u, "ipadReferenceResolution", new Vector2(1536, 2048));
-            Set(u, "scaler", ui.GetComponent<CanvasScaler>());
-            var bar = Prefab<UsualLevelBar>("UsualLevelBar", b => Set(b, "distanceBetweenStages", 60f), true);
+            Set(u, ("allScreensPrefabs", screenPrefabs), ("screenTransform", screens.transform),
+                ("stageBarTransform", Go("StageBar", ui.transform).transform),
+                ("keyBarTransform", Go("KeyBar", ui.transform).transform),
+                ("coinBarTransform", Go("CoinBar", ui.transform).transform),
+                ("needShowCoinsScreenTypes", new List<ScreenType> { ScreenType.Menu, ScreenType.End, ScreenType.Shop }),
+                ("timeToShowDead", 1f), ("timeToShowEnd", 1f), ("skipLevelScaleSize", 1.2f),
+                ("levelsCountForSkipButtonSize", 3), ("ipadReferenceResolution", new Vector2(1536, 2048)),
+                ("scaler", ui.GetComponent<CanvasScaler>()));
+            var bar = Prefab<UsualLevelBar>("UsualLevelBar", b => Set(b, ("distanceBetweenStages", 60f), ("distanceForBorderElements", 40f)), true);
+            Set(u, ("coinBarPrefab", Prefab<CoinBar>("CoinBar", b => Set(b, ("beginScale", 1f), ("endScale", 1.2f)), true)),
+                ("keysBarPrefab", Prefab<KeyBar>("KeyBar", b => Set(b, ("keys", new[] { 1, 2, 3 }.Select(i => Make<KeyImage>("key" + i, b.transform)).ToList()),
+                    ("delayTimeOnCollect", 0.3f), ("showOnSreensTime", 2f), ("hideTime", 0.3f)), true)));
             var bars = typeof(UiManager).GetNestedType("LevelStageBarInfo", All);
             var barInfos = new List<object>();
             foreach (LevelType lt in Enum.GetValues(typeof(LevelType)))
             {
                 var info = Activator.CreateInstance(bars);
-                Set(info, "levelType", lt);
-                Set(info, "stageBarPrefab", bar);
+                Set(info, ("levelType", lt), ("stageBarPrefab", bar));
                 barInfos.Add(info);
             }
             Set(u, "levelStageBarInfos", barInfos);
         });
-        // The cross-promo views wait hidden until the UiManager shows them.
-        foreach (var view in ui.GetComponentsInChildren<Dratenex.CrossPromo.CrossPromoView>()) view.gameObject.SetActive(false);
+        // The level manager starts after the UiManager, which hears the first level's creation
+        // (its stage, key and coin bars).
+        Make<LevelManager>("LevelManager", null, m =>
+        {
+            Set(m, ("level", level), ("generator", generator), ("content", content),
+                ("gameKeyPrefab", Prefab<GameKey>("GameKey", k => k.gameObject.AddComponent<SphereCollider>().isTrigger = true)),
+                ("minLevelsForGift", 5), ("minLevelsBetweenHumanPopup", 5), ("levelForDailyReward", 15));
+        });
+        Make<AnnouncerController>("AnnouncerController", ui.transform, a =>
+        {
+            var win = Prefab<WinAnnouncer>("WinAnnouncer", null, true);
+            Set(a, ("winAnnouncersPrefabs", new[] { win }), ("difficultWinAnnouncerPrefabs", new[] { win }));
+        });
+        // The cross-promo views wait hidden until the UiManager shows them; each has its placement
+        // and is a button whose click goes to the view.
+        foreach (var view in ui.GetComponentsInChildren<Dratenex.CrossPromo.CrossPromoView>())
+        {
+            view.gameObject.SetActive(false);
+            Set(view, "_placement", view.name == "crossPromoMainScreenView" ? "main" : "restart");
+            view.gameObject.AddComponent<Button>().onClick.AddListener(view.OnBannerClicked);
+        }
         var popupList = new List<BasePopup>();
         foreach (PopupType type in Enum.GetValues(typeof(PopupType)))
         {
-            var kind = Kinds(typeof(BasePopup)).FirstOrDefault(t => t.Name == type + "Popup") ?? typeof(BasePopup);
-            var p = (BasePopup)Make(kind, type + "Popup", popups.transform, c => SetKind(c, typeof(PopupType), type), false);
+            var kind = Kinds(typeof(BasePopup)).FirstOrDefault(t => t.Name == type + "Popup") ?? (type == PopupType.Mission ? typeof(MissionsPopup2) : typeof(BasePopup));
+            var p = (BasePopup)Make(kind, type + "Popup", popups.transform, c =>
+            {
+                SetKind(c, typeof(PopupType), type);
+                // Opens by scaling up in 0.3 s and closes by scaling back down.
+                var open = c.gameObject.AddComponent<ScaleAnimation>();
+                Set(open, ("beginScale", 0f), ("endScale", 1f), ("useAsShow", true), ("showUiAnimationInfo", new UiAnimationInfo { duration = 0.3f }));
+                Set(c, "animations", new List<BaseAnimation> { open });
+                if (c is MissionsPopup2)
+                    Set(c, "missionPanels", Enumerable.Range(0, 3).Select(i => Make<UiMissionPanel>("panel" + i, c.transform, ui: true)).ToList());
+            }, false);
             popupList.Add(p);
         }
         Make<PopupManager>("PopupManager", null, p =>
         {
-            Set(p, "allPopupsPrefabs", popupList);
-            Set(p, "popupTransform", popups.transform);
+            Set(p, ("allPopupsPrefabs", popupList), ("popupTransform", popups.transform));
+            // The countries where the GDPR consent popup is asked (EU, EEA, UK).
+            Set(p, "gdprCountryCodeList", new List<string> { "AT", "BE", "BG", "HR", "CY", "CZ", "DK", "EE", "FI", "FR", "DE", "GR", "HU", "IE",
+                "IT", "LV", "LT", "LU", "MT", "NL", "PL", "PT", "RO", "SK", "SI", "ES", "SE", "IS", "LI", "NO", "GB" });
         });
 
         // --- services: ads, purchases, analytics, sound, haptics, missions, shop, pools ... -------
-        foreach (var name in new[] { "AdvertisingManager", "AdsChecker", "AnalyticsManager", "StatisticsManager", "SoundManger", "Taptics",
-                     "Common.NotificationManager", "Shop.ShopInstaller", "ShopContainer", "UiTutorialHandler", "Common.PoolManager", "AnnouncerController", "BackgroundSuspender" })
+        foreach (var name in new[] { "AdvertisingManager", "AdsChecker", "AnalyticsManager", "StatisticsManager",
+                     "Shop.ShopInstaller", "ShopContainer", "UiTutorialHandler", "Common.PoolManager", "BackgroundSuspender" })
         {
             var kind = Game.FirstOrDefault(t => t.FullName == name);
             if (kind == null) Debug.LogWarning("host: no component " + name); else Make(kind, kind.Name);
         }
+        // Sound: a clip for each game sound; haptics: a feel for each event.
+        Make<SoundManger>("SoundManger", null, m => Set(m, "soundList", Enum.GetValues(typeof(GameSoundType)).Cast<GameSoundType>().Select(t =>
+            new SoundInfo { soundType = t, audioClip = new AudioClip { name = t.ToString() }, volume = 1, pitch = 1, isSecondChenal = t == GameSoundType.Crowd }).ToList()));
+        Make<Taptics>("Taptics", null, t =>
+        {
+            foreach (var (field, feel) in new[] { ("button", "Selection"), ("giftOpen", "Success"), ("collision", "LightImpact"), ("coin", "LightImpact"), ("shot", "MediumImpact"), ("goal", "Success"), ("fire", "SoftImpact") })
+                Set(t, field + "TapticSettings", Enum.Parse(typeof(MoreMountains.NiceVibrations.HapticTypes), feel));
+            Set(t, "delayOnFireTaptic", 0.5f);
+        });
+        Make<NotificationManager>("NotificationManager", null, n =>
+        {
+            Set(n, ("time", new Vector2(8 * 3600, 24 * 3600)), ("notificationColor", (Color32)Color.white),
+                ("oneSignalAppId", "00000000-0000-0000-0000-000000000000"));
+        });
         Make<IAPManager>("IAPManager", null, m => Set(m, "productInfos", new[] { IAPType.NoADS, IAPType.NoADSOffer }.Select(t => new ProductInfo
             { iapType = t, productType = UnityEngine.Purchasing.ProductType.NonConsumable, androidId = t.ToString().ToLower(), iosId = t.ToString().ToLower() }).ToList()));
         Make<MissionManager>("MissionManager", null, m =>
         {
             Set(m, "baseMissionsPrefabs", Kinds(typeof(BaseMission)).Select(k => (BaseMission)Make(k, k.Name, Prefabs, c =>
                 SetKind(c, typeof(MissionType), Enum.GetValues(typeof(MissionType)).Cast<MissionType>().LastOrDefault(v => k.Name.StartsWith(v.ToString()))))).ToList());
-            Set(m, "beginCustomDateForSpecialPrize", new CustomDate { year = 2020, month = 1, day = 1 });
-            Set(m, "endCustomDateForSpecialPrize", new CustomDate { year = 2020, month = 1, day = 2 });
-            Set(m, "missionCountForGift", 3);
-            Set(m, "minLevelsForMissions", 3);
+            Set(m, ("beginCustomDateForSpecialPrize", new CustomDate { year = 2020, month = 1, day = 1 }),
+                ("endCustomDateForSpecialPrize", new CustomDate { year = 2020, month = 1, day = 2 }),
+                ("missionCountForGift", 3), ("minLevelsForMissions", 3));
         });
     }
 
     static HumanInfo HumanPrefab(string name) => Prefab<HumanInfo>(name, h => h.gameObject.AddComponent<Animator>());
 
-    /// <summary>A ball: tag "Ball", layer 8, a kinematic body and a sphere, its flight numbers.</summary>
+    /// <summary>A ball: tag "Ball", layer 8, a body and a sphere, its flight numbers (a kick flies
+    /// about a second, a step shorter than a goal trigger is deep).</summary>
     static Ball BallPrefab(string name) => Prefab<Ball>(name, b =>
     {
         b.gameObject.tag = "Ball";
@@ -202,13 +227,8 @@ static class Scene
         var sphere = b.gameObject.AddComponent<SphereCollider>();
         sphere.radius = 0.25f;
         var physics = b.GetComponent<BallPhysics>() ?? b.gameObject.AddComponent<BallPhysics>();
-        Set(physics, "mainRigidbody", body);
-        Set(physics, "sphereCollider", sphere);
-        Set(physics, "speed", 20f);
-        Set(physics, "speedCoefficient", 1f);
-        Set(physics, "bezieLayer", 1);
-        Set(physics, "movingAnimationCurve", Line);
-        Set(physics, "yOffsetCurve", AnimationCurve.Constant(0, 1, 0));
+        Set(physics, ("mainRigidbody", body), ("sphereCollider", sphere), ("speed", 20f), ("speedCoefficient", 0.2f),
+            ("bezieLayer", 1), ("movingAnimationCurve", AnimationCurve.Constant(0, 1, 1)), ("yOffsetCurve", AnimationCurve.Constant(0, 1, 0)));
         Set(b, "minStagesForFireTrail", 3);
     });
 
@@ -218,8 +238,8 @@ static class Scene
     {
         var json = Resources.Load<TextAsset>("Generator");
         if (json != null) JsonUtility.FromJsonOverwrite(json.text, g);
-        Set(g, "fieldTribunePrefab", Go("Tribune", Prefabs));
-        Set(g, "lastFieldTribunePrefab", Go("LastTribune", Prefabs));
+        Set(g, ("fieldTribunePrefab", Go("Tribune", Prefabs)),
+            ("lastFieldTribunePrefab", Go("LastTribune", Prefabs)));
         foreach (var group in (System.Collections.IList)Get(g, "pregeneratedStages"))
         {
             var paths = (List<string>)Get(group, "levelPaths");
@@ -232,8 +252,9 @@ static class Scene
     static readonly Dictionary<string, Stage> stages = new Dictionary<string, Stage>();
 
     /// <summary>A stage prefab at "Stages/&lt;Stage class&gt;/&lt;n&gt;": that class on the root, its values
-    /// from Resources/&lt;path&gt;.json; a 12 x 30 field, the ball spot at its start, a goal (trigger)
-    /// at its far end, a coin on the way; a list of humans or targets the class holds gets two.</summary>
+    /// from Resources/&lt;path&gt;.json; a 12 x 50 field (a kick rests on it behind the goal), the ball
+    /// spot at its start, a goal (trigger) 27 ahead, a coin on the way; a list of humans or targets
+    /// the class holds (and not yet filled) gets two.</summary>
     static Stage StagePrefab(string path)
     {
         if (stages.TryGetValue(path, out var done)) return done;
@@ -242,16 +263,15 @@ static class Scene
         var stage = (Stage)Make(kind, path.Replace('/', '_'), Prefabs, c =>
         {
             var field = Go("Field", c.transform, typeof(MeshRenderer));
-            field.transform.localScale = new Vector3(12, 0.1f, 30);
-            field.transform.localPosition = new Vector3(0, 0, 15);
+            field.transform.localScale = new Vector3(12, 0.1f, 50);
+            field.transform.localPosition = new Vector3(0, 0, 25);
             var spot = Go("BallSpot", c.transform);
             spot.transform.localPosition = new Vector3(0, 0, 2);
-            Set(c, "planeRenderer", field.GetComponent<MeshRenderer>());
-            Set(c, "ballPositionTransform", spot.transform);
-            Set(c, "footballGoals", new[] { Trigger(typeof(FootballGoal), "Goal", c.transform, new Vector3(0, 1.5f, 27), new Vector3(6, 3, 1)) });
-            Set(c, "coins", new[] { Trigger(typeof(Coin), "Coin", c.transform, new Vector3(0, 1, 14), Vector3.one) });
+            Set(c, ("planeRenderer", field.GetComponent<MeshRenderer>()), ("ballPositionTransform", spot.transform),
+                ("footballGoals", new[] { Trigger(typeof(FootballGoal), "Goal", c.transform, new Vector3(0, 1.5f, 27), new Vector3(6, 3, 1)) }),
+                ("coins", new[] { Trigger(typeof(Coin), "Coin", c.transform, new Vector3(0, 1, 14), Vector3.one) }));
             foreach (var f in kind.GetFields(All))
-                if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && typeof(Component).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]) && !f.FieldType.GetGenericArguments()[0].IsAbstract)
+                if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && typeof(Component).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]) && !f.FieldType.GetGenericArguments()[0].IsAbstract && f.GetValue(c) == null)
                     Set(c, f.Name, new[] { -2f, 2f }.Select(x => Trigger(f.FieldType.GetGenericArguments()[0], f.Name, c.transform, new Vector3(x, 1, 25), Vector3.one)).ToList());
             if (data != null) JsonUtility.FromJsonOverwrite(data.text, c);
         });
@@ -267,6 +287,8 @@ static class Scene
         var box = go.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.size = size;
+        // A human stands on an animator; a limb (PhysicsPart) takes the ball's hit.
+        if (type == typeof(Ragdoll)) { go.AddComponent<Animator>(); Trigger(typeof(PhysicsPart), "Body", go.transform, Vector3.zero, size); }
         return go.AddComponent(type);
     }
 }

@@ -1,8 +1,13 @@
 using System;
 using System.Collections.Generic;
 using Dratenex.CrossPromo.Analytics;
+using Dratenex.CrossPromo.Cache;
+using Dratenex.CrossPromo.Configuration;
 using Dratenex.CrossPromo.Data;
+using Dratenex.CrossPromo.Utils;
 using Prinomex.Base;
+using Prinomex.Utils.Geolocation;
+using UnityEngine;
 
 namespace Dratenex.CrossPromo.Adapter.ServiceLocator
 {
@@ -14,8 +19,14 @@ namespace Dratenex.CrossPromo.Adapter.ServiceLocator
     {
         private Dictionary<Type, Func<object>> dependencies;
         private static CT instance;
+        private readonly HashSet<CrossPromoView> installedViews = new HashSet<CrossPromoView>();
 
         public static CT Instance => instance ?? (instance = new CT());
+
+        protected CrossPromoInstaller()
+        {
+            Init();
+        }
 
         public T Get<T>() where T : class
         {
@@ -23,13 +34,45 @@ namespace Dratenex.CrossPromo.Adapter.ServiceLocator
             return (T)dependencies[typeof(T)]();
         }
 
+        /// <summary>
+        /// The game's analytics and statistics are asked of the subclass on each Get; every other
+        /// part is made once, on its first Get, and shared (one cache, one repository).
+        /// </summary>
         private void Init()
         {
+            dependencies = new Dictionary<Type, Func<object>>();
+            var singletons = new Dictionary<Type, object>();
+            void Singleton<T>(Func<T> factory) => dependencies[typeof(T)] = () => singletons.CreateInstance(factory);
+
+            dependencies[typeof(IAnalytics)] = CreateIAnalytics;
+            dependencies[typeof(IGameStatsProvider)] = CreateIGameStatsProvider;
+            Singleton(CreateICrossPromoAnalytics);
+            Singleton(CreateCrossPromoFeatureSelector);
+            Singleton<ICrossPromoConfig>(() => Resources.Load<CrossPromoConfig>("CrossPromoConfig"));
+            Singleton(() => new GeolocationManager());
+            Singleton(() => new CrossPromoCacheController());
+            Singleton(() => new CrossPromoStorage(Get<ICrossPromoConfig>()));
+            Singleton(() =>
+            {
+                PlayerLevelCondition.GameStatsProvider = Get<IGameStatsProvider>();
+                return new CrossPromoFeatureProcessor(Get<GeolocationManager>(), Get<ICrossPromoFeatureSelector>(), Get<ICrossPromoConfig>());
+            });
+            Singleton(() => new CrossPromoRepository(Get<CrossPromoStorage>(), Get<CrossPromoFeatureProcessor>(), Get<CrossPromoCacheController>()));
         }
 
+        /// <summary>
+        /// Each view gets its own model (its pick and counters) and controller over the shared
+        /// repository and cache, and asks for its first banner; a view is installed once.
+        /// </summary>
         public void Install(CrossPromoView crossPromoView)
         {
-
+            if (!installedViews.Add(crossPromoView)) return;
+            CrossPromoAnalytics.Analytics = Get<IAnalytics>();
+            CrossPromoAnalytics.CrossPromoTracker = Get<ICrossPromoAnalytics>();
+            var model = new CrossPromoModel(Get<CrossPromoRepository>(), Get<IGameStatsProvider>(), Get<CrossPromoCacheController>());
+            model.Init();
+            new CrossPromoController(model).Bind(crossPromoView);
+            model.OnBannerRequested();
         }
 
         protected abstract ICrossPromoAnalytics CreateICrossPromoAnalytics();

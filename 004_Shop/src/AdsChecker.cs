@@ -27,6 +27,12 @@ public class AdsChecker : MonoBehaviour
   {
     // Gameplay events are wired only after remote config initializes; earlier level completions
     // never count.
+    // The remote values may already be in (OnInitialized is raised once): then wire them now.
+    if (RemoteConfig.IsInitialized)
+    {
+      RemoteConfig_OnInitialized();
+      return;
+    }
     RemoteConfig.OnInitialized += RemoteConfig_OnInitialized;
   }
 

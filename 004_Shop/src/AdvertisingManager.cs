@@ -86,6 +86,7 @@ public partial class AdvertisingManager : MonoBehaviour
         Map.OnMapCreated += MapOnMapCreated;
         Map.OnMapDestroyed += MapOnMapDestroyed;
         MenuScreen.OnOpenShop += MenuScreenOnOpenShop;
+        MenuScreen.OnOpenBallShop += MenuScreenOnOpenShop;
         ShopWindow.OnBackClicked += ShopWindowOnBackClicked;
     }
 
@@ -95,6 +96,7 @@ public partial class AdvertisingManager : MonoBehaviour
         Map.OnMapCreated -= MapOnMapCreated;
         Map.OnMapDestroyed -= MapOnMapDestroyed;
         MenuScreen.OnOpenShop -= MenuScreenOnOpenShop;
+        MenuScreen.OnOpenBallShop -= MenuScreenOnOpenShop;
         ShopWindow.OnBackClicked -= ShopWindowOnBackClicked;
     }
 

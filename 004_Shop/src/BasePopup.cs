@@ -66,10 +66,16 @@ public class BasePopup : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides the popup; once hidden, onClosed runs, then Hided, then OnPopupHide is raised.
+    /// Hides the popup; once hidden, onClosed runs, then Hided, then OnPopupHide is raised. A close
+    /// before Hide is available (the opening animation still runs) is ignored.
     /// </summary>
     public void Close(Action onClosed)
     {
+        if (!isHideAvailable)
+        {
+            return;
+        }
+
         var hided = Hided;
         hidedCallback += () =>
         {

@@ -110,6 +110,12 @@ public class ChallengeWelcomePopup : BasePopup
         {
             FindObject(challengeRewardInfo);
         }
+        else
+        {
+            // Shown with no prize named (PopupManager.ShowChallengeWelcomePopup): the prize widget
+            // keeps what it shows, and the start button uses the game's shop.
+            coolShop = ServiceLocator.Get<IShop>();
+        }
     }
 
     public override void Hide()

@@ -16,10 +16,6 @@ public class DataManager
 
         public bool IsQualitySelectedByUser => PlayerPrefs.HasKey(QUALITY_LEVEL);
 
-        public int ProjectQualityLevel
-        {
-            get { return PlayerPrefs.GetInt(QUALITY_LEVEL, 0); }
-            set { PlayerPrefs.SetInt(QUALITY_LEVEL, value); }
-        }
+        public int ProjectQualityLevel => PlayerPrefs.GetInt(QUALITY_LEVEL, 0);
     }
 }

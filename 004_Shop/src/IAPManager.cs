@@ -86,6 +86,19 @@ public class IAPManager : MonoBehaviour, IStoreListener
     }
 
     /// <summary>
+    /// The store answers the manager that initialized it; once that one is gone, the next manager
+    /// initializes the store again.
+    /// </summary>
+    private void OnDestroy()
+    {
+        if (ReferenceEquals(instance, this))
+        {
+            m_StoreController = null;
+            m_StoreExtensionProvider = null;
+        }
+    }
+
+    /// <summary>
     /// Create IStore Controller in Start
     /// </summary>
     private void Start()

@@ -337,7 +337,7 @@ public partial class Level : MonoBehaviour
                     isGameStarted = true;
                     OnGameStart?.Invoke();
                 }
-                ball.AddForceToBall(curve.GetComponentInParent<Aim>().transform.forward.normalized,
+                ball.AddForceToBall(aim.transform.forward.normalized,
                     Constants.StageMaxValues[currentStages[stageIndex].Type]);
                 if (aim != null)
                     aim.DisableAim();
@@ -417,7 +417,8 @@ public partial class Level : MonoBehaviour
         // change.
         DOTween.KillAll();
 
-        OnLevelComplete?.Invoke(currentLevelType, specialLevelCoinsReward);
+        // The level's coins: its reward and what its stages collected.
+        OnLevelComplete?.Invoke(currentLevelType, levelCoinsReward + rewardedCoinsCount);
     }
 
     private void BallOutBorders()

@@ -665,12 +665,9 @@ public partial class LevelManager : MonoBehaviour {
             return;
         }
         
-        // Only a win builds the next level here. A loss leaves the generator on the lost level and
-        // builds nothing.
-        if (!isLose)
-        {
-            CreateNewLevel();
-        }
+        // A win builds the next level; a loss (a skip, a chest level) builds the level the
+        // generator is left on, as the map's play button would.
+        CreateNewLevel();
     }
 
     private bool TryShowKeyPopup(Action callback)
@@ -806,7 +803,7 @@ public partial class LevelManager : MonoBehaviour {
         if (!FirebaseInitializer.RCManager.SpecialOffers.Enabled)
             return false;
         
-        if (PlayerPrefs.GetInt("is_noAds", 0) == 0)
+        if (!StatisticsManager.Instance.IsNoAds)
         {
             if (generator == null)
                 return false;
@@ -816,7 +813,7 @@ public partial class LevelManager : MonoBehaviour {
 
             
 
-            var noAdsBought = PlayerPrefs.GetInt ("IAP_noAds", 0) != 0;
+            var noAdsBought = StatisticsManager.Instance.IsNoAds;
 
             if (noAdsBought)
                 return false;

@@ -113,6 +113,12 @@ public class MenuScreen : BaseScreen
         shopButton.onClick.AddListener(() => OnOpenShop?.Invoke());
         restoreButton.onClick.AddListener(() => IAPManager.Instance.RestorePurchases());
         adsButton.onClick.AddListener(() => Common.PopupManager.Instance.ShowNoAdsPopup());
+        // The highlight of balls the player can afford opens the ball shop.
+        NewAvailableForPurchase.GetComponent<Button>()?.onClick.AddListener(() => OnOpenBallShop?.Invoke());
+        soundButton.onClick.AddListener(() => SoundManger.Instance.IsSoundOn = !SoundManger.Instance.IsSoundOn);
+        vibroButton.onClick.AddListener(() => Taptic.IsEnabled = !Taptic.IsEnabled);
+        gdprButton.onClick.AddListener(() => Common.PopupManager.Instance.ShowGdpr());
+        missionsButton.onClick.AddListener(() => Common.PopupManager.Instance.ShowMissions());
     }
 
     private void IapManagerOnIapPurchaseCompleted(IAPType type, bool success)

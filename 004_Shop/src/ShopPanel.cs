@@ -36,13 +36,28 @@ public class ShopPanel : MonoBehaviour
     public void Initialize(Shop.CoolShop.CoolShopCategory coolShopCategory)
     {
         category = coolShopCategory;
+        name = coolShopCategory.ToString();
     }
 
     /// <summary>
-    /// Collects the cells of the layouts into Elements, in layout order.
+    /// Collects the cells of the layouts into Elements, in layout order. A panel with no cells laid
+    /// out gets one layout of cells made from elementPrefab, one for each good of its category in
+    /// the fuller tab.
     /// </summary>
     public void Init()
     {
+        if (layouts.Length == 0)
+        {
+            IShop shop = ServiceLocator.Get<IShop>();
+            int count = shop == null ? 0 : System.Math.Max(shop.HumanSkinView.FindAll(i => i.Category == category).Count,
+                shop.BallSkinView.FindAll(i => i.Category == category).Count);
+            var cells = new ShopListElement[count];
+            for (int i = 0; i < count; i++)
+            {
+                cells[i] = Instantiate(elementPrefab, elementsParentTransform);
+            }
+            layouts = count == 0 ? layouts : new[] { new ShopLayout { CachedBasicElement = cells[0], ShopListElements = cells[1..] } };
+        }
         elements.Clear();
         foreach (ShopLayout layout in layouts)
         {

@@ -55,6 +55,17 @@ public partial class UiManager : MonoBehaviour
         currentScreen = screen;
         screen.Show(screenInfo);
 
+        // The promos stay off the game screen; the restart screen has its own.
+        if (type == ScreenType.Game)
+        {
+            HideMainScreenCrossPromo();
+            HideRestartScreenCrossPromo();
+        }
+        else if (type == ScreenType.Restart)
+        {
+            CrossPromoManager.Instance.ShowRestartScreenCrossPromoInfo();
+        }
+
         if (needShowCoinsScreenTypes != null && needShowCoinsScreenTypes.Contains(type))
         {
             NeedShowCoinBar();

@@ -147,7 +147,7 @@ public partial class UiManager : MonoBehaviour
 
     private void GameScreenOnChallengeClose()
     {
-        ShowCurrentScreen(ScreenType.ChallengeEnd);
+        ShowCurrentScreen(ScreenType.ChallengeEnd, new EndScreenInfo());
     }
 
     private void ChallengeWelcomePopapOnChallengeStart()
@@ -217,6 +217,11 @@ public partial class UiManager : MonoBehaviour
         ShowCurrentScreen(ScreenType.Shop);
     }
 
+    private void MenuScreenOnOpenBallShop()
+    {
+        ShowCurrentScreen(ScreenType.Shop, new ShopWindowInfo { isHumanShop = false });
+    }
+
     private void Start()
     {
         Level.OnGameStart += Level_OnGameStart;
@@ -227,6 +232,7 @@ public partial class UiManager : MonoBehaviour
         ShopWindow.OnBackClicked += ShopWindowOnBackClicked;
 
         MenuScreen.OnOpenShop += MenuScreenOnOpenShop;
+        MenuScreen.OnOpenBallShop += MenuScreenOnOpenBallShop;
 
         DeadScreen.OnRestart += DeadScreenOnRestart;
         DeadScreen.OnReborn += DeadScreenOnReborn;
@@ -242,6 +248,10 @@ public partial class UiManager : MonoBehaviour
         TouchManager.OnShopWindow += MenuScreenOnOpenShop;
 
         skipButton.onClick.AddListener(() => OnSkip());
+
+        // A level built before these subscriptions (its LevelManager started first) gets its bars.
+        if (LevelManager.Instance != null && LevelManager.Instance.CurrentLevel != null && LevelManager.Instance.CurrentLevel.Stages != null)
+            LevelManager_OnLevelCreated(LevelManager.Instance.CurrentLevel.Stages);
 
         HideCurrentAndShow(ScreenType.Menu);
     }
@@ -263,9 +273,8 @@ public partial class UiManager : MonoBehaviour
             keyBar?.Refresh();
         };
 
-        // Coins start from the second stage's screen position, so the current level needs at least
-        // two stages.
-        StartCoroutine(StartCoinAnimation(new CoinAnimationInfo(Camera.main.WorldToScreenPoint(LevelManager.Instance.CurrentLevel.Stages[1].transform.position), GameSoundType.CoinCollect), coinsCount, callback, (count) =>
+        // Coins start from the second stage's screen position (the only one on a one-stage level).
+        StartCoroutine(StartCoinAnimation(new CoinAnimationInfo(Camera.main.WorldToScreenPoint(LevelManager.Instance.CurrentLevel.Stages[Mathf.Min(1, LevelManager.Instance.CurrentLevel.Stages.Count - 1)].transform.position), GameSoundType.CoinCollect), coinsCount, callback, (count) =>
          {
              LevelManager.Instance.CurrentLevel.Rewarded(count);
          }));
@@ -344,6 +353,9 @@ public partial class UiManager : MonoBehaviour
 
     private void Level_OnGameStart()
     {
+        // The first kick of a level played under the menu brings up the game screen.
+        if (current == ScreenType.Menu)
+            HideCurrentAndShow(ScreenType.Game);
         shotCounter = 0;
         startGameCounter++;
     }
@@ -419,6 +431,7 @@ public partial class UiManager : MonoBehaviour
         ShopWindow.OnBackClicked -= ShopWindowOnBackClicked;
 
         MenuScreen.OnOpenShop -= MenuScreenOnOpenShop;
+        MenuScreen.OnOpenBallShop -= MenuScreenOnOpenBallShop;
 
         DeadScreen.OnRestart -= DeadScreenOnRestart;
         DeadScreen.OnReborn -= DeadScreenOnReborn;
@@ -581,6 +594,7 @@ public partial class UiManager : MonoBehaviour
     public void ShowMainScreenCrossPromo()
     {
         crossPromoMainScreenView?.gameObject.SetActive(true);
+        if (crossPromoMainScreenView != null) CrossPromoManager.Instance.Install(crossPromoMainScreenView);
     }
 
     public void HideMainScreenCrossPromo()
@@ -591,6 +605,7 @@ public partial class UiManager : MonoBehaviour
     public void ShowRestartScreenCrossPromo()
     {
         crossPromoRestartScreenView?.gameObject.SetActive(true);
+        if (crossPromoRestartScreenView != null) CrossPromoManager.Instance.Install(crossPromoRestartScreenView);
     }
 
     public void HideRestartScreenCrossPromo()

@@ -41,6 +41,7 @@ namespace Dratenex.CrossPromo.Cache
 		private object initLock = new object();
 		private CrossPromoCacheStorage cacheStorageStorage;
 		private Dictionary<string, CacheEntity> cacheRegistry;
+		private Task downloadQueue;
 
 		#endregion
 
@@ -63,12 +64,12 @@ namespace Dratenex.CrossPromo.Cache
 		}
 
 		/// <summary>
-		/// InitAsync does its work (registry loaded, downloads started) before it returns, so the
-		/// controller is ready whenever it is awaited.
+		/// InitAsync loads the registry and starts the downloads before it returns; awaiting the
+		/// controller waits for those downloads (at once before InitAsync).
 		/// </summary>
 		public TaskAwaiter GetAwaiter()
 		{
-			return Task.CompletedTask.GetAwaiter();
+			return (downloadQueue ?? Task.CompletedTask).GetAwaiter();
 		}
 
 		/// <summary>
@@ -102,7 +103,7 @@ namespace Dratenex.CrossPromo.Cache
 #pragma warning disable 4014
 			// The configured message URL is downloaded too but is not in the keep set passed to
 			// RemoveObsoleteEntities below.
-			ScheduleDownloadQueue(new List<string>(cachePrimer.Items.Append(ResourceLoader.Config.GetString("cross_promo_msg"))));
+			downloadQueue = ScheduleDownloadQueue(new List<string>(cachePrimer.Items.Append(ResourceLoader.Config.GetString("cross_promo_msg"))));
 #pragma warning restore 4014
 
 			// Runs without waiting for the downloads, so only entries present at startup that are
@@ -110,14 +111,14 @@ namespace Dratenex.CrossPromo.Cache
 			RemoveObsoleteEntities(cachePrimer.Items);
 		}
 
-		private async void ScheduleDownloadQueue(List<string> urls)
+		private async Task ScheduleDownloadQueue(List<string> urls)
 		{
+			List<Task> tasks = new List<Task>(urls.Count);
 			// The first URL goes through DownloadToCacheAsync, which notifies listeners; the rest
 			// download quietly.
 			if (urls.Count > 0)
-				DownloadToCacheAsync(urls[0]);
+				tasks.Add(DownloadToCacheAsync(urls[0]));
 
-			List<Task> tasks = new List<Task>(urls.Count);
 			for (int i = 1; i < urls.Count; i++)
 				tasks.Add(DownloadFileAsync(urls[i], null));
 
@@ -146,15 +147,16 @@ namespace Dratenex.CrossPromo.Cache
 			}
 		}
 
-		private async void DownloadToCacheAsync(string url)
+		private async Task DownloadToCacheAsync(string url)
 		{
-			// An empty etag never matches a stored etag, so this entry is always downloaded again.
-			await DownloadFileAsync(url, "");
+			await DownloadFileAsync(url, null);
 			OnCacheUpdated(GetFromCache(url));
 		}
 
+		/// <param name="etag">the server's current ETag; null asks the server for it</param>
 		private async Task DownloadFileAsync(string url, string etag)
 		{
+			etag = etag ?? await ServerETagAsync(url);
 			if (cacheRegistry.TryGetValue(Key(url), out var existingCacheRecord))
 			{
 				// if there is a newer file cashed -> remove the old one
@@ -188,6 +190,26 @@ namespace Dratenex.CrossPromo.Cache
 				// Failures are logged and swallowed; the old file is already deleted, so the URL
 				// stays without a usable cache file.
 				Log.Error($"Error downloading file from {url} on new version check: " + e.Message);
+			}
+		}
+
+		/// <summary>
+		/// The ETag the server gives the URL now (a HEAD request, no body). When the server cannot
+		/// be asked, the cached file's ETag, so an offline start keeps the file it has.
+		/// </summary>
+		private async Task<string> ServerETagAsync(string url)
+		{
+			try
+			{
+				var request = (HttpWebRequest) WebRequest.Create(url);
+				request.Method = "HEAD";
+				using (var response = await request.GetResponseAsync())
+					return response.Headers[HttpResponseHeader.ETag];
+			}
+			catch (Exception e)
+			{
+				Log.Debug($"No ETag of {url} from the server: {e.Message}");
+				return cacheRegistry.TryGetValue(Key(url), out var cached) ? cached.eTag : null;
 			}
 		}
 

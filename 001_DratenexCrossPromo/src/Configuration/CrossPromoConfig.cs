@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Dratenex.CrossPromo.Configuration
@@ -10,6 +11,11 @@ namespace Dratenex.CrossPromo.Configuration
         public string stageConfigurationUrl;
 
         public string featurePrefix;
+
+        /// <summary>
+        /// The countries (ISO-3166 alpha-2) the game's in-app campaign targets; empty: all.
+        /// </summary>
+        public List<string> targetCountries = new List<string>();
 
         /// <summary>
         /// Development builds read the stage URL, release builds the prod URL; the setting

@@ -246,6 +246,7 @@ namespace Common
             }
 
             AdjustManager.Instance.TrackMissionCompletedEventEveryTime(mission.Type);
+            mission.ResetProgress();
         }
 
         public void ResetCompletedMissionsForGift()

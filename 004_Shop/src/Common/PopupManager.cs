@@ -213,7 +213,7 @@ namespace Common
                 });
             };
 
-            popup.Show();
+            popup.Show(info);
         }
 
 

@@ -33,6 +33,8 @@ public interface IUserProfileModel
     string CurrentSkinId { get; set; }
     string CurrentBallSkinId { get; set;}
 
+    RewardedAdsConfiguration RewardedAdsConfiguration { get; }
+
     void Bind();
     void Dispose();
 }

@@ -125,9 +125,13 @@ namespace Profile
             hookedModel.OnWalletUpdated += RaiseWalletUpdated;
         }
 
+        /// <summary>
+        /// The HUD counts keys in chests (the key bar fills GameKeyCountPerChest keys a chest), so a
+        /// key change reaches it as that share of a chest.
+        /// </summary>
         private static void RaiseWalletUpdated(ICurrency currency, float difference)
         {
-            walletUpdated?.Invoke(currency, difference);
+            walletUpdated?.Invoke(currency, currency is KeyCurrency ? difference / GameKeyCountPerChest : difference);
         }
 
         private static IShopItem RandomLocked(bool isBall)

@@ -138,6 +138,8 @@ namespace Profile
             }
         }
 
+        public RewardedAdsConfiguration RewardedAdsConfiguration { get; } = new RewardedAdsConfiguration();
+
         public void Save()
         {
             _storage.Write(Current).Wait();

@@ -65,8 +65,7 @@ namespace Game.Tests.CrossPromo
         {
             server.Dispose();
             try { Directory.Delete(dataPath, true); } catch (IOException) { }
-            Environment.SetEnvironmentVariable("CROSSPROMO_CONFIG_URL", null);
-            Environment.SetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL", null);
+            LocalSettings.Restore();
         }
 
         private string Entry(string package, string ad, int weight, string header) =>

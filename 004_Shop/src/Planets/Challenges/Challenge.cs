@@ -9,17 +9,6 @@ namespace Planets.Challenges
         public Challenge(ScoreLevelDuration duration, FruitGeneratorManager generatorManager, PointsCountingStrategy countingStrategy,
             IFruitGenerator pointsGenerator, Tutorial.TutorialBuffDescriptionShower tutorial)
         {
-            Duration = duration;
-            GeneratorManager = generatorManager;
-            CountingStrategy = countingStrategy;
-            PointsGenerator = pointsGenerator;
-            Tutorial = tutorial;
         }
-
-        public ScoreLevelDuration Duration { get; }
-        public FruitGeneratorManager GeneratorManager { get; }
-        public PointsCountingStrategy CountingStrategy { get; }
-        public IFruitGenerator PointsGenerator { get; }
-        public Tutorial.TutorialBuffDescriptionShower Tutorial { get; }
     }
 }

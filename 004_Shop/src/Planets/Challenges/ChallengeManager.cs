@@ -4,15 +4,13 @@ using System.Collections.Generic;
 namespace Planets.Challenges
 {
     /// <summary>
-    /// Plays queued challenges in order: Current is the one being played, Finish reports its result
-    /// and moves to the next.
+    /// Plays queued challenges in order: Finish reports the result of the one being played and moves
+    /// to the next.
     /// </summary>
     public class ChallengeManager : IChallengeManager
     {
         private readonly Queue<KeyValuePair<Challenge, Action<ChallengeResults>>> challenges =
             new Queue<KeyValuePair<Challenge, Action<ChallengeResults>>>();
-
-        public Challenge Current => challenges.Count > 0 ? challenges.Peek().Key : null;
 
         public void AddChallenge(Challenge challenge, Action<ChallengeResults> onResult)
         {

@@ -5,7 +5,6 @@ namespace Planets.Challenges
     /// </summary>
     public interface IFruitGenerator
     {
-        IFruitModifier Modifier { get; }
     }
 
     /// <summary>
@@ -13,7 +12,6 @@ namespace Planets.Challenges
     /// </summary>
     public interface IFruitModifier
     {
-        int ExtraPoints { get; }
     }
 
     public class FruitGeneratorManager
@@ -27,27 +25,21 @@ namespace Planets.Challenges
     {
         public BasePointsFruitGenerator(IFruitModifier modifier)
         {
-            Modifier = modifier;
         }
-
-        public IFruitModifier Modifier { get; }
     }
 
     public static class ChallengeFruitModifiers
     {
+        /// <summary>
+        /// A modifier that adds extra points to each scoring object.
+        /// </summary>
         public static IFruitModifier GetExtraPointsModifier(int extraPoints)
         {
-            return new ExtraPointsModifier(extraPoints);
+            return new ExtraPointsModifier();
         }
 
         private class ExtraPointsModifier : IFruitModifier
         {
-            public ExtraPointsModifier(int extraPoints)
-            {
-                ExtraPoints = extraPoints;
-            }
-
-            public int ExtraPoints { get; }
         }
     }
 }

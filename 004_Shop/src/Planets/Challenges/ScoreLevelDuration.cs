@@ -7,13 +7,6 @@ namespace Planets.Challenges
     {
         public ScoreLevelDuration(int targetScore, int seconds, int bonusSeconds)
         {
-            TargetScore = targetScore;
-            Seconds = seconds;
-            BonusSeconds = bonusSeconds;
         }
-
-        public int TargetScore { get; }
-        public int Seconds { get; }
-        public int BonusSeconds { get; }
     }
 }

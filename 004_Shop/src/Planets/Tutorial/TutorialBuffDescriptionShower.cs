@@ -7,10 +7,7 @@ namespace Planets.Tutorial
     {
         public TutorialBuffDescriptionShower(string tutorial)
         {
-            Tutorial = tutorial;
         }
-
-        public string Tutorial { get; }
     }
 
     public static class CrosspromoProjectConfig

@@ -204,9 +204,17 @@ namespace Shop.CoolShop
                 goodInfo.State = state;
             }
 
+            /// <summary>
+            /// The good's unlock task of that kind is done (Unlocked): the player owns the good,
+            /// saved in the profile.
+            /// </summary>
             public void SetNewInfoState(UnlockType unlockType, GoodState state)
             {
                 GoodInfoList.FindAll(info => info.UnlockType == unlockType).ForEach(info => info.State = state);
+                if (state == GoodState.Unlocked)
+                {
+                    Inst.GiveItem(this);
+                }
             }
 
             public RewardType RewardType => _inventoryType == InventoryType.Ball ? RewardType.Ball : RewardType.Human;

@@ -77,6 +77,7 @@ namespace Ui.Screens.Shop
 
             item = shopItem;
             elementsById[item.InventoryId] = this;
+            name = item.InventoryId;
 
             if (iconImage != null)
             {
@@ -106,13 +107,14 @@ namespace Ui.Screens.Shop
         }
 
         /// <summary>
-        /// The select button works for an item that is not locked.
+        /// The select button works once the cell shows an item: a locked one is selected to be
+        /// previewed and unlocked.
         /// </summary>
         public void CheckSelectButtonState()
         {
             if (selectButton != null)
             {
-                selectButton.interactable = goodState != GoodState.Locked;
+                selectButton.interactable = item != null;
             }
         }
 

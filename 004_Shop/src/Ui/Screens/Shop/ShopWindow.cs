@@ -306,6 +306,9 @@ namespace Ui.Screens.Shop
         public override void Show(object screenInfo = null)
         {
             base.Show(screenInfo);
+            // The ball shop opens on the Balls tab; the shop otherwise on the tab shown last.
+            if (screenInfo is ShopWindowInfo shopWindowInfo)
+                OnChooseButtonClicked(shopWindowInfo.isHumanShop);
             
             _currentSkin = _shop.GetSkin(SkinId);
             _skinWindowDrawer.Initialize(_currentSkin);
@@ -440,7 +443,9 @@ namespace Ui.Screens.Shop
             OnUnlockCancelClicked();
 
             _skinWindowDrawer.Initialize(skin);
-            SkinId = skin.Id;
+            // A locked skin is only previewed; the worn skin is one the player owns.
+            if (!skin.IsLocked)
+                SkinId = skin.Id;
             UpdateButtons();
         }
 
@@ -680,15 +685,16 @@ namespace Ui.Screens.Shop
             // result. Only a successful result unlocks the ad entry.
             AudioManager.Instance.DisableBackgroundMusic();
             
-            _shop.Purchase(item, 
+            _userProfileModel.RewardedAdsConfiguration.DefineInstanceType(RewardedInstanceType.ItemUnlock, 
                 result =>
             {
+                _userProfileModel.RewardedAdsConfiguration.OnSkinReward(result);
                 AudioManager.Instance.EnableBackgroundMusic();
                 if(!result)
                     return;
 
                 good.SetNewInfoState(UnlockType.AdsWatching, GoodState.Unlocked);
-            }, true);
+            });
 
             var view = good.GoodInfo.TaskElementView;
             // This runs right away and does not wait for the ad callback.

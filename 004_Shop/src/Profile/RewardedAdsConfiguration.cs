@@ -1,0 +1,39 @@
+using System;
+using UnityEngine;
+
+namespace Profile
+{
+    /// <summary>
+    /// What a rewarded video of the profile is watched for.
+    /// </summary>
+    public enum RewardedInstanceType
+    {
+        ItemUnlock
+    }
+
+    /// <summary>
+    /// The profile's rewarded videos: DefineInstanceType names what the next video is for and shows
+    /// it through the game's AdvertisingManager; the callback gets true only when the video
+    /// rewarded.
+    /// </summary>
+    public class RewardedAdsConfiguration
+    {
+        private const string PLACEMENT_SHOP_ADS = "PLACEMENT_SHOP_ADS";
+
+        public RewardedInstanceType InstanceType { get; private set; }
+
+        public void DefineInstanceType(RewardedInstanceType instanceType, Action<bool> callback)
+        {
+            InstanceType = instanceType;
+            AdvertisingManager.Instance.ShowRewardedVideo(PLACEMENT_SHOP_ADS, this, callback);
+        }
+
+        /// <summary>
+        /// The result of a video watched for a skin.
+        /// </summary>
+        public void OnSkinReward(bool result)
+        {
+            Debug.Log("rewarded video for a skin: " + (result ? "rewarded" : "not rewarded"));
+        }
+    }
+}

@@ -1,0 +1,183 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Common;
+using Dratenex.CrossPromo;
+using Dratenex.CrossPromo.Adapter.ServiceLocator;
+using Dratenex.CrossPromo.Analytics;
+using Firebase.Analytics;
+using LocalServers;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Video;
+using Xunit;
+
+namespace Game.Tests.CrossPromo
+{
+    /// <summary>
+    /// The cross-promo chain in the game, started as the host starts it, against the stand-in
+    /// server (its shipped data files unless a test gives others).
+    /// </summary>
+    [Collection("CrossPromo")]
+    public class CrossPromoGameTests : IDisposable
+    {
+        private readonly string dataDir = Directory.CreateTempSubdirectory("xpromo-game").FullName;
+        private CrossPromoServer server;
+
+        public void Dispose()
+        {
+            Program.Quit();
+            EngineLoop.Reset();
+            server?.Dispose();
+            LocalSettings.Restore();
+            try { Directory.Delete(dataDir, true); } catch (IOException) { }
+        }
+
+        private void Serve(string serverData = null)
+        {
+            server = new CrossPromoServer(0, serverData);
+            Environment.SetEnvironmentVariable("CROSSPROMO_CONFIG_URL", server.Url + "crosspromo.json");
+            Environment.SetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL", server.Url + "json/");
+        }
+
+        /// <summary>A start of the game as a new process has it: no installer from before.</summary>
+        private void StartGame()
+        {
+            Program.Quit();
+            EngineLoop.Reset();
+            typeof(CrossPromoInstaller<CrossPromoManager>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Program.Start(dataDir);
+        }
+
+        private static CrossPromoView MainView =>
+            GameObject.Find("UI").transform.Find("UiManager/crossPromoMainScreenView").GetComponent<CrossPromoView>();
+
+        private static bool RunUntil(Func<bool> done)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
+            {
+                EngineLoop.Step();
+                Thread.Sleep(5);
+            }
+            return done();
+        }
+
+        /// <summary>Once the country is known the GDPR popup opens (else the menu's GDPR button
+        /// opens it), and the player closes it.</summary>
+        private void CloseGdprPopup()
+        {
+            Assert.True(RunUntil(() => server.Requests.Any(r => r.StartsWith("GET /json/") || r.StartsWith("GET /missing/"))));
+            EngineLoop.Run(1);
+            if (Gdpr() == null) PopupManager.Instance.ShowGdpr();
+            EngineLoop.Run(1);
+            Program.Command("click " + Program.PathOf(Gdpr().transform) + "/closeButton");
+        }
+
+        private static BasePopup Gdpr() => PopupManager.GetActivePopup().SingleOrDefault(p => p.PopupType == PopupType.GDPR);
+
+        private static string Header(CrossPromoView view) => view.transform.Find("_headerCopy").GetComponent<Text>().text;
+
+        private static bool Playing(CrossPromoView view) =>
+            view.gameObject.activeInHierarchy && view.GetComponentInChildren<VideoPlayer>(true).isPlaying;
+
+        [Fact]
+        public void AfterGdpr_TheMainScreenPlaysABannerOfTheConfig_AndAClickOpensItsStore()
+        {
+            Serve();
+            lock (FirebaseAnalytics.LoggedEvents) FirebaseAnalytics.LoggedEvents.Clear();
+            StartGame();
+            CloseGdprPopup();
+
+            Assert.True(RunUntil(() => Playing(MainView)));
+            var video = MainView.GetComponentInChildren<VideoPlayer>(true);
+            Assert.StartsWith(Path.Combine(Application.persistentDataPath, "crosspromo"), video.url);
+            Assert.Contains(Header(MainView), new[] { "Try our puzzle game", "Race with friends" });
+            Assert.Contains(FirebaseAnalytics.LoggedEvents, e => e.Name == CrossPromoConstants.CrossPromoImpression);
+
+            Program.Command("click " + Program.PathOf(MainView.transform));
+
+            Assert.Contains(FirebaseAnalytics.LoggedEvents, e => e.Name == CrossPromoConstants.CrossPromoClick);
+            Assert.StartsWith("https://play.example/store/apps/details?id=com.example.", Application.lastOpenedURL);
+        }
+
+        [Fact]
+        public void SecondStart_PlaysTheVideoFromTheCache_WithoutDownloadingIt()
+        {
+            Serve();
+            StartGame();
+            CloseGdprPopup();
+            Assert.True(RunUntil(() => Playing(MainView)));
+            var cached = MainView.GetComponentInChildren<VideoPlayer>(true).url;
+
+            lock (server.Requests) server.Requests.Clear();
+            StartGame();
+            CloseGdprPopup();
+
+            Assert.True(RunUntil(() => Playing(MainView)));
+            Assert.StartsWith(Path.GetDirectoryName(cached), MainView.GetComponentInChildren<VideoPlayer>(true).url);
+            Assert.DoesNotContain(server.Requests, r => r.StartsWith("GET /video/"));
+            Assert.Contains(server.Requests, r => r.StartsWith("HEAD /video/"));
+        }
+
+        [Fact]
+        public void HiddenBanner_MovesToTheOtherAd()
+        {
+            Serve();
+            StartGame();
+            CloseGdprPopup();
+            Assert.True(RunUntil(() => Playing(MainView)));
+            var first = Header(MainView);
+
+            MainView.Hide();
+
+            Assert.True(RunUntil(() => Playing(MainView) && Header(MainView) != first));
+        }
+
+        [Fact]
+        public void RestartScreen_PlaysItsOwnBanner()
+        {
+            Serve();
+            StartGame();
+
+            UiManager.Instance.SHOW_TEST_SCREEN(ScreenType.Restart);
+
+            var view = GameObject.Find("UI").transform.Find("UiManager/crossPromoRestartScreenView").GetComponent<CrossPromoView>();
+            Assert.True(RunUntil(() => Playing(view)));
+            Assert.False(MainView.gameObject.activeSelf);
+        }
+
+        [Theory]
+        [InlineData("{}", "json/")]
+        [InlineData(null, "missing/")]
+        public void EmptyConfig_OrFailedLookup_HidesTheView_WithoutAnError(string config, string geoPath)
+        {
+            string serverData = null;
+            if (config != null)
+            {
+                serverData = Directory.CreateDirectory(Path.Combine(dataDir, "server", "json")).Parent.FullName;
+                File.WriteAllText(Path.Combine(serverData, "crosspromo.json"), config);
+                File.WriteAllText(Path.Combine(serverData, "json", "index.json"), "{\"country\":\"Germany\",\"countryCode\":\"DE\"}");
+            }
+            Serve(serverData);
+            Environment.SetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL", server.Url + geoPath);
+            var errors = new StringWriter();
+            var stderr = Console.Error;
+            Console.SetError(errors);
+            try
+            {
+                StartGame();
+                CloseGdprPopup();
+                Assert.True(RunUntil(() => server.Requests.Any(r => r.StartsWith("GET /crosspromo.json"))));
+                EngineLoop.Run(2);
+            }
+            finally { Console.SetError(stderr); }
+
+            Assert.False(MainView.gameObject.activeSelf);
+            Assert.DoesNotContain("Exception", errors.ToString());
+        }
+    }
+}

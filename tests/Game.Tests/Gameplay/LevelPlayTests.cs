@@ -1,0 +1,132 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Gameplay
+{
+    /// <summary>
+    /// Level play from the start: aim, kick, goal, stage and level complete, the end screen, the
+    /// next level, and the level number kept over a restart of the host.
+    /// </summary>
+    public class LevelPlayTests : PlayGame
+    {
+        [Fact]
+        public void AimedDragScores_EndScreenShowsTheLevelsCoins_NextLevelStarts_AndSurvivesARestart()
+        {
+            // The level is laid out under the menu, the camera reached its stage: the kicker stands.
+            Assert.NotNull(Active<MenuScreen>());
+            Assert.Equal("Stages_Stage_1(Clone)", Stage.name);
+            Assert.True(ShotArmed);
+            Assert.NotNull(Active<PlayerAnimation>());
+
+            Do(Aimed, "wait 2");
+
+            // The ball passed the coin and entered the goal: the only stage is complete.
+            Assert.NotNull(Active<GameScreen>());
+            Assert.True(Level.IsLastStage);
+            Assert.False(Stage.gameObject.activeSelf);
+            Assert.Equal(2, PlayerPrefs.GetInt("LastCompletedChallenge"));
+
+            // The coins fly, then the end screen: the level's reward and what its stage collected.
+            Do("wait 120");
+            var end = Active<EndScreen>();
+            Assert.NotNull(end);
+            var info = (EndScreenInfo)Field(end, "endScreenInfo");
+            Assert.Equal(Level.LevelCoinsReward + 1 + 3, info.coinsCount);
+
+            Do("click " + Screens + "EndScreen(Clone)/nextLevelButton", "wait 2");
+            Assert.NotNull(Active<GameScreen>());
+            Assert.Equal("Stages_Stage_2(Clone)", Stage.name);
+            Assert.True(ShotArmed);
+
+            Restart();
+            Assert.Equal(2, LevelManager.Instance.LastCompletedChallenge);
+            Assert.Equal("Stages_Stage_2(Clone)", Stage.name);
+        }
+
+        [Fact]
+        public void DragAwayMisses_DeadScreen_RestartBuildsTheLevelAgain()
+        {
+            var ballSpot = Stage.BallPosition;
+            Do(Away, "wait 3");
+
+            Assert.NotNull(Active<DeadScreen>());
+            Assert.Equal(1, Level.LevelLoseCount);
+            Assert.Equal(1, PlayerPrefs.GetInt("LastCompletedChallenge", 1));
+
+            Do("click " + Screens + "DeadScreen(Clone)/restartButton", "wait 2");
+            Assert.NotNull(Active<GameScreen>());
+            Assert.Equal("Stages_Stage_1(Clone)", Stage.name);
+            Assert.NotEqual(ballSpot, Stage.BallPosition);
+            Assert.Equal(Stage.BallPosition, Object.FindObjectOfType<Ball>().transform.position);
+            Assert.True(ShotArmed);
+        }
+
+        /// <summary>
+        /// A miss with 200 coins or more offers the peek shot (restart for 200 coins) once; with
+        /// fewer the level is lost.
+        /// </summary>
+        [Theory]
+        [InlineData(500, true)]
+        [InlineData(199, false)]
+        public void Miss_OffersThePeekShotOnlyWith200Coins(int coins, bool offered)
+        {
+            CurrencyWalletModel.Instance.AddCoins(Currency.Hard, coins);
+            Do(Away, "wait 3");
+
+            Assert.Equal(offered, Active<RestartScreen>() != null);
+            Assert.Equal(!offered, Active<DeadScreen>() != null);
+            if (!offered)
+                return;
+
+            Do("click " + Screens + "RestartScreen(Clone)/restartButton", "wait 2");
+            Assert.Equal(coins - 200, Coins);
+            Assert.Equal(0, Level.LevelLoseCount);
+            Assert.True(ShotArmed);
+
+            // The offer was taken, so the next miss may offer it again.
+            Do(Away, "wait 3");
+            Assert.NotNull(Active<RestartScreen>());
+        }
+
+        [Fact]
+        public void Reborn_RebuildsTheLostLevelAsAReborn()
+        {
+            Do(Away, "wait 3", "click " + Screens + "DeadScreen(Clone)/continueButton", "wait 2");
+
+            Assert.Equal(LevelType.Reborn, LevelManager.Instance.CurrentLevelType);
+            Assert.NotNull(Active<GameScreen>());
+            Assert.Equal("Stages_Stage_1(Clone)", Stage.name);
+            Assert.True(ShotArmed);
+
+            // A reborn level is played as usual: the goal completes it.
+            Do(Aimed, "wait 2");
+            Assert.True(Level.IsLastStage);
+        }
+
+        [Fact]
+        public void Skip_GivesTheLevelUpAndBuildsItAgain()
+        {
+            var generator = Object.FindObjectOfType<Generator>();
+            Do(Away, "wait 3", "click UI/UiManager/skipButton", "wait 2");
+
+            Assert.Equal(1, generator.RebornLevelIndex);
+            Assert.Equal(1, LevelManager.Instance.LastCompletedChallenge);
+            Assert.NotNull(Active<GameScreen>());
+            Assert.Equal("Stages_Stage_1(Clone)", Stage.name);
+            Assert.True(ShotArmed);
+        }
+
+        [Fact]
+        public void DebugSetLevel_BuildsThatLevel()
+        {
+            UiManager.Instance.SHOW_TEST_SCREEN(ScreenType.Debug);
+            var debug = Active<DebugScreen>();
+            ((UnityEngine.UI.InputField)Field(debug, "levelNomber")).text = "4";
+            Do("click " + Screens + "DebugScreen(Clone)/setLevelBtn", "click " + Screens + "DebugScreen(Clone)/closeBtn", "wait 2");
+
+            Assert.Equal(4, LevelManager.Instance.LastCompletedChallenge);
+            Assert.IsType<BonusStage>(Stage);
+            Assert.True(ShotArmed);
+        }
+    }
+}

@@ -1,0 +1,91 @@
+using System.Linq;
+using Common;
+using UnityEngine;
+using Xunit;
+using ShopWindow = global::Ui.Screens.Shop.ShopWindow;
+
+namespace Game.Tests.Ui
+{
+    public class ScreensTests : UiGame
+    {
+        [Fact]
+        public void MenuOpensTheShopAndComesBack()
+        {
+            Assert.NotNull(Active<MenuScreen>());
+            Do("click " + Menu + "shopButton");
+            var shop = Active<ShopWindow>();
+            Assert.NotNull(shop);
+            Assert.Null(Active<MenuScreen>());
+
+            shop.OnBackButtonClicked();
+            EngineLoop.Run(0.5f);
+            Assert.NotNull(Active<MenuScreen>());
+            Assert.Null(Active<ShopWindow>());
+        }
+
+        [Fact]
+        public void PopupsQueueOverTheScreenAndTheLastToCloseRestoresIt()
+        {
+            Do("click " + Menu + "adsButton", "wait 0.5", "click " + Menu + "gdprButton", "wait 0.5");
+            Assert.Equal(new[] { PopupType.NoAds, PopupType.GDPR }, PopupManager.GetActivePopup().Select(p => p.PopupType));
+            Assert.True(GameObject.Find("PopupScreen(Clone)").activeSelf);
+
+            Do("click UI/Popups/NoAdsPopup/closeButton", "wait 0.5");
+            Assert.Equal(PopupType.GDPR, Assert.Single(PopupManager.GetActivePopup()).PopupType);
+            Assert.True(GameObject.Find("PopupScreen(Clone)").activeSelf);
+
+            Do("click UI/Popups/GDPRPopup/closeButton", "wait 0.5");
+            Assert.Empty(PopupManager.GetActivePopup());
+            Assert.Null(Active<BasePopup>());
+            Assert.NotNull(Active<MenuScreen>());
+            Assert.Null(GameObject.Find("PopupScreen(Clone)"));
+        }
+
+        [Fact]
+        public void APopupClosesOnlyOnceItsOpeningAnimationEndedAndCallsBackAfterItsClosingOne()
+        {
+            Do("click " + Menu + "gdprButton");
+            var popup = GameObject.Find("UI/Popups/GDPRPopup").transform;
+            Assert.InRange(popup.localScale.x, 0.01f, 0.99f);
+            Do("click UI/Popups/GDPRPopup/closeButton");
+            EngineLoop.Run(0.3f);
+            Assert.Equal(1f, popup.localScale.x, 3);
+            Assert.True(popup.gameObject.activeSelf);
+
+            Do("click UI/Popups/GDPRPopup/closeButton");
+            Assert.True(popup.gameObject.activeSelf);
+            Assert.Equal(0, PlayerPrefs.GetInt(PopupManager.GDPR_ACCEPT, 0));
+            EngineLoop.Run(0.3f);
+            Assert.False(popup.gameObject.activeSelf);
+            Assert.Equal(0f, popup.localScale.x, 3);
+            Assert.Equal(1, PlayerPrefs.GetInt(PopupManager.GDPR_ACCEPT, 0));
+        }
+    }
+
+    public class GdprTests : UiGame
+    {
+        protected override string Country => "DE";
+
+        [Fact]
+        public void InAGdprCountryThePopupAsksOnceAndClosingItAcceptsForGood()
+        {
+            Assert.True(Until(() => PopupManager.GetActivePopup().Any(p => p.PopupType == PopupType.GDPR)));
+            Do("wait 0.5", "click UI/Popups/GDPRPopup/closeButton", "wait 0.5");
+            Assert.Equal(1, PlayerPrefs.GetInt(PopupManager.GDPR_ACCEPT, 0));
+            Assert.Empty(PopupManager.GetActivePopup());
+
+            bool lookedUp = false;
+            System.Action<string> seen = code => lookedUp = true;
+            AnalyticsManager.OnGetCountryCode += seen;
+            try
+            {
+                Restart();
+                Assert.True(Until(() => lookedUp));
+            }
+            finally { AnalyticsManager.OnGetCountryCode -= seen; }
+            Do("wait 0.5");
+            Assert.Empty(PopupManager.GetActivePopup());
+            Assert.Equal(1, PlayerPrefs.GetInt(PopupManager.GDPR_ACCEPT, 0));
+        }
+    }
+}

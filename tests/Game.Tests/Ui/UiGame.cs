@@ -1,0 +1,77 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Game.Tests.CrossPromo;
+using UnityEngine;
+
+namespace Game.Tests.Ui
+{
+    /// <summary>
+    /// The game started as the host starts it, in a temp data folder; the settings point the
+    /// geolocation and cross-promo lookups at a local server and remote config at a local file.
+    /// </summary>
+    public abstract class UiGame : IDisposable
+    {
+        protected readonly LocalServer Server = new LocalServer();
+        protected readonly string Dir = Directory.CreateTempSubdirectory("ui").FullName;
+        protected const string Menu = "UI/Screens/MenuScreen(Clone)/";
+
+        /// <summary>The country the local geolocation lookup answers.</summary>
+        protected virtual string Country => "US";
+
+        protected UiGame()
+        {
+            Server.Set("/json/", "{\"country\":\"" + Country + "\",\"countryCode\":\"" + Country + "\"}");
+            var remote = Path.Combine(Dir, "remote.json");
+            File.WriteAllText(remote, "{\"MinGameBetweenAds\": 3, \"MinTimeBetweenAds\": 12.5, \"TestGroup\": \"B\", \"IsEmoji\": \"x\"}");
+            Environment.SetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL", Server.Url + "json/");
+            Environment.SetEnvironmentVariable("CROSSPROMO_CONFIG_URL", Server.Url + "crosspromo.json");
+            Environment.SetEnvironmentVariable("FIREBASE_REMOTE_CONFIG_FILE", remote);
+            Start();
+        }
+
+        protected void Start()
+        {
+            EngineLoop.Reset();
+            Program.Start(Dir);
+        }
+
+        /// <summary>Quit as the host does, then start again on the same data folder.</summary>
+        protected void Restart()
+        {
+            Program.Quit();
+            Start();
+        }
+
+        protected static void Do(params string[] commands)
+        {
+            foreach (var c in commands) Program.Command(c);
+        }
+
+        /// <summary>Frames until the condition holds (work done off the main thread, e.g. HTTP).</summary>
+        protected static bool Until(Func<bool> condition, double seconds = 10)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > seconds) return false;
+                EngineLoop.Step();
+                System.Threading.Thread.Sleep(5);
+            }
+            return true;
+        }
+
+        protected static T Active<T>() where T : Component =>
+            UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c is Behaviour b ? b.isActiveAndEnabled : c.gameObject.activeInHierarchy);
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            Server.Dispose();
+            LocalSettings.Restore();
+            Environment.SetEnvironmentVariable("FIREBASE_REMOTE_CONFIG_FILE", null);
+            try { Directory.Delete(Dir, true); } catch (IOException) { }
+        }
+    }
+}
