@@ -19,6 +19,16 @@ public static class Program
 
     static int Main()
     {
+        // The servers the game calls (cross-promo config and videos, IP geolocation) are reached
+        // through settings; unset, they point at the local stand-in server, never at the hosts
+        // written in the code.
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("CROSSPROMO_CONFIG_URL")) &&
+            string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL")))
+        {
+            var server = LocalServers.CrossPromoServer.Running ?? new LocalServers.CrossPromoServer();
+            Environment.SetEnvironmentVariable("CROSSPROMO_CONFIG_URL", server.Url + "crosspromo.json");
+            Environment.SetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL", server.Url + "json/");
+        }
         Start(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), Environment.GetEnvironmentVariable("GAME_RESOURCES_DIR"));
         string line;
         while ((line = Console.ReadLine()) != null)

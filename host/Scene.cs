@@ -39,7 +39,9 @@ public static class Scene
 
         // --- prefabs -----------------------------------------------------------------------
         // Each skin good carries its own blank ball or hero prefab, named after the good.
-        Set(content, ("testBallPrefab", BallPrefab("Ball")), ("humanTestInfo", HumanPrefab("Human")));
+        Set(content, ("testBallPrefab", BallPrefab("Ball")), ("humanTestInfo", HumanPrefab("Human")),
+            ("emojiPrefab", Prefab<Emoji>("Emoji", e => Set(e, ("animTime", 0.3f), ("showTime", 1f), ("goalSpeedCoefficient", 1f), ("goalScaleCoefficient", 1f))).gameObject),
+            ("arrowPrefab", Prefab<Arrow>("Arrow", a => Set(a, ("moveSpeed", 1f), ("rotationSpeed", 90f), ("moveCurve", Line))).gameObject));
         foreach (var good in content.CoolShopGoods.Goods)
             good.SkinPrefab = good.InventoryType == Profile.InventoryType.Ball ? BallPrefab(good.Name + "Ball").gameObject : HumanPrefab(good.Name).gameObject;
 
@@ -81,6 +83,9 @@ public static class Scene
             Set(b, ("maxXOffset", 10f), ("maxYOffset", 6f), ("minOffset", 0.5f));
         });
 
+        // The player's profile (StatisticsManager makes it in Awake) comes before the level, the
+        // kicker and the shop, which read it in their own Awake.
+        Make<StatisticsManager>("StatisticsManager");
         var level = Make<Level>("Level", null, l =>
         {
             Set(l, ("playerAnimationPrefab", kicker), ("aim", aim), ("levelCoinsReward", 20),
@@ -88,6 +93,12 @@ public static class Scene
                 ("minXPosition", -30f), ("maxXPosition", 30f));
         });
         var generator = Make<Generator>("Generator", null, Generate);
+        Make<LevelManager>("LevelManager", null, m =>
+        {
+            Set(m, ("level", level), ("generator", generator), ("content", content),
+                ("gameKeyPrefab", Prefab<GameKey>("GameKey", k => k.gameObject.AddComponent<SphereCollider>().isTrigger = true)),
+                ("minLevelsForGift", 5), ("minLevelsBetweenHumanPopup", 5), ("levelForDailyReward", 15));
+        });
 
         // --- UI: screens, bars, popups ----------------------------------------------------------
         var screens = Go("Screens", ui.transform);
@@ -110,6 +121,16 @@ public static class Scene
                     ("enabledButtonColor", Color.white), ("disabledButtonColor", Color.gray),
                     ("RevealAnimationCurve", Line), ("DisappearAnimationCurve", Line));
             });
+            // The shop's Heroes tab button stands for heroes; the menu's highlight of affordable
+            // balls is a button.
+            if (s is Ui.Screens.Shop.ShopWindow)
+            {
+                Set(Get(s, "humanShopButton"), "isHumanButton", true);
+                // Buttons bound in the editor to the window's own handlers.
+                Make<Button>("backButton", s.transform, ui: true).onClick.AddPersistentListener(s, "OnBackButtonClicked");
+                Make<Button>("randomButton", s.transform, ui: true).onClick.AddPersistentListener(s, "OnUnlockRandom");
+            }
+            if (s is MenuScreen) ((GameObject)Get(s, "NewAvailableForPurchase")).AddComponent<Button>();
             screenPrefabs.Add(s);
         }
         Make<UiManager>("UiManager", ui.transform, u =>
@@ -123,8 +144,9 @@ public static class Scene
                 ("levelsCountForSkipButtonSize", 3), ("ipadReferenceResolution", new Vector2(1536, 2048)),
                 ("scaler", ui.GetComponent<CanvasScaler>()));
             var bar = Prefab<UsualLevelBar>("UsualLevelBar", b => Set(b, ("distanceBetweenStages", 60f), ("distanceForBorderElements", 40f)), true);
+            // The key bar's keys start hidden; collected keys light up.
             Set(u, ("coinBarPrefab", Prefab<CoinBar>("CoinBar", b => Set(b, ("beginScale", 1f), ("endScale", 1.2f)), true)),
-                ("keysBarPrefab", Prefab<KeyBar>("KeyBar", b => Set(b, ("keys", new[] { 1, 2, 3 }.Select(i => Make<KeyImage>("key" + i, b.transform)).ToList()),
+                ("keysBarPrefab", Prefab<KeyBar>("KeyBar", b => Set(b, ("keys", new[] { 1, 2, 3 }.Select(i => Make<KeyImage>("key" + i, b.transform, k => k.ViewCanvasGroup.alpha = 0)).ToList()),
                     ("delayTimeOnCollect", 0.3f), ("showOnSreensTime", 2f), ("hideTime", 0.3f)), true)));
             var bars = typeof(UiManager).GetNestedType("LevelStageBarInfo", All);
             var barInfos = new List<object>();
@@ -135,14 +157,6 @@ public static class Scene
                 barInfos.Add(info);
             }
             Set(u, "levelStageBarInfos", barInfos);
-        });
-        // The level manager starts after the UiManager, which hears the first level's creation
-        // (its stage, key and coin bars).
-        Make<LevelManager>("LevelManager", null, m =>
-        {
-            Set(m, ("level", level), ("generator", generator), ("content", content),
-                ("gameKeyPrefab", Prefab<GameKey>("GameKey", k => k.gameObject.AddComponent<SphereCollider>().isTrigger = true)),
-                ("minLevelsForGift", 5), ("minLevelsBetweenHumanPopup", 5), ("levelForDailyReward", 15));
         });
         Make<AnnouncerController>("AnnouncerController", ui.transform, a =>
         {
@@ -171,6 +185,7 @@ public static class Scene
                 if (c is MissionsPopup2)
                     Set(c, "missionPanels", Enumerable.Range(0, 3).Select(i => Make<UiMissionPanel>("panel" + i, c.transform, ui: true)).ToList());
             }, false);
+            PopupLayout(p);
             popupList.Add(p);
         }
         Make<PopupManager>("PopupManager", null, p =>
@@ -182,7 +197,7 @@ public static class Scene
         });
 
         // --- services: ads, purchases, analytics, sound, haptics, missions, shop, pools ... -------
-        foreach (var name in new[] { "AdvertisingManager", "AdsChecker", "AnalyticsManager", "StatisticsManager",
+        foreach (var name in new[] { "AdvertisingManager", "AdsChecker", "AnalyticsManager",
                      "Shop.ShopInstaller", "ShopContainer", "UiTutorialHandler", "Common.PoolManager", "BackgroundSuspender" })
         {
             var kind = Game.FirstOrDefault(t => t.FullName == name);
@@ -212,6 +227,30 @@ public static class Scene
                 ("endCustomDateForSpecialPrize", new CustomDate { year = 2020, month = 1, day = 2 }),
                 ("missionCountForGift", 3), ("minLevelsForMissions", 3));
         });
+    }
+
+    /// <summary>The inner layout the popups' code reaches through the hierarchy: the buy text's
+    /// shadow; the offer's hide handler, its timer two groups deep and the old price on a backing
+    /// image; a day cell per scheduled day, each a button whose prizes have an image and an icon.</summary>
+    static void PopupLayout(BasePopup p)
+    {
+        if (p is BuyHumanPopup) ((Component)Get(p, "buyTextLocalize")).gameObject.AddComponent<Shadow>();
+        if (p is OfferPopup)
+        {
+            p.gameObject.AddComponent<PopupHandler>();
+            ((Component)Get(p, "timeToEndText")).transform.SetParent(Go("Timer", Go("TimerGroup", p.transform).transform).transform, false);
+            ((Component)Get(p, "oldPrice")).transform.SetParent(Go("OldPriceBack", p.transform, typeof(Image)).transform, false);
+        }
+        if (!(p is DailyPopup)) return;
+        var days = Enumerable.Range(0, GameInSchedule.DAY_COUNT).Select(i => Make<DailyPopupObject>("day" + i, p.transform, c => c.gameObject.AddComponent<Button>())).ToList();
+        foreach (var day in days)
+            foreach (var prize in new[] { "humanPrize", "ballPrize" })
+            {
+                var g = (GameObject)Get(day, prize);
+                g.AddComponent<Image>();
+                Go("Icon", g.transform, typeof(Image));
+            }
+        Set(p, "dailyPopupObjects", days);
     }
 
     static HumanInfo HumanPrefab(string name) => Prefab<HumanInfo>(name, h => h.gameObject.AddComponent<Animator>());
@@ -271,7 +310,7 @@ public static class Scene
                 ("footballGoals", new[] { Trigger(typeof(FootballGoal), "Goal", c.transform, new Vector3(0, 1.5f, 27), new Vector3(6, 3, 1)) }),
                 ("coins", new[] { Trigger(typeof(Coin), "Coin", c.transform, new Vector3(0, 1, 14), Vector3.one) }));
             foreach (var f in kind.GetFields(All))
-                if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && typeof(Component).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]) && !f.FieldType.GetGenericArguments()[0].IsAbstract && f.GetValue(c) == null)
+                if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && typeof(Component).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]) && !f.FieldType.GetGenericArguments()[0].IsAbstract && f.GetValue(c) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
                     Set(c, f.Name, new[] { -2f, 2f }.Select(x => Trigger(f.FieldType.GetGenericArguments()[0], f.Name, c.transform, new Vector3(x, 1, 25), Vector3.one)).ToList());
             if (data != null) JsonUtility.FromJsonOverwrite(data.text, c);
         });

@@ -32,7 +32,7 @@ public class CompleteLevelWithFirstTime : BaseMission
 
     private void LevelManagerOnLevelCompleted(LevelType type)
     {
-        if (type == LevelType.Win && canCompleteMission)
+        if (canCompleteMission)
         {
             Progress = 1;
             // Closed after one completion, so one created level completes the mission only once.

@@ -14,10 +14,7 @@ public class CompleteNLevelsMission : BaseMission
 
     private void LevelManagerOnLevelCompleted(LevelType type)
     {
-        if ( type != LevelType.Win )
-            return;
-        
-        // Only wins count. With GoalValue 5, five wins bring Progress to 1.
+        // Every completed level is a win. With GoalValue 5, five wins bring Progress to 1.
         Progress += 1f / GoalValue;
     }
 

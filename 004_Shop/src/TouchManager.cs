@@ -36,7 +36,8 @@ public class TouchManager : MonoBehaviour
         }
 
         if(disableObjects.Count == 0) {
-            EventSystem.current.gameObject.SetActive(true);
+            // An event system that is off is no longer EventSystem.current.
+            FindObjectOfType<EventSystem>(true).gameObject.SetActive(true);
         }
     }
 
@@ -46,7 +47,7 @@ public class TouchManager : MonoBehaviour
         }
         else {
             disableObjects.Add(who);
-            EventSystem.current.gameObject.SetActive(false);
+            FindObjectOfType<EventSystem>(true).gameObject.SetActive(false);
         }
     }
 

@@ -31,6 +31,7 @@ namespace Game.Tests.CrossPromo
         {
             Program.Quit();
             EngineLoop.Reset();
+            NoInstaller();
             server?.Dispose();
             LocalSettings.Restore();
             try { Directory.Delete(dataDir, true); } catch (IOException) { }
@@ -48,9 +49,12 @@ namespace Game.Tests.CrossPromo
         {
             Program.Quit();
             EngineLoop.Reset();
-            typeof(CrossPromoInstaller<CrossPromoManager>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            NoInstaller();
             Program.Start(dataDir);
         }
+
+        private static void NoInstaller() =>
+            typeof(CrossPromoInstaller<CrossPromoManager>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
         private static CrossPromoView MainView =>
             GameObject.Find("UI").transform.Find("UiManager/crossPromoMainScreenView").GetComponent<CrossPromoView>();
@@ -167,12 +171,13 @@ namespace Game.Tests.CrossPromo
             var errors = new StringWriter();
             var stderr = Console.Error;
             Console.SetError(errors);
+            var hidden = false;
             try
             {
                 StartGame();
+                MainView.OnHide += () => hidden = true;
                 CloseGdprPopup();
-                Assert.True(RunUntil(() => server.Requests.Any(r => r.StartsWith("GET /crosspromo.json"))));
-                EngineLoop.Run(2);
+                Assert.True(RunUntil(() => hidden));
             }
             finally { Console.SetError(stderr); }
 

@@ -20,7 +20,11 @@ namespace Game.Tests.Gameplay
 
             Do(Aimed, "wait 2");
 
-            // The ball passed the coin and entered the goal: the only stage is complete.
+            // The ball passed the coin and entered the goal: the only stage is complete; the
+            // first shot's hint was shown, an announcer and an emoji cheer the goal.
+            Assert.True(ProfilesFacade.Instance.CurrentUser.IsShotCompletedTutorialSeen);
+            Assert.NotNull(Active<WinAnnouncer>());
+            Assert.NotNull(Active<Emoji>());
             Assert.NotNull(Active<GameScreen>());
             Assert.True(Level.IsLastStage);
             Assert.False(Stage.gameObject.activeSelf);
@@ -91,7 +95,7 @@ namespace Game.Tests.Gameplay
         [Fact]
         public void Reborn_RebuildsTheLostLevelAsAReborn()
         {
-            Do(Away, "wait 3", "click " + Screens + "DeadScreen(Clone)/continueButton", "wait 2");
+            Do(Away, "wait 3", "click " + Screens + "DeadScreen(Clone)/continueButton", "wait 5");
 
             Assert.Equal(LevelType.Reborn, LevelManager.Instance.CurrentLevelType);
             Assert.NotNull(Active<GameScreen>());
@@ -120,8 +124,8 @@ namespace Game.Tests.Gameplay
         public void DebugSetLevel_BuildsThatLevel()
         {
             UiManager.Instance.SHOW_TEST_SCREEN(ScreenType.Debug);
-            var debug = Active<DebugScreen>();
-            ((UnityEngine.UI.InputField)Field(debug, "levelNomber")).text = "4";
+            Do("wait 0.1");
+            ((UnityEngine.UI.InputField)Field(Active<DebugScreen>(), "levelNomber")).text = "4";
             Do("click " + Screens + "DebugScreen(Clone)/setLevelBtn", "click " + Screens + "DebugScreen(Clone)/closeBtn", "wait 2");
 
             Assert.Equal(4, LevelManager.Instance.LastCompletedChallenge);

@@ -52,6 +52,17 @@ namespace Game.Tests.Ui
         }
 
         [Fact]
+        public void WonLevelsAndScoredGoalsProgressTheirMissions()
+        {
+            var levels = Mission(MissionType.CompleteNLevels);
+            var goals = Mission(MissionType.ScoreNGoals);
+            Do("wait 3");
+            Score();
+            Assert.Equal(1f / levels.GoalValue, levels.Progress, 3);
+            Assert.Equal(1f / goals.GoalValue, goals.Progress, 3);
+        }
+
+        [Fact]
         public void ReachingTheGoalCompletesTheMissionOnceAndRaisesTheAlert()
         {
             var coins = Mission(MissionType.CollectNCoins);

@@ -62,6 +62,27 @@ namespace Game.Tests.Ui
             return true;
         }
 
+        /// <summary>The ball put into the goal of its stage, then the coins' flight to the counter
+        /// (the aim maths belong to the gameplay's tests).</summary>
+        protected static void Score()
+        {
+            var ball = UnityEngine.Object.FindObjectOfType<Ball>();
+            var goal = UnityEngine.Object.FindObjectsOfType<FootballGoal>().OrderBy(g => (g.transform.position - ball.transform.position).sqrMagnitude).First();
+            ball.GetComponent<Rigidbody>().position = ball.transform.position = goal.transform.position;
+            Do("wait 45");
+        }
+
+        /// <summary>A level won from the game screen: the first shot, from the dead screen a restart
+        /// if it missed, then a goal.</summary>
+        protected static void WinFromTheGameScreen()
+        {
+            Do("wait 3", "drag UI/DragArea 0 300", "wait 3");
+            if (Active<DeadScreen>() != null) Do("click UI/Screens/DeadScreen(Clone)/restartButton", "wait 2");
+            if (Active<GameScreen>() != null) Score();
+        }
+
+        protected static string Text(string path) => GameObject.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+
         protected static T Active<T>() where T : Component =>
             UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c is Behaviour b ? b.isActiveAndEnabled : c.gameObject.activeInHierarchy);
 

@@ -1,0 +1,140 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Gameplay
+{
+    /// <summary>
+    /// The rules the stages rest on: the bonus stage counts its shots, the challenges complete when
+    /// every human is down, every target hit, or every shot of the sequence used.
+    /// </summary>
+    public class StageRulesTests : PlayGame
+    {
+        private readonly List<LevelType> completed = new List<LevelType>();
+
+        public StageRulesTests()
+        {
+            LevelManager.OnLevelCompleted += completed.Add;
+        }
+
+        public new void Dispose()
+        {
+            LevelManager.OnLevelCompleted -= completed.Add;
+            base.Dispose();
+        }
+
+        /// <summary>Level 6 is past the pregenerated levels: a random challenge; the seed picks it.</summary>
+        private T StartChallenge<T>() where T : ChallengeStage
+        {
+            for (int seed = 0; ; seed++)
+            {
+                Random.InitState(seed);
+                Start(6);
+                if (Stage is T challenge)
+                    return challenge;
+            }
+        }
+
+        /// <summary>
+        /// Each stop of the ball is a shot (the ball laid on its spot is the first); with shotsCount
+        /// - 1 counted and the ball resting on the stage the bonus level ends. A ball off the stage
+        /// counts twice (stop and miss) and a new ball waits on the spot.
+        /// </summary>
+        [Theory]
+        [InlineData(Aimed, 2, true)]
+        [InlineData(Away, 3, false)]
+        public void BonusStage_CountsItsShots(string kick, int counted, bool levelEnds)
+        {
+            Start(4);
+            var bonus = Assert.IsType<BonusStage>(Stage);
+            Assert.Equal(1, Field(bonus, "currentShotsCount"));
+
+            Do(kick, "wait 3");
+
+            Assert.Equal(counted, Field(bonus, "currentShotsCount"));
+            Assert.Equal(levelEnds, completed.Count == 1);
+            Assert.Equal(!levelEnds, ShotArmed);
+            Assert.Equal(levelEnds ? 5 : 4, PlayerPrefs.GetInt("LastCompletedChallenge"));
+        }
+
+        /// <summary>A breaking obstacle on the ball's path: the ball's hit breaks all its parts loose.</summary>
+        [Fact]
+        public void BreakingObstacle_TheBallsHitBreaksItApart()
+        {
+            var crate = new GameObject("Crate");
+            crate.SetActive(false);
+            crate.transform.SetParent(Stage.transform, false);
+            crate.transform.localPosition = new Vector3(0, 0.5f, 10);
+            var parts = new List<BreakingObstaclePart>();
+            foreach (var x in new[] { -0.3f, 0.3f })
+            {
+                var part = new GameObject("Part");
+                part.transform.SetParent(crate.transform, false);
+                part.transform.localPosition = new Vector3(x, 0, 0);
+                part.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1, 1);
+                part.AddComponent<Rigidbody>().isKinematic = true;
+                parts.Add(part.AddComponent<BreakingObstaclePart>());
+            }
+            var obstacle = crate.AddComponent<BreakingObstacle>();
+            typeof(BreakingObstacle).GetField("breakingParts", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(obstacle, parts);
+            crate.SetActive(true);
+            int breaks = 0;
+            obstacle.OnBreak += at => breaks++;
+
+            Do(Aimed, "wait 2");
+
+            Assert.Equal(1, breaks);
+            Assert.All(parts, p => Assert.False(p.GetComponent<Rigidbody>().isKinematic));
+        }
+
+        [Fact]
+        public void HumanChallenge_EndsWhenEveryHumanIsDown()
+        {
+            var challenge = StartChallenge<HumanShootChallenge>();
+            var humans = (List<Ragdoll>)Field(challenge, "humanList");
+            // An arrow bobs over each human until it is knocked down.
+            Assert.Equal(2, challenge.GetComponentsInChildren<Arrow>().Length);
+
+            Do("drag UI/DragArea 774 1552", "wait 3");
+            Assert.Equal(new[] { false, true }, humans.ConvertAll(h => h.IsRagdollEnabled));
+            Assert.Single(challenge.GetComponentsInChildren<Arrow>());
+            Assert.Empty(completed);
+            Assert.True(ShotArmed);
+
+            Do("drag UI/DragArea 306 1552", "wait 3");
+            Assert.True(humans.TrueForAll(h => h.IsRagdollEnabled));
+            Assert.Equal(new[] { LevelType.Challenge }, completed);
+        }
+
+        [Fact]
+        public void AimChallenge_EndsWhenEveryTargetIsHit_ElseTheShotsLeftAreTheTargetsLeft()
+        {
+            var challenge = StartChallenge<AimShootChallenge>();
+
+            Do("drag UI/DragArea 774 1552", "wait 3");
+            Assert.Equal(1, challenge.ShotCount);
+            Assert.Empty(completed);
+
+            Do("drag UI/DragArea 306 1552", "wait 3");
+            Assert.Equal(new[] { LevelType.Challenge }, completed);
+        }
+
+        [Fact]
+        public void UsualSequenceChallenge_EndsWhenItsShotsAreUsed()
+        {
+            var challenge = StartChallenge<UsualSequenceChallenge>();
+            var shots = challenge.ShotCount;
+
+            for (int i = 1; i < shots; i++)
+            {
+                Do(Aimed, "wait 3");
+                Assert.Equal(shots - i, challenge.ShotCount);
+                Assert.True(ShotArmed);
+            }
+            Assert.Empty(completed);
+
+            Do(Aimed, "wait 3");
+            Assert.Equal(new[] { LevelType.Challenge }, completed);
+        }
+    }
+}

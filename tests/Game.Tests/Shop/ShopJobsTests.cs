@@ -1,0 +1,321 @@
+using System;
+using System.IO;
+using System.Linq;
+using Profile;
+using Shop;
+using Shop.Impl;
+using Ui.Screens.Shop;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+namespace Game.Tests.Shop
+{
+    /// <summary>
+    /// The shop and economy jobs from the start (Program.Start, typed commands), checked on the
+    /// game's own profile, PlayerPrefs and objects. Each test has its own save folder.
+    /// </summary>
+    public class ShopJobsTests : IDisposable
+    {
+        private const string Menu = "UI/Screens/MenuScreen(Clone)/";
+        private const string ShopScreen = "UI/Screens/ShopScreen(Clone)/";
+        private readonly string dir = Directory.CreateTempSubdirectory("shop").FullName;
+
+        public ShopJobsTests() => Restart();
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            Directory.Delete(dir, true);
+        }
+
+        /// <summary>Starts the host again on the same save folder, as a restart of the game.</summary>
+        private void Restart()
+        {
+            EngineLoop.Reset();
+            Program.Start(dir);
+        }
+
+        private static void Do(params string[] commands)
+        {
+            foreach (string command in commands) Program.Command(command);
+        }
+
+        private static string Cell(string category, string id) => ShopScreen + "shopPanelParentTransform/" + category + "/elementsParentTransform/" + id + "/";
+
+        private static IUserProfileModel Model => StatisticsManager.Instance.UserProfileModel;
+        private static float Coins => Model.GetWallet<SoftCurrency>().Amount;
+        private static float Keys => Model.GetWallet<KeyCurrency>().Amount;
+        private static bool Owns(string id) => Model.InventoryItems.Exists(item => item.InventoryId == id);
+        private static IShop TheShop => ServiceLocator.Get<IShop>();
+        private static IShopItem Item(string id) => TheShop.GetSkin(id);
+        private static ShopWindow Window => UnityEngine.Object.FindObjectOfType<ShopWindow>();
+
+        private static bool Purchase(string id, bool isForce = false)
+        {
+            bool? result = null;
+            TheShop.Purchase(Item(id), ok => result = ok, isForce);
+            EngineLoop.Run(0.5f);
+            return result == true;
+        }
+
+        [Fact]
+        public void BallShop_CoinsForAds_BuyBall_WearIt_SurvivesRestart()
+        {
+            Do("click " + Menu + "shopButton", "wait 2");
+            Assert.True(Window.isActiveAndEnabled);
+            Do("click " + ShopScreen + "BuyCoins", "click " + ShopScreen + "BuyCoins", "click " + ShopScreen + "BuyCoins", "wait 1");
+            Assert.Equal(300, Coins);
+            Do("click " + ShopScreen + "ballShopButton/button");
+            Assert.True(Item("DefaultBall") != null && !Item("DefaultBall").IsLocked);
+
+            Do("click " + Cell("BuyWithCoins", "BasketBall") + "selectButton", "click " + ShopScreen + "CoinsUnlockSkin", "wait 1");
+
+            Assert.True(Owns("BasketBall"));
+            Assert.Equal(0, Coins);
+            Assert.Equal("BasketBall", Model.CurrentBallSkinId);
+            Assert.StartsWith("BasketBall", UnityEngine.Object.FindObjectOfType<Ball>().name);
+
+            Restart();
+            Assert.True(Owns("BasketBall") && !Item("BasketBall").IsLocked);
+            Assert.Equal("BasketBall", Model.CurrentBallSkinId);
+            Assert.StartsWith("BasketBall", UnityEngine.Object.FindObjectOfType<Ball>().name);
+        }
+
+        [Theory]
+        [InlineData(499, false)]
+        [InlineData(500, true)]
+        [InlineData(650, true)]
+        public void CoinPrice_PaidOnlyWhenBalanceCovers(int coins, bool unlocked)
+        {
+            Model.UpdateWallet<SoftCurrency>(coins);
+            Assert.Equal(unlocked, Purchase("Police"));
+            Assert.Equal(unlocked, Owns("Police"));
+            Assert.Equal(unlocked, !Item("Police").IsLocked);
+            Assert.Equal(unlocked ? coins - 500 : coins, Coins);
+            Assert.False(Model.UpdateWallet<SoftCurrency>(-(Coins + 1)));
+        }
+
+        [Fact]
+        public void AdUnlock_RewardedVideoUnlocksSelectedSkin()
+        {
+            Do("click " + Menu + "shopButton", "wait 2", "click " + Cell("BuyWithAds", "Farmer") + "selectButton", "click " + ShopScreen + "AdUnlockSkin", "wait 1");
+            Assert.True(Owns("Farmer"));
+            Assert.False(Item("Farmer").IsLocked);
+        }
+
+        [Fact]
+        public void UnlockRandom_UnlocksALockedAdSkin()
+        {
+            Do("click " + Menu + "shopButton", "wait 2", "click " + Cell("BuyWithAds", "Farmer") + "selectButton");
+            Window.OnUnlockRandom();
+            EngineLoop.Run(1);
+            Assert.True(Owns("Farmer"));
+        }
+
+        [Fact]
+        public void RevealAndCancelUnlockOptions_GrantNothing()
+        {
+            Do("click " + Menu + "shopButton", "wait 2", "click " + Cell("BuyWithCoins", "Police") + "selectButton",
+                "click " + ShopScreen + "shopPanelParentTransform/BuyWithCoins/elementsParentTransform/Police/unlockButton");
+            Assert.False(Owns("Police"));
+            Do("click " + Cell("BuyWithCoins", "Pirate") + "selectButton");
+            Assert.False(Owns("Police") || Owns("Pirate"));
+            Assert.Equal(0, Coins);
+        }
+
+        [Theory]
+        [InlineData(2, false)]
+        [InlineData(3, true)]
+        public void KeyPrice_SpentOnlyWhenEnough(int keys, bool unlocked)
+        {
+            Profile.Inst.AddKeys(keys);
+            Assert.Equal(unlocked, Purchase("Santa"));
+            Assert.Equal(unlocked, Owns("Santa"));
+            Assert.Equal(unlocked ? 0 : keys, Keys);
+        }
+
+        [Fact]
+        public void Instagram_UnlocksWhenPlayerComesBack()
+        {
+            bool? result = null;
+            TheShop.Purchase(Item("Cowboy"), ok => result = ok);
+            Assert.Null(result);
+            Assert.False(Owns("Cowboy"));
+            StatisticsManager.Instance.gameObject.SendMessage("OnApplicationPause", false);
+            Assert.True(result);
+            Assert.True(Owns("Cowboy"));
+        }
+
+        [Theory]
+        [InlineData(2, false)]
+        [InlineData(3, true)]
+        public void DaysPlayed_UnlockFromThePrice(int days, bool unlocked)
+        {
+            PlayerPrefs.SetInt("DaysInGame", days);
+            Assert.Equal(unlocked, Purchase("Robot"));
+            Assert.Equal(unlocked, Owns("Robot"));
+        }
+
+        [Fact]
+        public void SpecialMissions_RefusedUntilDone_ChallengeUnlocksOnWin()
+        {
+            Assert.False(Purchase("Ironman"));
+            Assert.False(Owns("Ironman"));
+            bool? won = null;
+            TheShop.Purchase(Item("Wizard"), ok => won = ok);
+            Assert.False(Owns("Wizard"));
+            ((Planets.Challenges.ChallengeManager)CrosspromoViewScreenModel.ChallengeManager).Finish(Planets.Challenges.ChallengeResults.Win);
+            Assert.True(won);
+            Assert.True(Owns("Wizard"));
+        }
+
+        [Fact]
+        public void NoAds_BillingUnpaid_NothingGranted_PaidOnlyByTest()
+        {
+            Do("click " + Menu + "adsButton", "wait 1", "click UI/Popups/NoAdsPopup/buyButton", "wait 1");
+            Assert.False(StatisticsManager.Instance.IsNoAds);
+            Assert.True(UnityEngine.Object.FindObjectOfType<NoAdsPopup>().isActiveAndEnabled);
+            Do("click " + Menu + "restoreButton", "wait 1");
+            Assert.False(StatisticsManager.Instance.IsNoAds);
+
+            UnityPurchasing.TestOnlyPayNextPurchase();
+            Do("click UI/Popups/NoAdsPopup/buyButton", "wait 2");
+            Assert.True(StatisticsManager.Instance.IsNoAds);
+            Restart();
+            Assert.True(StatisticsManager.Instance.IsNoAds);
+        }
+
+        [Theory]
+        [InlineData(499, false)]
+        [InlineData(500, true)]
+        public void BuyHumanPopup_OfferedHeroForCoins(int coins, bool bought)
+        {
+            Model.UpdateWallet<SoftCurrency>(coins);
+            Common.PopupManager.Instance.ShowBuyHumanPopup(new BuyHumanPopupInfo
+            {
+                PlashkaInfo = new PlashkaInfo { Type = RewardType.Coins, ShopItem = Item("Police") },
+                TimeToHide = 0.5f
+            }, null);
+            Do("wait 1", "click UI/Popups/BuyHumanPopup/buyButton", "wait 1");
+            Assert.Equal(bought, Owns("Police"));
+            Assert.Equal(bought ? 0 : coins, Coins);
+        }
+
+        [Fact]
+        public void ChallengeWelcomePopup_StartsTheChallenge()
+        {
+            bool started = false;
+            Action onStart = () => started = true;
+            ChallengeWelcomePopup.OnChallengeStart += onStart;
+            try
+            {
+                Common.PopupManager.Instance.ShowChallengeWelcomePopup();
+                Do("wait 1", "click UI/Popups/ChallengeWelcomePopup/startButton", "wait 1");
+                Assert.True(started);
+            }
+            finally
+            {
+                ChallengeWelcomePopup.OnChallengeStart -= onStart;
+            }
+        }
+
+        [Fact]
+        public void DailyReward_ClaimedOnceADay_SurvivesRestart()
+        {
+            Common.PopupManager.Instance.ShowDailyPopup();
+            Do("wait 1", "click UI/Popups/DailyPopup/claimButton", "wait 8");
+            Assert.True(Owns("Farmer"));
+            Assert.Equal(1, PlayerPrefs.GetInt(DailyPopup.PREF_KEY, 0));
+            Assert.Equal(1, PlayerPrefs.GetInt(ShopTestLogic.SHOP_DAY, 0));
+            Assert.False(Common.PopupManager.Instance.IsDailyPopupAvailable);
+
+            Restart();
+            Assert.True(Owns("Farmer"));
+            Common.PopupManager.Instance.ShowDailyPopup();
+            Do("wait 1", "click UI/Popups/DailyPopup/claimButton", "wait 8");
+            Assert.Equal(0, Coins);
+            Assert.Equal(1, PlayerPrefs.GetInt(ShopTestLogic.SHOP_DAY, 0));
+        }
+
+        [Fact]
+        public void GameKey_CollectedOnThePitch_CountsAndSurvivesRestart()
+        {
+            Stage stage = UnityEngine.Object.FindObjectsOfType<Stage>().OrderBy(s => s.transform.position.z).First();
+            stage.CreateGameKey();
+            EngineLoop.Run(0.1f);
+            GameKey key = UnityEngine.Object.FindObjectOfType<GameKey>();
+            Ball ball = UnityEngine.Object.FindObjectOfType<Ball>();
+            ball.transform.position = key.transform.position;
+            ball.GetComponent<Rigidbody>().position = key.transform.position;
+            EngineLoop.Run(0.5f);
+            Assert.Equal(1, Keys);
+            // One key lights one slot of the bar (the bar counts GameKeyCountPerChest keys a chest).
+            var slots = UnityEngine.Object.FindObjectsOfType<KeyImage>().ToDictionary(k => k.name, k => k.ViewCanvasGroup.alpha);
+            Assert.Equal((0f, 1f), (slots["key2"], slots["key3"]));
+            Restart();
+            Assert.Equal(1, Keys);
+        }
+
+        [Fact]
+        public void OfferPopup_NoAdsOfferUnpaid_GrantsNothing()
+        {
+            IAPType? failed = null;
+            Action<IAPType, bool> onDone = (type, ok) => failed = ok ? null : type;
+            IAPManager.OnIAPPurchaseCompleted += onDone;
+            Common.PopupManager.Instance.ShowOfferPopup(null);
+            Do("wait 1", "click UI/Popups/OfferPopup/offerButton", "wait 2");
+            IAPManager.OnIAPPurchaseCompleted -= onDone;
+            Assert.Equal(IAPType.NoADSOffer, failed);
+            Assert.False(StatisticsManager.Instance.IsNoAds);
+            Assert.Equal(0, Coins);
+        }
+
+        [Fact]
+        public void Shop_SwipePages_SwitchTabs()
+        {
+            Do("click " + Menu + "shopButton", "wait 2", "drag " + ShopScreen + "_pager -300 0", "wait 1");
+            SwipeControllerV pager = UnityEngine.Object.FindObjectOfType<SwipeControllerV>();
+            Assert.Equal(1, pager.CurrentPage);
+            Assert.Equal(0, PlayerPrefs.GetInt("should_show_category_guid", 1));
+            Do("click " + ShopScreen + "ballShopButton/button", "wait 1");
+            Assert.Equal(0, pager.CurrentPage);
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>(), b => b.name == "BuyCoins");
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<ShopListElement>(), e => e.name == "BasketBall");
+            Do("click " + ShopScreen + "humanShopButton/button", "wait 1");
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<ShopListElement>(), e => e.name == "Police");
+
+            Window.OnBackButtonClicked();
+            EngineLoop.Run(2);
+            Assert.Null(Window);
+            Assert.True(UnityEngine.Object.FindObjectOfType<MenuScreen>().isActiveAndEnabled);
+        }
+
+        [Fact]
+        public void BallShop_OpensFromTheMenuHighlight_WhenABallIsAffordable()
+        {
+            Model.UpdateWallet<SoftCurrency>(300);
+            Restart();
+            Do("click " + Menu + "NewAvailableForPurchase", "wait 2");
+            Assert.True(Window.isActiveAndEnabled);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<ShopListElement>(), e => e.name == "BasketBall");
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<ShopListElement>(), e => e.name == "Police");
+        }
+
+        [Fact]
+        public void HeroForCoins_TooFewRefused_ThenPaidAndWornByTheKicker()
+        {
+            Do("click " + Menu + "shopButton", "wait 2", "click " + Cell("BuyWithCoins", "Police") + "selectButton", "click " + ShopScreen + "CoinsUnlockSkin", "wait 1");
+            Assert.False(Owns("Police"));
+            Assert.True(Item("Police").IsLocked);
+            Assert.NotEqual("Police", Model.CurrentSkinId);
+
+            Model.UpdateWallet<SoftCurrency>(500);
+            Do("click " + ShopScreen + "CoinsUnlockSkin", "wait 1");
+            Assert.True(Owns("Police"));
+            Assert.Equal(0, Coins);
+            Assert.Equal("Police", Model.CurrentSkinId);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<HumanInfo>(), h => h.name.StartsWith("Police"));
+        }
+    }
+}
