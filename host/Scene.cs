@@ -100,6 +100,18 @@ public static class Scene
                 ("minLevelsForGift", 5), ("minLevelsBetweenHumanPopup", 5), ("levelForDailyReward", 15));
         });
 
+        // --- map of levels (Map, MapGenerator, MapBall, MapCameraController; MapUI and the swipe
+        // area on the canvas): laid out at x -3000 when a challenge closes (LevelManager.OpenMap).
+        var mapCamera = Make<MapCameraController>("MapCamera", null, c => c.gameObject.AddComponent<Camera>());
+        var mapGenerator = Make<MapGenerator>("MapGenerator", null, g => Set(g, ("mapCamera", mapCamera.GetComponent<Camera>()),
+            ("stages", Enum.GetValues(typeof(StageType)).Cast<StageType>().Select(MapStagePrefab).ToList()), ("numberPrefab", MapNumberPrefab()),
+            ("groundMeshFilter", Go("Ground", g.transform, typeof(MeshFilter), typeof(MeshRenderer)).GetComponent<MeshFilter>())));
+        MapBall MapBallOf(string name) => Make<MapBall>(name, null, b => { b.gameObject.AddComponent<Rigidbody>().useGravity = false; b.gameObject.AddComponent<SimpleImagesHandler>(); });
+        Make<Map>("Map", null, m => Set(m, ("generator", mapGenerator), ("ball", MapBallOf("MapBall")), ("nextLevelMapBall", MapBallOf("NextLevelMapBall")),
+            ("playerAnimationPrefab", kicker), ("mapCameraController", mapCamera), ("maxOffset", 5f)));
+        Make<MapSwipeController>("MapSwipeArea", ui.transform, a => a.gameObject.AddComponent<Image>());
+        Make<MapUI>("MapUI", ui.transform);
+
         // --- UI: screens, bars, popups ----------------------------------------------------------
         var screens = Go("Screens", ui.transform);
         var popups = Go("Popups", ui.transform);
@@ -114,6 +126,10 @@ public static class Scene
                 SetKind(c, typeof(ScreenType), type);
                 if (c is DeadScreen) Set(c, "timerTime", 10f);
                 if (c is GameScreen) Set(c, "timeShowTutor", 3f);
+                // The challenge end screen's claim buttons carry their label.
+                if (c is ChallengeEndScreen)
+                    foreach (var f in new[] { "claimButton", "claimX5Button" })
+                        Set(c, f, Make<Button>(f, c.transform, b => Go("label", b.transform, typeof(Text))));
                 if (!(c is Ui.Screens.Shop.ShopWindow)) return;
                 // The shop: one colour per category page (Home first), the category order.
                 Set(c, ("categoryPriority", Enum.GetValues(typeof(Shop.CoolShop.CoolShopCategory)).Cast<Shop.CoolShop.CoolShopCategory>().ToList()),
@@ -174,7 +190,7 @@ public static class Scene
         var popupList = new List<BasePopup>();
         foreach (PopupType type in Enum.GetValues(typeof(PopupType)))
         {
-            var kind = Kinds(typeof(BasePopup)).FirstOrDefault(t => t.Name == type + "Popup") ?? (type == PopupType.Mission ? typeof(MissionsPopup2) : typeof(BasePopup));
+            var kind = Kinds(typeof(BasePopup)).FirstOrDefault(t => t.Name == type + "Popup" || t.Name == type + "PopupScreen") ?? (type == PopupType.Mission ? typeof(MissionsPopup2) : typeof(BasePopup));
             var p = (BasePopup)Make(kind, type + "Popup", popups.transform, c =>
             {
                 SetKind(c, typeof(PopupType), type);
@@ -235,6 +251,8 @@ public static class Scene
     static void PopupLayout(BasePopup p)
     {
         if (p is BuyHumanPopup) ((Component)Get(p, "buyTextLocalize")).gameObject.AddComponent<Shadow>();
+        // The chest: nine reward buttons to open with the keys.
+        if (p is GameKeyPopupScreen) Set(p, "rewardButtons", Enumerable.Range(0, 9).Select(i => Make<GameKeyRewardButton>("reward" + i, p.transform)).ToList());
         if (p is OfferPopup)
         {
             p.gameObject.AddComponent<PopupHandler>();
@@ -277,7 +295,7 @@ public static class Scene
     {
         var json = Resources.Load<TextAsset>("Generator");
         if (json != null) JsonUtility.FromJsonOverwrite(json.text, g);
-        Set(g, ("fieldTribunePrefab", Go("Tribune", Prefabs)),
+        Set(g, ("fieldTribunePrefab", Tribune()),
             ("lastFieldTribunePrefab", Go("LastTribune", Prefabs)));
         foreach (var group in (System.Collections.IList)Get(g, "pregeneratedStages"))
         {
@@ -312,11 +330,77 @@ public static class Scene
             foreach (var f in kind.GetFields(All))
                 if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && typeof(Component).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]) && !f.FieldType.GetGenericArguments()[0].IsAbstract && f.GetValue(c) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
                     Set(c, f.Name, new[] { -2f, 2f }.Select(x => Trigger(f.FieldType.GetGenericArguments()[0], f.Name, c.transform, new Vector3(x, 1, 25), Vector3.one)).ToList());
+            if (kind == typeof(Stage)) Dressing(c.transform);
             if (data != null) JsonUtility.FromJsonOverwrite(data.text, c);
         });
         stages[path] = stage;
         Resources.Add(path, stage);
         return stage;
+    }
+
+    /// <summary>A plain stage's figures and props, off the straight kick's path: a goalkeeper
+    /// (Enemy, GoalKeeperAnimation) moving across the goal line (MovingObstacle), a defender
+    /// (Enemy, EnemyAnimation) beside the path, a crate of two parts (BreakingObstacle).</summary>
+    static void Dressing(Transform stage)
+    {
+        var keeper = Go("GoalKeeper", stage, typeof(Rigidbody), typeof(Enemy), typeof(GoalKeeperAnimation), typeof(MovingObstacle));
+        keeper.transform.localPosition = new Vector3(-2, 0, 26);
+        keeper.GetComponent<Rigidbody>().isKinematic = true;
+        var from = Go("From", stage); from.transform.localPosition = new Vector3(-2, 0, 26);
+        var to = Go("To", stage); to.transform.localPosition = new Vector3(2, 0, 26);
+        Set(keeper.GetComponent<GoalKeeperAnimation>(), ("useSpeed", true), ("speedCoefficient", 5f));
+        Set(keeper.GetComponent<MovingObstacle>(), ("movingTransform", keeper.GetComponent<Rigidbody>()), ("fromTransfrom", from.transform), ("toTransform", to.transform),
+            ("toDuration", 1f), ("isUseFromAsTo", true), ("toAnimationCurve", Line), ("toRotateAnimationCurve", AnimationCurve.Constant(0, 1, 0)));
+        var defender = Go("Defender", stage, typeof(Rigidbody), typeof(Enemy), typeof(EnemyAnimation));
+        defender.transform.localPosition = new Vector3(-4, 0, 14);
+        defender.GetComponent<Rigidbody>().isKinematic = true;
+        Set(defender.GetComponent<EnemyAnimation>(), ("useSpeed", true), ("speedCoefficient", 2f), ("timeForDanceAnimation", 0.5f));
+        var crate = Go("Crate", stage);
+        crate.transform.localPosition = new Vector3(4, 0.5f, 10);
+        var parts = new[] { -0.3f, 0.3f }.Select(x =>
+        {
+            var part = Go("Part", crate.transform, typeof(BoxCollider), typeof(Rigidbody));
+            part.transform.localPosition = new Vector3(x, 0, 0);
+            part.GetComponent<BoxCollider>().size = new Vector3(0.6f, 1, 1);
+            part.GetComponent<Rigidbody>().isKinematic = true;
+            return part.AddComponent<BreakingObstaclePart>();
+        }).ToList();
+        Set(crate.AddComponent<BreakingObstacle>(), "breakingParts", parts);
+    }
+
+    /// <summary>The map's stage of one type: a 12 x 50 plane 30 ahead (a stage i lies at 30 i), its
+    /// ball spot and its goals.</summary>
+    static MapStage MapStagePrefab(StageType type) => Prefab<MapStage>("MapStage_" + type, m =>
+    {
+        m.transform.localPosition = new Vector3(0, 0, 30);
+        var plane = Go("Plane", m.transform, typeof(MeshFilter), typeof(MeshRenderer));
+        var spot = Go("BallSpot", m.transform); spot.transform.localPosition = new Vector3(0, 0, 2);
+        var goals = Go("Goals", m.transform); goals.transform.localPosition = new Vector3(0, 0, 27);
+        Set(m, ("stageType", type), ("planeRenderer", plane.GetComponent<MeshRenderer>()), ("ballTransformPosition", spot.transform), ("footballGoalsTransform", goals.transform));
+    });
+
+    /// <summary>A level number on the map: a digit mesh for each of 0-9, a unit apart.</summary>
+    static MapNumber MapNumberPrefab() => Prefab<MapNumber>("MapNumber", n =>
+    {
+        var info = typeof(MapNumber).GetField("allNumbers", All).FieldType.GetGenericArguments()[0];
+        var digits = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(info));
+        foreach (var ch in "0123456789")
+        {
+            var d = Activator.CreateInstance(info, true);
+            info.GetField("number").SetValue(d, ch);
+            info.GetField("meshFilterPrefab").SetValue(d, Go("Digit" + ch, n.transform, typeof(MeshFilter)).GetComponent<MeshFilter>());
+            digits.Add(d);
+        }
+        Set(n, ("allNumbers", digits), ("numberScale", 1f), ("distanceBetweenNumbers", 1f));
+    });
+
+    /// <summary>A stage's tribune with a spectator (NpcAnimation on its own animator).</summary>
+    static GameObject Tribune()
+    {
+        var tribune = Go("Tribune", Prefabs);
+        var fan = Go("Spectator", tribune.transform, typeof(Animator));
+        Set(fan.AddComponent<NpcAnimation>(), "animator", fan.GetComponent<Animator>());
+        return tribune;
     }
 
     static Component Trigger(Type type, string name, Transform parent, Vector3 at, Vector3 size)

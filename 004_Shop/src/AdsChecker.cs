@@ -38,6 +38,10 @@ public class AdsChecker : MonoBehaviour
 
   private void RemoteConfig_OnInitialized()
   {
+    // The remote values are in (Awake read the defaults): the first interstitial waits their
+    // first-show delay of play (the first deadline is 0), and the round countdown starts.
+    currentTime = -RemoteConfig.GetCurrent().MinTimeInterstitialForStart;
+    gameNumber = RemoteConfig.GetCurrent().MinGameBetweenAds;
     AdvertisingManager.OnAdsShow += AdvertisingManager_OnAdsShow;
     LevelManager.OnLevelCompleted += Level_OnLevelCompleted;
     LevelManager.OnLevelCreated += LevelManager_OnLevelCreated;
@@ -48,14 +52,15 @@ public class AdsChecker : MonoBehaviour
   {
     get
     {
-      // No interstitial is shown while the last completed level is below MinLevelsForInterstitial.
-      return StatisticsManager.Instance.LastCompletedLevel
+      // No interstitial is shown while the level reached is below MinLevelsForInterstitial.
+      return LevelManager.Instance.LastCompletedChallenge
                < RemoteConfig.GetCurrent().MinLevelsForInterstitial;
     }
   }
 
   private void OnDestroy()
   {
+    RemoteConfig.OnInitialized -= RemoteConfig_OnInitialized;
     AdvertisingManager.OnAdsShow -= AdvertisingManager_OnAdsShow;
     LevelManager.OnLevelCompleted -= Level_OnLevelCompleted;
     LevelManager.OnLevelCreated -= LevelManager_OnLevelCreated;
@@ -111,7 +116,8 @@ public class AdsChecker : MonoBehaviour
       --gameNumber;
       if (gameNumber == 0)
       {
-        timeToShowEnd = RemoteConfig.GetCurrent().MinTimeBetweenAds;
+        // Negative, as after an ad: a skipped show still lets the next completion start a round.
+        timeToShowEnd = -RemoteConfig.GetCurrent().MinTimeBetweenAds;
         gameNumber = -1;
       }
 

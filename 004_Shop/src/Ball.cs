@@ -12,7 +12,9 @@ public class Ball : MonoBehaviour
     public static event Action<bool> OnTrailChanged;
     public event Action<Stage> OnBallOnNewStage;
     /// <summary>
-    /// Raised when a kick ends with the ball resting off its stage.
+    /// A ball that leaves its stage without coming to rest. Every flight here ends in a stop,
+    /// which the bonus stage already counts through OnBallStopped, so a stop off the stage does
+    /// not raise this as well (it would count the one shot twice).
     /// </summary>
     public event Action OnBallMissStage;
     public static event Action OnEggCaught;
@@ -73,8 +75,6 @@ public class Ball : MonoBehaviour
     private void BallPhysics_OnBallStopped()
     {
         OnBallFinished?.Invoke();
-        if (currentStage != null && ballPhysics.CurrentBallState == BallState.Stopped && !IsPositionOnStage())
-            OnBallMissStage?.Invoke();
     }
 
     /// <summary>

@@ -142,11 +142,11 @@ public partial class Level : MonoBehaviour
     }
 
     /// <summary>
-    /// Credits coins earned on this level to the wallet.
+    /// A coin of this level's reward starts to fly; the wallet is credited as it lands
+    /// (UiManager.StartCoinAnimation), so nothing is added here.
     /// </summary>
     public void Rewarded(int coinsCount)
     {
-        CurrencyWalletModel.Instance.AddCoins(Currency.Hard, coinsCount);
     }
 
     /// <summary>
@@ -473,7 +473,9 @@ public partial class Level : MonoBehaviour
         ball.Remove();
         CreateBall(LevelManager.Instance.Content.GetBall(), 0, true);
         ball.AddToCameraTarget();
+        isBallNotInGame = true;
         ball.SetInitialPosition();
+        isBallNotInGame = false;
 
         playerAnimation.ChangeBallOnPlayerHand();
 

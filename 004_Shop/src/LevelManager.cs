@@ -215,10 +215,23 @@ public partial class LevelManager : MonoBehaviour {
         GameScreen.OnChallengeClose -= GameScreenOnChallengeClose;
         Map.OnMapDestroyed -= MapOnMapDestroyed;
 
-        OnLevelDestroyed = null;
         // Closing a challenge always returns to the map scene.
         SceneManager.Instance.LoadScene(
             SceneManager.Instance.SceneMap);
+        OpenMap();
+    }
+
+    /// <summary>
+    /// The map scene in place of the level: the level goes (with the stages the map generation
+    /// lays out), the map shows the levels around the current one.
+    /// </summary>
+    private void OpenMap()
+    {
+        isMap = true;
+        level.DestroyCurrentLevel();
+        var stageTypes = generator.GetStagesForMap(LastCompletedChallenge, out int nextLevelIndex);
+        generator.ResetGenerator();
+        Map.GetInstance().GenerateMap(nextLevelIndex, stageTypes, LastCompletedChallenge - nextLevelIndex);
     }
     
     private void Start () {
@@ -624,7 +637,7 @@ public partial class LevelManager : MonoBehaviour {
 
         // If the offer popup opens, teardown is deferred. Its callback re-enters ClaimReward with
         // the same arguments.
-        bool isOfferFlowInterrupted = TryShowOfferPopup(() => ClaimReward(isLose, isSkip));
+        bool isOfferFlowInterrupted = TryShowKeyPopup(() => ClaimReward(isLose, isSkip)) || TryShowOfferPopup(() => ClaimReward(isLose, isSkip));
         if (isOfferFlowInterrupted)
         {
             isControlFlowInterrupted = true;
@@ -672,6 +685,12 @@ public partial class LevelManager : MonoBehaviour {
 
     private bool TryShowKeyPopup(Action callback)
     {
+        // All the keys of a chest are in: the chest opens.
+        if (Profile.Inst.GetCurrentCurrency(Profile.CurrencyType.GameKey) >= Profile.Inst.GameKeyCountPerChest)
+        {
+            Common.PopupManager.Instance.ShowKeyPopup(callback);
+            return true;
+        }
         if (FirebaseInitializer.RCManager == null)
             return false;
 
@@ -696,7 +715,7 @@ public partial class LevelManager : MonoBehaviour {
             {
                 // The key is saved as collected before the popup is shown.
                 PlayerPrefs.SetInt($"KeyOfChallenge_{LastCompletedChallenge}", 1);
-                GameKeyManager.CurrentKeysCount++;
+                Profile.Inst.AddKeys(1);
                 FirebaseManager.Instance.SendFreeKeyObtained();
                 Common.PopupManager.Instance.ShowKeyPopup(callback);
                 return true;

@@ -38,11 +38,11 @@ namespace Game.Tests.Gameplay
         /// <summary>
         /// Each stop of the ball is a shot (the ball laid on its spot is the first); with shotsCount
         /// - 1 counted and the ball resting on the stage the bonus level ends. A ball off the stage
-        /// counts twice (stop and miss) and a new ball waits on the spot.
+        /// counts once and a new ball waits on the spot.
         /// </summary>
         [Theory]
         [InlineData(Aimed, 2, true)]
-        [InlineData(Away, 3, false)]
+        [InlineData(Away, 2, false)]
         public void BonusStage_CountsItsShots(string kick, int counted, bool levelEnds)
         {
             Start(4);

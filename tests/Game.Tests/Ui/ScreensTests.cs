@@ -89,6 +89,30 @@ namespace Game.Tests.Ui
         }
 
         [Fact]
+        public void ClosingAChallengeShowsItsEndScreenAndItsNextLevelButtonPlaysOn()
+        {
+            Do("wait 3", "drag UI/DragArea 0 300", "wait 3", "click UI/Screens/DeadScreen(Clone)/restartButton", "wait 2");
+            var circles = GameObject.Find("UI/StageBar/UsualLevelBar(Clone)/stagesTransform").transform;
+            int stages = circles.childCount;
+            var scenes = Assets.Code.Core.SceneManager.Instance;
+            try
+            {
+                Do("click UI/Screens/GameScreen(Clone)/backChallegeButton", "wait 1");
+                Assert.NotNull(Active<ChallengeEndScreen>());
+                Assert.Null(Active<GameScreen>());
+                Assert.Equal("0", Text("UI/Screens/ChallengeEndScreen(Clone)/coinsRewardText"));
+                Assert.Equal("CLAIM", Text("UI/Screens/ChallengeEndScreen(Clone)/claimButton/label"));
+
+                Do("click UI/Screens/ChallengeEndScreen(Clone)/nextLevelButton", "wait 3");
+                Assert.NotNull(Active<GameScreen>());
+                Assert.Null(Active<ChallengeEndScreen>());
+                Assert.Equal(stages, circles.childCount);
+            }
+            // Closing the challenge went to the map scene; the next start plays the game scene.
+            finally { scenes.LoadScene(scenes.SceneGame); }
+        }
+
+        [Fact]
         public void ContinueOnTheDeadScreenRevivesIntoTheGame()
         {
             Do("wait 3", "drag UI/DragArea 0 300", "wait 3", "click UI/Screens/DeadScreen(Clone)/continueButton", "wait 3");

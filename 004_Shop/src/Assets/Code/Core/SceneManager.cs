@@ -4,7 +4,7 @@ namespace Assets.Code.Core
 {
     /// <summary>
     /// The game's scenes by name. Map and game run in the one loaded scene, so loading a scene
-    /// records it as the last loaded one.
+    /// records it as the last loaded one (and a game scene as the last game scene).
     /// </summary>
     public class SceneManager
     {
@@ -24,7 +24,8 @@ namespace Assets.Code.Core
         {
             Debug.Log("Load scene " + sceneName);
             LastLoadedSceneName = sceneName;
-            LastLoadedGameScene = sceneName;
+            if (sceneName != SceneMap)
+                LastLoadedGameScene = sceneName;
             IsGameScene = sceneName != SceneMap;
         }
     }

@@ -1,0 +1,105 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Gameplay
+{
+    /// <summary>
+    /// More level play from the start: the map of levels, the figures and props of a stage, the
+    /// level's coins in the wallet, a ball skin worn in the middle of a level.
+    /// </summary>
+    public class MoreLevelPlayTests : PlayGame
+    {
+        private const string Shop = Screens + "ShopScreen(Clone)/";
+
+        /// <summary>
+        /// Closing a challenge opens the map (level 6 here): the levels around it are laid out at
+        /// x -3000, the ball on the current level's stage; a swipe scrolls the camera; Play clears
+        /// the map and builds the level again.
+        /// </summary>
+        [Fact]
+        public void Map_OpensWhenAChallengeCloses_SwipeScrolls_PlayBuildsTheLevel()
+        {
+            Start(6);
+            Do(Away, "wait 3", "click " + Screens + "GameScreen(Clone)/backChallegeButton", "wait 2");
+
+            Assert.True(LevelManager.Instance.IsMap);
+            Assert.Null(Level.Stages);
+            var stages = Object.FindObjectsOfType<MapStage>();
+            Assert.NotEmpty(stages);
+            Assert.All(stages, s => Assert.Equal(-PlayerAnimation.X_POS, s.transform.position.x));
+            Assert.NotEmpty(Object.FindObjectsOfType<MapNumber>());
+            var ball = Map.GetInstance().GetComponent<Map>();
+            Assert.Contains(stages, s => s.BallPosition == ((MapBall)Field(ball, "ball")).transform.position);
+            Assert.NotNull(((MeshFilter)Field(Object.FindObjectOfType<MapGenerator>(), "groundMeshFilter")).mesh);
+
+            var camera = Object.FindObjectOfType<MapCameraController>().transform;
+            var z = camera.position.z;
+            Do("drag UI/MapSwipeArea 0 -300", "wait 1");
+            Assert.NotEqual(z, camera.position.z);
+
+            Do("click UI/MapUI/playButton", "wait 2");
+            Assert.False(LevelManager.Instance.IsMap);
+            Assert.True(Assets.Code.Core.SceneManager.IsGameScene);
+            Assert.Empty(Object.FindObjectsOfType<MapStage>());
+            Assert.IsAssignableFrom<ChallengeStage>(Stage);
+            Assert.True(ShotArmed);
+        }
+
+        /// <summary>
+        /// A plain stage holds its figures and props from the start: the goalkeeper runs across
+        /// the goal and its animator's Speed follows; the defender's and a spectator's animators
+        /// are driven; a crate beside the path stays whole on a straight kick.
+        /// </summary>
+        [Fact]
+        public void StageFigures_AreAnimatedFromTheStart()
+        {
+            var keeper = Stage.GetComponentInChildren<GoalKeeperAnimation>();
+            var x = keeper.transform.position.x;
+            Do("wait 0.5");
+            Assert.NotEqual(x, keeper.transform.position.x);
+            Assert.NotEqual(0f, ((Animator)Field(keeper, "animator")).GetFloat("Speed"));
+            var defender = Stage.GetComponentInChildren<EnemyAnimation>();
+            Assert.True(defender.enabled);
+            Assert.NotNull(Field(defender, "animator"));
+            var fan = Object.FindObjectOfType<NpcAnimation>();
+            Assert.True(fan.GetComponent<Animator>().GetFloat("Chance") > 0f);
+
+            Do(Aimed, "wait 2");
+            Assert.All(Stage.GetComponentsInChildren<BreakingObstaclePart>(), p => Assert.True(p.GetComponent<Rigidbody>().isKinematic));
+        }
+
+        /// <summary>
+        /// The level's coins fly into the coin bar and each lands once in the wallet: the wallet
+        /// ends with the end screen's coins.
+        /// </summary>
+        [Fact]
+        public void LevelCoins_AreCreditedOnce()
+        {
+            Do(Aimed, "wait 120");
+            var info = (EndScreenInfo)Field(Active<EndScreen>(), "endScreenInfo");
+            Assert.Equal(info.coinsCount, Coins);
+        }
+
+        /// <summary>
+        /// Wearing a bought ball in the middle of a level lays the new ball on the spot; the level
+        /// goes on (no loss, no dead screen) and the next kick scores with it.
+        /// </summary>
+        [Fact]
+        public void WearingABallMidLevel_KeepsTheLevel()
+        {
+            Do("click UI/Screens/MenuScreen(Clone)/shopButton", "wait 2");
+            Do("click " + Shop + "BuyCoins", "click " + Shop + "BuyCoins", "click " + Shop + "BuyCoins", "wait 1");
+            Do("click " + Shop + "ballShopButton/button", "click " + Shop + "shopPanelParentTransform/BuyWithCoins/elementsParentTransform/BasketBall/selectButton",
+                "click " + Shop + "CoinsUnlockSkin", "wait 2");
+
+            Assert.StartsWith("BasketBall", LevelManager.Instance.Ball.name);
+            Assert.Equal(0, Level.LevelLoseCount);
+            Assert.Null(Active<DeadScreen>());
+            Assert.Equal(Stage.BallPosition, LevelManager.Instance.Ball.transform.position);
+
+            Do(Aimed, "wait 2");
+            Assert.Equal(2, PlayerPrefs.GetInt("LastCompletedChallenge"));
+        }
+    }
+}
