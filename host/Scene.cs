@@ -352,6 +352,7 @@ public static class Scene
         Set(keeper.GetComponent<MovingObstacle>(), ("movingTransform", keeper.GetComponent<Rigidbody>()), ("fromTransfrom", from.transform), ("toTransform", to.transform),
             ("toDuration", 1f), ("isUseFromAsTo", true), ("toAnimationCurve", Line), ("toRotateAnimationCurve", AnimationCurve.Constant(0, 1, 0)));
         var defender = Go("Defender", stage, typeof(Rigidbody), typeof(Enemy), typeof(EnemyAnimation));
+        Go("Model", defender.transform, typeof(EnemyAnimationEvent));
         defender.transform.localPosition = new Vector3(-4, 0, 14);
         defender.GetComponent<Rigidbody>().isKinematic = true;
         Set(defender.GetComponent<EnemyAnimation>(), ("useSpeed", true), ("speedCoefficient", 2f), ("timeForDanceAnimation", 0.5f));

@@ -7,7 +7,6 @@ using UnityEngine;
 /// </summary>
 public partial class AdvertisingManager
 {
-    private const string DEFAULT_INTERSTITIAL_PLACEMENT = "DefaultInterstitial";
     private const float REWARDED_WAIT_TIME = 3f;
 
     private void Start()

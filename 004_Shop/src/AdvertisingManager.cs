@@ -80,7 +80,7 @@ public partial class AdvertisingManager : MonoBehaviour
         instance = this;
         rewardedObjects = new List<object>();
 
-        placement = DEFAULT_INTERSTITIAL_PLACEMENT;
+        placement = cashSec.StringForMath("PLACEMENT");
 
         IAPManager.OnIAPPurchaseCompleted += IapManagerOnIapPurchaseCompleted;
         Map.OnMapCreated += MapOnMapCreated;

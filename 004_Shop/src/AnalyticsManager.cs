@@ -134,7 +134,7 @@ public partial class AnalyticsManager : MonoBehaviour, IAnalytics
             countryInfo = JsonUtility.FromJson<GeoData>(json);
             if (countryInfo != null)
             {
-                country = countryInfo.country;
+                country = countryInfo.countryCode;
                 countryCode = countryInfo.countryCode;
 
                 PlayerPrefs.SetString("country", country);

@@ -1,17 +1,13 @@
 /// <summary>
-/// Background music switch of the menus (SoundManger plays the sounds): on for the main
-/// screens, off while an ad plays.
+/// Background music switch of the menus (SoundManger plays the sounds): off stops the looping
+/// channel while an ad plays.
 /// </summary>
 public class AudioManager
 {
     public static AudioManager Instance { get; } = new AudioManager();
 
-    public bool IsMainScreenMusic { get; private set; }
-    public bool IsBackgroundMusicEnabled { get; private set; } = true;
-
     public void PlayMainScreenMusic()
     {
-        IsMainScreenMusic = true;
     }
 
     /// <summary>
@@ -19,12 +15,10 @@ public class AudioManager
     /// </summary>
     public void DisableBackgroundMusic()
     {
-        IsBackgroundMusicEnabled = false;
         SoundManger.Instance?.Stop(true);
     }
 
     public void EnableBackgroundMusic()
     {
-        IsBackgroundMusicEnabled = true;
     }
 }

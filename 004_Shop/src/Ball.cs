@@ -19,6 +19,12 @@ public class Ball : MonoBehaviour
     public event Action OnBallMissStage;
     public static event Action OnEggCaught;
     public static event Action OnBallFinished;
+    /// <summary>
+    /// The ball is the root of the skin it wears, always a shop skin, never a custom one.
+    /// </summary>
+    public Ball SkinRoot => this;
+    public Ball RootSkin => this;
+    public bool IsCustomSkin => false;
 
     /// <summary>
     /// The ball's own stop event lives on its BallPhysics.

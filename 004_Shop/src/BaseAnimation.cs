@@ -1,6 +1,8 @@
+using ValmeVex.ExtensionMethods;
 using System;
 using DG.Tweening;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Base for snap-style show and hide. The early returns in Show and Hide end only the base method,

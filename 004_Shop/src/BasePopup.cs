@@ -43,6 +43,7 @@ public class BasePopup : MonoBehaviour
     /// </summary>
     public virtual void OnDestroy()
     {
+        OnPopupHide?.Invoke();
     }
 
     /// <summary>

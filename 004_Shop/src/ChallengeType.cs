@@ -1,14 +1,11 @@
 /// <summary>
-/// None is zero. MainGame is a usual run, Rebirth a run replayed after a reborn; the rest name the
-/// challenge stages.
+/// None is zero. MainGame is a usual run, Rebirth a run replayed after a reborn, BirthDay the
+/// birthday challenge.
 /// </summary>
 public enum ChallengeType
 {
     None,
     MainGame,
     Rebirth,
-    BirthDay,
-    HumanShoot,
-    AimShoot,
-    UsualSequence
+    BirthDay
 }

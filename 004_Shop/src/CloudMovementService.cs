@@ -1,12 +1,9 @@
 /// <summary>
-/// The shop's drifting clouds: Stop halts them when the shop closes.
+/// The shop's drifting clouds (none here): Stop halts them when the shop closes.
 /// </summary>
 public static class CloudMovementService
 {
-    public static bool IsMoving { get; private set; } = true;
-
     public static void Stop()
     {
-        IsMoving = false;
     }
 }

@@ -31,9 +31,9 @@ public class Coin : MonoBehaviour
 	private void OnTriggerEnter(Collider other)
 	{
 		Ball component = other.GetComponent<Ball>();
-		// Only the ball collects. The flag blocks repeat triggers, because Destroy only takes
+		// Custom skins never collect. The flag blocks repeat triggers, because Destroy only takes
 		// effect at the end of the frame.
-		if ((bool)component && !isCoinsCollected)
+		if ((bool)component && !component.SkinRoot.RootSkin.IsCustomSkin && !isCoinsCollected)
 		{
 			if (CurrencyWalletModel.Instance != null)
 			{

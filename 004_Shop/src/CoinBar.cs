@@ -75,17 +75,21 @@ public class CoinBar : MonoBehaviour
     {
         gameObject.SetActive(true);
 
-        // From places the transform at this local X and tweens it back to where it stands now.
-        DOTween.Kill(showHideId);
-        animationTransform.DOLocalMoveX(beginXPosition, showHideAnimationInfo.Time).From()
-            .SetDelay(showHideAnimationInfo.Delay).SetEase(showHideAnimationInfo.Ease)
-            // The name tag lets this tween be found by showHideId.
-            .SetId(showHideId)
-            // The coin image scale is reset to beginScale only once the slide-in ends.
-            .OnComplete(() =>
-            {
-                coinImage.rectTransform.localScale = Vector3.one * beginScale;
-            });
+        var hideParams = showHideAnimationInfo.ToParams();
+        // MoveFrom places the transform at this local X and tweens it back to where it stands now.
+        hideParams.Add(iT.MoveFrom.X, beginXPosition);
+        hideParams.Add(iT.MoveFrom.LocalSpace, true);
+
+        // The coin image scale is reset to beginScale only once the slide-in ends.
+        hideParams.Add(iT.MoveFrom.OnComplete, (Action)(() =>
+        {
+            coinImage.rectTransform.localScale = Vector3.one * beginScale;
+        }));
+
+        // The name tag lets this tween be found by showHideId.
+        hideParams.Add(iT.MoveFrom.Name, showHideId);
+
+        iTween.MoveFrom(animationTransform.gameObject, hideParams);
     }
 
     /// <summary>

@@ -74,11 +74,8 @@ public class CompanyFirebase
 /// </summary>
 public class FirebaseLevel
 {
-    public int Level { get; private set; }
-
     public void SetLevel(int level)
     {
-        Level = level;
         AnalyticsManager.LogEvent("set_level", new List<CustomParameter>
         {
             new CustomParameter { key = "level", doubleValue = level }

@@ -13,11 +13,8 @@ public class DailyRewardView : MonoBehaviour
     [SerializeField] private float pulseTime = 0.6f;
     [SerializeField] private float highlightTime = 0.3f;
 
-    public Reward Reward { get; private set; }
-
     public void Set(Reward reward)
     {
-        Reward = reward;
         if (rewardText != null && reward != null)
         {
             rewardText.text = reward.Type == RewardType.Coins ? ((int)reward.CoinCount).ToString() : reward.Name;

@@ -6,6 +6,4 @@ using System;
 public static class DebugController
 {
     public static event Action OnDebug;
-
-    public static void OpenDebug() => OnDebug?.Invoke();
 }

@@ -1,5 +1,8 @@
 using System;
 using DG.Tweening;
+using Services.Economic;
+using Services.Economic.Parameters;
+using Services.Tips;
 using Shop.CoolShop;
 using UnityEngine;
 using UnityEngine.UI;
@@ -67,6 +70,7 @@ public class EndScreen : BaseScreen
 		// next line.
 		endScreenInfo = (EndScreenInfo) screenInfo;
 		levelText.text = $"{endScreenInfo.skinName}";
+		coinsRewardText.text = endScreenInfo.coinsCount.ToString();
 		
 		
 

@@ -29,7 +29,7 @@ public class GameKey : MonoBehaviour
 	private void OnTriggerEnter(Collider other)
 	{
 		Ball component = other.GetComponent<Ball>();
-		if ((bool)component && !isKeyCollected)
+		if ((bool)component && !component.SkinRoot.RootSkin.IsCustomSkin && !isKeyCollected)
 		{
 			// The key itself stays. Only the idle effect is swapped for the collect effect.
 			Object.Destroy(currentEffect.gameObject);

@@ -5,8 +5,6 @@ public static class LevelDataAnalyticsManager
 {
     public enum MatchEvent
     {
-        MatchStart,
-        MatchComplete,
         MatchFail
     }
 }

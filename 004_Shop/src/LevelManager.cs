@@ -219,6 +219,7 @@ public partial class LevelManager : MonoBehaviour {
         SceneManager.Instance.LoadScene(
             SceneManager.Instance.SceneMap);
         OpenMap();
+        OnLevelDestroyed = null;
     }
 
     /// <summary>

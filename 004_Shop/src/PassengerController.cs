@@ -1,23 +1,19 @@
 /// <summary>
-/// Remembers the stage the passengers of a level head for.
+/// The stage the passengers of a level head for (nothing reads it).
 /// </summary>
 public class PassengerController
 {
     public static PassengerController Instance { get; } = new PassengerController();
 
-    public int TargetStageIndex { get; private set; } = -1;
-
-    public void SetPassengersTarget(int stageIndex) => TargetStageIndex = stageIndex;
+    public void SetPassengersTarget(int stageIndex) { }
 }
 
 /// <summary>
-/// Counts the stages completed behind walls.
+/// The stages completed behind walls (nothing reads them).
 /// </summary>
 public class WalledPassengersController
 {
     public static WalledPassengersController Instance { get; } = new WalledPassengersController();
 
-    public int CompletedStagesCount { get; private set; }
-
-    public void StageCompleted() => CompletedStagesCount++;
+    public void StageCompleted() { }
 }

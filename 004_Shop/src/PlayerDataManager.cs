@@ -5,14 +5,8 @@ using UnityEngine;
 /// </summary>
 public static class PlayerDataManager
 {
-    /// <summary>
-    /// The message shown last.
-    /// </summary>
-    public static string LastPopupMessage { get; private set; }
-
     public static void ShowPopup(string message)
     {
-        LastPopupMessage = message;
         Debug.Log("Popup: " + message);
     }
 }

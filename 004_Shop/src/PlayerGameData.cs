@@ -63,21 +63,16 @@ public class PlayerProfile
 }
 
 /// <summary>
-/// The player's shop transactions and taken offers in this session.
+/// The player's shop transactions and taken offers in this session (nothing reads them).
 /// </summary>
 public class PlayerStat
 {
-    public List<ShopTransaction> ShopTransactions { get; } = new List<ShopTransaction>();
-    public List<Offer> OfferHistory { get; } = new List<Offer>();
-
     public void AddShopTransaction(ShopTransaction transaction)
     {
-        ShopTransactions.Add(transaction);
     }
 
     public void AddOfferHistory(Offer offer)
     {
-        OfferHistory.Add(offer);
     }
 }
 
@@ -85,18 +80,5 @@ public class ShopTransaction
 {
     public ShopTransaction(bool failed, bool shoped, string productId, string currency, int amount, string place)
     {
-        Failed = failed;
-        Shoped = shoped;
-        ProductId = productId;
-        Currency = currency;
-        Amount = amount;
-        Place = place;
     }
-
-    public bool Failed { get; }
-    public bool Shoped { get; }
-    public string ProductId { get; }
-    public string Currency { get; }
-    public int Amount { get; }
-    public string Place { get; }
 }

@@ -1,3 +1,5 @@
+using Profile;
+
 public class ScoreNGoalsMission : BaseMission
 {
     private void Start()

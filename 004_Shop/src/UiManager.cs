@@ -1,8 +1,11 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using Dratenex.CrossPromo;
+using Shop;
+using TMPro;
 using Ui.Screens.Shop;
 using Common;
+using UI.World;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -116,7 +119,7 @@ public partial class UiManager : MonoBehaviour
     {
         get
         {
-            return coinBar.CoinPosition;
+            return ScreenManager.Instance.ScreenToWorldPosition(coinBar.CoinPosition, default(Vector3));
         }
     }
 
@@ -467,8 +470,7 @@ public partial class UiManager : MonoBehaviour
 
         GameObject go;
 
-        // The screen canvas is an overlay, so a screen point is already the UI world position.
-        var position = coinAnimationInfo.position;
+        var position = ScreenManager.Instance.ScreenToWorldPosition(coinAnimationInfo.position, default(Vector3));
 
         for (int i = 0; i < reward; i++)
         {

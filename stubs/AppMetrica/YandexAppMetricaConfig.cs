@@ -10,9 +10,4 @@ public struct YandexAppMetricaConfig
     public bool? LocationTracking;
     public int? SessionTimeout;
     public bool? StatisticsSending;
-
-    public YandexAppMetricaConfig(string apiKey) : this()
-    {
-        ApiKey = apiKey;
-    }
 }

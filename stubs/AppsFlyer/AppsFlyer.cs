@@ -1,5 +1,5 @@
-// Stand-in for the AppsFlyer SDK (AppsFlyerSDK.AppsFlyer): init/start are logged; each in-app event
-// is logged and kept in AppsFlyer.LoggedEvents.
+// Stand-in for the AppsFlyer SDK (AppsFlyerSDK.AppsFlyer): each in-app event is logged
+// and kept in AppsFlyer.LoggedEvents.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -10,26 +10,6 @@ namespace AppsFlyerSDK
         /// <summary>Every event sent so far, with its values.</summary>
         public static readonly List<(string Name, Dictionary<string, string> Values)> LoggedEvents =
             new List<(string Name, Dictionary<string, string> Values)>();
-
-        public static string DevKey { get; private set; }
-
-        public static bool Started { get; private set; }
-
-        public static void setAppsFlyerKey(string key) => DevKey = key;
-
-        public static void initSDK(string devKey, string appID) => initSDK(devKey, appID, null);
-
-        public static void initSDK(string devKey, string appID, UnityEngine.MonoBehaviour gameObject)
-        {
-            DevKey = devKey;
-            UnityEngine.Debug.Log("[AppsFlyer] initSDK app " + appID);
-        }
-
-        public static void startSDK()
-        {
-            Started = true;
-            UnityEngine.Debug.Log("[AppsFlyer] startSDK");
-        }
 
         public static void sendEvent(string eventName, Dictionary<string, string> eventValues)
         {

@@ -1,11 +1,10 @@
 // Stand-in for Firebase Remote Config (Firebase.RemoteConfig): FetchAsync and ActivateAsync succeed;
 // fetched values come from the JSON file named by the environment variable
 // FIREBASE_REMOTE_CONFIG_FILE (one flat object: "key": string, number, bool, or object/array kept
-// as its JSON text); keys missing there, or all keys when the variable is unset, give the defaults
-// the code set with SetDefaultsAsync.
+// as its JSON text); keys missing there, or all keys when the variable is unset, are absent, so
+// the code keeps its own defaults.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -56,13 +55,6 @@ namespace Firebase.RemoteConfig
         public static FirebaseRemoteConfig DefaultInstance => defaultInstance;
 
         public ConfigInfo Info { get; } = new ConfigInfo();
-
-        public Task SetDefaultsAsync(IDictionary<string, object> values)
-        {
-            var copy = values.ToDictionary(p => p.Key, p => ToText(p.Value));
-            lock (sync) { defaults = copy; }
-            return Task.CompletedTask;
-        }
 
         public Task FetchAsync(TimeSpan cacheExpiration)
         {
@@ -131,17 +123,6 @@ namespace Firebase.RemoteConfig
                     }
                     return all;
                 }
-            }
-        }
-
-        private static string ToText(object value)
-        {
-            switch (value)
-            {
-                case null: return "";
-                case bool b: return b ? "true" : "false";
-                case IFormattable f: return f.ToString(null, CultureInfo.InvariantCulture);
-                default: return value.ToString();
             }
         }
     }

@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace I2.Loc
 {
-    public enum eTermType { Text, Font, Texture, AudioClip, GameObject, Sprite, Material, Child, Mesh, TextMeshPFont, Object, Video }
+    public enum eTermType { Text, Font }
 
     public abstract class ILocalizeTarget
     {

@@ -16,12 +16,6 @@ namespace I2.Loc
         [System.NonSerialized] public ILocalizeTarget mLocalizeTarget;
         [System.NonSerialized] public string LastLocalizedLanguage;
 
-        public string Term
-        {
-            get { return mTerm; }
-            set { SetTerm(value); }
-        }
-
         private void OnEnable()
         {
             OnLocalize();

@@ -11,15 +11,6 @@ public class IronSourceError
     private readonly int code;
     private readonly string description;
 
-    public IronSourceError(int errorCode, string errorDescription)
-    {
-        code = errorCode;
-        description = errorDescription;
-    }
-
-    public int getCode() => code;
-    public string getDescription() => description;
-
     public override string ToString() => code + " : " + description;
 }
 
@@ -35,10 +26,6 @@ public class IronSourcePlacement
         this.rewardName = rewardName;
         this.rewardAmount = rewardAmount;
     }
-
-    public string getPlacementName() => placementName;
-    public string getRewardName() => rewardName;
-    public int getRewardAmount() => rewardAmount;
 
     public override string ToString() => placementName + " : " + rewardName + " : " + rewardAmount;
 }
@@ -61,7 +48,7 @@ public class IronSourceBannerSize
     public string Description => description;
 }
 
-public enum IronSourceBannerPosition { TOP = 1, BOTTOM = 2 }
+public enum IronSourceBannerPosition { BOTTOM = 2 }
 
 public class IronSource
 {

@@ -1,5 +1,5 @@
 // Stand-in for the OneSignal Unity SDK 2.x (OneSignal, OneSignalPlatform, OSNotification,
-// OSNotificationPermission): tags and posted (scheduled) notifications are recorded and logged;
+// OSNotificationPermission): posted (scheduled) notifications are recorded and logged;
 // the push prompt is answered "accepted". The state/result classes the game declares itself
 // (OSNotificationOpenedResult, OSPermissionState, OneSignalAndroid, ...) are not repeated here, and
 // nothing here refers to them (they live in the game's assembly).
@@ -13,7 +13,7 @@ public interface OneSignalPlatform
 {
 }
 
-public enum OSNotificationPermission { NotDetermined, Denied, Authorized, Provisional, Ephemeral }
+public enum OSNotificationPermission { }
 
 public class OSNotification
 {
@@ -28,9 +28,9 @@ public class OSNotification
 
 public class OneSignal
 {
-    public enum LOG_LEVEL { NONE, FATAL, ERROR, WARN, INFO, DEBUG, VERBOSE }
+    public enum LOG_LEVEL { }
 
-    public enum OSInFocusDisplayOption { None, InAppAlert, Notification }
+    public enum OSInFocusDisplayOption { }
 
     public delegate void PromptForPushNotificationsUserResponse(bool accepted);
 
@@ -40,9 +40,6 @@ public class OneSignal
 
         public void EndInit() => Debug.Log("[OneSignal] init " + appID);
     }
-
-    /// <summary>The tags sent so far.</summary>
-    public static readonly Dictionary<string, string> Tags = new Dictionary<string, string>();
 
     /// <summary>Every notification posted (scheduled) so far, as the data given to PostNotification.</summary>
     public static readonly List<Dictionary<string, object>> ScheduledNotifications = new List<Dictionary<string, object>>();
@@ -56,20 +53,6 @@ public class OneSignal
     {
         Debug.Log("[OneSignal] push notifications prompt: accepted");
         callback?.Invoke(true);
-    }
-
-    public static void SendTag(string tagName, string tagValue)
-    {
-        Tags[tagName] = tagValue;
-        Debug.Log("[OneSignal] tag " + tagName + "=" + tagValue);
-    }
-
-    public static void SendTags(IDictionary<string, string> tags)
-    {
-        foreach (var tag in tags)
-        {
-            SendTag(tag.Key, tag.Value);
-        }
     }
 
     public static void PostNotification(Dictionary<string, object> data)

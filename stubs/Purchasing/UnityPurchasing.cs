@@ -8,17 +8,16 @@ using UnityEngine.Purchasing.Extension;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable, NonConsumable }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-        UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
+        PurchasingUnavailable
     }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     public interface IStoreListener
     {
@@ -91,7 +90,6 @@ namespace UnityEngine.Purchasing
         public bool availableToPurchase { get; internal set; }
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
-        public bool hasReceipt => !string.IsNullOrEmpty(receipt);
     }
 
     public class ProductCollection
@@ -99,8 +97,6 @@ namespace UnityEngine.Purchasing
         private readonly List<Product> list;
 
         internal ProductCollection(List<Product> list) { this.list = list; }
-
-        public Product[] all => list.ToArray();
 
         public Product WithID(string id) => list.FirstOrDefault(p => p.definition.id == id);
     }

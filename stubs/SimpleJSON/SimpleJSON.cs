@@ -13,8 +13,6 @@ namespace SimpleJSON
 
         public JSONObject AsObject => this as JSONObject;
 
-        public string Value => element.ValueKind == JsonValueKind.String ? element.GetString() : element.GetRawText();
-
         public override string ToString() => element.GetRawText();
 
         internal static JSONNode From(JsonElement element) =>

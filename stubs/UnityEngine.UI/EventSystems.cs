@@ -22,23 +22,19 @@ namespace UnityEngine.EventSystems
         private readonly EventSystem m_EventSystem;
         public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
         public bool used { get; private set; }
-        public void Use() { used = true; }
         public void Reset() { used = false; }
-        public GameObject selectedObject { get; set; }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public int pointerId;
         public Vector2 position;
         public Vector2 delta;
         public Vector2 pressPosition;
         public int clickCount;
         public bool dragging;
         public InputButton button;
-        public GameObject pointerPress;
         public GameObject pointerDrag;
     }
 

@@ -22,12 +22,9 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         [SerializeField] private Sprite m_Sprite;
-        [SerializeField] private Type m_Type;
         [SerializeField] private float m_FillAmount = 1f;
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public Type type { get { return m_Type; } set { m_Type = value; } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
@@ -109,31 +106,14 @@ namespace UnityEngine.UI
         {
             [SerializeField] private string m_Text;
             public OptionData() { }
-            public OptionData(string text) { m_Text = text; }
             public string text { get { return m_Text; } set { m_Text = value; } }
         }
-        [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
         [SerializeField] private Text m_CaptionText;
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private int m_Value;
-        public DropdownEvent onValueChanged = new DropdownEvent();
 
         public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-        public List<OptionData> options { get { return m_Options; } set { m_Options = value; RefreshShownValue(); } }
-
-        /// <summary>Setting another value shows that option's text in captionText and raises onValueChanged.</summary>
-        public int value
-        {
-            get { return m_Value; }
-            set
-            {
-                if (value == m_Value || m_Options.Count == 0) return;
-                m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
-                RefreshShownValue();
-                onValueChanged.Invoke(m_Value);
-            }
-        }
 
         protected virtual void Start() { RefreshShownValue(); }
 
@@ -160,9 +140,6 @@ namespace UnityEngine.UI
         private bool m_Dragging;
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
 
         private RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator, RuntimeAnimatorController, AnimatorStateInfo and ParticleSystem.
+// Stand-in for Unity's Animator, RuntimeAnimatorController and ParticleSystem.
 // Nothing is animated or emitted: the Animator keeps its parameters (SetTrigger sets a trigger
 // until ResetTrigger) and the state it was last told to Play/CrossFade, whose normalizedTime runs
 // from the moment it was entered (1 s per loop). A ParticleSystem keeps its settings and plays
@@ -10,44 +10,27 @@ namespace UnityEngine
 {
     public class RuntimeAnimatorController : Object { }
 
-    public struct AnimatorStateInfo
-    {
-        internal string m_Name; internal float m_Start, m_Speed;
-        public int shortNameHash => Animator.StringToHash(m_Name ?? "");
-        public float length => 1f;
-        public float normalizedTime => (Time.time - m_Start) * m_Speed;
-        public bool IsName(string name) => name == m_Name || name == "Base Layer." + m_Name;
-    }
-
     public class Animator : Behaviour
     {
         [SerializeField] private RuntimeAnimatorController m_Controller;
-        [SerializeField] private float m_Speed = 1f;
         [NonSerialized] private Dictionary<int, object> m_Params = new Dictionary<int, object>();
         [NonSerialized] private string m_State;
         [NonSerialized] private float m_StateStart;
 
         public static int StringToHash(string name) { unchecked { int h = 23; foreach (var c in name) h = h * 31 + c; return h; } }
         public RuntimeAnimatorController runtimeAnimatorController { get { return m_Controller; } set { m_Controller = value; m_Params.Clear(); m_State = null; } }
-        public float speed { get { return m_Speed; } set { m_Speed = value; } }
-        public string currentStateName => m_State;
 
         T Get<T>(int id) => m_Params.TryGetValue(id, out var v) && v is T t ? t : default(T);
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) => m_Params[id] = true;
         public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
         public void ResetTrigger(int id) => m_Params[id] = false;
-        public void SetBool(string name, bool v) => m_Params[StringToHash(name)] = v;
-        public void SetBool(int id, bool v) => m_Params[id] = v;
-        public bool GetBool(string name) => Get<bool>(StringToHash(name));
-        public bool GetBool(int id) => Get<bool>(id);
         public void SetFloat(string name, float v) => m_Params[StringToHash(name)] = v;
         public void SetFloat(int id, float v) => m_Params[id] = v;
         public float GetFloat(string name) => Get<float>(StringToHash(name));
         public float GetFloat(int id) => Get<float>(id);
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { m_State = stateName; m_StateStart = Time.time - normalizedTime; }
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = 0f) => Play(stateName, layer, normalizedTimeOffset);
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { m_Name = m_State, m_Start = m_StateStart, m_Speed = m_Speed };
     }
 
     public class ParticleSystem : Component
@@ -62,8 +45,6 @@ namespace UnityEngine
             readonly ParticleSystem s;
             internal MainModule(ParticleSystem s) { this.s = s; }
             public float duration { get { return s.m_Duration; } set { s.m_Duration = value; } }
-            public bool loop { get { return s.m_Loop; } set { s.m_Loop = value; } }
-            public bool playOnAwake { get { return s.m_PlayOnAwake; } set { s.m_PlayOnAwake = value; } }
         }
         internal override void RefreshState()
         {

@@ -1,13 +1,13 @@
-// Stand-in for Unity's Application, Screen, SystemInfo, RuntimePlatform, Input, WWW and
-// AndroidJavaObject: fixed plain device values (an Android phone), a settable
-// persistentDataPath (created on first use), and OpenURL that logs "OpenURL: <url>" and keeps it.
+// Stand-in for Unity's Application, Screen, SystemInfo, RuntimePlatform, Input and WWW:
+// fixed plain device values (an Android phone), a settable
+// persistentDataPath (created on first use), and OpenURL that logs "OpenURL: <url>", keeps it, and pauses and resumes the app as a device does.
 using System;
 using System.IO;
 using System.Net;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
 
     public static class Application
     {
@@ -21,9 +21,28 @@ namespace UnityEngine
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.example.football";
         public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static string lastOpenedURL { get; private set; }
-        public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL: " + url); }
+        /// <summary>Logs the URL; as on a device, the player leaves the app for the page and comes
+        /// back: the live objects get OnApplicationPause(true) now and (false) on the next frame.</summary>
+        public static void OpenURL(string url)
+        {
+            lastOpenedURL = url;
+            Debug.Log("OpenURL: " + url);
+            SendPause(true);
+            EngineLoop.Updated += Resume;
+        }
+
+        static void Resume()
+        {
+            EngineLoop.Updated -= Resume;
+            SendPause(false);
+        }
+
+        static void SendPause(bool paused)
+        {
+            foreach (var go in System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Select(Object.FindObjectsOfType<MonoBehaviour>(), m => m.gameObject)))
+                go.SendMessage("OnApplicationPause", paused, SendMessageOptions.DontRequireReceiver);
+        }
     }
 
     public static class Screen
@@ -55,10 +74,6 @@ namespace UnityEngine
     // return the type's default.
     public class AndroidJavaObject : IDisposable
     {
-        readonly string m_ClassName;
-        public AndroidJavaObject(string className, params object[] args) { m_ClassName = className; }
-        public void Call(string methodName, params object[] args) => Debug.Log($"AndroidJavaObject {m_ClassName}.{methodName}");
-        public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return default(T); }
         public void Dispose() { }
     }
 }

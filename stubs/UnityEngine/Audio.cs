@@ -1,12 +1,9 @@
 // Stand-in for Unity's AudioClip and AudioSource: nothing is heard. A source keeps its clip and
-// settings; Play (or playOnAwake when it becomes active) makes isPlaying true until the clip's
-// length has passed on the virtual clock (for ever when looping).
+// settings and the time Play (or playing on awake when it becomes active) started it; Stop clears it.
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        [SerializeField] private float m_Length = 1f;
-        public float length { get { return m_Length; } set { m_Length = value; } }
     }
 
     public class AudioSource : Behaviour
@@ -25,8 +22,6 @@ namespace UnityEngine
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
         public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-        public bool isPlaying => m_PlayStart >= 0 && Time.time >= m_PlayStart && isActiveAndEnabled && m_Clip != null && (m_Loop || Time.time - m_PlayStart < m_Clip.length / Mathf.Max(0.01f, Mathf.Abs(m_Pitch)));
         public void Play() { m_PlayStart = Time.time; }
         public void PlayDelayed(float delay) { m_PlayStart = Time.time + delay; }
         public void Stop() { m_PlayStart = -1f; }

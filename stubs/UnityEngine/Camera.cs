@@ -1,5 +1,5 @@
 // Stand-in for Unity's Camera: holds its settings; Camera.main is the first enabled camera tagged
-// "MainCamera". WorldToScreenPoint/ScreenToWorldPoint use a plain pinhole (or orthographic)
+// "MainCamera". WorldToScreenPoint uses a plain pinhole (or orthographic)
 // projection over Screen.width x Screen.height; z is the distance in front of the camera.
 namespace UnityEngine
 {
@@ -8,8 +8,6 @@ namespace UnityEngine
         [SerializeField] private float m_FieldOfView = 60f, m_OrthographicSize = 5f;
         [SerializeField] private bool m_Orthographic;
         public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-        public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
         public float aspect => (float)Screen.width / Screen.height;
 
         public static Camera main
@@ -23,11 +21,6 @@ namespace UnityEngine
             var c = Quaternion.Inverse(transform.rotation) * (position - transform.position); float hh = HalfH(c.z), hw = hh * aspect;
             if (hh == 0) return new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, c.z);
             return new Vector3((0.5f + c.x / (2 * hw)) * Screen.width, (0.5f + c.y / (2 * hh)) * Screen.height, c.z);
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            float hh = HalfH(p.z), hw = hh * aspect;
-            return transform.position + transform.rotation * new Vector3((p.x / Screen.width - 0.5f) * 2 * hw, (p.y / Screen.height - 0.5f) * 2 * hh, p.z);
         }
     }
 }

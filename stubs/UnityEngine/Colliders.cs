@@ -1,6 +1,5 @@
-// Stand-in for Unity's Collider, SphereCollider, BoxCollider, CapsuleCollider and MeshCollider:
-// each gives its world-space shape (a segment with a radius, or an oriented box; a mesh collider
-// is its mesh's box) for the overlap tests Physics runs each fixed step.
+// Stand-in for Unity's Collider, SphereCollider and BoxCollider: each gives
+// its world-space shape (a segment with a radius, or an oriented box) for the overlap tests Physics runs each fixed step.
 using System;
 
 namespace UnityEngine
@@ -102,7 +101,6 @@ namespace UnityEngine
     {
         [SerializeField] private Vector3 m_Center;
         [SerializeField] private float m_Radius = 0.5f;
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public float radius { get { return m_Radius; } set { m_Radius = value; } }
         internal override Shape GetShape() { var c = transform.TransformPoint(m_Center); return new Shape { A = c, B = c, R = m_Radius * MaxAbs(transform.lossyScale) }; }
     }
@@ -113,33 +111,5 @@ namespace UnityEngine
         public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public Vector3 size { get { return m_Size; } set { m_Size = value; } }
         internal override Shape GetShape() => Box(m_Center, m_Size);
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        [SerializeField] private Vector3 m_Center;
-        [SerializeField] private float m_Radius = 0.5f, m_Height = 2f;
-        [SerializeField] private int m_Direction = 1;
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public float radius { get { return m_Radius; } set { m_Radius = value; } }
-        public float height { get { return m_Height; } set { m_Height = value; } }
-        public int direction { get { return m_Direction; } set { m_Direction = value; } }
-        internal override Shape GetShape()
-        {
-            var s = Abs(transform.lossyScale); var axis = m_Direction == 0 ? Vector3.right : m_Direction == 2 ? Vector3.forward : Vector3.up;
-            float along = s[m_Direction], across = m_Direction == 0 ? Math.Max(s.y, s.z) : m_Direction == 1 ? Math.Max(s.x, s.z) : Math.Max(s.x, s.y);
-            float r = m_Radius * across, half = Math.Max(0, m_Height * 0.5f * along - r);
-            var c = transform.TransformPoint(m_Center); var d = transform.rotation * axis * half;
-            return new Shape { A = c - d, B = c + d, R = r };
-        }
-    }
-
-    public class MeshCollider : Collider
-    {
-        [SerializeField] private Mesh m_Mesh;
-        [SerializeField] private bool m_Convex;
-        public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
-        public bool convex { get { return m_Convex; } set { m_Convex = value; } }
-        internal override Shape GetShape() { var b = m_Mesh != null ? m_Mesh.bounds : new Bounds(Vector3.zero, Vector3.one); return Box(b.center, b.size); }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's coroutine types: Coroutine (a running routine, stepped by EngineLoop),
-// YieldInstruction, WaitForSeconds (scaled time), WaitForSecondsRealtime, WaitForEndOfFrame,
-// WaitForFixedUpdate, CustomYieldInstruction, WaitUntil, WaitWhile and AsyncOperation.
+// YieldInstruction, WaitForSeconds (scaled time), WaitForEndOfFrame, WaitForFixedUpdate,
+// CustomYieldInstruction, WaitUntil and AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -33,35 +33,11 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_Until = -1f;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_Until < 0) m_Until = Time.realtimeSinceStartup + waitTime;
-                if (Time.realtimeSinceStartup < m_Until) return true;
-                Reset(); return false;
-            }
-        }
-        public override void Reset() { m_Until = -1f; }
-    }
-
     public sealed class WaitUntil : CustomYieldInstruction
     {
         readonly Func<bool> m_Predicate;
         public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
         public override bool keepWaiting => !m_Predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
     }
 
     public class AsyncOperation : YieldInstruction
@@ -73,7 +49,6 @@ namespace UnityEngine
         internal static void PollAll() { foreach (var op in s_Pending.ToArray()) if (op.isDone || op.Ready) { s_Pending.Remove(op); op.Complete(); } }
         internal static void ClearPending() => s_Pending.Clear();
         public bool isDone { get; private set; }
-        public float progress => isDone ? 1f : 0f;
         public event Action<AsyncOperation> completed
         {
             add { if (isDone) value(this); else m_Completed += value; }

@@ -13,13 +13,9 @@ namespace UnityEngine
             if (prefix == null) Console.Out.WriteLine(text); else Console.Error.WriteLine(prefix + text);
         }
         public static void Log(object message) => Write(null, message);
-        public static void Log(object message, Object context) => Write(null, message);
         public static void LogWarning(object message) => Write("Warning: ", message);
-        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
-        public static void LogError(object message, Object context) => Write("Error: ", message);
         public static void LogException(Exception exception) => Write("Exception: ", exception);
-        public static void LogException(Exception exception, Object context) => Write("Exception: ", exception);
         public static void LogFormat(string format, params object[] args) => Write(null, string.Format(format, args));
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
     }

@@ -75,7 +75,6 @@ namespace UnityEngine
         public static readonly EngineSyncContext Context = new EngineSyncContext();
 
         public static void Register(GameObject go) { GameObjects.Add(go); RunInitializers(RuntimeInitializeLoadType.BeforeSceneLoad); }
-        public static int RootIndex(GameObject go) { int i = 0; foreach (var g in GameObjects) { if (g == go) return i; if (g.transform.m_Parent == null) i++; } return -1; }
 
         // ---- messages ----
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();

@@ -34,22 +34,11 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
 
         public Coroutine StartCoroutine(IEnumerator routine) => EngineCore.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var r = EngineCore.SendMessage(this, methodName, value, false) as IEnumerator;
-            return r == null ? null : EngineCore.StartCoroutine(this, r, methodName);
-        }
         public void StopCoroutine(Coroutine routine) { if (routine != null) EngineCore.StopCoroutine(routine); }
-        public void StopCoroutine(IEnumerator routine) { EngineCore.StopCoroutines(this, c => c.m_Root == routine); }
-        public void StopCoroutine(string methodName) { EngineCore.StopCoroutines(this, c => c.m_Method == methodName); }
         public void StopAllCoroutines() { EngineCore.StopCoroutines(this, null); }
 
         public void Invoke(string methodName, float time) => EngineCore.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineCore.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => EngineCore.Invokes.RemoveAll(i => i.Owner == this);
         public void CancelInvoke(string methodName) => EngineCore.Invokes.RemoveAll(i => i.Owner == this && i.Method == methodName);
-        public bool IsInvoking() => EngineCore.Invokes.Exists(i => i.Owner == this);
-        public bool IsInvoking(string methodName) => EngineCore.Invokes.Exists(i => i.Owner == this && i.Method == methodName);
     }
 }

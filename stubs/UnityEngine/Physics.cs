@@ -1,7 +1,7 @@
 // Stand-in for Unity's physics: no rigid-body solver. A Rigidbody keeps velocity; each fixed step
-// a non-kinematic body moves by velocity * dt (drag and position constraints applied; gravity is
-// kept as a setting but not applied, since nothing would hold bodies up). MovePosition/MoveRotation
-// move it at once. Sphere, box, capsule and mesh (as its mesh's box) colliders are overlap-tested
+// a non-kinematic body moves by velocity * dt (drag and position constraints applied; no gravity,
+// since nothing would hold bodies up). MovePosition/MoveRotation
+// move it at once. Sphere and box colliders are overlap-tested
 // in world space after every fixed step; OnTriggerEnter/Stay/Exit (one side has any Rigidbody) and
 // OnCollisionEnter/Stay/Exit with a Collision (one side has a non-kinematic Rigidbody) reach both
 // objects, as in Unity.
@@ -11,14 +11,13 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-    [Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+    [Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotation = 112 }
 
     public static class Physics
     {
         internal static readonly List<Rigidbody> Bodies = new List<Rigidbody>();
         internal static readonly List<Collider> Colliders = new List<Collider>();
         static Dictionary<(Collider, Collider), bool> s_Pairs = new Dictionary<(Collider, Collider), bool>();
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
         internal static void Clear() { Bodies.Clear(); Colliders.Clear(); s_Pairs.Clear(); }
 
         internal static void Step(float dt)
@@ -99,7 +98,6 @@ namespace UnityEngine
 
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public float mass { get { return m_Mass; } set { m_Mass = Mathf.Max(1e-7f, value); } }
         public float drag { get { return m_Drag; } set { m_Drag = value; } }
         public float angularDrag { get { return m_AngularDrag; } set { m_AngularDrag = value; } }
         public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
@@ -115,14 +113,12 @@ namespace UnityEngine
             float dt = Time.fixedDeltaTime;
             velocity += mode == ForceMode.Force ? f * (dt / m_Mass) : mode == ForceMode.Acceleration ? f * dt : mode == ForceMode.Impulse ? f / m_Mass : f;
         }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
     }
 
     public struct ContactPoint
     {
         internal Vector3 m_Point, m_Normal; internal Collider m_This, m_Other;
         public Vector3 point => m_Point;
-        public Vector3 normal => m_Normal;
     }
 
     public class Collision

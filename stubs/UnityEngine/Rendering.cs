@@ -1,6 +1,6 @@
 // Stand-in for Unity's rendering types: Renderer family (MeshRenderer, SkinnedMeshRenderer,
-// SpriteRenderer, TrailRenderer), Material, Shader, Texture/Texture2D/RenderTexture, Sprite,
-// Mesh/MeshFilter/CombineInstance and Font. They hold their state; nothing is drawn.
+// SpriteRenderer, TrailRenderer), Material, Shader, Texture/RenderTexture, Sprite and
+// Mesh/MeshFilter/CombineInstance. They hold their state; nothing is drawn.
 using System;
 using System.Collections.Generic;
 
@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public class Shader : Object
     {
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public class Material : Object
@@ -20,26 +19,13 @@ namespace UnityEngine
         public Material(Shader shader) { m_Shader = shader; name = "New Material"; }
         public Material(Material source) { m_Shader = source.m_Shader; m_Color = source.m_Color; m_MainTexture = source.m_MainTexture; m_Props = new Dictionary<string, object>(source.m_Props); name = source.name; }
         public Material() : this((Shader)null) { }
-        public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
         public Color color { get { return m_Color; } set { m_Color = value; } }
-        public Texture mainTexture { get { return m_MainTexture; } set { m_MainTexture = value; } }
-        public void SetColor(string n, Color c) { if (n == "_Color") m_Color = c; else m_Props[n] = c; }
-        public Color GetColor(string n) => n == "_Color" ? m_Color : m_Props.TryGetValue(n, out var v) && v is Color c ? c : Color.clear;
-        public void SetFloat(string n, float v) => m_Props[n] = v;
         public float GetFloat(string n) => m_Props.TryGetValue(n, out var v) && v is float f ? f : 0f;
     }
 
     public class Texture : Object
     {
         [SerializeField] protected int m_Width = 2, m_Height = 2;
-        public int width => m_Width;
-        public int height => m_Height;
-    }
-
-    public class Texture2D : Texture
-    {
-        public Texture2D() { }
-        public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
     }
 
     public class RenderTexture : Texture
@@ -51,22 +37,13 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        [SerializeField] private Texture2D m_Texture;
-        [SerializeField] private Rect m_Rect;
-        public Texture2D texture => m_Texture;
-        public Rect rect => m_Rect;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { m_Texture = texture, m_Rect = rect, name = texture?.name };
     }
-
-    public class Font : Object { }
 
     public class Mesh : Object
     {
         [SerializeField] private Vector3[] m_Vertices = new Vector3[0];
         [SerializeField] private int[] m_Triangles = new int[0];
         [SerializeField] private Bounds m_Bounds;
-        public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = value ?? new Vector3[0]; RecalculateBounds(); } }
-        public int[] triangles { get { return (int[])m_Triangles.Clone(); } set { m_Triangles = value ?? new int[0]; } }
         public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
         public void RecalculateBounds()
         {
@@ -118,8 +95,6 @@ namespace UnityEngine
                 return b;
             }
         }
-        public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; m_OwnMaterials = false; } }
-        public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value ?? new Material[0]; m_OwnMaterials = false; } }
         // As in Unity, reading material(s) gives this renderer its own copies of the shared ones.
         public Material material { get { var m = materials; return m.Length > 0 ? m[0] : null; } set { m_Materials = new[] { value }; m_OwnMaterials = true; } }
         public Material[] materials
@@ -138,16 +113,12 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        [SerializeField] private Mesh m_Mesh;
-        public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
     }
 
     public class SpriteRenderer : Renderer
     {
         [SerializeField] private Sprite m_Sprite;
-        [SerializeField] private Color m_Color = Color.white;
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public Color color { get { return m_Color; } set { m_Color = value; } }
     }
 
     public class TrailRenderer : Renderer

@@ -1,8 +1,8 @@
-// Stand-in for Unity's Resources, ResourceRequest and TextAsset. Load(path) reads files under
+// Stand-in for Unity's Resources, ResourceRequest and TextAsset. Load<T>(path) reads files under
 // Resources.RootPath: "<path>.json" becomes a ScriptableObject of the asked type
 // (CreateInstance, then JsonUtility.FromJsonOverwrite); any "<path>.<ext>" text file loads as a
 // TextAsset. Objects built in code (prefabs) can be placed at a path with Resources.Add - the
-// stand-in's way of putting an asset into a Resources folder. Missing gives null. LoadAsync
+// stand-in's way of putting an asset into a Resources folder. Missing gives null. LoadAsync<T>
 // completes on the next frame, or at once when .asset is read.
 using System;
 using System.Collections.Generic;
@@ -22,7 +22,6 @@ namespace UnityEngine
         static string Norm(string p) => p.Replace('\\', '/').Trim('/');
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type)
         {
             path = Norm(path);
@@ -58,26 +57,12 @@ namespace UnityEngine
             var asset = (Object)Activator.CreateInstance(type, true); asset.name = stem; return asset;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var l = new List<T>(); path = Norm(path);
-            foreach (var kv in s_Added) if ((kv.Key == path || kv.Key.StartsWith(path + "/") || path.Length == 0) && Pick(kv.Value, typeof(T)) is T t) l.Add(t);
-            var dir = Path.Combine(RootPath, path);
-            if (Directory.Exists(dir))
-                foreach (var f in Directory.GetFiles(dir))
-                    if (!f.EndsWith(".meta") && Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)).Replace('\\', '/'), typeof(T)) is T t && !l.Contains(t)) l.Add(t);
-            return l.ToArray();
-        }
-        public static Object[] LoadAll(string path) => LoadAll<Object>(path);
-
         public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
         public static ResourceRequest LoadAsync(string path, Type type)
         {
             var r = new ResourceRequest { m_Asset = Load(path, type) }; r.Track(); return r;
         }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Track(); return op; }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 
     public class ResourceRequest : AsyncOperation
@@ -93,7 +78,6 @@ namespace UnityEngine
         public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text => Encoding.UTF8.GetString(m_Bytes);
-        public byte[] bytes => m_Bytes;
         public override string ToString() => text;
     }
 }

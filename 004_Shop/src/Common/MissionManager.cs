@@ -3,6 +3,7 @@ namespace Common
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using Common;
     using Shop.CoolShop;
     using static Shop.CoolShop.CoolShopGoods;
     using UnityEngine;
@@ -522,7 +523,7 @@ namespace Common
             }
 
             var goods = ShopContainer.Instance.GetGoodsByTypes(new List<GoodType>() { goodTypeForSpecialPrize })
-                .Where(good => good.GoodInfo.State != GoodState.Unlocked);
+                .Where(good => good.State == ShopItemState.Default);
 
             if (goods.Count() > 0)
             {
@@ -531,8 +532,8 @@ namespace Common
                 return new MissionRewardInfo() {
                     wasCustomReward = true,
                     goodType = good.GoodType,
-                    itemCount = 1,
-                    markOnForm = false,
+                    itemCount = good.Count,
+                    markOnForm = good.MarkOnForm,
                     postfix = good.additionalInfo,
                 };
             }

@@ -2,6 +2,7 @@ namespace Common
 {
     using System;
     using System.Collections.Generic;
+    using Common;
     using UnityEngine;
 
     public class NotificationManager : MonoBehaviour

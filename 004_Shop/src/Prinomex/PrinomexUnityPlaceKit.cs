@@ -5,8 +5,7 @@ namespace Prinomex
     public enum DifficultyLevel
     {
         Easy,
-        Medium,
-        Hard
+        Medium
     }
 
     /// <summary>

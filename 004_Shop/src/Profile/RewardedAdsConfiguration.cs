@@ -12,19 +12,15 @@ namespace Profile
     }
 
     /// <summary>
-    /// The profile's rewarded videos: DefineInstanceType names what the next video is for and shows
-    /// it through the game's AdvertisingManager; the callback gets true only when the video
-    /// rewarded.
+    /// The profile's rewarded videos: DefineInstanceType shows the next video through the game's
+    /// AdvertisingManager; the callback gets true only when the video rewarded.
     /// </summary>
     public class RewardedAdsConfiguration
     {
         private const string PLACEMENT_SHOP_ADS = "PLACEMENT_SHOP_ADS";
 
-        public RewardedInstanceType InstanceType { get; private set; }
-
         public void DefineInstanceType(RewardedInstanceType instanceType, Action<bool> callback)
         {
-            InstanceType = instanceType;
             AdvertisingManager.Instance.ShowRewardedVideo(PLACEMENT_SHOP_ADS, this, callback);
         }
 

@@ -21,13 +21,9 @@ namespace Profile
         private readonly IPersistentStorage<IUserProfile> _storage;
         private IUserProfile _profile;
 
-        public UserProfileModel() : this(new PlayerPrefsStorage())
+        public UserProfileModel()
         {
-        }
-
-        public UserProfileModel(IPersistentStorage<IUserProfile> storage)
-        {
-            _storage = storage;
+            _storage = new PlayerPrefsStorage();
         }
 
         private IUserProfile Current

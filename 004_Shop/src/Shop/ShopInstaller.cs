@@ -39,7 +39,7 @@ namespace Shop
 
         private bool installed;
 
-        public IShop Install(IUserProfileModel model)
+        private void Install(IUserProfileModel model)
         {
             installed = true;
             CoolShopSettings settings = coolShopSettings != null ? coolShopSettings : CoolShopSettings.GetCurrentCoolShopSettings();
@@ -69,7 +69,6 @@ namespace Shop
             ServiceLocator.Register(new GameplayConfigurationsLoader());
             if (AdvertisingManager.Instance != null)
                 ServiceLocator.Register(AdvertisingManager.Instance);
-            return shop;
         }
     }
 }

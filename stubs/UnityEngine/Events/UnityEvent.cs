@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine.Events: UnityAction delegates and UnityEvent(<T...>) with
-// runtime listeners (AddListener/RemoveListener/RemoveAllListeners/Invoke). Listeners run in the
+// Stand-in for Unity's UnityEngine.Events: UnityAction delegates and UnityEvent(<T0>) with
+// runtime listeners (AddListener/RemoveListener/RemoveAllListeners/Invoke, as each type uses them). Listeners run in the
 // engine's synchronization context, so awaits in click handlers resume inside the frame loop.
 // Runtime listeners are not serialized, so Instantiate does not copy them (as in Unity); the
 // listeners the editor binds are (AddPersistentListener, stand-in only): a copy calls the copy.
@@ -11,7 +11,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
     internal class PersistentCall
@@ -65,15 +64,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 a) => Raise(d => ((UnityAction<T0>)d)(a), a);
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 a, T1 b) => Raise(d => ((UnityAction<T0, T1>)d)(a, b), a, b);
     }
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
         public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+    public enum WrapMode { Loop = 2, PingPong = 4 }
 
     [Serializable]
     public class AnimationCurve
@@ -28,14 +28,6 @@ namespace UnityEngine
             set { m_Curve = new List<Keyframe>(value ?? new Keyframe[0]); m_Curve.Sort((a, b) => a.time.CompareTo(b.time)); }
         }
         public int length => m_Curve.Count;
-        public Keyframe this[int i] => m_Curve[i];
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-        public int AddKey(Keyframe k)
-        {
-            if (m_Curve.Exists(x => x.time == k.time)) return -1;
-            int i = 0; while (i < m_Curve.Count && m_Curve[i].time < k.time) i++;
-            m_Curve.Insert(i, k); return i;
-        }
 
         public float Evaluate(float t)
         {
@@ -61,7 +53,6 @@ namespace UnityEngine
             float tan = te == ts ? 0 : (ve - vs) / (te - ts);
             return new AnimationCurve(new Keyframe(ts, vs, 0, tan), new Keyframe(te, ve, tan, 0));
         }
-        public static AnimationCurve EaseInOut(float ts, float vs, float te, float ve) => new AnimationCurve(new Keyframe(ts, vs), new Keyframe(te, ve));
         public static AnimationCurve Constant(float ts, float te, float v) => new AnimationCurve(new Keyframe(ts, v), new Keyframe(te, v));
     }
 }

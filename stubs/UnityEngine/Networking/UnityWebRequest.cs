@@ -1,12 +1,11 @@
 // Stand-in for Unity's UnityWebRequest family: real HTTP through HttpClient (file:// URLs read the
-// file). SendWebRequest returns an operation that can be yielded in a coroutine or awaited; the
-// results (text, data, response code, error, headers) and the completed event are delivered on
+// file). SendWebRequest returns an operation that can be yielded in a coroutine; the
+// results (text, response code, error) and the completed event are delivered on
 // the frame loop once the request has finished.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -15,7 +14,7 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
+        public enum Result { Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
         static readonly HttpClient s_Client = new HttpClient();
 
         readonly Dictionary<string, string> m_RequestHeaders = new Dictionary<string, string>();
@@ -33,18 +32,9 @@ namespace UnityEngine.Networking
         public long responseCode { get; private set; }
         public string error { get; private set; }
 
-        public UnityWebRequest(string url) { this.url = url; }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() };
-
-        public void SetRequestHeader(string name, string value) => m_RequestHeaders[name] = value;
-        public string GetResponseHeader(string name)
-        {
-            if (m_ResponseHeaders != null) foreach (var kv in m_ResponseHeaders) if (string.Equals(kv.Key, name, StringComparison.OrdinalIgnoreCase)) return kv.Value;
-            return null;
-        }
-        public Dictionary<string, string> GetResponseHeaders() => m_ResponseHeaders == null ? null : new Dictionary<string, string>(m_ResponseHeaders);
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -106,15 +96,6 @@ namespace UnityEngine.Networking
         public UnityWebRequest webRequest { get; }
         internal UnityWebRequestAsyncOperation(UnityWebRequest request) { webRequest = request; }
         internal override bool Ready { get { if (!webRequest.m_Task.IsCompleted) return false; webRequest.Finish(); return true; } }
-        public Awaiter GetAwaiter() => new Awaiter(this);
-        public struct Awaiter : INotifyCompletion
-        {
-            readonly UnityWebRequestAsyncOperation m_Op;
-            public Awaiter(UnityWebRequestAsyncOperation op) { m_Op = op; }
-            public bool IsCompleted => m_Op.isDone;
-            public void OnCompleted(Action continuation) => m_Op.completed += _ => continuation();
-            public UnityWebRequest GetResult() => m_Op.webRequest;
-        }
     }
 
     public abstract class DownloadHandler : IDisposable
@@ -122,7 +103,6 @@ namespace UnityEngine.Networking
         protected byte[] m_Data;
         public bool isDone { get; private set; }
         public string error { get; protected set; }
-        public virtual byte[] data => m_Data;
         public virtual string text => m_Data == null ? null : Encoding.UTF8.GetString(m_Data);
         internal virtual bool Receive(byte[] bytes) { m_Data = bytes; isDone = true; return true; }
         public virtual void Dispose() { }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's VideoPlayer (UnityEngine.Video): nothing is decoded or shown. Prepare
 // succeeds on the next frame when url names an existing file (file:// or a path) and raises
-// prepareCompleted, else raises errorReceived. length is read from the MP4 header when present;
+// prepareCompleted, else raises errorReceived. the length is read from the MP4 header when present;
 // a playing video advances on the virtual clock and raises loopPointReached at its end.
 using System;
 using System.IO;
@@ -24,14 +24,9 @@ namespace UnityEngine.Video
         [NonSerialized] private double m_Time, m_Length;
 
         public string url { get { return m_Url; } set { if (m_Url != value) { m_Url = value; Unprepare(); } } }
-        public VideoSource source { get { return m_Source; } set { m_Source = value; } }
-        public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-        public bool isLooping { get { return m_IsLooping; } set { m_IsLooping = value; } }
         public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
         public bool isPrepared => m_Prepared;
         public bool isPlaying => m_Playing;
-        public double time { get { return m_Time; } set { m_Time = value; } }
-        public double length => m_Length;
 
         void Unprepare() { m_Prepared = m_Playing = m_Preparing = false; m_Time = 0; }
         internal override void RefreshState()
@@ -48,8 +43,6 @@ namespace UnityEngine.Video
             m_Preparing = true; EngineLoop.Updated -= Tick; EngineLoop.Updated += Tick;
         }
         public void Play() { if (m_Prepared) Begin(); else { m_PlayWhenReady = true; Prepare(); } }
-        public void Pause() { if (m_Prepared) m_Playing = false; m_PlayWhenReady = false; }
-        public void Stop() { m_Playing = m_PlayWhenReady = false; m_Prepared = false; m_Time = 0; }
         void Begin() { m_Playing = true; m_PlayWhenReady = false; }
 
         void Tick()

@@ -10,7 +10,6 @@ namespace Gameplay.Saving
     public class LevelSaveData
     {
         public int levelNumber;
-        public int stageIndex;
     }
 
     /// <summary>
@@ -19,11 +18,6 @@ namespace Gameplay.Saving
     public static class LevelSaver
     {
         private const string LEVEL_SAVE_DATA_KEY = "level_save_data";
-
-        public static void SaveData(LevelSaveData data)
-        {
-            PlayerPrefs.SetString(LEVEL_SAVE_DATA_KEY, JsonUtility.ToJson(data));
-        }
 
         /// <summary>
         /// The state saved for levelNumber, or null when none is.

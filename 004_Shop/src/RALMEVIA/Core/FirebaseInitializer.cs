@@ -11,17 +11,11 @@ namespace RALMEVIA.Core
     {
         public event Action OnInitialized;
 
-        public bool IsInitialized { get; private set; } = true;
+        public bool IsInitialized { get; } = true;
         public int LevelForDailyReward { get; set; } = 15;
         public int KeysCount => KeysLevels.Length;
         public int[] KeysLevels { get; set; } = new int[0];
         public SpecialOffersSettings SpecialOffers { get; } = new SpecialOffersSettings();
-
-        public void Initialize()
-        {
-            IsInitialized = true;
-            OnInitialized?.Invoke();
-        }
 
         public class SpecialOffersSettings
         {

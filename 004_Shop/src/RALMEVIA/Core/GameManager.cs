@@ -29,11 +29,9 @@ namespace RALMEVIA.Core
             set => PlayerPrefs.SetInt(TOTAL_LEVEL_KEY, value);
         }
 
-        public int SessionsCount { get; private set; }
-
         public void CheckCountOfReborn() => PlayerPrefs.SetInt(REBORN_COUNT_KEY, RebornCount + 1);
 
-        public void EndCurrentSession() => SessionsCount++;
+        public void EndCurrentSession() { }
     }
 
     /// <summary>
@@ -49,14 +47,12 @@ namespace RALMEVIA.Core
     }
 
     /// <summary>
-    /// Whether every free human has been handed out, as recorded by GrantAllHumans.
+    /// Whether every free human has been handed out.
     /// </summary>
     public class HumansData
     {
         private const string ALL_HUMANS_GRANTED_KEY = "all_humans_granted";
 
         public bool IsAllHumansAreGranted() => PlayerPrefs.GetInt(ALL_HUMANS_GRANTED_KEY, 0) == 1;
-
-        public void GrantAllHumans() => PlayerPrefs.SetInt(ALL_HUMANS_GRANTED_KEY, 1);
     }
 }

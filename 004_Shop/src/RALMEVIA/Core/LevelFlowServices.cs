@@ -24,7 +24,7 @@ namespace RALMEVIA.Core
     }
 
     /// <summary>
-    /// The gift prize: available once the game's prize rule marks it, taken when it is shown.
+    /// The gift prize: available once marked in the saved data.
     /// </summary>
     public class TempRewardPrizeSystem
     {
@@ -40,8 +40,6 @@ namespace RALMEVIA.Core
         }
 
         public bool IsPrizeAvailable() => PlayerPrefs.GetInt(PRIZE_AVAILABLE_KEY, 0) == 1;
-
-        public void SetPrizeAvailable(bool isAvailable) => PlayerPrefs.SetInt(PRIZE_AVAILABLE_KEY, isAvailable ? 1 : 0);
     }
 
     /// <summary>

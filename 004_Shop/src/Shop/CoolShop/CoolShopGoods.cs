@@ -167,6 +167,13 @@ namespace Shop.CoolShop
             public Currency Currency;
             public string additionalInfo;
 
+            /// <summary>
+            /// A good is one item, not marked on the reward form; Default until the player owns it.
+            /// </summary>
+            public int Count => 1;
+            public bool MarkOnForm => false;
+            public ShopItemState State => GoodInfo.State == GoodState.Unlocked ? ShopItemState.Unlocked : ShopItemState.Default;
+
             [NonSerialized] private List<GoodInfo> goodInfoList;
 
             public InventoryType InventoryType

@@ -9,4 +9,13 @@ public enum GoodState
     Locked,
     Unlocked
 }
+
+/// <summary>
+/// A good still to be had (Default) or already owned.
+/// </summary>
+public enum ShopItemState
+{
+    Default,
+    Unlocked
+}
 }

@@ -5,9 +5,7 @@ namespace ValmeVex.ExtensionMethods
 {
     public enum ChangeType
     {
-        X,
-        Y,
-        Z
+        Y
     }
 
     /// <summary>
@@ -22,18 +20,7 @@ namespace ValmeVex.ExtensionMethods
 
         public static Vector3 ChangeValue(this Vector3 vector, ChangeType changeType, float value)
         {
-            switch (changeType)
-            {
-                case ChangeType.X:
-                    vector.x = value;
-                    break;
-                case ChangeType.Y:
-                    vector.y = value;
-                    break;
-                default:
-                    vector.z = value;
-                    break;
-            }
+            vector.y = value;
             return vector;
         }
 

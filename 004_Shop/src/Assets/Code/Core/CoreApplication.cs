@@ -8,7 +8,6 @@ namespace Assets.Code.Core
     /// </summary>
     public enum AllScreens
     {
-        None,
         BuyHumanPopup,
         SpectialOfferPanel
     }

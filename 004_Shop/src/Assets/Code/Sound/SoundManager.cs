@@ -7,17 +7,13 @@ namespace Assets.Code.Sound
     {
         public static SoundManager instance { get; } = new SoundManager();
 
-        public bool IsPaused { get; private set; }
-
         public void PauseSounds()
         {
-            IsPaused = true;
             SoundManger.Instance?.Stop(false);
         }
 
         public void UnPauseSounds()
         {
-            IsPaused = false;
         }
     }
 }

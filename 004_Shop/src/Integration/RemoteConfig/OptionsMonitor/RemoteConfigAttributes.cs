@@ -10,10 +10,7 @@ namespace Integration.RemoteConfig.OptionsMonitor
 	{
 		public RemoteOptionsAttribute(Type optionsType)
 		{
-			OptionsType = optionsType;
 		}
-
-		public Type OptionsType { get; }
 	}
 
 	/// <summary>
@@ -37,9 +34,6 @@ namespace Integration.RemoteConfig.OptionsMonitor
 	{
 		public OptionsUpdateArgs(object oldValue)
 		{
-			OldValue = oldValue;
 		}
-
-		public object OldValue { get; }
 	}
 }

@@ -38,7 +38,6 @@ namespace Ui.Screens.Shop
 
         public Button SelectButton => selectButton;
         public Button UnlockButton => unlockButton;
-        public IShopItem Item => item;
 
         /// <summary>
         /// True for the one element whose item was selected last.

@@ -104,8 +104,8 @@ namespace Ui.Screens.Shop
         private SkinWindowDrawer _skinWindowDrawer;
         private Vector3 beginBuyCoinsButtonLocalPosition;
         /// <summary>
-        /// The guide shows only when the stored flag is 1 (or unset), the swipe tutorial status key
-        /// is missing or not 3, and the current page has more than two items. The setter writes only the flag
+        /// The guide shows only when the stored flag is 1, the swipe tutorial status key is missing
+        /// or not 3, and the current page has more than two items. The setter writes only the flag
         /// and never touches the tutorial status key.
         /// </summary>
         private bool IsCategoryGuidAvailable
@@ -113,7 +113,7 @@ namespace Ui.Screens.Shop
             get
             {
                 bool guidShown = !PlayerPrefs.HasKey("GameTutorials_CategorySwipe_Status") || PlayerPrefs.GetInt("GameTutorials_CategorySwipe_Status") != 3;
-                return PlayerPrefs.GetInt(SHOULD_SHOW_CATEGORY_GUID, 1) == 1 && guidShown && ShopItems.Count > 2;
+                return PlayerPrefs.GetInt(SHOULD_SHOW_CATEGORY_GUID, 0) == 1 && guidShown && ShopItems.Count > 2;
             }
             set
             {
