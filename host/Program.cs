@@ -25,7 +25,8 @@ public static class Program
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("CROSSPROMO_CONFIG_URL")) &&
             string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL")))
         {
-            var server = LocalServers.CrossPromoServer.Running ?? new LocalServers.CrossPromoServer();
+            // One port for every start, so the video URLs (and the cache keyed by them) stay the same.
+            var server = LocalServers.CrossPromoServer.Running ?? new LocalServers.CrossPromoServer(8787);
             Environment.SetEnvironmentVariable("CROSSPROMO_CONFIG_URL", server.Url + "crosspromo.json");
             Environment.SetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL", server.Url + "json/");
         }
