@@ -435,6 +435,12 @@ public partial class LevelManager : MonoBehaviour {
         {
             // Chest levels take the lose path of ClaimReward and challenge levels the win path.
             // Both return before regular-level handling.
+            if (levelType == LevelType.Challenge)
+            {
+                // A won challenge counts (the challenge progress) and finishes the queued challenge.
+                StatisticsManager.Instance.UserProfileModel.UpdateWallet<Shop.Impl.ChallengeUnlockCurrency>(1);
+                Shop.Impl.CrosspromoViewScreenModel.ChallengeManager.Finish(Planets.Challenges.ChallengeResults.Win);
+            }
             ClaimReward(levelType == LevelType.Chest);
             return;
         }

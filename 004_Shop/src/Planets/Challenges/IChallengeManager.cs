@@ -8,5 +8,7 @@ namespace Planets.Challenges
     public interface IChallengeManager
     {
         void AddChallenge(Challenge challenge, Action<ChallengeResults> onResult);
+
+        void Finish(ChallengeResults result);
     }
 }
