@@ -440,6 +440,8 @@ public partial class LevelManager : MonoBehaviour {
                 // A won challenge counts (the challenge progress) and finishes the queued challenge.
                 StatisticsManager.Instance.UserProfileModel.UpdateWallet<Shop.Impl.ChallengeUnlockCurrency>(1);
                 Shop.Impl.CrosspromoViewScreenModel.ChallengeManager.Finish(Planets.Challenges.ChallengeResults.Win);
+                LastCompletedChallenge++;
+                PlayerPrefs.SetInt ("LastCompletedChallenge", LastCompletedChallenge);
             }
             ClaimReward(levelType == LevelType.Chest);
             return;
