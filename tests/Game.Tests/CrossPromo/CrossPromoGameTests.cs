@@ -1,9 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using Common;
 using Dratenex.CrossPromo;
 using Dratenex.CrossPromo.Adapter.ServiceLocator;
@@ -14,6 +12,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using Xunit;
+using static Game.Tests.Commands;
 
 namespace Game.Tests.CrossPromo
 {
@@ -59,22 +58,12 @@ namespace Game.Tests.CrossPromo
         private static CrossPromoView MainView =>
             GameObject.Find("UI").transform.Find("UiManager/crossPromoMainScreenView").GetComponent<CrossPromoView>();
 
-        private static bool RunUntil(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
-            {
-                EngineLoop.Step();
-                Thread.Sleep(5);
-            }
-            return done();
-        }
 
         /// <summary>Once the country is known the GDPR popup opens (else the menu's GDPR button
         /// opens it), and the player closes it.</summary>
         private void CloseGdprPopup()
         {
-            Assert.True(RunUntil(() => server.Requests.Any(r => r.StartsWith("GET /json/") || r.StartsWith("GET /missing/"))));
+            Assert.True(Until(() => server.Requests.Any(r => r.StartsWith("GET /json/") || r.StartsWith("GET /missing/")), 20));
             EngineLoop.Run(1);
             if (Gdpr() == null) PopupManager.Instance.ShowGdpr();
             EngineLoop.Run(1);
@@ -96,7 +85,7 @@ namespace Game.Tests.CrossPromo
             StartGame();
             CloseGdprPopup();
 
-            Assert.True(RunUntil(() => Playing(MainView)));
+            Assert.True(Until(() => Playing(MainView), 20));
             var video = MainView.GetComponentInChildren<VideoPlayer>(true);
             Assert.StartsWith(Path.Combine(Application.persistentDataPath, "crosspromo"), video.url);
             Assert.Contains(Header(MainView), new[] { "Try our puzzle game", "Race with friends" });
@@ -114,14 +103,14 @@ namespace Game.Tests.CrossPromo
             Serve();
             StartGame();
             CloseGdprPopup();
-            Assert.True(RunUntil(() => Playing(MainView)));
+            Assert.True(Until(() => Playing(MainView), 20));
             var cached = MainView.GetComponentInChildren<VideoPlayer>(true).url;
 
             lock (server.Requests) server.Requests.Clear();
             StartGame();
             CloseGdprPopup();
 
-            Assert.True(RunUntil(() => Playing(MainView)));
+            Assert.True(Until(() => Playing(MainView), 20));
             Assert.StartsWith(Path.GetDirectoryName(cached), MainView.GetComponentInChildren<VideoPlayer>(true).url);
             Assert.DoesNotContain(server.Requests, r => r.StartsWith("GET /video/"));
             Assert.Contains(server.Requests, r => r.StartsWith("HEAD /video/"));
@@ -133,12 +122,12 @@ namespace Game.Tests.CrossPromo
             Serve();
             StartGame();
             CloseGdprPopup();
-            Assert.True(RunUntil(() => Playing(MainView)));
+            Assert.True(Until(() => Playing(MainView), 20));
             var first = Header(MainView);
 
             MainView.Hide();
 
-            Assert.True(RunUntil(() => Playing(MainView) && Header(MainView) != first));
+            Assert.True(Until(() => Playing(MainView) && Header(MainView) != first, 20));
         }
 
         [Fact]
@@ -150,7 +139,7 @@ namespace Game.Tests.CrossPromo
             UiManager.Instance.SHOW_TEST_SCREEN(ScreenType.Restart);
 
             var view = GameObject.Find("UI").transform.Find("UiManager/crossPromoRestartScreenView").GetComponent<CrossPromoView>();
-            Assert.True(RunUntil(() => Playing(view)));
+            Assert.True(Until(() => Playing(view), 20));
             Assert.False(MainView.gameObject.activeSelf);
         }
 
@@ -177,7 +166,7 @@ namespace Game.Tests.CrossPromo
                 StartGame();
                 MainView.OnHide += () => hidden = true;
                 CloseGdprPopup();
-                Assert.True(RunUntil(() => hidden));
+                Assert.True(Until(() => hidden, 20));
             }
             finally { Console.SetError(stderr); }
 

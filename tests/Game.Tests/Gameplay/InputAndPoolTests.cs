@@ -2,6 +2,7 @@ using Common;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static Game.Tests.Commands;
 
 namespace Game.Tests.Gameplay
 {

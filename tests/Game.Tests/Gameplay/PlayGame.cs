@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using static Game.Tests.Commands;
 
 namespace Game.Tests.Gameplay
 {
@@ -45,10 +46,6 @@ namespace Game.Tests.Gameplay
             Do("wait 2");
         }
 
-        protected static void Do(params string[] commands)
-        {
-            foreach (var c in commands) Program.Command(c);
-        }
 
         protected static T Active<T>() where T : Component =>
             UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c is Behaviour b ? b.isActiveAndEnabled : c.gameObject.activeInHierarchy);

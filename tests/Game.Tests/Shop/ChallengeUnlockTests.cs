@@ -3,6 +3,7 @@ using System.IO;
 using Profile;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Commands;
 
 namespace Game.Tests.Shop
 {
@@ -21,10 +22,6 @@ namespace Game.Tests.Shop
             Directory.Delete(dir, true);
         }
 
-        private static void Do(params string[] commands)
-        {
-            foreach (string command in commands) Program.Command(command);
-        }
 
         private static bool OwnsWizard => StatisticsManager.Instance.UserProfileModel.InventoryItems.Exists(item => item.InventoryId == "Wizard");
 

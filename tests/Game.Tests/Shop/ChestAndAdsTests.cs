@@ -8,6 +8,7 @@ using Shop.Impl;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Commands;
 
 namespace Game.Tests.Shop
 {
@@ -58,10 +59,6 @@ namespace Game.Tests.Shop
             typeof(RemoteConfig).GetProperty("IsInitialized").SetValue(null, false);
         }
 
-        private static void Do(params string[] commands)
-        {
-            foreach (string command in commands.SelectMany(c => c.Split('|'))) Program.Command(command);
-        }
 
         private static IUserProfileModel Model => StatisticsManager.Instance.UserProfileModel;
         private static float Keys => Model.GetWallet<KeyCurrency>().Amount;

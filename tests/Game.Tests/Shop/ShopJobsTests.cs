@@ -8,6 +8,7 @@ using Ui.Screens.Shop;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using static Game.Tests.Commands;
 
 namespace Game.Tests.Shop
 {
@@ -36,10 +37,6 @@ namespace Game.Tests.Shop
             Program.Start(dir);
         }
 
-        private static void Do(params string[] commands)
-        {
-            foreach (string command in commands) Program.Command(command);
-        }
 
         private static string Cell(string category, string id) => ShopScreen + "shopPanelParentTransform/" + category + "/elementsParentTransform/" + id + "/";
 

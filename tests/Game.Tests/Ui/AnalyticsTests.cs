@@ -7,6 +7,7 @@ using Integration.RemoteConfig;
 using Integration.RemoteConfig.OptionsMonitor;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Commands;
 
 namespace Game.Tests.Ui
 {

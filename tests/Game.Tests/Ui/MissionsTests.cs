@@ -2,6 +2,7 @@ using System.Linq;
 using Common;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Commands;
 
 namespace Game.Tests.Ui
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using Xunit;
+using static Game.Tests.Commands;
 
 namespace Game.Tests.Ui
 {

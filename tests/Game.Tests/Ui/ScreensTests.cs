@@ -3,6 +3,7 @@ using Common;
 using UnityEngine;
 using Xunit;
 using ShopWindow = global::Ui.Screens.Shop.ShopWindow;
+using static Game.Tests.Commands;
 
 namespace Game.Tests.Ui
 {

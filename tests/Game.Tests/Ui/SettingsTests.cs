@@ -1,6 +1,7 @@
 using MoreMountains.NiceVibrations;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Commands;
 
 namespace Game.Tests.Ui
 {

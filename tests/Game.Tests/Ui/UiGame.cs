@@ -1,9 +1,9 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Game.Tests.CrossPromo;
 using UnityEngine;
+using static Game.Tests.Commands;
 
 namespace Game.Tests.Ui
 {
@@ -44,23 +44,7 @@ namespace Game.Tests.Ui
             Start();
         }
 
-        protected static void Do(params string[] commands)
-        {
-            foreach (var c in commands) Program.Command(c);
-        }
 
-        /// <summary>Frames until the condition holds (work done off the main thread, e.g. HTTP).</summary>
-        protected static bool Until(Func<bool> condition, double seconds = 10)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed.TotalSeconds > seconds) return false;
-                EngineLoop.Step();
-                System.Threading.Thread.Sleep(5);
-            }
-            return true;
-        }
 
         /// <summary>The ball put into the goal of its stage, then the coins' flight to the counter
         /// (the aim maths belong to the gameplay's tests).</summary>
