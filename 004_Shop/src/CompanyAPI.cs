@@ -26,19 +26,7 @@ public class CompanyAPI
 /// </summary>
 public class CompanyRemoteConfig
 {
-    private DailyReward dailyReward;
-
-    public DailyReward DailyReward
-    {
-        get
-        {
-            if (dailyReward == null)
-            {
-                dailyReward = Resources.Load<DailyReward>("DailyReward");
-            }
-            return dailyReward;
-        }
-    }
+    public DailyReward DailyReward => Resources.Load<DailyReward>("DailyReward");
 
     public MapChallengeTest MapChallengeTest { get; } = new MapChallengeTest();
 }

@@ -5,17 +5,5 @@ using UnityEngine;
 /// </summary>
 public class GameplayConfigurationsLoader
 {
-    private GameplayConfigurations configurations;
-
-    public GameplayConfigurations Configurations
-    {
-        get
-        {
-            if (configurations == null)
-            {
-                configurations = Resources.Load<GameplayConfigurations>("GameplayConfigurations");
-            }
-            return configurations;
-        }
-    }
+    public GameplayConfigurations Configurations => Resources.Load<GameplayConfigurations>("GameplayConfigurations");
 }
