@@ -84,12 +84,7 @@ public static class Program
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
     /// <summary>As Unity on quitting: OnApplicationQuit to the live objects, then PlayerPrefs saved.</summary>
-    public static void Quit()
-    {
-        foreach (var go in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Select(m => m.gameObject).Distinct().ToList())
-            Send(() => go.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver));
-        PlayerPrefs.Save();
-    }
+    public static void Quit() => Application.Quit();
 
     static IEnumerable<Transform> Roots() => UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Application, Screen, SystemInfo, RuntimePlatform, Input and WWW:
 // fixed plain device values (an Android phone), a settable
-// persistentDataPath (created on first use), and OpenURL that logs "OpenURL: <url>", keeps it, and pauses and resumes the app as a device does.
+// persistentDataPath (created on first use), and OpenURL that logs "OpenURL: <url>", keeps it, and pauses and resumes the app as a device does; Quit as the player quitting.
 using System;
 using System.IO;
 using System.Net;
@@ -38,10 +38,19 @@ namespace UnityEngine
             SendPause(false);
         }
 
-        static void SendPause(bool paused)
+        static void SendPause(bool paused) => Broadcast("OnApplicationPause", paused);
+
+        /// <summary>As the player quitting: OnApplicationQuit to the live objects, then PlayerPrefs saved.</summary>
+        public static void Quit()
+        {
+            Broadcast("OnApplicationQuit", null);
+            PlayerPrefs.Save();
+        }
+
+        static void Broadcast(string message, object arg)
         {
             foreach (var go in System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Select(Object.FindObjectsOfType<MonoBehaviour>(), m => m.gameObject)))
-                go.SendMessage("OnApplicationPause", paused, SendMessageOptions.DontRequireReceiver);
+                go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
         }
     }
 
