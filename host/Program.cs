@@ -1,6 +1,7 @@
 // The start (host): plays Unity's part in starting the game headless. It sets where saves and
 // settings live, builds the game scene (Scene.cs), runs the frame loop and reads typed commands
-// from stdin, one a line: show | click PATH | drag PATH DX DY | wait SECONDS | quit.
+// from stdin, one a line: show | click PATH | drag PATH DX DY | type PATH TEXT | wait SECONDS |
+// debug (opens the debug panel stand-in) | quit.
 // No game rule lives here: commands only deliver input events and time, as Unity's player does.
 using System;
 using System.Collections.Generic;
@@ -50,7 +51,7 @@ public static class Program
         Resources.RootPath = Path.GetFullPath(string.IsNullOrEmpty(resourcesDir) ? Path.Combine(AppContext.BaseDirectory, "Resources") : resourcesDir);
         Scene.Build();
         for (int i = 0; i < FramesBetweenCommands; i++) EngineLoop.Step();
-        Console.WriteLine("host: ready (show | click PATH | drag PATH DX DY | wait SECONDS | quit)");
+        Console.WriteLine("host: ready (show | click PATH | drag PATH DX DY | type PATH TEXT | wait SECONDS | debug | quit)");
     }
 
     /// <summary>Runs one typed command, then a few frames; false on quit.</summary>
@@ -69,8 +70,10 @@ public static class Program
                 case "show": Show(); return true;
                 case "wait": EngineLoop.Run(Number(arg)); return true;
                 case "click": Click(arg); break;
+                case "debug": DebugController.Open(); break;
+                case "type" when p.Length >= 3: Type(p[1], string.Join(" ", p.Skip(2))); break;
                 case "drag" when p.Length >= 4: Drag(string.Join(" ", p.Skip(1).Take(p.Length - 3)), Number(p[p.Length - 2]), Number(p[p.Length - 1])); break;
-                default: Console.WriteLine("host: unknown command (show | click PATH | drag PATH DX DY | wait SECONDS | quit)"); return true;
+                default: Console.WriteLine("host: unknown command (show | click PATH | drag PATH DX DY | type PATH TEXT | wait SECONDS | debug | quit)"); return true;
             }
         }
         catch (Exception e)
@@ -111,6 +114,16 @@ public static class Program
         var go = Target(path);
         if (go != null && ExecuteEvents.ExecuteHierarchy(go, Pointer(), ExecuteEvents.pointerClickHandler) == null)
             Console.WriteLine("host: nothing at " + path + " takes a click");
+    }
+
+    /// <summary>Types text into an input field, as the on-screen keyboard does, or picks the
+    /// dropdown option with that text.</summary>
+    static void Type(string path, string text)
+    {
+        var go = Target(path);
+        if (go?.GetComponent<InputField>() is InputField field) field.text = text;
+        else if (go?.GetComponent<Dropdown>() is Dropdown list && list.options.FindIndex(o => o.text == text) is int i && i >= 0) list.value = i;
+        else Console.WriteLine("host: no input field or option " + text + " at " + path);
     }
 
     /// <summary>Begin drag, drag in 5 steps (a frame after each), end drag, from the screen centre.</summary>
@@ -177,7 +190,7 @@ public static class Program
             if (c is Text t && t.isActiveAndEnabled) sb.AppendLine("  text   " + path + ": \"" + t.text + "\"");
             else if (c is TextMeshProUGUI m && m.isActiveAndEnabled) sb.AppendLine("  text   " + path + ": \"" + m.text + "\"");
             else if (c is Selectable s && s.isActiveAndEnabled)
-                sb.AppendLine("  " + (s is Button ? "button " : s.GetType().Name.ToLower().PadRight(7)) + path + (s.IsInteractable() ? "" : " (not interactable)"));
+                sb.AppendLine("  " + (s is Button ? "button " : s.GetType().Name.ToLower().PadRight(6) + " ") + path + (s.IsInteractable() ? "" : " (not interactable)"));
         }
     }
 }

@@ -61,7 +61,8 @@ public static class Scene
             f.newLevelCurve = Line;
             f.newLevelAnglesCurve = Line;
         });
-        Make<EventSystem>("EventSystem");
+        var eventSystem = Make<EventSystem>("EventSystem");
+        Make<TouchManager>("TouchManager", null, t => Set(t, "mainEventSystem", eventSystem));
 
         // --- level: aim, drag area, level, generator, level manager ----------------------------
         // The drag target: a full-screen image on the UI canvas with BezieControll and the three
@@ -147,6 +148,8 @@ public static class Scene
                 Make<Button>("randomButton", s.transform, ui: true).onClick.AddPersistentListener(s, "OnUnlockRandom");
             }
             if (s is MenuScreen) ((GameObject)Get(s, "NewAvailableForPurchase")).AddComponent<Button>();
+            // The debug screen's test popup list names each popup type.
+            if (s is DebugScreen) ((Dropdown)Get(s, "testPopupDropDown")).options = Enum.GetNames(typeof(PopupType)).Select(n => new Dropdown.OptionData { text = n }).ToList();
             screenPrefabs.Add(s);
         }
         Make<UiManager>("UiManager", ui.transform, u =>

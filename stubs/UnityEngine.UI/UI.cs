@@ -114,6 +114,8 @@ namespace UnityEngine.UI
         [SerializeField] private int m_Value;
 
         public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
+        public List<OptionData> options { get { return m_Options; } set { m_Options = value; RefreshShownValue(); } }
+        public int value { get { return m_Value; } set { m_Value = value; RefreshShownValue(); } }
 
         protected virtual void Start() { RefreshShownValue(); }
 

@@ -124,10 +124,7 @@ namespace Game.Tests.Gameplay
         [Fact]
         public void DebugSetLevel_BuildsThatLevel()
         {
-            UiManager.Instance.SHOW_TEST_SCREEN(ScreenType.Debug);
-            Do("wait 0.1");
-            ((UnityEngine.UI.InputField)Field(Active<DebugScreen>(), "levelNomber")).text = "4";
-            Do("click " + Screens + "DebugScreen(Clone)/setLevelBtn", "click " + Screens + "DebugScreen(Clone)/closeBtn", "wait 2");
+            Do("debug", "type " + Screens + "DebugScreen(Clone)/levelNomber 4", "click " + Screens + "DebugScreen(Clone)/setLevelBtn", "click " + Screens + "DebugScreen(Clone)/closeBtn", "wait 2");
 
             Assert.Equal(4, LevelManager.Instance.LastCompletedChallenge);
             Assert.IsType<BonusStage>(Stage);

@@ -25,6 +25,21 @@ namespace Game.Tests.Ui
         }
 
         [Fact]
+        public void TheDebugPanelPausesIntoTheDebugScreenWhichShowsTheChosenPopupAndCloseResumes()
+        {
+            const string debug = "UI/Screens/DebugScreen(Clone)/";
+            Do("debug", "type " + debug + "testPopupDropDown NoAds", "click " + debug + "showTestPopupButton", "wait 1");
+            Assert.NotNull(Active<DebugScreen>());
+            Assert.Equal(0f, Time.timeScale);
+            Assert.NotNull(Active<NoAdsPopup>());
+
+            Do("click " + debug + "closeBtn");
+            Assert.Null(Active<DebugScreen>());
+            Assert.Equal(1f, Time.timeScale);
+            Assert.NotNull(Active<MenuScreen>());
+        }
+
+        [Fact]
         public void AMissedShotShowsTheCountingDeadScreenAndRestartPlaysTheLevelAgain()
         {
             int restarts = 0;
