@@ -2,12 +2,11 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Level progress shared by missions, popups and notifications: the highest level reached, kept
-/// in PlayerPrefs under "state_max_level", grows by one with each completed level.
+/// Level progress shared by missions, popups and notifications: the level LevelManager saves under
+/// "LastCompletedChallenge".
 /// </summary>
 public class StateController
 {
-    private const string MAX_LEVEL = "state_max_level";
     private const int LEVELS_IN_CHAPTER = 10;
 
     public static StateController Instance { get; } = new StateController();
@@ -21,19 +20,10 @@ public class StateController
         remove { LevelManager.OnLevelCompleted -= value; }
     }
 
-    static StateController()
-    {
-        LevelManager.OnLevelCompleted += levelType => MaxLevel = MaxLevel + 1;
-    }
-
     /// <summary>
-    /// The highest level reached, counted from 1.
+    /// The level reached, counted from 1.
     /// </summary>
-    public static int MaxLevel
-    {
-        get { return PlayerPrefs.GetInt(MAX_LEVEL, 1); }
-        private set { PlayerPrefs.SetInt(MAX_LEVEL, value); }
-    }
+    public static int MaxLevel => PlayerPrefs.GetInt("LastCompletedChallenge", 1);
 
     public static int AllPassedLevels => MaxLevel - 1;
 
