@@ -58,19 +58,16 @@ public class DailyPopupObject : MonoBehaviour
         }
     }
 
-    private string DayText
+    private string DayText(int number)
     {
-        get
-        {
-            // Reads the stored shop day (0 when unset), not the number passed to Set. With the
-            // untranslated term and day 3, this gives "DAY 3".
-            int day = PlayerPrefs.GetInt(ShopTestLogic.SHOP_DAY, 0);
+        // The cell's own day, counted from 1. With the untranslated term and cell 2, this gives
+        // "DAY 3".
+        int day = number + 1;
 
-            string dayText
-                = string.Format(I2.Loc.LocalizationManager.GetTranslation(DAY_LOCALIZE_TEXT), day);
+        string dayText
+            = string.Format(I2.Loc.LocalizationManager.GetTranslation(DAY_LOCALIZE_TEXT), day);
 
-            return dayText;
-        }
+        return dayText;
     }
 
     public void Set(int number)
@@ -80,7 +77,7 @@ public class DailyPopupObject : MonoBehaviour
         FindObject(CompanyAPI.GetInstance().remoteConfig.DailyReward.RewardInfos[CompanyAPI.GetInstance().remoteConfig.
             DailyReward.RewardInfos.Count - number - 1]);
 
-        dayText.text = DayText;
+        dayText.text = DayText(number);
         daysInGame = PlayerPrefs.GetInt(ShopTestLogic.SHOP_DAY, 0);
 
         // For example, with DAY_COUNT 7 and daysInGame 9, day 2 is current. Cells past it keep

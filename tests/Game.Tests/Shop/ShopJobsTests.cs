@@ -221,7 +221,10 @@ namespace Game.Tests.Shop
         public void DailyReward_ClaimedOnceADay_SurvivesRestart()
         {
             Common.PopupManager.Instance.ShowDailyPopup();
-            Do("wait 1", "click UI/Popups/DailyPopup/claimButton", "wait 8");
+            Do("wait 1");
+            // Each later cell is labelled with its own day.
+            Assert.Equal("DAY 3", GameObject.Find("UI/Popups/DailyPopup/day2/dayText").GetComponent<UnityEngine.UI.Text>().text);
+            Do("click UI/Popups/DailyPopup/claimButton", "wait 8");
             Assert.True(Owns("Farmer"));
             Assert.Equal(1, PlayerPrefs.GetInt(DailyPopup.PREF_KEY, 0));
             Assert.Equal(1, PlayerPrefs.GetInt(ShopTestLogic.SHOP_DAY, 0));
