@@ -1,7 +1,6 @@
 // The start (host): plays Unity's part in starting the game headless. It sets where saves and
 // settings live, builds the game scene (Scene.cs), runs the frame loop and reads typed commands
-// from stdin, one a line: show | click PATH | drag PATH DX DY | type PATH TEXT | wait SECONDS |
-// debug (opens the debug panel stand-in) | quit.
+// from stdin, one a line: show | click PATH | drag PATH DX DY | type PATH TEXT | wait SECONDS | quit.
 // No game rule lives here: commands only deliver input events and time, as Unity's player does.
 using System;
 using System.Collections.Generic;
@@ -51,7 +50,7 @@ public static class Program
         Resources.RootPath = Path.GetFullPath(string.IsNullOrEmpty(resourcesDir) ? Path.Combine(AppContext.BaseDirectory, "Resources") : resourcesDir);
         Scene.Build();
         for (int i = 0; i < FramesBetweenCommands; i++) EngineLoop.Step();
-        Console.WriteLine("host: ready (show | click PATH | drag PATH DX DY | type PATH TEXT | wait SECONDS | debug | quit)");
+        Console.WriteLine("host: ready (show | click PATH | drag PATH DX DY | type PATH TEXT | wait SECONDS | quit)");
     }
 
     /// <summary>Runs one typed command, then a few frames; false on quit.</summary>
@@ -70,10 +69,9 @@ public static class Program
                 case "show": Show(); return true;
                 case "wait": EngineLoop.Run(Number(arg)); return true;
                 case "click": Click(arg); break;
-                case "debug": DebugController.Open(); break;
                 case "type" when p.Length >= 3: Type(p[1], string.Join(" ", p.Skip(2))); break;
                 case "drag" when p.Length >= 4: Drag(string.Join(" ", p.Skip(1).Take(p.Length - 3)), Number(p[p.Length - 2]), Number(p[p.Length - 1])); break;
-                default: Console.WriteLine("host: unknown command (show | click PATH | drag PATH DX DY | type PATH TEXT | wait SECONDS | debug | quit)"); return true;
+                default: Console.WriteLine("host: unknown command (show | click PATH | drag PATH DX DY | type PATH TEXT | wait SECONDS | quit)"); return true;
             }
         }
         catch (Exception e)

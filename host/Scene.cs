@@ -112,6 +112,8 @@ public static class Scene
             ("playerAnimationPrefab", kicker), ("mapCameraController", mapCamera), ("maxOffset", 5f)));
         Make<MapSwipeController>("MapSwipeArea", ui.transform, a => a.gameObject.AddComponent<Image>());
         Make<MapUI>("MapUI", ui.transform);
+        // The debug panel plug-in's opener (its stand-in, stubs/DebugPanel).
+        Make<Button>("DebugPanel", ui.transform).onClick.AddListener(DebugController.Open);
 
         // --- UI: screens, bars, popups ----------------------------------------------------------
         var screens = Go("Screens", ui.transform);

@@ -1,5 +1,5 @@
 // Stand-in for the debug panel plug-in that TouchManager listens to (not in the first commit):
-// the host's `debug` command opens it, which raises OnDebug.
+// its opener, a button the host puts on the UI canvas (UI/DebugPanel), raises OnDebug.
 using System;
 
 /// <summary>

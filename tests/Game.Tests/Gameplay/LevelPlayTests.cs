@@ -124,7 +124,7 @@ namespace Game.Tests.Gameplay
         [Fact]
         public void DebugSetLevel_BuildsThatLevel()
         {
-            Do("debug", "type " + Screens + "DebugScreen(Clone)/levelNomber 4", "click " + Screens + "DebugScreen(Clone)/setLevelBtn", "click " + Screens + "DebugScreen(Clone)/closeBtn", "wait 2");
+            Do("click UI/DebugPanel", "type " + Screens + "DebugScreen(Clone)/levelNomber 4", "click " + Screens + "DebugScreen(Clone)/setLevelBtn", "click " + Screens + "DebugScreen(Clone)/closeBtn", "wait 2");
 
             Assert.Equal(4, LevelManager.Instance.LastCompletedChallenge);
             Assert.IsType<BonusStage>(Stage);

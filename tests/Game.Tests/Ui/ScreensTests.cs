@@ -28,7 +28,7 @@ namespace Game.Tests.Ui
         public void TheDebugPanelPausesIntoTheDebugScreenWhichShowsTheChosenPopupAndCloseResumes()
         {
             const string debug = "UI/Screens/DebugScreen(Clone)/";
-            Do("debug", "type " + debug + "testPopupDropDown NoAds", "click " + debug + "showTestPopupButton", "wait 1");
+            Do("click UI/DebugPanel", "type " + debug + "testPopupDropDown NoAds", "click " + debug + "showTestPopupButton", "wait 1");
             Assert.NotNull(Active<DebugScreen>());
             Assert.Equal(0f, Time.timeScale);
             Assert.NotNull(Active<NoAdsPopup>());
