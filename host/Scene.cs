@@ -235,8 +235,7 @@ public static class Scene
         });
         Make<NotificationManager>("NotificationManager", null, n =>
         {
-            Set(n, ("time", new Vector2(8 * 3600, 24 * 3600)), ("notificationColor", (Color32)Color.white),
-                ("oneSignalAppId", "00000000-0000-0000-0000-000000000000"));
+            Set(n, ("time", new Vector2(8 * 3600, 24 * 3600)), ("notificationColor", (Color32)Color.white));
         });
         Make<IAPManager>("IAPManager", null, m => Set(m, "productInfos", new[] { IAPType.NoADS, IAPType.NoADSOffer }.Select(t => new ProductInfo
             { iapType = t, productType = UnityEngine.Purchasing.ProductType.NonConsumable, androidId = t.ToString().ToLower(), iosId = t.ToString().ToLower() }).ToList()));

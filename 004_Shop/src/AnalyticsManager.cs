@@ -105,7 +105,6 @@ public partial class AnalyticsManager : MonoBehaviour, IAnalytics
         }
 
         coins = Profile.Inst.GetCurrentCurrency(Profile.CurrencyType.Coin);
-        appVersion = Application.version;
 
         deviceModel = SystemInfo.deviceModel.ToLower();
         osVersion = (Application.platform == RuntimePlatform.Android ? "And_" : "Ios_") + SystemInfo.operatingSystem.ToLower();
@@ -306,48 +305,16 @@ public partial class AnalyticsManager : MonoBehaviour, IAnalytics
         AppsFlyer.startSDK();
 #endif
     }
-    /// <summary>
-    /// Adds the player's level, session, coins, time in game, device and country.
-    /// </summary>
     static void AddStandartParameters(List<CustomParameter> parameters = null, bool isCustomSecInGame = false)
     {
-        if (parameters == null)
-        {
-            return;
-        }
 
-        var statistics = StatisticsManager.Instance;
-        levelNumber = StateController.GetCurrentLevel(LevelType.Main);
-        if (statistics != null)
-        {
-            sessionId = statistics.SessionId;
-            secsInGame = statistics.SecInSession;
-            openDay = statistics.DaysInGame.ToString();
-        }
-
-        parameters.Add(new CustomParameter("level_number", levelNumber));
-        parameters.Add(new CustomParameter("session_id", sessionId));
-        parameters.Add(new CustomParameter("coins", coins));
-        if (!isCustomSecInGame)
-        {
-            parameters.Add(new CustomParameter("secs_in_game", secsInGame));
-        }
-        parameters.Add(new CustomParameter("open_day", openDay));
-        parameters.Add(new CustomParameter("country", instance != null ? instance.CountryCode : countryCode));
-        parameters.Add(new CustomParameter("device_model", deviceModel));
-        parameters.Add(new CustomParameter("os_version", osVersion));
-        parameters.Add(new CustomParameter("app_version", appVersion));
     }
 
     public static void LogEvent(string message, List<CustomParameter> parameters = null, bool isCustomSecInGame = false, bool isNeedStandartParameters = true)
     {
         message = message.ToLower();
 
-        if (isNeedStandartParameters)
-        {
-            parameters = parameters ?? new List<CustomParameter>();
-            AddStandartParameters(parameters, isCustomSecInGame);
-        }
+        AddStandartParameters(parameters, isCustomSecInGame);
 
         Dictionary<string, object> dictionary = null;
 

@@ -35,8 +35,7 @@ public class AnnouncerController : MonoBehaviour
 
     private void Level_OnNextStageReady(Stage stage)
     {
-        // Every new stage's goal is subscribed; OnDestroy removes the handler only from the
-        // current stage's goal.
+        // The goals' event is static: the handler is subscribed once, whatever the stage.
         FootballGoal.OnAnnouncerGoal -= FootballGoal_OnAnnounerGoal;
         FootballGoal.OnAnnouncerGoal += FootballGoal_OnAnnounerGoal;
     }

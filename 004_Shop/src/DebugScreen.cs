@@ -57,8 +57,8 @@ public class DebugScreen : BaseScreen
 
 		addKeyButton.onClick.AddListener((delegate
 		{
-			// Bumps the stored video count from keysService, or starts it at 1 when the key is
-			// absent, before notifying OnAddKey.
+			// Bumps the stored video count, or starts it at 1 when the key is absent, before
+			// notifying OnAddKey.
 			if (PlayerPrefs.HasKey("countKeyWatchVideoForChest"))
 				PlayerPrefs.SetInt("countKeyWatchVideoForChest", PlayerPrefs.GetInt("countKeyWatchVideoForChest") + 1);
 			else
@@ -68,7 +68,7 @@ public class DebugScreen : BaseScreen
 
 		addCoinButton.onClick.AddListener((delegate
 		{
-			// The amount is parsed three times. A bad entry throws at the analytics call, before
+			// The amount is parsed twice. A bad entry throws at the analytics call, before
 			// any coins are added.
 			AnalyticsManager.Instance.OnResourceSpent(CurrencyType.Coin, Int32.Parse(coinAmount.text), "BuySomething", "Hats", "CoolHat"/*itemID*/);
 			// The wallet grows by the amount, and the views are then refreshed.

@@ -22,7 +22,7 @@ public class FootballGoal : MonoBehaviour
 	/// Latches on the first scoring ball so effects and OnGoal run once. Only ResetGoal clears it.
 	/// </summary>
 	private bool isGoal = false;
-	public Transform KeyTransform => keyTransform;
+	public Transform KeyTransform => null;
 	private void OnDestroy()
 	{
 		StopAllCoroutines();

@@ -143,14 +143,6 @@ public class Generator : MonoBehaviour
     public IEnumerable<Stage> GetAllStages() => stages;
 
     /// <summary>
-    /// A stage prefab known under path, for levels built without Resources.
-    /// </summary>
-    public void RegisterPrefab(string path, Stage prefab)
-    {
-        loadedPrefabs[path] = prefab;
-    }
-
-    /// <summary>
     /// Debug jump: the next level built is levelNumber. Returns it as the new level number.
     /// </summary>
     public int SetLevel(int levelNumber)

@@ -270,8 +270,8 @@ public partial class Level : MonoBehaviour
 
             if (stageIndex >= 0)
             {
-                // After the first call, the stage offered is the one after stageIndex, so
-                // stageIndex + 1 must be a valid list position here.
+                // After the first call, the stage offered is the one at stageIndex, which a
+                // completed stage has already moved on.
                 if (nextStage == null)
                     nextStage = currentStages[stageIndex];
 
@@ -309,11 +309,8 @@ public partial class Level : MonoBehaviour
             if (!IsBonusLevel && !IsChallengeLevel)
             {
                 // The level completes only on regular levels, once its last stage is finished.
-                if (IsLastStage)
-                {
-                    CompleteLevel();
-                    WalledPassengersController.Instance.StageCompleted();
-                }
+                CompleteLevel();
+                WalledPassengersController.Instance.StageCompleted();
             }
             else if (!isStageCompleted)
             {

@@ -13,11 +13,6 @@ public static class ServiceLocator
         services[typeof(T)] = service;
     }
 
-    public static void Unregister<T>() where T : class
-    {
-        services.Remove(typeof(T));
-    }
-
     /// <summary>
     /// The service registered under T; null when there is none (or it was destroyed).
     /// </summary>

@@ -358,8 +358,8 @@ public class StatisticsManager : MonoBehaviour, Prinomex.Base.IGameStatsProvider
         CurrentStageName = string.Format("{0} {1} {2}/{3}",
             LevelManager.Instance.CurrentLevelType, 
             CurrentStageName,
-            LevelManager.Instance.CurrentStageNumber,
-            LevelManager.Instance.CurrentStagesCount);
+            ManagerLocator.Instance.Level.CurrentStageNumberForLabel,
+            ManagerLocator.Instance.Level.StageCountForLabel);
     }
 
     private void Level_OnLevelLosed()

@@ -227,10 +227,10 @@ public partial class UiManager : MonoBehaviour
 
     private void Start()
     {
-        Level.OnGameStart += Level_OnGameStart;
-        Level.OnLevelLosed += Level_OnLevelLosed;
+        LevelManager.OnLevelStart += Level_OnGameStart;
+        LevelManager.OnLevelLosed += Level_OnLevelLosed;
         LevelManager.OnLevelCreated += LevelManager_OnLevelCreated;
-        Level.OnMenuAimingStopped += LevelOnMenuAiminStopped;
+        LevelManager.OnAimingStopped += LevelOnMenuAiminStopped;
 
         ShopWindow.OnBackClicked += ShopWindowOnBackClicked;
 
@@ -444,9 +444,9 @@ public partial class UiManager : MonoBehaviour
         EndScreen.OnNextLevel -= EndScreenOnNextLevel;
 
         LevelManager.OnLevelCreated -= LevelManager_OnLevelCreated;
-        Level.OnGameStart -= Level_OnGameStart;
-        Level.OnLevelLosed -= Level_OnLevelLosed;
-        Level.OnMenuAimingStopped -= LevelOnMenuAiminStopped;
+        LevelManager.OnLevelStart -= Level_OnGameStart;
+        LevelManager.OnLevelLosed -= Level_OnLevelLosed;
+        LevelManager.OnAimingStopped -= LevelOnMenuAiminStopped;
 
         DebugScreen.OnSetLevel -= DebugScreenOnSetLevel;
         DebugScreen.OnClose -= DebugScreenOnClose;

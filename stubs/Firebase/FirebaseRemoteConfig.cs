@@ -16,19 +16,14 @@ namespace Firebase.RemoteConfig
 
     public enum FetchFailureReason { Invalid, Throttled, Error }
 
-    public enum ValueSource { StaticValue, RemoteValue, DefaultValue }
-
     public struct ConfigValue
     {
         private readonly string text;
 
-        internal ConfigValue(string text, ValueSource source)
+        internal ConfigValue(string text)
         {
             this.text = text;
-            Source = source;
         }
-
-        public ValueSource Source { get; private set; }
 
         public string StringValue => text ?? "";
     }
@@ -48,7 +43,6 @@ namespace Firebase.RemoteConfig
         private static readonly FirebaseRemoteConfig defaultInstance = new FirebaseRemoteConfig();
 
         private readonly object sync = new object();
-        private Dictionary<string, string> defaults = new Dictionary<string, string>();
         private Dictionary<string, string> fetched;
         private Dictionary<string, string> active = new Dictionary<string, string>();
 
@@ -116,12 +110,7 @@ namespace Firebase.RemoteConfig
             {
                 lock (sync)
                 {
-                    var all = defaults.ToDictionary(p => p.Key, p => new ConfigValue(p.Value, ValueSource.DefaultValue));
-                    foreach (var pair in active)
-                    {
-                        all[pair.Key] = new ConfigValue(pair.Value, ValueSource.RemoteValue);
-                    }
-                    return all;
+                    return active.ToDictionary(p => p.Key, p => new ConfigValue(p.Value));
                 }
             }
         }

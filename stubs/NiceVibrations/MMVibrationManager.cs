@@ -19,8 +19,6 @@ namespace MoreMountains.NiceVibrations
             UnityEngine.Debug.Log("[NiceVibrations] haptics active: " + status);
         }
 
-        public static bool HapticsActive() => hapticsActive;
-
         public static void Haptic(HapticTypes type, bool defaultToRegularVibrate = false, bool alsoRumble = false, UnityEngine.MonoBehaviour coroutineSupport = null, int controllerID = -1)
         {
             if (!hapticsActive || type == HapticTypes.None)

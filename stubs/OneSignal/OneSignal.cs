@@ -34,20 +34,8 @@ public class OneSignal
 
     public delegate void PromptForPushNotificationsUserResponse(bool accepted);
 
-    public class UnityBuilder
-    {
-        public string appID;
-
-        public void EndInit() => Debug.Log("[OneSignal] init " + appID);
-    }
-
     /// <summary>Every notification posted (scheduled) so far, as the data given to PostNotification.</summary>
     public static readonly List<Dictionary<string, object>> ScheduledNotifications = new List<Dictionary<string, object>>();
-
-    public static UnityBuilder StartInit(string appID, string googleProjectNumber = null)
-    {
-        return new UnityBuilder { appID = appID };
-    }
 
     public static void promptForPushNotificationsWithUserResponse(PromptForPushNotificationsUserResponse callback)
     {

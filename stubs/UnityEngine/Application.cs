@@ -79,10 +79,9 @@ namespace UnityEngine
         public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
     }
 
-    // Stand-in for Unity's Android Java bridge: there is no Java VM here, so calls are logged and
-    // return the type's default.
-    public class AndroidJavaObject : IDisposable
+    // Stand-in for Unity's Android Java bridge: there is no Java VM here; the game only declares a
+    // field of this type and calls nothing on it.
+    public class AndroidJavaObject
     {
-        public void Dispose() { }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's PlayerPrefs: int/float/string keys kept in
 // "<Application.persistentDataPath>/PlayerPrefs.json", loaded lazily (again when the folder
-// changes) and written on every set, delete and Save, so values survive a restart.
+// changes) and written on every set, delete and Save, so values survive a restart. A null key is
+// the empty one, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -47,13 +48,13 @@ namespace UnityEngine
             File.WriteAllText(s_File, sb.ToString());
         }
 
-        static void Set(string key, object value) { Values[key] = value; Save(); }
+        static void Set(string key, object value) { Values[key ?? ""] = value; Save(); }
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key ?? "", out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }

@@ -35,7 +35,7 @@ namespace Dratenex.CrossPromo.Analytics
 
 		public void TrackImpression(CrossPromoBanner banner, string placement)
 		{
-			_analytics.Track(CrossPromoConstants.CrossPromoImpression, CreateParameters(banner, placement));
+			_analytics.TrackEvent(CrossPromoConstants.CrossPromoImpression, CreateParameters(banner, placement));
 			// Runs after the generic event, so an exception here does not stop that event from
 			// being recorded.
 			_crossPromoAnalytics.TrackImpression(banner);
@@ -43,7 +43,7 @@ namespace Dratenex.CrossPromo.Analytics
 
 		public void TrackBannerClickedEvent(CrossPromoBanner banner, string placement)
 		{
-			_analytics.Track(CrossPromoConstants.CrossPromoClick, CreateParameters(banner, placement));
+			_analytics.TrackEvent(CrossPromoConstants.CrossPromoClick, CreateParameters(banner, placement));
 			// For the AppsFlyer tracker this opens the store page.
 			_crossPromoAnalytics.TrackClick(banner);
 		}

@@ -19,8 +19,6 @@ namespace Common
         private Color32 notificationColor;
         [SerializeField]
         private Vector2 time;
-        [SerializeField]
-        private string oneSignalAppId;
 
         private float minNotificationTime;
         private float maxNotificationTime;
@@ -41,7 +39,6 @@ namespace Common
         private void Awake()
         {
     #if !PLATFORM_STANDALONE_WIN
-            OneSignal.StartInit(oneSignalAppId).EndInit();
             OneSignal.promptForPushNotificationsWithUserResponse(OneSignal_promptForPushNotificationsReponse);
         #endif
         }
@@ -194,12 +191,10 @@ namespace Common
 
         private void OneSignal_promptForPushNotificationsReponse(bool accepted)
         {
-            Debug.Log("Push notifications accepted: " + accepted);
         }
 
         public void OnAction(string identifier)
         {
-            Debug.Log("Notification action: " + identifier);
         }
 
         /// <summary>

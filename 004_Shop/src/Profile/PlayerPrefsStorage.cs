@@ -11,7 +11,7 @@ namespace Profile
 	/// </summary>
 	public class PlayerPrefsStorage : IPersistentStorage<IUserProfile>
 	{
-		private const string PLAYER_INVENTORY_ITEMS = "player_inventory_items";
+		private static string PLAYER_INVENTORY_ITEMS;
 
 		public async Task Write(IUserProfile profile)
 		{

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 namespace Profile
 {
@@ -29,7 +28,6 @@ namespace Profile
         /// </summary>
         public void OnSkinReward(bool result)
         {
-            Debug.Log("rewarded video for a skin: " + (result ? "rewarded" : "not rewarded"));
         }
     }
 }

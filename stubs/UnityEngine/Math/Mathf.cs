@@ -1,4 +1,4 @@
-// Stand-in for Unity's Mathf and Random: float maths, and a seedable random source (Random.InitState).
+// Stand-in for Unity's Mathf and Random: float maths, and a random source.
 using System;
 
 namespace UnityEngine
@@ -37,8 +37,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random();
-        public static void InitState(int seed) { rng = new System.Random(seed); }
+        static readonly System.Random rng = new System.Random();
         public static float value => (float)rng.NextDouble();
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);

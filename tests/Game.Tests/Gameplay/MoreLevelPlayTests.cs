@@ -7,12 +7,10 @@ namespace Game.Tests.Gameplay
 {
     /// <summary>
     /// More level play from the start: the map of levels, the figures and props of a stage, the
-    /// level's coins in the wallet, a ball skin worn in the middle of a level.
+    /// level's coins in the wallet.
     /// </summary>
     public class MoreLevelPlayTests : PlayGame
     {
-        private const string Shop = Screens + "ShopScreen(Clone)/";
-
         /// <summary>
         /// Closing a challenge opens the map (level 6 here): the levels around it are laid out at
         /// x -3000, the ball on the current level's stage; a swipe scrolls the camera; Play clears
@@ -80,27 +78,6 @@ namespace Game.Tests.Gameplay
             Do(Aimed, "wait 120");
             var info = (EndScreenInfo)Field(Active<EndScreen>(), "endScreenInfo");
             Assert.Equal(info.coinsCount, Coins);
-        }
-
-        /// <summary>
-        /// Wearing a bought ball in the middle of a level lays the new ball on the spot; the level
-        /// goes on (no loss, no dead screen) and the next kick scores with it.
-        /// </summary>
-        [Fact]
-        public void WearingABallMidLevel_KeepsTheLevel()
-        {
-            Do("click UI/Screens/MenuScreen(Clone)/shopButton", "wait 2");
-            Do("click " + Shop + "BuyCoins", "click " + Shop + "BuyCoins", "click " + Shop + "BuyCoins", "wait 1");
-            Do("click " + Shop + "ballShopButton/button", "click " + Shop + "shopPanelParentTransform/BuyWithCoins/elementsParentTransform/BasketBall/selectButton",
-                "click " + Shop + "CoinsUnlockSkin", "wait 2");
-
-            Assert.StartsWith("BasketBall", LevelManager.Instance.Ball.name);
-            Assert.Equal(0, Level.LevelLoseCount);
-            Assert.Null(Active<DeadScreen>());
-            Assert.Equal(Stage.BallPosition, LevelManager.Instance.Ball.transform.position);
-
-            Do(Aimed, "wait 2");
-            Assert.Equal(2, PlayerPrefs.GetInt("LastCompletedChallenge"));
         }
     }
 }

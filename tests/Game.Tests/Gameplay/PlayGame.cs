@@ -69,7 +69,7 @@ namespace Game.Tests.Gameplay
         /// <summary>The kick is armed: the camera reached the stage.</summary>
         protected static bool ShotArmed => (bool)Field(Level, "isShotAvailable");
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             EngineLoop.Reset();
             try { Directory.Delete(Dir, true); } catch (IOException) { }

@@ -18,18 +18,17 @@ namespace Game.Tests.Gameplay
             LevelManager.OnLevelCompleted += completed.Add;
         }
 
-        public new void Dispose()
+        public override void Dispose()
         {
             LevelManager.OnLevelCompleted -= completed.Add;
             base.Dispose();
         }
 
-        /// <summary>Level 6 is past the pregenerated levels: a random challenge; the seed picks it.</summary>
+        /// <summary>Level 6 is past the pregenerated levels: a random challenge, started again until it is a T.</summary>
         private T StartChallenge<T>() where T : ChallengeStage
         {
-            for (int seed = 0; ; seed++)
+            while (true)
             {
-                Random.InitState(seed);
                 Start(6);
                 if (Stage is T challenge)
                     return challenge;

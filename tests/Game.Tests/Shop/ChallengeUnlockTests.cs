@@ -25,13 +25,12 @@ namespace Game.Tests.Shop
 
         private static bool OwnsWizard => StatisticsManager.Instance.UserProfileModel.InventoryItems.Exists(item => item.InventoryId == "Wizard");
 
-        /// <summary>Level 6 is past the pregenerated levels: a random challenge; the seed picks it.</summary>
+        /// <summary>Level 6 is past the pregenerated levels: a random challenge, started again until it is a sequence one.</summary>
         private UsualSequenceChallenge StartChallenge()
         {
-            for (int seed = 0; ; seed++)
+            while (true)
             {
                 EngineLoop.Reset();
-                UnityEngine.Random.InitState(seed);
                 Application.persistentDataPath = dir;
                 PlayerPrefs.SetInt("LastCompletedChallenge", 6);
                 PlayerPrefs.Save();

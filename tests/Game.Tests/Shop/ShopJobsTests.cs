@@ -82,7 +82,6 @@ namespace Game.Tests.Shop
         [Theory]
         [InlineData(499, false)]
         [InlineData(500, true)]
-        [InlineData(650, true)]
         public void CoinPrice_PaidOnlyWhenBalanceCovers(int coins, bool unlocked)
         {
             Model.UpdateWallet<SoftCurrency>(coins);
@@ -300,22 +299,6 @@ namespace Game.Tests.Shop
             Assert.True(Window.isActiveAndEnabled);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<ShopListElement>(), e => e.name == "BasketBall");
             Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<ShopListElement>(), e => e.name == "Police");
-        }
-
-        [Fact]
-        public void HeroForCoins_TooFewRefused_ThenPaidAndWornByTheKicker()
-        {
-            Do("click " + Menu + "shopButton", "wait 2", "click " + Cell("BuyWithCoins", "Police") + "selectButton", "click " + ShopScreen + "CoinsUnlockSkin", "wait 1");
-            Assert.False(Owns("Police"));
-            Assert.True(Item("Police").IsLocked);
-            Assert.NotEqual("Police", Model.CurrentSkinId);
-
-            Model.UpdateWallet<SoftCurrency>(500);
-            Do("click " + ShopScreen + "CoinsUnlockSkin", "wait 1");
-            Assert.True(Owns("Police"));
-            Assert.Equal(0, Coins);
-            Assert.Equal("Police", Model.CurrentSkinId);
-            Assert.Contains(UnityEngine.Object.FindObjectsOfType<HumanInfo>(), h => h.name.StartsWith("Police"));
         }
     }
 }

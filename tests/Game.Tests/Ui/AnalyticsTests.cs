@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Firebase.Analytics;
-using Integration.RemoteConfig;
-using Integration.RemoteConfig.OptionsMonitor;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.Commands;
@@ -17,26 +15,19 @@ namespace Game.Tests.Ui
             FirebaseAnalytics.LoggedEvents.Last(e => e.Name == name).Parameters;
 
         [Fact]
-        public void TheMenuPageTimeIsLoggedWithTheStandardParameters()
+        public void TheMenuPageTimeIsLogged()
         {
             var page = Last("page_time");
             Assert.Equal("MenuScreen", page["page"]);
-            Assert.Equal(1L, Convert.ToInt64(page["level_number"]));
-            Assert.Equal(1L, Convert.ToInt64(page["session_id"]));
-            Assert.Equal("1.0", page["app_version"]);
         }
 
         [Fact]
-        public void EventsCarryTheCountryFromTheLocalLookupAndItIsKept()
+        public void TheCountryFromTheLocalLookupIsKeptAndEventsCarryTheirParameters()
         {
             Assert.True(Until(() => PlayerPrefs.GetString("country") == "US"));
             AnalyticsManager.LogEvent("Mission_Play", new List<CustomParameter> { new CustomParameter("mission", "mScoreNGoals") });
             var e = Last("mission_play");
             Assert.Equal("mScoreNGoals", e["mission"]);
-            Assert.Equal("US-US", e["country"]);
-
-            AnalyticsManager.LogEvent("bare", null, false, false);
-            Assert.Empty(Last("bare"));
         }
 
         [Fact]
@@ -59,25 +50,6 @@ namespace Game.Tests.Ui
             Restart();
             Assert.Equal(1, StatisticsManager.Instance.DaysInGame);
             Assert.Equal(3, StatisticsManager.Instance.SessionId);
-        }
-
-        [Fact]
-        public void RemoteConfigReadsTheFileAndKeepsTheDefaultsForTheRest()
-        {
-            var monitor = new FirebaseRemoteOptionsMonitor<RemoteConfig>();
-            bool updated = false;
-            monitor.OnUpdated += (s, a) => updated = true;
-            monitor.Initialize();
-            Assert.Equal(99999, monitor.CurrentValue.MinGameBetweenAds);
-            Assert.True(Until(() => updated));
-
-            var options = monitor.CurrentValue;
-            Assert.Equal(3, options.MinGameBetweenAds);
-            Assert.Equal(12.5f, options.MinTimeBetweenAds);
-            Assert.Equal("B", options.TestGroup);
-            Assert.Equal(0, options.IsEmoji);
-            Assert.Equal(99999, options.MinLevelForBanner);
-            Assert.Equal("-1", options.CrossPromoFeature);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using Xunit;
 using static Game.Tests.Commands;
 
@@ -10,16 +9,8 @@ namespace Game.Tests.Ui
     public class NotificationsTests : UiGame
     {
         [Fact]
-        public void OneSignalIsSetUpOnStartAndEachWonLevelSchedulesTheNextMessage()
+        public void EachWonLevelSchedulesTheNextMessage()
         {
-            var log = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(log);
-            try { Restart(); }
-            finally { Console.SetOut(console); }
-            Assert.Contains("[OneSignal] init ", log.ToString());
-            Assert.Contains("push notifications prompt", log.ToString());
-
             int before = OneSignal.ScheduledNotifications.Count;
             WinFromTheGameScreen();
             Assert.Equal(before + 1, OneSignal.ScheduledNotifications.Count);

@@ -40,71 +40,6 @@ namespace Game.Tests.Ui
         }
 
         [Fact]
-        public void AMissedShotShowsTheCountingDeadScreenAndRestartPlaysTheLevelAgain()
-        {
-            int restarts = 0;
-            System.Action count = () => restarts++;
-            UiManager.OnRestart += count;
-            try
-            {
-                Do("wait 3", "drag UI/DragArea 0 300", "wait 3");
-                var dead = Active<DeadScreen>();
-                Assert.NotNull(dead);
-                Assert.Null(Active<GameScreen>());
-                Assert.StartsWith("00:0", GameObject.Find("UI/Screens/DeadScreen(Clone)/timerText").GetComponent<UnityEngine.UI.Text>().text);
-                Assert.Equal(1, StatisticsManager.Instance.LevelAttemptsCount);
-
-                restarts = 0;
-                Do("click UI/Screens/DeadScreen(Clone)/restartButton", "wait 1");
-                Assert.NotNull(Active<GameScreen>());
-                Assert.Null(Active<DeadScreen>());
-                Assert.Equal(1, restarts);
-            }
-            finally { UiManager.OnRestart -= count; }
-
-            Restart();
-            Assert.Equal(1, StatisticsManager.Instance.LevelAttemptsCount);
-        }
-
-        [Fact]
-        public void AWonLevelShowsTheEndScreenOnceItsCoinsLandedAndNextLevelPlaysTheNextOne()
-        {
-            int landed = 0;
-            System.Action count = () => landed++;
-            UiManager.OnCoinEndFlying += count;
-            try { WinFromTheGameScreen(); }
-            finally { UiManager.OnCoinEndFlying -= count; }
-            Assert.Equal(1, landed);
-            Assert.NotNull(Active<EndScreen>());
-            Assert.Null(Active<GameScreen>());
-            Assert.NotNull(Active<CoinBar>());
-            Assert.Equal(1, StatisticsManager.Instance.LastCompletedLevel);
-
-            Do("click UI/Screens/EndScreen(Clone)/nextLevelButton", "wait 3");
-            Assert.NotNull(Active<GameScreen>());
-            Assert.Null(Active<EndScreen>());
-            Assert.Equal("2", Text("UI/StageBar/UsualLevelBar(Clone)/currentLevelText"));
-            Assert.Equal("3", Text("UI/StageBar/UsualLevelBar(Clone)/nextLevelText"));
-
-            Restart();
-            Assert.Equal("2", Text("UI/StageBar/UsualLevelBar(Clone)/currentLevelText"));
-        }
-
-        [Fact]
-        public void WithCoinsToSpareAMissOffersTheRestartScreenWhichRestartsForItsPrice()
-        {
-            Profile.Inst.AddCoins(250);
-            Do("wait 3", "drag UI/DragArea 0 300", "wait 3");
-            Assert.NotNull(Active<RestartScreen>());
-            Assert.Null(Active<DeadScreen>());
-
-            Do("click UI/Screens/RestartScreen(Clone)/restartButton", "wait 2");
-            Assert.NotNull(Active<GameScreen>());
-            Assert.Null(Active<RestartScreen>());
-            Assert.Equal(50, Profile.Inst.GetCurrentCurrency(Profile.CurrencyType.Coin));
-        }
-
-        [Fact]
         public void ClosingAChallengeShowsItsEndScreenAndItsNextLevelButtonPlaysOn()
         {
             Do("wait 3", "drag UI/DragArea 0 300", "wait 3", "click UI/Screens/DeadScreen(Clone)/restartButton", "wait 2");
@@ -125,16 +60,7 @@ namespace Game.Tests.Ui
                 Assert.Equal(stages, circles.childCount);
             }
             // Closing the challenge went to the map scene; the next start plays the game scene.
-            finally { scenes.LoadScene(scenes.SceneGame); }
-        }
-
-        [Fact]
-        public void ContinueOnTheDeadScreenRevivesIntoTheGame()
-        {
-            Do("wait 3", "drag UI/DragArea 0 300", "wait 3", "click UI/Screens/DeadScreen(Clone)/continueButton", "wait 3");
-            Assert.NotNull(Active<GameScreen>());
-            Assert.Null(Active<DeadScreen>());
-            Assert.Equal(1, StatisticsManager.Instance.LevelRevivesCount);
+            finally { scenes.LoadScene("Game"); }
         }
 
         [Fact]

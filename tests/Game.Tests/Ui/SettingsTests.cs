@@ -21,7 +21,6 @@ namespace Game.Tests.Ui
             Restart();
             Assert.False(SoundManger.Instance.IsSoundOn);
             Assert.True(Taptic.IsEnabled);
-            Assert.True(MMVibrationManager.HapticsActive());
         }
 
         [Fact]

@@ -16,7 +16,6 @@ namespace Assets.Code.Core
         public static bool IsGameScene { get; set; } = true;
 
         public string SceneMap => "Map";
-        public string SceneGame => "Game";
         public string LastLoadedSceneName { get; private set; } = "Game";
         public string LastLoadedGameScene { get; private set; } = "Game";
 

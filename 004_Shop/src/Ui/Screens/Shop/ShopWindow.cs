@@ -327,7 +327,7 @@ namespace Ui.Screens.Shop
             
             // When the configurations are missing, key dropping counts as unavailable. This
             // overrides the keys button state set during content setup.
-            var isDropKeys = ServiceLocator.Get<GameplayConfigurationsLoader>()?.Configurations
+            var isDropKeys = ServiceLocator.Get<GameplayConfigurationsLoader>().Configurations
                 ?.IsKeysDroppingAvailable ?? false;
             
             KeysUnlockSkin.gameObject.SetActive(isDropKeys);
