@@ -42,6 +42,7 @@ namespace Game.Tests.Gameplay
             Assert.NotNull(Active<GameScreen>());
             Assert.Equal("Stages_Stage_2(Clone)", Stage.name);
             Assert.True(ShotArmed);
+            Assert.Equal("2", GameObject.Find("UI/StageBar/UsualLevelBar(Clone)/currentLevelText").GetComponent<UnityEngine.UI.Text>().text);
 
             Restart();
             Assert.Equal(2, LevelManager.Instance.LastCompletedChallenge);
