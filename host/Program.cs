@@ -19,16 +19,17 @@ public static class Program
 
     static int Main()
     {
-        // The servers the game calls (cross-promo config and videos, IP geolocation) are reached
-        // through settings; unset, they point at the local stand-in server, never at the hosts
-        // written in the code.
-        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("CROSSPROMO_CONFIG_URL")) &&
-            string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL")))
+        // The servers the game calls (cross-promo config, message and videos, IP geolocation, the
+        // analytics country lookup) are reached through settings; each one unset points at the
+        // local stand-in server, never at the hosts written in the code.
+        var settings = new[] { ("CROSSPROMO_CONFIG_URL", "crosspromo.json"), ("CROSS_PROMO_MSG", "crosspromo_msg.json"),
+            ("PRINOMEX_GEOLOCATION_URL", "json/"), ("ANALYTICS_COUNTRY_URL", "freegeoip/json/") };
+        if (settings.Any(s => string.IsNullOrEmpty(Environment.GetEnvironmentVariable(s.Item1))))
         {
             // One port for every start, so the video URLs (and the cache keyed by them) stay the same.
             var server = LocalServers.CrossPromoServer.Running ?? new LocalServers.CrossPromoServer(8787);
-            Environment.SetEnvironmentVariable("CROSSPROMO_CONFIG_URL", server.Url + "crosspromo.json");
-            Environment.SetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL", server.Url + "json/");
+            foreach (var (name, path) in settings)
+                if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(name))) Environment.SetEnvironmentVariable(name, server.Url + path);
         }
         Start(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), Environment.GetEnvironmentVariable("GAME_RESOURCES_DIR"));
         string line;

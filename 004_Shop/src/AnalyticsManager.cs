@@ -88,7 +88,7 @@ public partial class AnalyticsManager : MonoBehaviour, IAnalytics
     {
         instance = this;
 
-        levelNumber = StateController.GetCurrentLevel(LevelType.Main);
+        levelNumber = StateController.MaxLevel;
         GetStandardParameters();
     }
 
@@ -123,19 +123,19 @@ public partial class AnalyticsManager : MonoBehaviour, IAnalytics
 
     private IEnumerator CoGetCountry()
     {
-        // The lookup service is the one the geolocation module uses; PRINOMEX_GEOLOCATION_URL points it elsewhere.
-        using UnityWebRequest webRequest = UnityWebRequest.Get(Environment.GetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL") ?? "https://freegeoip.app/json/");
+        // The setting ANALYTICS_COUNTRY_URL points the lookup at another server (e.g. a local one).
+        using UnityWebRequest webRequest = UnityWebRequest.Get(Environment.GetEnvironmentVariable("ANALYTICS_COUNTRY_URL") ?? "https://freegeoip.app/json/");
         yield return webRequest.SendWebRequest();
         if (webRequest.result == UnityWebRequest.Result.Success)
         {
             var json = webRequest.downloadHandler.text;
 
-            GeoData countryInfo;
-            countryInfo = JsonUtility.FromJson<GeoData>(json);
+            CountryInfo countryInfo;
+            countryInfo = JsonUtility.FromJson<CountryInfo>(json);
             if (countryInfo != null)
             {
-                country = countryInfo.countryCode;
-                countryCode = countryInfo.countryCode;
+                country = countryInfo.country_code;
+                countryCode = countryInfo.country_code;
 
                 PlayerPrefs.SetString("country", country);
 
@@ -317,7 +317,7 @@ public partial class AnalyticsManager : MonoBehaviour, IAnalytics
         }
 
         var statistics = StatisticsManager.Instance;
-        levelNumber = StateController.GetCurrentLevel(LevelType.Main);
+        levelNumber = StateController.MaxLevel;
         if (statistics != null)
         {
             sessionId = statistics.SessionId;

@@ -26,7 +26,7 @@ public class CompleteLevelWithFirstTime : BaseMission
     {
         // Only CurrentLevel 1 keeps the chance open. Any other level closes it until the next
         // level is created.
-        bool isCanCompleteMission = StateController.GetCurrentLevel(LevelType.Main) == 1;
+        bool isCanCompleteMission = StateController.MaxLevel == 1;
         canCompleteMission = isCanCompleteMission;
     }
 

@@ -6,10 +6,11 @@ using UnityEngine;
 public static class DataCollector
 {
     /// <summary>
-    /// Logs the request; send says whether a mail should go out (the menu passes false).
+    /// Logs the request with the user's id (the device's); send says whether a mail should go out
+    /// (the menu passes false).
     /// </summary>
     public static void OnGetUserIdAndSendEmail(string content, bool send)
     {
-        Debug.Log($"Data deletion request ({(send ? "mail" : "no mail")}): {content}");
+        Debug.Log($"Data deletion request ({(send ? "mail" : "no mail")}) of user {SystemInfo.deviceUniqueIdentifier}: {content}");
     }
 }

@@ -3,7 +3,7 @@
 /// </summary>
 public static class GameContext
 {
-    public static int Level => StateController.GetCurrentLevel(LevelType.Main);
+    public static int Level => StateController.MaxLevel;
 
     /// <summary>
     /// The level an economic trigger (a revive) happens on.

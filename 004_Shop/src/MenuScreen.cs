@@ -118,6 +118,7 @@ public class MenuScreen : BaseScreen
         soundButton.onClick.AddListener(() => SoundManger.Instance.IsSoundOn = !SoundManger.Instance.IsSoundOn);
         vibroButton.onClick.AddListener(() => Taptic.IsEnabled = !Taptic.IsEnabled);
         gdprButton.onClick.AddListener(() => Common.PopupManager.Instance.ShowGdpr());
+        messageButton.onClick.AddListener(SendDeleteDataEmail);
         missionsButton.onClick.AddListener(() => Common.PopupManager.Instance.ShowMissions());
     }
 

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Level progress shared by missions, popups and notifications: the level LevelManager saves under
-/// "LastCompletedChallenge".
+/// "LastCompletedChallenge"; and the missions' roadmap, whose level is the gift its missions count
+/// toward, so it moves on only when a gift's worth of missions has been claimed.
 /// </summary>
 public class StateController
 {
@@ -27,13 +28,16 @@ public class StateController
 
     public static int AllPassedLevels => MaxLevel - 1;
 
+    /// <summary>
+    /// The roadmap level, counted from 1: one more than the gifts the claimed missions have earned.
+    /// </summary>
     public static int GetCurrentLevel(LevelType levelType)
     {
-        return MaxLevel;
+        return (Common.MissionManager.Instance == null ? 0 : Common.MissionManager.Instance.CompletedMissionsForGift) + 1;
     }
 
     public static int GetCurrentChapter(LevelType levelType)
     {
-        return (MaxLevel - 1) / LEVELS_IN_CHAPTER + 1;
+        return (GetCurrentLevel(levelType) - 1) / LEVELS_IN_CHAPTER + 1;
     }
 }

@@ -312,7 +312,6 @@ public class StatisticsManager : MonoBehaviour, Prinomex.Base.IGameStatsProvider
             Ack.StartGame();
         }
 
-        Level.OnStageCompleted += Level_OnStageCompleted;
         LevelManager.OnLevelCompleted += LevelOnLevelComplete;
         Level.OnBallCreated += Level_OnBallCreated;
         DeadScreen.OnReborn += DeadScreenOnReborn;
@@ -323,7 +322,6 @@ public class StatisticsManager : MonoBehaviour, Prinomex.Base.IGameStatsProvider
         // The static event outlives this object, so all its subscribers are dropped here.
         OnCompletedLevelsChanged = null;
 
-        Level.OnStageCompleted -= Level_OnStageCompleted;
         LevelManager.OnLevelCompleted -= LevelOnLevelComplete;
         Level.OnBallCreated -= Level_OnBallCreated;
         DeadScreen.OnReborn -= DeadScreenOnReborn;
@@ -338,6 +336,10 @@ public class StatisticsManager : MonoBehaviour, Prinomex.Base.IGameStatsProvider
 
     private void LevelOnLevelComplete(LevelType levelType)
     {
+        // A chest or reborn level moves the saved level on no further; any other won level is the
+        // one the saved level names (counted from 1), so its index is one less.
+        if (levelType != LevelType.Chest && levelType != LevelType.Reborn)
+            Level_OnStageCompleted(LevelManager.Instance.RankedLevelIndex);
     }
 
     private void Level_OnBallCreated(Ball ball)

@@ -65,6 +65,10 @@ public partial class UiManager : MonoBehaviour
         {
             CrossPromoManager.Instance.ShowRestartScreenCrossPromoInfo();
         }
+        else if (type == ScreenType.Menu && mainScreenCrossPromoWaiting)
+        {
+            ShowMainScreenCrossPromo();
+        }
 
         if (needShowCoinsScreenTypes != null && needShowCoinsScreenTypes.Contains(type))
         {

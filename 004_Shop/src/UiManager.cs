@@ -110,6 +110,7 @@ public partial class UiManager : MonoBehaviour
     public bool IsChallengeTutorialAvailable { get; set; }
 
     private ScreenType current;
+    private bool mainScreenCrossPromoWaiting;
     private BaseScreen currentScreen;
     private bool isHalloween;
 
@@ -595,6 +596,9 @@ public partial class UiManager : MonoBehaviour
 
     public void ShowMainScreenCrossPromo()
     {
+        // The banner belongs to the menu: asked for over another screen, it waits for the menu.
+        mainScreenCrossPromoWaiting = current != ScreenType.Menu;
+        if (mainScreenCrossPromoWaiting) return;
         crossPromoMainScreenView?.gameObject.SetActive(true);
         if (crossPromoMainScreenView != null) CrossPromoManager.Instance.Install(crossPromoMainScreenView);
     }

@@ -15,7 +15,7 @@ public class UsualLevelBar : StagesBar
 
     private void Start()
     {
-        int currentLevel = StateController.GetCurrentLevel(LevelType.Main);
+        int currentLevel = StateController.MaxLevel;
         currentLevelText.text = currentLevel.ToString();
         nextLevelText.text = (currentLevel + 1).ToString();
     }
@@ -39,7 +39,7 @@ public class UsualLevelBar : StagesBar
     {
         if (GameData.CurrentGameMode is UsualMode)
         {
-            int currentLevel = StateController.GetCurrentLevel(LevelType.Main);
+            int currentLevel = StateController.MaxLevel;
 
             if (currentLevel % LevelBalance.BonusAfterLevels == 0)
             {
@@ -57,7 +57,7 @@ public class UsualLevelBar : StagesBar
     private void UiManager_OnUiForCreatedLevelCreated(List<Stage> levels)
     {
         // Level number counted from 1.
-        int currentLevel = StateController.GetCurrentLevel(LevelType.Main);
+        int currentLevel = StateController.MaxLevel;
 
         // Every BonusAfterLevels-th level builds no stages; with a value of 5 that means levels 5,
         // 10, 15.

@@ -63,6 +63,7 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceModel => "Generic Android Phone";
+        public static string deviceUniqueIdentifier => "0123456789abcdef";
         public static string operatingSystem => "Android OS 13 / API-33";
         public static int systemMemorySize => 4096;
         public static int processorCount => 8;

@@ -85,6 +85,11 @@ namespace Common
             {
                 ShowGdpr();
             }
+            else
+            {
+                // No consent popup is needed: the consent is as settled as after one closed.
+                GdprPopupManager.GdprPopupControl.onGdprPopupActiveStateChanged?.Invoke(false);
+            }
         }
 
         private void TryShowDailyPopup()

@@ -41,6 +41,8 @@ namespace Game.Tests.CrossPromo
             server = new CrossPromoServer(0, serverData);
             Environment.SetEnvironmentVariable("CROSSPROMO_CONFIG_URL", server.Url + "crosspromo.json");
             Environment.SetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL", server.Url + "json/");
+            Environment.SetEnvironmentVariable("ANALYTICS_COUNTRY_URL", server.Url + "freegeoip/json/");
+            Environment.SetEnvironmentVariable("CROSS_PROMO_MSG", server.Url + "crosspromo_msg.json");
         }
 
         /// <summary>A start of the game as a new process has it: no installer from before.</summary>
@@ -63,7 +65,7 @@ namespace Game.Tests.CrossPromo
         /// opens it), and the player closes it.</summary>
         private void CloseGdprPopup()
         {
-            Assert.True(Until(() => server.Requests.Any(r => r.StartsWith("GET /json/") || r.StartsWith("GET /missing/")), 20));
+            Assert.True(Until(() => server.Requests.Any(r => r.StartsWith("GET /freegeoip/json/")), 20));
             EngineLoop.Run(1);
             if (Gdpr() == null) PopupManager.Instance.ShowGdpr();
             EngineLoop.Run(1);
@@ -95,6 +97,7 @@ namespace Game.Tests.CrossPromo
 
             Assert.Contains(FirebaseAnalytics.LoggedEvents, e => e.Name == CrossPromoConstants.CrossPromoClick);
             Assert.StartsWith("https://play.example/store/apps/details?id=com.example.", Application.lastOpenedURL);
+            Assert.True(Until(() => server.Requests.Contains("GET /crosspromo_msg.json 200"), 20));
         }
 
         [Fact]
@@ -107,13 +110,30 @@ namespace Game.Tests.CrossPromo
             var cached = MainView.GetComponentInChildren<VideoPlayer>(true).url;
 
             lock (server.Requests) server.Requests.Clear();
+            // The consent is given: no popup asks again, and the banner plays.
             StartGame();
-            CloseGdprPopup();
 
             Assert.True(Until(() => Playing(MainView), 20));
             Assert.StartsWith(Path.GetDirectoryName(cached), MainView.GetComponentInChildren<VideoPlayer>(true).url);
             Assert.DoesNotContain(server.Requests, r => r.StartsWith("GET /video/"));
             Assert.Contains(server.Requests, r => r.StartsWith("HEAD /video/"));
+        }
+
+        [Fact]
+        public void ConsentClosedOverTheGameScreen_TheMenuBannerWaitsForTheMenu()
+        {
+            Serve();
+            lock (FirebaseAnalytics.LoggedEvents) FirebaseAnalytics.LoggedEvents.Clear();
+            StartGame();
+            UiManager.Instance.SHOW_TEST_SCREEN(ScreenType.Game);
+            CloseGdprPopup();
+            Assert.True(Until(() => server.Requests.Any(r => r.StartsWith("GET /video/")), 20));
+            EngineLoop.Run(2);
+            Assert.False(MainView.gameObject.activeSelf);
+            Assert.DoesNotContain(FirebaseAnalytics.LoggedEvents, e => e.Name == CrossPromoConstants.CrossPromoImpression);
+
+            UiManager.Instance.SHOW_TEST_SCREEN(ScreenType.Menu);
+            Assert.True(Until(() => Playing(MainView), 20));
         }
 
         [Fact]

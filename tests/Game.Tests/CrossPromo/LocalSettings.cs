@@ -14,6 +14,8 @@ namespace Game.Tests.CrossPromo
         {
             Environment.SetEnvironmentVariable("CROSSPROMO_CONFIG_URL", "http://127.0.0.1:9/crosspromo.json");
             Environment.SetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL", "http://127.0.0.1:9/json/");
+            Environment.SetEnvironmentVariable("ANALYTICS_COUNTRY_URL", "http://127.0.0.1:9/freegeoip/json/");
+            Environment.SetEnvironmentVariable("CROSS_PROMO_MSG", "http://127.0.0.1:9/crosspromo_msg.json");
         }
     }
 }

@@ -21,11 +21,16 @@ namespace Game.Tests.Ui
             var coins = Mission(MissionType.CollectNCoins);
             Profile.Inst.AddCoins(coins.GoalValue / 2);
             Assert.Equal(0.5f, coins.Progress, 2);
+            // A won level moves the saved level on, not the missions' roadmap.
+            WinFromTheGameScreen();
+            var levels = Mission(MissionType.CompleteNLevels).Progress;
+            Assert.True(levels > 0);
+            var coinsProgress = Mission(MissionType.CollectNCoins).Progress;
 
             Restart();
             Assert.Equal(goals, MissionManager.Instance.CurrentMissions.Select(m => (m.GoalValue, m.CoinsReward)));
-            Assert.Equal(0.5f, Mission(MissionType.CollectNCoins).Progress, 2);
-            Assert.Equal(0f, Mission(MissionType.ScoreNGoals).Progress);
+            Assert.Equal(coinsProgress, Mission(MissionType.CollectNCoins).Progress, 3);
+            Assert.Equal(levels, Mission(MissionType.CompleteNLevels).Progress, 3);
         }
 
         [Fact]

@@ -78,7 +78,7 @@ namespace Game.Tests.Ui
             Assert.NotNull(Active<EndScreen>());
             Assert.Null(Active<GameScreen>());
             Assert.NotNull(Active<CoinBar>());
-            Assert.Equal(1, StatisticsManager.Instance.LastCompletedLevel);
+            Assert.Equal(0, StatisticsManager.Instance.LastCompletedLevel);
 
             Do("click UI/Screens/EndScreen(Clone)/nextLevelButton", "wait 3");
             Assert.NotNull(Active<GameScreen>());

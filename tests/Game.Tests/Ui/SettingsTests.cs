@@ -25,6 +25,17 @@ namespace Game.Tests.Ui
         }
 
         [Fact]
+        public void TheMessageButtonSendsTheDataDeletionRequestWithTheUsersId()
+        {
+            var log = new System.IO.StringWriter();
+            var console = System.Console.Out;
+            System.Console.SetOut(log);
+            try { Do("click " + Menu + "messageButton"); }
+            finally { System.Console.SetOut(console); }
+            Assert.Contains("Data deletion request (no mail) of user " + SystemInfo.deviceUniqueIdentifier + ": deleted all data", log.ToString());
+        }
+
+        [Fact]
         public void SoundsAndHapticsPlayOnlyWhileTheyAreOn()
         {
             SoundManger.Instance.Play(GameSoundType.Goal);

@@ -17,15 +17,16 @@ namespace Game.Tests.Ui
         protected readonly string Dir = Directory.CreateTempSubdirectory("ui").FullName;
         protected const string Menu = "UI/Screens/MenuScreen(Clone)/";
 
-        /// <summary>The country the local geolocation lookup answers.</summary>
+        /// <summary>The country the local analytics country lookup answers.</summary>
         protected virtual string Country => "US";
 
         protected UiGame()
         {
-            Server.Set("/json/", "{\"country\":\"" + Country + "\",\"countryCode\":\"" + Country + "\"}");
+            Server.Set("/freegeoip/json/", "{\"country_code\":\"" + Country + "\"}");
             var remote = Path.Combine(Dir, "remote.json");
             File.WriteAllText(remote, "{\"MinGameBetweenAds\": 3, \"MinTimeBetweenAds\": 12.5, \"TestGroup\": \"B\", \"IsEmoji\": \"x\"}");
             Environment.SetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL", Server.Url + "json/");
+            Environment.SetEnvironmentVariable("ANALYTICS_COUNTRY_URL", Server.Url + "freegeoip/json/");
             Environment.SetEnvironmentVariable("CROSSPROMO_CONFIG_URL", Server.Url + "crosspromo.json");
             Environment.SetEnvironmentVariable("FIREBASE_REMOTE_CONFIG_FILE", remote);
             Start();

@@ -32,10 +32,13 @@ namespace Core.Resources
         }
 
         /// <summary>
-        /// The value of the key, or "" when the config has none (as PlayerPrefs.GetString).
+        /// The value of the key, or "" when the config has none (as PlayerPrefs.GetString); the
+        /// setting named as the key in capitals (e.g. CROSS_PROMO_MSG) points it elsewhere.
         /// </summary>
         public string GetString(string key)
         {
+            var setting = System.Environment.GetEnvironmentVariable(key.ToUpperInvariant());
+            if (setting != null) return setting;
             return values.TryGetValue(key, out var value) && value != null ? value : "";
         }
     }
