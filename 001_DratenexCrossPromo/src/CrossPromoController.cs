@@ -16,6 +16,8 @@ namespace Dratenex.CrossPromo
 
         public bool CanShowBanner => _model.CanShowBanner;
 
+        public bool HasBanner => _model.CurrentBanner != null;
+
         public CrossPromoController(CrossPromoModel model)
         {
             _model = model;

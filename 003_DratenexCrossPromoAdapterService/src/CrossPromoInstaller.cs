@@ -19,7 +19,7 @@ namespace Dratenex.CrossPromo.Adapter.ServiceLocator
     {
         private Dictionary<Type, Func<object>> dependencies;
         private static CT instance;
-        private readonly HashSet<CrossPromoView> installedViews = new HashSet<CrossPromoView>();
+        private readonly Dictionary<CrossPromoView, CrossPromoController> installedViews = new Dictionary<CrossPromoView, CrossPromoController>();
 
         public static CT Instance => instance ?? (instance = new CT());
 
@@ -62,16 +62,24 @@ namespace Dratenex.CrossPromo.Adapter.ServiceLocator
 
         /// <summary>
         /// Each view gets its own model (its pick and counters) and controller over the shared
-        /// repository and cache, and asks for its first banner; a view is installed once.
+        /// repository and cache, and asks for its first banner; a view is installed once. Shown
+        /// again, it plays the banner its model moved to when it was hidden, and stays hidden when
+        /// there is none or that one is past its limits.
         /// </summary>
         public void Install(CrossPromoView crossPromoView)
         {
-            if (!installedViews.Add(crossPromoView)) return;
+            if (installedViews.TryGetValue(crossPromoView, out var installed))
+            {
+                if (!installed.HasBanner || !installed.CanShowBanner) crossPromoView.gameObject.SetActive(false);
+                return;
+            }
             CrossPromoAnalytics.Analytics = Get<IAnalytics>();
             CrossPromoAnalytics.CrossPromoTracker = Get<ICrossPromoAnalytics>();
             var model = new CrossPromoModel(Get<CrossPromoRepository>(), Get<IGameStatsProvider>(), Get<CrossPromoCacheController>());
             model.Init();
-            new CrossPromoController(model).Bind(crossPromoView);
+            var controller = new CrossPromoController(model);
+            controller.Bind(crossPromoView);
+            installedViews[crossPromoView] = controller;
             model.OnBannerRequested();
         }
 

@@ -605,6 +605,8 @@ public partial class UiManager : MonoBehaviour
 
     public void HideMainScreenCrossPromo()
     {
+        // Hide() also moves the view to its next banner.
+        if (crossPromoMainScreenView != null && crossPromoMainScreenView.gameObject.activeSelf) crossPromoMainScreenView.Hide();
         crossPromoMainScreenView?.gameObject.SetActive(false);
     }
 
@@ -616,6 +618,7 @@ public partial class UiManager : MonoBehaviour
 
     public void HideRestartScreenCrossPromo()
     {
+        if (crossPromoRestartScreenView != null && crossPromoRestartScreenView.gameObject.activeSelf) crossPromoRestartScreenView.Hide();
         crossPromoRestartScreenView?.gameObject.SetActive(false);
     }
 

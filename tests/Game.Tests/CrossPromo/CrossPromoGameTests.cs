@@ -146,22 +146,48 @@ namespace Game.Tests.CrossPromo
             var first = Header(MainView);
 
             MainView.Hide();
+            UiManager.Instance.ShowMainScreenCrossPromo();
 
             Assert.True(Until(() => Playing(MainView) && Header(MainView) != first, 20));
         }
 
         [Fact]
-        public void RestartScreen_PlaysItsOwnBanner()
+        public void RestartScreen_PlaysItsOwnBanner_TheNextOneEachTime_WithinItsLimits()
         {
-            Serve();
+            var serverData = Path.Combine(dataDir, "server");
+            var standIn = Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "..", "..", "stubs", "CrossPromoServer", "data");
+            foreach (var file in Directory.GetFiles(standIn, "*", SearchOption.AllDirectories))
+            {
+                var copy = Path.Combine(serverData, Path.GetRelativePath(standIn, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            var config = Path.Combine(serverData, "crosspromo.json");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("\"impressionLimit\": 0", "\"impressionLimit\": 1").Replace("\"repeat\": 0", "\"repeat\": 1"));
+            Serve(serverData);
+            lock (FirebaseAnalytics.LoggedEvents) FirebaseAnalytics.LoggedEvents.Clear();
             StartGame();
+            var view = GameObject.Find("UI").transform.Find("UiManager/crossPromoRestartScreenView").GetComponent<CrossPromoView>();
 
             UiManager.Instance.SHOW_TEST_SCREEN(ScreenType.Restart);
-
-            var view = GameObject.Find("UI").transform.Find("UiManager/crossPromoRestartScreenView").GetComponent<CrossPromoView>();
             Assert.True(Until(() => Playing(view), 20));
             Assert.False(MainView.gameObject.activeSelf);
+            var first = Header(view);
+
+            UiManager.Instance.SHOW_TEST_SCREEN(ScreenType.Game);
+            Assert.False(view.gameObject.activeSelf);
+            UiManager.Instance.SHOW_TEST_SCREEN(ScreenType.Restart);
+            Assert.True(Until(() => Playing(view) && Header(view) != first, 20));
+
+            // The counters compare with <=, so a limit of 1 lets two impressions through.
+            UiManager.Instance.SHOW_TEST_SCREEN(ScreenType.Game);
+            UiManager.Instance.SHOW_TEST_SCREEN(ScreenType.Restart);
+            EngineLoop.Run(2);
+            Assert.False(view.gameObject.activeSelf);
+            Assert.Equal(2, FirebaseAnalytics.LoggedEvents.Count(e => e.Name == CrossPromoConstants.CrossPromoImpression && (string)e.Parameters["placement"] == "restart"));
         }
+
+        private static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string file = "") => file;
 
         [Theory]
         [InlineData("{}", "json/")]
