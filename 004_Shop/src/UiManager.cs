@@ -164,7 +164,8 @@ public partial class UiManager : MonoBehaviour
     {
         if (isOpen == false)
         {
-            // The main-screen cross-promo info is only requested after the GDPR popup closes.
+            // The main-screen cross-promo info is only requested once the consent is settled: the
+            // GDPR popup closed, or none was needed.
             CrossPromoManager.Instance.ShowMainScreenCrossPromoInfo();
         }
     }

@@ -218,8 +218,8 @@ namespace Common
         {
             int newCompletedMissionsForGiftCount = CompletedMissionsForGiftCount + 1;
 
-            // The counter is per level and wraps on reaching missionCountForGift, adding one to
-            // the global gift count. For example, with missionCountForGift 3 and a stored 2, the
+            // The counter is per roadmap level and wraps on reaching missionCountForGift, adding one
+            // to the global gift count, which moves the roadmap on. For example, with missionCountForGift 3 and a stored 2, the
             // sum 3 triggers the wrap: 2 - 3 + 1 = 0 is stored and the gift count goes up by one.
             if (newCompletedMissionsForGiftCount >= missionCountForGift)
             {
@@ -252,7 +252,8 @@ namespace Common
 
         public void ResetCompletedMissionsForGift()
         {
-            // Only the counter under the current level's key is zeroed. Other levels keep theirs.
+            // The gift count is zeroed first, so the counter of the first roadmap level is zeroed.
+            // Other roadmap levels keep theirs.
             CompletedMissionsForGiftCount = CompletedMissionsForGift = 0;
         }
 
@@ -260,7 +261,7 @@ namespace Common
         {
             get
             {
-                // The key is prefixed with the current main level, so each level has its own
+                // The key is prefixed with the roadmap level, so each roadmap level has its own
                 // count, starting at 0.
                 return PlayerPrefs.GetInt(
                     StateController.GetCurrentLevel(LevelType.Main) + COMPLETED_MISSIONS_IN_CURRENT_ROADMAP_COUNT, 0);
