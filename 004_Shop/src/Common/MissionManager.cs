@@ -219,7 +219,7 @@ namespace Common
             int newCompletedMissionsForGiftCount = CompletedMissionsForGiftCount + 1;
 
             // The counter is per roadmap level and wraps on reaching missionCountForGift, adding one
-            // to the global gift count, which moves the roadmap on. For example, with missionCountForGift 3 and a stored 2, the
+            // to the global gift count. For example, with missionCountForGift 3 and a stored 2, the
             // sum 3 triggers the wrap: 2 - 3 + 1 = 0 is stored and the gift count goes up by one.
             if (newCompletedMissionsForGiftCount >= missionCountForGift)
             {

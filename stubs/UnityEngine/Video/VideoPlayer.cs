@@ -1,6 +1,7 @@
 // Stand-in for Unity's VideoPlayer (UnityEngine.Video): nothing is decoded or shown. A disabled
-// player does not prepare or play (a warning, as in Unity). Prepare succeeds on the next frame when url names an existing file (file:// or a path) and raises
-// prepareCompleted, else raises errorReceived. the length is read from the MP4 header when present;
+// player does not prepare or play (a warning, as in Unity). Prepare succeeds on the next frame
+// when url names an existing file (file:// or a path) and raises prepareCompleted, else raises
+// errorReceived. the length is read from the MP4 header when present;
 // a playing video advances on the virtual clock and raises loopPointReached at its end.
 using System;
 using System.IO;
