@@ -110,6 +110,7 @@ public partial class UiManager : MonoBehaviour
     public bool IsChallengeTutorialAvailable { get; set; }
 
     private ScreenType current;
+    private bool mainScreenCrossPromoWaiting;
     private BaseScreen currentScreen;
     private bool isHalloween;
 
@@ -163,7 +164,8 @@ public partial class UiManager : MonoBehaviour
     {
         if (isOpen == false)
         {
-            // The main-screen cross-promo info is only requested after the GDPR popup closes.
+            // The main-screen cross-promo info is only requested once the consent is settled: the
+            // GDPR popup closed, or none was needed.
             CrossPromoManager.Instance.ShowMainScreenCrossPromoInfo();
         }
     }
@@ -595,12 +597,17 @@ public partial class UiManager : MonoBehaviour
 
     public void ShowMainScreenCrossPromo()
     {
+        // The banner belongs to the menu: asked for over another screen, it waits for the menu.
+        mainScreenCrossPromoWaiting = current != ScreenType.Menu;
+        if (mainScreenCrossPromoWaiting) return;
         crossPromoMainScreenView?.gameObject.SetActive(true);
         if (crossPromoMainScreenView != null) CrossPromoManager.Instance.Install(crossPromoMainScreenView);
     }
 
     public void HideMainScreenCrossPromo()
     {
+        // Hide() also moves the view to its next banner.
+        if (crossPromoMainScreenView != null && crossPromoMainScreenView.gameObject.activeSelf) crossPromoMainScreenView.Hide();
         crossPromoMainScreenView?.gameObject.SetActive(false);
     }
 
@@ -612,6 +619,7 @@ public partial class UiManager : MonoBehaviour
 
     public void HideRestartScreenCrossPromo()
     {
+        if (crossPromoRestartScreenView != null && crossPromoRestartScreenView.gameObject.activeSelf) crossPromoRestartScreenView.Hide();
         crossPromoRestartScreenView?.gameObject.SetActive(false);
     }
 

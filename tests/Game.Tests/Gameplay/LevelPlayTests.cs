@@ -30,6 +30,7 @@ namespace Game.Tests.Gameplay
             Assert.True(Level.IsLastStage);
             Assert.False(Stage.gameObject.activeSelf);
             Assert.Equal(2, PlayerPrefs.GetInt("LastCompletedChallenge"));
+            Assert.Equal(0, StatisticsManager.Instance.LastCompletedLevel); // the cross-promo level filter reads the level won, not its progress
 
             // The coins fly, then the end screen: the level's reward and what its stage collected.
             Do("wait 120");
