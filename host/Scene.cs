@@ -94,7 +94,8 @@ public static class Scene
                 ("minXPosition", -30f), ("maxXPosition", 30f));
         });
         var generator = Make<Generator>("Generator", null, Generate);
-        Make<LevelManager>("LevelManager", null, m =>
+        // On the canvas, where the buy-hero popup looks for it.
+        Make<LevelManager>("LevelManager", ui.transform, m =>
         {
             Set(m, ("level", level), ("generator", generator), ("content", content),
                 ("gameKeyPrefab", Prefab<GameKey>("GameKey", k => k.gameObject.AddComponent<SphereCollider>().isTrigger = true)),
@@ -148,6 +149,16 @@ public static class Scene
                 // Buttons bound in the editor to the window's own handlers.
                 Make<Button>("backButton", s.transform, ui: true).onClick.AddPersistentListener(s, "OnBackButtonClicked");
                 Make<Button>("randomButton", s.transform, ui: true).onClick.AddPersistentListener(s, "OnUnlockRandom");
+                // The pager swipes its own ScrollRect (RequireComponent), a screen wide, over its
+                // content of pages.
+                var pager = (SwipeControllerV)Get(s, "_pager");
+                var scroll = pager.GetComponent<ScrollRect>();
+                UnityEngine.Object.Destroy(((ScrollRect)Get(pager, "scrollRect")).gameObject);
+                scroll.content = (RectTransform)Get(pager, "content");
+                ((RectTransform)pager.transform).sizeDelta = scroll.content.sizeDelta = new Vector2(Screen.width, Screen.height);
+                Set(pager, "scrollRect", scroll);
+                // The category label is a text that the page's category term localizes.
+                ((Component)Get(s, "CategoryLabel")).gameObject.AddComponent<Text>();
             }
             if (s is MenuScreen) ((GameObject)Get(s, "NewAvailableForPurchase")).AddComponent<Button>();
             // The debug screen's test popup list names each popup type.

@@ -49,7 +49,7 @@ public class BuyHumanPopup : BasePopup
     private BuyHumanPopupInfo buyHumanPopupInfo;
 
     /// <summary>
-    /// Runs when the popup has hidden.
+    /// Runs when the popup has hidden, unless it was skipped (OnSkip goes on then).
     /// </summary>
     public Action ContinueScript;
     
@@ -153,8 +153,10 @@ public class BuyHumanPopup : BasePopup
         nextButton.onClick.RemoveAllListeners();
         nextButton.onClick.AddListener(() =>
         {
-            // Only raises OnSkip. The popup does not hide itself here.
+            // Raises OnSkip, whose listener goes on instead of ContinueScript, and hides.
+            ContinueScript = null;
             OnSkip();
+            Hide();
         });
     }
 
@@ -226,7 +228,7 @@ public class BuyHumanPopup : BasePopup
         {
             PlashkaInfo = new PlashkaInfo { Type = RewardType.Coins, ShopItem = items[0] },
             TimeToHide = delayForShow
-        }, ContinueScript);
+        }, () => ContinueScript?.Invoke());
     }
 
     /// <summary>
@@ -234,6 +236,7 @@ public class BuyHumanPopup : BasePopup
     /// </summary>
     private void DoSkip()
     {
+        ContinueScript = null;
         OnSkip();
         Hide();
     }

@@ -7,6 +7,7 @@ using Ui.Screens;
 using Services.Economic;
 using Services.Economic.Parameters;
 using Services.Tips;
+using Services.Keys;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -35,6 +36,8 @@ public class DebugScreen : BaseScreen
 	public static event Action OnAddKey;
 	public static event Action OnClose;
 
+	private readonly KeysService keysService = new KeysService();
+
 	private void Start()
 	{
 		closeBtn.onClick.AddListener(() => OnClose?.Invoke());
@@ -60,7 +63,7 @@ public class DebugScreen : BaseScreen
 			// Bumps the stored video count from keysService, or starts it at 1 when the key is
 			// absent, before notifying OnAddKey.
 			if (PlayerPrefs.HasKey("countKeyWatchVideoForChest"))
-				PlayerPrefs.SetInt("countKeyWatchVideoForChest", PlayerPrefs.GetInt("countKeyWatchVideoForChest") + 1);
+				PlayerPrefs.SetInt("countKeyWatchVideoForChest", keysService.VideosWatchedCount + 1);
 			else
 				PlayerPrefs.SetInt("countKeyWatchVideoForChest", 1);
 			OnAddKey?.Invoke();

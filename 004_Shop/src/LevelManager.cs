@@ -195,6 +195,7 @@ public partial class LevelManager : MonoBehaviour {
             ChallengeWelcomePopup.OnChallengeStart  -= ChallengeWelcomePopapOnChallengeStart;
         }
         DebugScreen.OnSetLevel -= DebugScreenOnSetLevel;
+        DebugScreen.OnAddKey -= DebugScreenOnAddKey;
         GameScreen.OnChallengeClose -= GameScreenOnChallengeClose;
         Map.OnMapDestroyed -= MapOnMapDestroyed;
         Level.OnBallOutOfBorder -= LevelOnBallOutOfBorder;
@@ -236,6 +237,8 @@ public partial class LevelManager : MonoBehaviour {
     }
     
     private void Start () {
+        // The buy-hero popup is first offered after minLevelsBetweenHumanPopup completed levels.
+        leftLevelsCountForHumanPopup = minLevelsBetweenHumanPopup;
         // Stages subscribe before CreateNewLevel so they receive the first OnLevelCreated.
         if (SceneManager.IsGameScene)
         {
@@ -256,6 +259,7 @@ public partial class LevelManager : MonoBehaviour {
         EndScreen.OnNextLevel += EndScreenOnNextLevel;
         UiManager.OnSkip += UiManagerOnSkip;
         DebugScreen.OnSetLevel += DebugScreenOnSetLevel;
+        DebugScreen.OnAddKey += DebugScreenOnAddKey;
         GameScreen.OnChallengeClose += GameScreenOnChallengeClose;
         Map.OnMapDestroyed += MapOnMapDestroyed;
         Level.OnBallOutOfBorder += LevelOnBallOutOfBorder;
@@ -375,7 +379,7 @@ public partial class LevelManager : MonoBehaviour {
     private void BuyHumanPopupOnSkip()
     {
         BuyHumanPopup.OnSkip -= BuyHumanPopupOnSkip;
-        ClaimReward(true, true);
+        ClaimReward(false, true);
     }
     
 
@@ -384,6 +388,9 @@ public partial class LevelManager : MonoBehaviour {
         LastCompletedChallenge = generator.SetLevel (levelNumber);
         DeadScreenOnRestart();
     }
+
+    // The debug screen's add-key: one key more toward the chest.
+    private void DebugScreenOnAddKey() => Profile.Inst.AddKeys(1);
 
     private void DeadScreenOnRestart()
     {
@@ -646,7 +653,8 @@ public partial class LevelManager : MonoBehaviour {
 
         // If the offer popup opens, teardown is deferred. Its callback re-enters ClaimReward with
         // the same arguments.
-        bool isOfferFlowInterrupted = TryShowKeyPopup(() => ClaimReward(isLose, isSkip)) || TryShowOfferPopup(() => ClaimReward(isLose, isSkip));
+        bool isOfferFlowInterrupted = TryShowKeyPopup(() => ClaimReward(isLose, isSkip)) || TryShowBuyHumanPopup(() => ClaimReward(isLose, isSkip))
+            || TryShowGiftPopup(() => ClaimReward(isLose, isSkip)) || TryShowOfferPopup(() => ClaimReward(isLose, isSkip));
         if (isOfferFlowInterrupted)
         {
             isControlFlowInterrupted = true;
@@ -735,6 +743,11 @@ public partial class LevelManager : MonoBehaviour {
 
     private bool TryShowBuyHumanPopup(Action callback)
     {
+        // Offered again minLevelsBetweenHumanPopup completed levels after the last offer.
+        if (leftLevelsCountForHumanPopup > 0)
+        {
+            return false;
+        }
         // The buy popup is only considered once IsAllHumansAreGranted returns true.
         if (!GameManager.HumansData.IsAllHumansAreGranted())
         {
@@ -796,6 +809,7 @@ public partial class LevelManager : MonoBehaviour {
             return false;
         }
         BuyHumanPopup.OnSkip += BuyHumanPopupOnSkip;
+        leftLevelsCountForHumanPopup = minLevelsBetweenHumanPopup;
         BuyHumanPopup buyHumanPopup = CoreApplication.NativeUi.OpenScreen(isHuman : false, AllScreens.BuyHumanPopup) as BuyHumanPopup;
         buyHumanPopup.ContinueScript = callback;
         buyHumanPopup.Setup(new IShopItem[1] { neededShopItem });

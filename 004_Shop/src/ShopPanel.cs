@@ -57,6 +57,9 @@ public class ShopPanel : MonoBehaviour
                 cells[i] = Instantiate(elementPrefab, elementsParentTransform);
             }
             layouts = count == 0 ? layouts : new[] { new ShopLayout { CachedBasicElement = cells[0], ShopListElements = cells[1..] } };
+            // The window fills as many cells as the shown tab has goods here; the rest hide.
+            shop.OnShowRoomUpdated += ShowTabCells;
+            ShowTabCells();
         }
         elements.Clear();
         foreach (ShopLayout layout in layouts)
@@ -67,6 +70,30 @@ public class ShopPanel : MonoBehaviour
                 elements.Add(layout.ShopListElements[i]);
             }
         }
+    }
+
+    /// <summary>
+    /// Shows the first cells, one for each good of the category in the shown tab (the tab of the
+    /// shop's first skin).
+    /// </summary>
+    private void ShowTabCells()
+    {
+        IShop shop = ServiceLocator.Get<IShop>();
+        var tab = shop.GetSkin(null)?.InventoryType == Profile.InventoryType.Ball ? shop.BallSkinView : shop.HumanSkinView;
+        int count = tab.FindAll(i => i.Category == category).Count;
+        foreach (ShopLayout layout in layouts)
+        {
+            layout.CachedBasicElement.gameObject.SetActive(count > 0);
+            for (int i = 0; i < layout.ElementCount; i++)
+            {
+                layout.ShopListElements[i].gameObject.SetActive(i + 1 < count);
+            }
+        }
+    }
+
+    private void OnDestroy()
+    {
+        ServiceLocator.Get<IShop>().OnShowRoomUpdated -= ShowTabCells;
     }
 
     /// <summary>

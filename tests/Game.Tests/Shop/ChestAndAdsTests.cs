@@ -71,7 +71,11 @@ namespace Game.Tests.Shop
             int spent = 0;
             Action onSpent = () => spent++;
             GameKeyPopupScreen.OnAllKeySpend += onSpent;
-            Profile.Inst.AddKeys(3);
+            // Three keys from the debug screen's add-key.
+            Do("click UI/DebugPanel", "wait 1");
+            for (int i = 0; i < 3; i++) Do("click UI/Screens/DebugScreen(Clone)/addKeyButton");
+            Do("click UI/Screens/DebugScreen(Clone)/closeBtn", "wait 2");
+            Assert.Equal((3f, 3), (Keys, PlayerPrefs.GetInt("countKeyWatchVideoForChest")));
             Do(PlayLevel);
             var chest = UnityEngine.Object.FindObjectOfType<GameKeyPopupScreen>();
             Assert.True(chest != null && chest.isActiveAndEnabled);

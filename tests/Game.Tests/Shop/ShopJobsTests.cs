@@ -48,6 +48,9 @@ namespace Game.Tests.Shop
         private static IShopItem Item(string id) => TheShop.GetSkin(id);
         private static ShopWindow Window => UnityEngine.Object.FindObjectOfType<ShopWindow>();
 
+        private static bool Previewed(string id) =>
+            UnityEngine.Object.FindObjectOfType<SkinWindowDrawer>().GetComponentsInChildren<Transform>().Any(t => t.name.StartsWith(id));
+
         private static bool Purchase(string id, bool isForce = false)
         {
             bool? result = null;
@@ -184,19 +187,35 @@ namespace Game.Tests.Shop
         }
 
         [Theory]
-        [InlineData(499, false)]
-        [InlineData(500, true)]
-        public void BuyHumanPopup_OfferedHeroForCoins(int coins, bool bought)
+        [InlineData(false)]
+        [InlineData(true)]
+        public void BuyHumanPopup_AfterAWonLevel_OffersAHeroForCoins_ThenTheNextLevel(bool enoughCoins)
         {
-            Model.UpdateWallet<SoftCurrency>(coins);
-            Common.PopupManager.Instance.ShowBuyHumanPopup(new BuyHumanPopupInfo
+            // Offered once the counter of completed levels (five in the scene) runs out.
+            Generator generator = UnityEngine.Object.FindObjectOfType<Generator>();
+            for (int level = 1; level <= 5; level++)
             {
-                PlashkaInfo = new PlashkaInfo { Type = RewardType.Coins, ShopItem = Item("Police") },
-                TimeToHide = 0.5f
-            }, null);
-            Do("wait 1", "click UI/Popups/BuyHumanPopup/buyButton", "wait 1");
-            Assert.Equal(bought, Owns("Police"));
-            Assert.Equal(bought ? 0 : coins, Coins);
+                Assert.Null(UnityEngine.Object.FindObjectOfType<BuyHumanPopup>());
+                Do("wait 2", "drag UI/DragArea 540 960", "wait 120", "click UI/Screens/EndScreen(Clone)/nextLevelButton", "wait 1");
+            }
+            int won = generator.CurrentLevelNumber;
+            lock (Firebase.Analytics.FirebaseAnalytics.LoggedEvents) Firebase.Analytics.FirebaseAnalytics.LoggedEvents.Clear();
+            BuyHumanPopup popup = UnityEngine.Object.FindObjectOfType<BuyHumanPopup>();
+            Assert.True(popup.isActiveAndEnabled);
+            // A locked hero sold for coins.
+            var hero = (IShopItem)typeof(BuyHumanPopup).GetField("bouthItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(popup);
+            Assert.True(hero.InventoryType == InventoryType.Human && Item(hero.InventoryId).IsLocked && ((IGood)Item(hero.InventoryId)).Value is SoftCurrency);
+            float coins = hero.Cost - (enoughCoins ? 0 : 1);
+            Model.UpdateWallet<SoftCurrency>(coins - Coins);
+            Do("click UI/Popups/BuyHumanPopup/buyButton", "wait 5");
+            Assert.Equal(enoughCoins, Owns(hero.InventoryId));
+            Assert.Equal(enoughCoins ? 0 : coins, Coins);
+            if (enoughCoins) Assert.Equal(hero.InventoryId, Model.CurrentSkinId);
+            else Do("wait 2", "click UI/Popups/BuyHumanPopup/nextButton", "wait 2");
+            Assert.False(popup.isActiveAndEnabled);
+            // The popup's continuation goes on as a won level (the skip reported), to the next level.
+            Assert.Contains(Firebase.Analytics.FirebaseAnalytics.LoggedEvents, e => e.Name == "buy_human_popup_missed");
+            Assert.Equal(won + 1, generator.CurrentLevelNumber);
         }
 
         [Fact]
@@ -274,14 +293,20 @@ namespace Game.Tests.Shop
         [Fact]
         public void Shop_SwipePages_SwitchTabs()
         {
-            Do("click " + Menu + "shopButton", "wait 2", "drag " + ShopScreen + "_pager -300 0", "wait 1");
+            // The shop opens on the worn hero's page (Coins); a swipe goes a page on and previews its first item.
+            Do("click " + Menu + "shopButton", "wait 2", "drag " + ShopScreen + "_pager -400 0", "wait 1");
             SwipeControllerV pager = UnityEngine.Object.FindObjectOfType<SwipeControllerV>();
-            Assert.Equal(1, pager.CurrentPage);
+            Assert.Equal(2, pager.CurrentPage);
+            Assert.True(Previewed("Farmer"));
             Assert.Equal(0, PlayerPrefs.GetInt("should_show_category_guid", 1));
-            Do("click " + ShopScreen + "ballShopButton/button", "wait 1");
+            // A cell selected on the Heroes tab is not the selected one on the Balls tab, and the
+            // Balls tab shows only its own goods.
+            Do("click " + Cell("BuyWithCoins", "Police") + "selectButton", "click " + ShopScreen + "ballShopButton/button", "wait 1");
             Assert.Equal(0, pager.CurrentPage);
             Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>(), b => b.name == "BuyCoins");
-            Assert.Contains(UnityEngine.Object.FindObjectsOfType<ShopListElement>(), e => e.name == "BasketBall");
+            Assert.Equal(new[] { "PlanetBall" }, UnityEngine.Object.FindObjectsOfType<ShopListElement>().Where(e => e.transform.parent.parent.name == "Legendary").Select(e => e.name));
+            Do("click " + Cell("BuyWithCoins", "BasketBall") + "selectButton", "wait 1");
+            Assert.True(Previewed("BasketBall"));
             Do("click " + ShopScreen + "humanShopButton/button", "wait 1");
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<ShopListElement>(), e => e.name == "Police");
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 namespace RALMEVIA.Core
@@ -47,12 +48,16 @@ namespace RALMEVIA.Core
     }
 
     /// <summary>
-    /// Whether every free human has been handed out.
+    /// Whether every free human (priced at nothing) is in the player's inventory.
     /// </summary>
     public class HumansData
     {
-        private const string ALL_HUMANS_GRANTED_KEY = "all_humans_granted";
-
-        public bool IsAllHumansAreGranted() => PlayerPrefs.GetInt(ALL_HUMANS_GRANTED_KEY, 0) == 1;
+        public bool IsAllHumansAreGranted()
+        {
+            var content = LevelManager.Instance != null ? LevelManager.Instance.Content : null;
+            return content != null && content.CoolShopGoods.Goods
+                .Where(good => good.InventoryType == Profile.InventoryType.Human && good.Price == 0)
+                .All(good => ProfilesFacade.Instance.Profile.HasItem(good));
+        }
     }
 }

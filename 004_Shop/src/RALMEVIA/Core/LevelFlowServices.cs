@@ -60,7 +60,7 @@ namespace RALMEVIA.Core
     }
 
     /// <summary>
-    /// Humans of the shop the player can still buy, and how often each was offered.
+    /// Humans of the shop the player can still buy for coins, and how often each was offered.
     /// </summary>
     public static class HumanManager
     {
@@ -71,7 +71,8 @@ namespace RALMEVIA.Core
                 return new string[0];
 
             return content.CoolShopGoods.Goods
-                .Where(good => good.InventoryType == Profile.InventoryType.Human && !ProfilesFacade.Instance.Profile.HasItem(good))
+                .Where(good => good.InventoryType == Profile.InventoryType.Human && good.Currency == Shop.CoolShop.CoolShopGoods.Currency.Coin
+                               && !ProfilesFacade.Instance.Profile.HasItem(good))
                 .Select(good => good.InventoryId)
                 .ToArray();
         }

@@ -94,7 +94,8 @@ namespace Shop.Impl
             // several, the first one's ItemId and ContentType are used.
             CoolShopGoods.CoolShopGood coolGood = _coolShopGoods.Goods.First(cg => cg.InventoryId == item.InventoryId);
             
-            ICoolShopItem coolItem = item as ICoolShopItem;
+            // An item from elsewhere (a popup's character) is priced as the shop's own item of that id.
+            ICoolShopItem coolItem = item as ICoolShopItem ?? GetSkin(item.InventoryId) as ICoolShopItem;
             CoolShopItem.Builder builder = new CoolShopItem.Builder
             {
                 InventoryId = coolGood.InventoryId,
@@ -140,9 +141,20 @@ namespace Shop.Impl
             OnShowRoomUpdated?.Invoke();
         }
 
+        /// <summary>
+        /// Unlocks the item at its price (an offer's hero or ball), and the player wears it once it is his.
+        /// </summary>
         public bool Buy(IShopItem item, Action<bool> callback)
         {
-            return _unlockManager.Unlock(GoodFromItem(item), false, callback);
+            return _unlockManager.Unlock(GoodFromItem(item), false, success =>
+            {
+                IUserProfileModel profile = ServiceLocator.Get<IUserProfileModel>();
+                if (success && item.InventoryType == InventoryType.Ball)
+                    profile.CurrentBallSkinId = item.InventoryId;
+                else if (success)
+                    profile.CurrentSkinId = item.InventoryId;
+                callback?.Invoke(success);
+            });
         }
 
         /// <summary>

@@ -37,26 +37,19 @@ namespace Assets.Code.Core
             }
 
             /// <summary>
-            /// Shows the scene's object for screen and returns it, null when there is none.
-            /// onClosed runs when the screen is not there to show.
+            /// The scene's popup for screen (hidden popups too). The offer is shown through the popup
+            /// manager, which runs onClosed once it closes; the buy popup is set up and shown by the
+            /// caller.
             /// </summary>
             public static MonoBehaviour OpenScreen(bool isHuman, AllScreens screen, Action onClosed = null)
             {
-                MonoBehaviour screenObject = null;
-                if (screen == AllScreens.BuyHumanPopup)
-                    screenObject = UnityEngine.Object.FindObjectOfType<BuyHumanPopup>();
-                else if (screen == AllScreens.SpectialOfferPanel)
-                    screenObject = UnityEngine.Object.FindObjectOfType<OfferPopup>();
-
                 Debug.Log("Open screen " + screen);
-                if (screenObject == null)
+                if (screen == AllScreens.SpectialOfferPanel)
                 {
-                    onClosed?.Invoke();
-                    return null;
+                    Common.PopupManager.Instance.ShowOfferPopup(onClosed);
+                    return UnityEngine.Object.FindObjectOfType<OfferPopup>();
                 }
-
-                screenObject.gameObject.SetActive(true);
-                return screenObject;
+                return UnityEngine.Object.FindObjectOfType<BuyHumanPopup>(true);
             }
         }
     }

@@ -74,6 +74,8 @@ namespace Ui.Screens.Shop
                 elementsById.Remove(item.InventoryId);
             }
 
+            // A cell given another item is no longer the selected one.
+            IsViewActive = IsViewActive && item?.InventoryId == shopItem.InventoryId;
             item = shopItem;
             elementsById[item.InventoryId] = this;
             name = item.InventoryId;
