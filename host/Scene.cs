@@ -206,7 +206,7 @@ public static class Scene
         var popupList = new List<BasePopup>();
         foreach (PopupType type in Enum.GetValues(typeof(PopupType)))
         {
-            var kind = Kinds(typeof(BasePopup)).FirstOrDefault(t => t.Name == type + "Popup" || t.Name == type + "PopupScreen") ?? (type == PopupType.Mission ? typeof(MissionsPopup2) : typeof(BasePopup));
+            var kind = Kinds(typeof(BasePopup)).FirstOrDefault(t => t.Name == type + "Popup" || t.Name == type + "PopupScreen") ?? (type == PopupType.Mission ? typeof(MissionsPopup2) : type == PopupType.Prize ? typeof(GiftPopup) : typeof(BasePopup));
             var p = (BasePopup)Make(kind, type + "Popup", popups.transform, c =>
             {
                 SetKind(c, typeof(PopupType), type);

@@ -3,8 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The prize popup: opening the gift raises OnOpenPrize, claiming it raises OnClickReward and
-/// closes the popup.
+/// The prize popup: a gift of a skin the player does not own yet (a hero, else a ball). Opening
+/// the gift raises OnOpenPrize; claiming it gives the skin, raises OnClickReward and closes the
+/// popup.
 /// </summary>
 public class GiftPopup : BasePopup
 {
@@ -17,12 +18,14 @@ public class GiftPopup : BasePopup
     public override void Init(object info)
     {
         base.Init(info);
+        Shop.IShopItem prize = Profile.Inst.NextRandomHuman ?? Profile.Inst.NextRandomBall;
 
         openButton?.onClick.RemoveAllListeners();
         openButton?.onClick.AddListener(() => OnOpenPrize?.Invoke());
         claimButton?.onClick.RemoveAllListeners();
         claimButton?.onClick.AddListener(() =>
         {
+            Profile.Inst.GiveItem(prize);
             OnClickReward?.Invoke();
             OnCloseClicked();
         });

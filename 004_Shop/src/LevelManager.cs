@@ -351,7 +351,7 @@ public partial class LevelManager : MonoBehaviour {
     public void LoadLevel()
     {
         isMap = false;
-        SceneManager.Instance.LoadScene(SceneManager.Instance.LastLoadedGameScene);
+        SceneManager.Instance.LoadScene(SceneManager.Instance.SceneGame);
         CreateNewLevel();
     }
 

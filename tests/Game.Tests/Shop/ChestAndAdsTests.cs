@@ -37,10 +37,10 @@ namespace Game.Tests.Shop
         }
 
         /// <summary>Starts the host; the remote values given (interstitial pacing) are the remote config file.</summary>
-        private void Start(int minLevels = 0, int minGames = 1)
+        private void Start(int minLevels = 0, int minGames = 1, string moreValues = "")
         {
             string remote = Path.Combine(dir, "remote.json");
-            File.WriteAllText(remote, "{\"MinTimeInterstitialForStart\": 1, \"MinTimeBetweenAds\": 2, \"MinGameBetweenAds\": " + minGames + ", \"MinLevelsForInterstitial\": " + minLevels + "}");
+            File.WriteAllText(remote, "{\"MinTimeInterstitialForStart\": 1, \"MinTimeBetweenAds\": 2, \"MinGameBetweenAds\": " + minGames + ", \"MinLevelsForInterstitial\": " + minLevels + moreValues + "}");
             Environment.SetEnvironmentVariable("FIREBASE_REMOTE_CONFIG_FILE", remote);
             EngineLoop.Reset();
             Program.Start(dir);
@@ -100,6 +100,32 @@ namespace Game.Tests.Shop
             float saved = Coins;
             Start();
             Assert.Equal((0f, saved), (Keys, Coins));
+        }
+
+        [Fact]
+        public void OfferEnabledRemotely_ShowsOnceAfterALevel_UnpaidGrantsNothing_ThenTheNextLevelsRun()
+        {
+            Start(moreValues: ", \"SpecialOffersEnabled\": true");
+            IAPType? failed = null;
+            Action<IAPType, bool> onDone = (type, ok) => failed = ok ? null : type;
+            IAPManager.OnIAPPurchaseCompleted += onDone;
+            try
+            {
+                Do(PlayLevel);
+                var offer = UnityEngine.Object.FindObjectOfType<OfferPopup>();
+                Assert.True(offer != null && offer.isActiveAndEnabled);
+                Do("click UI/Popups/OfferPopup/offerButton", "wait 2");
+                Assert.Equal(IAPType.NoADSOffer, failed);
+                Assert.False(StatisticsManager.Instance.IsNoAds);
+                Assert.Equal("Stages_Stage_2(Clone)", LevelManager.Instance.CurrentLevel.Stages[0].name);
+                Do(PlayLevel);
+                Assert.False(offer.isActiveAndEnabled);
+                Assert.Equal("Stages_Stage_3(Clone)", LevelManager.Instance.CurrentLevel.Stages[0].name);
+            }
+            finally
+            {
+                IAPManager.OnIAPPurchaseCompleted -= onDone;
+            }
         }
 
         /// <summary>Level 1 is laid out before the remote values are in, so its play is not counted;

@@ -189,7 +189,7 @@ namespace Game.Tests.Shop
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
-        public void BuyHumanPopup_AfterAWonLevel_OffersAHeroForCoins_ThenTheNextLevel(bool enoughCoins)
+        public void BuyHumanPopup_AfterWonLevels_OffersAHeroForCoins_ThenTheGift_ThenTheNextLevel(bool enoughCoins)
         {
             // Offered once the counter of completed levels (five in the scene) runs out.
             Generator generator = UnityEngine.Object.FindObjectOfType<Generator>();
@@ -213,7 +213,12 @@ namespace Game.Tests.Shop
             if (enoughCoins) Assert.Equal(hero.InventoryId, Model.CurrentSkinId);
             else Do("wait 2", "click UI/Popups/BuyHumanPopup/nextButton", "wait 2");
             Assert.False(popup.isActiveAndEnabled);
-            // The popup's continuation goes on as a won level (the skip reported), to the next level.
+            // Then the gift (five levels in): claimed, it gives a skin not owned yet.
+            Assert.True(UnityEngine.Object.FindObjectOfType<GiftPopup>().isActiveAndEnabled);
+            int items = Model.InventoryItems.Count;
+            Do("click UI/Popups/PrizePopup/openButton", "click UI/Popups/PrizePopup/claimButton", "wait 2");
+            Assert.Equal(items + 1, Model.InventoryItems.Count);
+            // The popups' continuation goes on as a won level (the skip reported), to the next level.
             Assert.Contains(Firebase.Analytics.FirebaseAnalytics.LoggedEvents, e => e.Name == "buy_human_popup_missed");
             Assert.Equal(won + 1, generator.CurrentLevelNumber);
         }
@@ -274,20 +279,6 @@ namespace Game.Tests.Shop
             Assert.Equal((0f, 1f), (slots["key2"], slots["key3"]));
             Restart();
             Assert.Equal(1, Keys);
-        }
-
-        [Fact]
-        public void OfferPopup_NoAdsOfferUnpaid_GrantsNothing()
-        {
-            IAPType? failed = null;
-            Action<IAPType, bool> onDone = (type, ok) => failed = ok ? null : type;
-            IAPManager.OnIAPPurchaseCompleted += onDone;
-            Common.PopupManager.Instance.ShowOfferPopup(null);
-            Do("wait 1", "click UI/Popups/OfferPopup/offerButton", "wait 2");
-            IAPManager.OnIAPPurchaseCompleted -= onDone;
-            Assert.Equal(IAPType.NoADSOffer, failed);
-            Assert.False(StatisticsManager.Instance.IsNoAds);
-            Assert.Equal(0, Coins);
         }
 
         [Fact]

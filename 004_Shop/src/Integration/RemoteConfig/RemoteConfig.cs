@@ -40,6 +40,14 @@ namespace Integration.RemoteConfig
 
 		public string CrossPromoFeature { get; set; }
 
+		public int LevelForDailyReward { get; set; }
+
+		public bool SpecialOffersEnabled { get; set; }
+
+		public bool SpecialOffersIsIapDisabled { get; set; }
+
+		public int SpecialOffersLevelForOffer { get; set; }
+
 		private static FirebaseRemoteOptionsMonitor<RemoteConfig> monitor;
 
 		/// <summary>

@@ -24,12 +24,10 @@ namespace RALMEVIA.Core
     }
 
     /// <summary>
-    /// The gift prize: available once marked in the saved data.
+    /// The gift prize: a skin the player does not own yet, while there is one.
     /// </summary>
     public class TempRewardPrizeSystem
     {
-        private const string PRIZE_AVAILABLE_KEY = "temp_reward_prize_available";
-
         private static TempRewardPrizeSystem instance;
 
         public static TempRewardPrizeSystem GetInstance(bool isCreateNew)
@@ -39,7 +37,7 @@ namespace RALMEVIA.Core
             return instance;
         }
 
-        public bool IsPrizeAvailable() => PlayerPrefs.GetInt(PRIZE_AVAILABLE_KEY, 0) == 1;
+        public bool IsPrizeAvailable() => Profile.Inst.NextRandomHuman != null || Profile.Inst.NextRandomBall != null;
     }
 
     /// <summary>

@@ -38,16 +38,18 @@ namespace Assets.Code.Core
 
             /// <summary>
             /// The scene's popup for screen (hidden popups too). The offer is shown through the popup
-            /// manager, which runs onClosed once it closes; the buy popup is set up and shown by the
-            /// caller.
+            /// manager and runs onClosed once it hides, however it closes; the buy popup is set up and
+            /// shown by the caller.
             /// </summary>
             public static MonoBehaviour OpenScreen(bool isHuman, AllScreens screen, Action onClosed = null)
             {
                 Debug.Log("Open screen " + screen);
                 if (screen == AllScreens.SpectialOfferPanel)
                 {
-                    Common.PopupManager.Instance.ShowOfferPopup(onClosed);
-                    return UnityEngine.Object.FindObjectOfType<OfferPopup>();
+                    Common.PopupManager.Instance.ShowOfferPopup(null);
+                    var offer = UnityEngine.Object.FindObjectOfType<OfferPopup>();
+                    offer.GetComponent<PopupHandler>().SetOnHideCallback(onClosed);
+                    return offer;
                 }
                 return UnityEngine.Object.FindObjectOfType<BuyHumanPopup>(true);
             }

@@ -4,7 +4,7 @@ namespace Assets.Code.Core
 {
     /// <summary>
     /// The game's scenes by name. Map and game run in the one loaded scene, so loading a scene
-    /// records it as the last loaded one (and a game scene as the last game scene).
+    /// only records it as the last loaded one.
     /// </summary>
     public class SceneManager
     {
@@ -18,14 +18,15 @@ namespace Assets.Code.Core
         public string SceneMap => "Map";
         public string SceneGame => "Game";
         public string LastLoadedSceneName { get; private set; } = "Game";
-        public string LastLoadedGameScene { get; private set; } = "Game";
+        /// <summary>
+        /// The one scene loaded, where the map and the levels run: the map's.
+        /// </summary>
+        public string LastLoadedGameScene => SceneMap;
 
         public void LoadScene(string sceneName)
         {
             Debug.Log("Load scene " + sceneName);
             LastLoadedSceneName = sceneName;
-            if (sceneName != SceneMap)
-                LastLoadedGameScene = sceneName;
             IsGameScene = sceneName != SceneMap;
         }
     }

@@ -217,6 +217,10 @@ namespace Integration.RemoteConfig.OptionsMonitor
 			config.GroupNumberForPush = current?.GroupNumberForPush ?? 0;
 			config.MinLevelForRateUs = current?.MinLevelForRateUs ?? 0;
 			config.CrossPromoFeature = current?.CrossPromoFeature ?? "-1";
+			config.LevelForDailyReward = current?.LevelForDailyReward ?? 15;
+			config.SpecialOffersEnabled = current?.SpecialOffersEnabled ?? false;
+			config.SpecialOffersIsIapDisabled = current?.SpecialOffersIsIapDisabled ?? false;
+			config.SpecialOffersLevelForOffer = current?.SpecialOffersLevelForOffer ?? 0;
 
 			// The cast succeeds only when TOptions is RemoteConfig or one of its base types.
 			if ((object)config is TOptions typed)
