@@ -16,6 +16,7 @@ namespace Assets.Code.Core
         public static bool IsGameScene { get; set; } = true;
 
         public string SceneMap => "Map";
+        public string SceneGame => "Game";
         public string LastLoadedSceneName { get; private set; } = "Game";
         /// <summary>
         /// The one scene loaded, where the map and the levels run: the map's.
