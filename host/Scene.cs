@@ -315,7 +315,8 @@ public static class Scene
 
     /// <summary>A stage prefab at "Stages/&lt;Stage class&gt;/&lt;n&gt;": that class on the root, its values
     /// from Resources/&lt;path&gt;.json; a 12 x 50 field (a kick rests on it behind the goal), the ball
-    /// spot at its start, a goal (trigger) 27 ahead, a coin on the way; a list of humans or targets
+    /// spot a step before it (a game key lands in the stage's first unit, ahead of it), a goal
+    /// (trigger) 27 ahead, a coin on the way; a list of humans or targets
     /// the class holds (and not yet filled) gets two.</summary>
     static Stage StagePrefab(string path)
     {
@@ -328,7 +329,7 @@ public static class Scene
             field.transform.localScale = new Vector3(12, 0.1f, 50);
             field.transform.localPosition = new Vector3(0, 0, 25);
             var spot = Go("BallSpot", c.transform);
-            spot.transform.localPosition = new Vector3(0, 0, 2);
+            spot.transform.localPosition = new Vector3(0, 0, -1);
             Set(c, ("planeRenderer", field.GetComponent<MeshRenderer>()), ("ballPositionTransform", spot.transform),
                 ("footballGoals", new[] { Trigger(typeof(FootballGoal), "Goal", c.transform, new Vector3(0, 1.5f, 27), new Vector3(6, 3, 1)) }),
                 ("coins", new[] { Trigger(typeof(Coin), "Coin", c.transform, new Vector3(0, 1, 14), Vector3.one) }));

@@ -311,18 +311,18 @@ public class Stage : MonoBehaviour
     // Candidates lie 0.34 to 0.9 to either side of the ball in X and 0.02 to 0.98 ahead in Z,
     // clamped to 0..1. With the ball at x 0.5, the right side is 0.84..1 and the left side is
     // 0..0.16.
-    float positiveMinX = Mathf.Clamp01(ballPositionTransform.position.x + minXDistance);
-    float positiveMaxX = Mathf.Clamp01(ballPositionTransform.position.x + maxXDistance);
-    float negativeMinX = Mathf.Clamp01(ballPositionTransform.position.x - minXDistance);
-    float negativeMaxX = Mathf.Clamp01(ballPositionTransform.position.x - maxXDistance);
-    float minZ = Mathf.Clamp01(ballPositionTransform.position.z + minZDistance);
-    float maxZ = Mathf.Clamp01(ballPositionTransform.position.z + maxZDistance);
+    float positiveMinX = Mathf.Clamp01(ballPositionTransform.localPosition.x + minXDistance);
+    float positiveMaxX = Mathf.Clamp01(ballPositionTransform.localPosition.x + maxXDistance);
+    float negativeMinX = Mathf.Clamp01(ballPositionTransform.localPosition.x - minXDistance);
+    float negativeMaxX = Mathf.Clamp01(ballPositionTransform.localPosition.x - maxXDistance);
+    float minZ = Mathf.Clamp01(ballPositionTransform.localPosition.z + minZDistance);
+    float maxZ = Mathf.Clamp01(ballPositionTransform.localPosition.z + maxZDistance);
 
     AddRegion(availableRegions, positiveMinX, positiveMaxX, minZ, maxZ);
     AddRegion(availableRegions, negativeMaxX, negativeMinX, minZ, maxZ);
 
     // Parenting to the stage makes the key move and deactivate with it.
-    gameKey = Instantiate(LevelManager.Instance.GameKeyPrefab, availableRegions[UnityEngine.Random.Range(0, availableRegions.Count - 1)], Quaternion.identity, transform);
+    gameKey = Instantiate(LevelManager.Instance.GameKeyPrefab, transform.TransformPoint(availableRegions[UnityEngine.Random.Range(0, availableRegions.Count - 1)]), Quaternion.identity, transform);
     gameKey.name = "GameKey";
     gameKey.OnGameKeyCollected += GameKey_OnGameKeyCollected;
     

@@ -48,6 +48,25 @@ namespace Game.Tests.Gameplay
         }
 
         /// <summary>
+        /// The third level since the last key places a key beside the ball's path on the stage
+        /// being played; the aimed kick collects it: one key more, lit on the key bar.
+        /// </summary>
+        [Fact]
+        public void Key_OnTheThirdLevel_TheAimedKickCollectsIt()
+        {
+            Start(3);
+            PlayerPrefs.SetInt("games_without_key", 2);
+            Restart();
+            var key = Stage.GetComponentInChildren<GameKey>();
+            Assert.NotNull(key);
+            Assert.True(Stage.IsKeyOnStage);
+
+            Do(Aimed, "wait 2");
+            Assert.False(Stage.IsKeyOnStage);
+            Assert.Equal(1, Profile.Inst.GetCurrentCurrency(Profile.CurrencyType.GameKey));
+        }
+
+        /// <summary>
         /// A plain stage holds its figures and props from the start: the goalkeeper runs across
         /// the goal and its animator's Speed follows; the defender's and a spectator's animators
         /// are driven; a crate beside the path stays whole on a straight kick.

@@ -53,7 +53,7 @@ namespace Game.Tests.Ui
             var ball = UnityEngine.Object.FindObjectOfType<Ball>();
             var goal = UnityEngine.Object.FindObjectsOfType<FootballGoal>().OrderBy(g => (g.transform.position - ball.transform.position).sqrMagnitude).First();
             ball.GetComponent<Rigidbody>().position = ball.transform.position = goal.transform.position;
-            Do("wait 45");
+            Do("wait 120");
         }
 
         /// <summary>A level won from the game screen: the first shot, from the dead screen a restart
