@@ -165,6 +165,8 @@ public static class Scene
                 ("levelsCountForSkipButtonSize", 3), ("ipadReferenceResolution", new Vector2(1536, 2048)),
                 ("scaler", ui.GetComponent<CanvasScaler>()));
             var bar = Prefab<UsualLevelBar>("UsualLevelBar", b => Set(b, ("distanceBetweenStages", 60f), ("distanceForBorderElements", 40f)), true);
+            // The bonus level's bar: a ball for each of its shots (Stages/BonusStage: 3).
+            var bonusBar = Prefab<BonusLevelStages>("BonusLevelStages", b => Set(b, "ballsImage", Enumerable.Range(1, 3).Select(i => Make<Image>("ball" + i, b.transform)).ToList()), true);
             // The key bar's keys start hidden; collected keys light up.
             Set(u, ("coinBarPrefab", Prefab<CoinBar>("CoinBar", b => Set(b, ("beginScale", 1f), ("endScale", 1.2f)), true)),
                 ("keysBarPrefab", Prefab<KeyBar>("KeyBar", b => Set(b, ("keys", new[] { 1, 2, 3 }.Select(i => Make<KeyImage>("key" + i, b.transform, k => k.ViewCanvasGroup.alpha = 0)).ToList()),
@@ -174,7 +176,7 @@ public static class Scene
             foreach (LevelType lt in Enum.GetValues(typeof(LevelType)))
             {
                 var info = Activator.CreateInstance(bars);
-                Set(info, ("levelType", lt), ("stageBarPrefab", bar));
+                Set(info, ("levelType", lt), ("stageBarPrefab", lt == LevelType.Bonus ? (StagesBar)bonusBar : bar));
                 barInfos.Add(info);
             }
             Set(u, "levelStageBarInfos", barInfos);

@@ -27,13 +27,15 @@ public class Ball : MonoBehaviour
     public bool IsCustomSkin => false;
 
     /// <summary>
-    /// The ball's own stop event lives on its BallPhysics.
+    /// The ball's own stop event lives on its BallPhysics; its listeners also hear the ball laid
+    /// on its spot (SetInitialPosition), which the stages counting shots do not.
     /// </summary>
     public event Action OnBallStopped
     {
-        add => ballPhysics.OnBallStopped += value;
-        remove => ballPhysics.OnBallStopped -= value;
+        add { ballPhysics.OnBallStopped += value; onBallStopped += value; }
+        remove { ballPhysics.OnBallStopped -= value; onBallStopped -= value; }
     }
+    private Action onBallStopped;
     [SerializeField] private Vector3 startEulerAngles;
     [SerializeField] private Transform trailTransform;
     [SerializeField] private int minStagesForFireTrail;
@@ -96,7 +98,7 @@ public class Ball : MonoBehaviour
     public void SetInitialPosition()
     {
         transform.position = startPosition;
-        ballPhysics.Stop();
+        onBallStopped?.Invoke();
     }
 
     public void AddToCameraTarget()

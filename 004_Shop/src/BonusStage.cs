@@ -95,9 +95,9 @@ public class BonusStage : Stage
 
 	private void TryResetLevel()
 	{
-		// Equality, not >=, so the reset fires once, when exactly shotsCount - 1 shots are
-		// counted.
-		if (currentShotsCount == shotsCount - 1 && ball.IsPositionOnStage() && OnNeedResetLevel != null)
+		// Equality, not >=, so the reset fires once, when exactly shotsCount shots are counted
+		// (the ball laid on its spot is no shot).
+		if (currentShotsCount == shotsCount && ball.IsPositionOnStage() && OnNeedResetLevel != null)
 		{
 			OnNeedResetLevel(this);
 		}

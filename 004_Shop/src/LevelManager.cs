@@ -285,7 +285,8 @@ public partial class LevelManager : MonoBehaviour {
         // Inside the pregenerated groups the level is the one at the generator's pointer.
         if (newStages == null || newStages.Count == 0)
             newStages = generator.GenerateAndInstantiateChallenge();
-        currentLevelType = generatedLevelType;
+        // A level of a bonus stage is a bonus level (its shots, its bar).
+        currentLevelType = newStages.Exists(x => x.Type == StageType.Bonus) ? LevelType.Bonus : generatedLevelType;
         BuildLevel(newStages);
     }
 

@@ -37,25 +37,27 @@ namespace Game.Tests.Gameplay
         }
 
         /// <summary>
-        /// Each stop of the ball is a shot (the ball laid on its spot is the first); with shotsCount
-        /// - 1 counted and the ball resting on the stage the bonus level ends. A ball off the stage
-        /// counts once and a new ball waits on the spot.
+        /// The bonus level (level 4, type Bonus, its own bar) gives all its shots: the ball laid on
+        /// its spot is none; each kick, on the stage or off it, is one and a new ball waits on the
+        /// spot; the last one resting on the stage ends the level.
         /// </summary>
-        [Theory]
-        [InlineData(Aimed, 2, true)]
-        [InlineData(Away, 2, false)]
-        public void BonusStage_CountsItsShots(string kick, int counted, bool levelEnds)
+        [Fact]
+        public void BonusStage_GivesAllItsShots()
         {
             Start(4);
             var bonus = Assert.IsType<BonusStage>(Stage);
-            Assert.Equal(1, Field(bonus, "currentShotsCount"));
+            Assert.Equal(LevelType.Bonus, LevelManager.Instance.CurrentLevelType);
+            Assert.NotNull(Active<BonusLevelStages>());
+            Assert.Equal(0, Field(bonus, "currentShotsCount"));
 
-            Do(kick, "wait 3");
+            Do(Aimed, "wait 3", Away, "wait 3");
+            Assert.Equal(2, Field(bonus, "currentShotsCount"));
+            Assert.Empty(completed);
+            Assert.True(ShotArmed);
 
-            Assert.Equal(counted, Field(bonus, "currentShotsCount"));
-            Assert.Equal(levelEnds, completed.Count == 1);
-            Assert.Equal(!levelEnds, ShotArmed);
-            Assert.Equal(levelEnds ? 5 : 4, PlayerPrefs.GetInt("LastCompletedChallenge"));
+            Do(Aimed, "wait 3");
+            Assert.Equal(new[] { LevelType.Bonus }, completed);
+            Assert.Equal(5, PlayerPrefs.GetInt("LastCompletedChallenge"));
         }
 
         /// <summary>A breaking obstacle on the ball's path: the ball's hit breaks all its parts loose.</summary>

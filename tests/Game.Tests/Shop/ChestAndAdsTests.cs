@@ -113,7 +113,8 @@ namespace Game.Tests.Shop
             IronSourceEvents.onInterstitialAdClosedEvent += onShown;
             try
             {
-                var counts = Enumerable.Range(0, 5).Select(_ => { Do(PlayLevel, "wait 2"); return shown; }).ToArray();
+                // Level 4 is the bonus level: its first two of three kicks.
+                var counts = Enumerable.Range(1, 5).Select(level => { Do((level == 4 ? "drag UI/DragArea 540 960|wait 3|drag UI/DragArea 540 960|wait 3|" : "") + PlayLevel, "wait 2"); return shown; }).ToArray();
                 Assert.Equal(shownAfterEachLevel, counts);
             }
             finally
