@@ -73,9 +73,9 @@ public class AimShootChallenge : ChallengeStage
 		}
 		else
 		{
-			// Remaining shots equal targets not yet hit, e.g. 5 targets with 3 hit leaves
-			// shotCount 2.
-			shotCount = targetsCount - currentTargetsCount;
+			// Remaining shots never exceed the targets not yet hit, e.g. 5 targets with 3 hit
+			// leaves at most shotCount 2; a miss uses one up.
+			shotCount = Mathf.Min(shotCount, targetsCount - currentTargetsCount);
 		}
 	}
 

@@ -97,6 +97,11 @@ public class ChallengeStage : Stage
 			isShot = false;
 			shotCount--;
 			CheckStageOnComplete();
+			// The shots are used up and the stage is not completed: the challenge is lost.
+			if (shotCount <= 0 && !isStageEnd)
+			{
+				StageLose();
+			}
 		}
 		if (base.State == WorldPartState.New)
 		{

@@ -69,6 +69,9 @@ public class HumanShootChallenge : ChallengeStage
 
     protected override void CheckStageOnComplete()
     {
+        // Humans still standing when the shots run out: no win (ChallengeStage loses the stage).
+        if (shotCount == 0 && enemiesCount > 0)
+            return;
         base.CheckStageOnComplete();
         
         if (enemiesCount <= 0)

@@ -259,6 +259,7 @@ public partial class LevelManager : MonoBehaviour {
         GameScreen.OnChallengeClose += GameScreenOnChallengeClose;
         Map.OnMapDestroyed += MapOnMapDestroyed;
         Level.OnBallOutOfBorder += LevelOnBallOutOfBorder;
+        ChallengeWelcomePopup.OnChallengeStart += ChallengeWelcomePopapOnChallengeStart;
     }
 
     /// <summary>
@@ -656,6 +657,7 @@ public partial class LevelManager : MonoBehaviour {
         {
             if (!isLose)
             {
+                ChallengeWelcomePopup.OnChallengeStart -= ChallengeWelcomePopapOnChallengeStart;
                 ChallengeWelcomePopup.OnChallengeStart += ChallengeWelcomePopapOnChallengeStart;
             }
 

@@ -113,6 +113,7 @@ public class MenuScreen : BaseScreen
         shopButton.onClick.AddListener(() => OnOpenShop?.Invoke());
         restoreButton.onClick.AddListener(() => IAPManager.Instance.RestorePurchases());
         adsButton.onClick.AddListener(() => Common.PopupManager.Instance.ShowNoAdsPopup());
+        challengeButton.onClick.AddListener(() => Common.PopupManager.Instance.ShowChallengeWelcomePopup());
         // The highlight of balls the player can afford opens the ball shop.
         NewAvailableForPurchase.GetComponent<Button>()?.onClick.AddListener(() => OnOpenBallShop?.Invoke());
         soundButton.onClick.AddListener(() => SoundManger.Instance.IsSoundOn = !SoundManger.Instance.IsSoundOn);

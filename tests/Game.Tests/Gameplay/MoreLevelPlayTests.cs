@@ -67,6 +67,24 @@ namespace Game.Tests.Gameplay
         }
 
         /// <summary>
+        /// The menu's challenge button opens the challenge welcome popup; its Start builds the
+        /// level and the game screen plays it.
+        /// </summary>
+        [Fact]
+        public void ChallengeButton_WelcomePopupsStartBuildsTheLevel()
+        {
+            var before = Stage;
+            Do("click " + Screens + "MenuScreen(Clone)/challengeButton", "wait 1");
+            Assert.NotNull(Active<ChallengeWelcomePopup>());
+
+            Do("click UI/Popups/ChallengeWelcomePopup/startButton", "wait 3");
+            Assert.Null(Active<ChallengeWelcomePopup>());
+            Assert.NotNull(Active<GameScreen>());
+            Assert.NotSame(before, Stage);
+            Assert.True(ShotArmed);
+        }
+
+        /// <summary>
         /// A plain stage holds its figures and props from the start: the goalkeeper runs across
         /// the goal and its animator's Speed follows; the defender's and a spectator's animators
         /// are driven; a crate beside the path stays whole on a straight kick.

@@ -122,6 +122,27 @@ namespace Game.Tests.Gameplay
             Assert.Equal(new[] { LevelType.Challenge }, completed);
         }
 
+        /// <summary>
+        /// Shots used up with humans standing or targets left: the challenge is lost (the dead
+        /// screen), not won.
+        /// </summary>
+        [Fact]
+        public void Challenge_ShotsRunOutWithHumansStandingOrTargetsLeft_IsLost()
+        {
+            StartChallenge<HumanShootChallenge>();
+            Do(Away, "wait 3", Away, "wait 3", Away, "wait 3", Away, "wait 3", Away, "wait 5");
+            Assert.Empty(completed);
+            Assert.Equal(1, Level.LevelLoseCount);
+            Assert.NotNull(Active<DeadScreen>());
+
+            var aim = StartChallenge<AimShootChallenge>();
+            Do(Away, "wait 3", Away, "wait 3");
+            Assert.Equal(1, aim.ShotCount);
+            Do(Away, "wait 5");
+            Assert.Empty(completed);
+            Assert.NotNull(Active<DeadScreen>());
+        }
+
         [Fact]
         public void UsualSequenceChallenge_EndsWhenItsShotsAreUsed()
         {
