@@ -111,7 +111,8 @@ public static class Scene
         Make<Map>("Map", null, m => Set(m, ("generator", mapGenerator), ("ball", MapBallOf("MapBall")), ("nextLevelMapBall", MapBallOf("NextLevelMapBall")),
             ("playerAnimationPrefab", kicker), ("mapCameraController", mapCamera), ("maxOffset", 5f)));
         Make<MapSwipeController>("MapSwipeArea", ui.transform, a => a.gameObject.AddComponent<Image>());
-        Make<MapUI>("MapUI", ui.transform);
+        // The map's UI belongs to the map scene: hidden until the map loads (SceneManager.LoadScene).
+        Make(typeof(MapUI), "MapUI", ui.transform, null, false);
         // The debug panel plug-in's opener (its stand-in, stubs/DebugPanel).
         Make<Button>("DebugPanel", ui.transform).onClick.AddListener(DebugController.Open);
 

@@ -14,17 +14,19 @@ namespace Game.Tests.Gameplay
         private const string Shop = Screens + "ShopScreen(Clone)/";
 
         /// <summary>
-        /// Closing a challenge opens the map (level 6 here): the levels around it are laid out at
-        /// x -3000, the ball on the current level's stage; a swipe scrolls the camera; Play clears
-        /// the map and builds the level again.
+        /// Closing a challenge opens the map (level 6 here) and its UI, hidden until then: the levels
+        /// around it are laid out at x -3000, the ball on the current level's stage; a swipe scrolls
+        /// the camera; Play clears the map, hides its UI and builds the level again.
         /// </summary>
         [Fact]
         public void Map_OpensWhenAChallengeCloses_SwipeScrolls_PlayBuildsTheLevel()
         {
             Start(6);
+            Assert.Null(Active<MapUI>());
             Do(Away, "wait 3", "click " + Screens + "GameScreen(Clone)/backChallegeButton", "wait 2");
 
             Assert.True(LevelManager.Instance.IsMap);
+            Assert.NotNull(Active<MapUI>());
             Assert.Null(Level.Stages);
             var stages = Object.FindObjectsOfType<MapStage>();
             Assert.NotEmpty(stages);
@@ -41,6 +43,7 @@ namespace Game.Tests.Gameplay
 
             Do("click UI/MapUI/playButton", "wait 2");
             Assert.False(LevelManager.Instance.IsMap);
+            Assert.Null(Active<MapUI>());
             Assert.True(Assets.Code.Core.SceneManager.IsGameScene);
             Assert.Empty(Object.FindObjectsOfType<MapStage>());
             Assert.IsAssignableFrom<ChallengeStage>(Stage);

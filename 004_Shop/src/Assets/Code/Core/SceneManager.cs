@@ -4,7 +4,8 @@ namespace Assets.Code.Core
 {
     /// <summary>
     /// The game's scenes by name. Map and game run in the one loaded scene, so loading a scene
-    /// records it as the last loaded one (and a game scene as the last game scene).
+    /// records it as the last loaded one (and a game scene as the last game scene) and shows the
+    /// map's UI only with the map.
     /// </summary>
     public class SceneManager
     {
@@ -27,6 +28,9 @@ namespace Assets.Code.Core
             if (sceneName != SceneMap)
                 LastLoadedGameScene = sceneName;
             IsGameScene = sceneName != SceneMap;
+            // The map scene's UI is there only while the map is loaded.
+            foreach (var mapUI in Object.FindObjectsOfType<MapUI>(true))
+                mapUI.gameObject.SetActive(!IsGameScene);
         }
     }
 }
