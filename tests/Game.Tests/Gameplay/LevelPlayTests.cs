@@ -58,6 +58,10 @@ namespace Game.Tests.Gameplay
             Assert.Equal(1, Level.LevelLoseCount);
             Assert.Equal(1, PlayerPrefs.GetInt("LastCompletedChallenge", 1));
 
+            // The continue countdown runs out: its circle goes, the restart stays.
+            Do("wait 10");
+            Assert.True((Object)Field(Active<DeadScreen>(), "continueCircleButton") == null);
+
             Do("click " + Screens + "DeadScreen(Clone)/restartButton", "wait 2");
             Assert.NotNull(Active<GameScreen>());
             Assert.Equal("Stages_Stage_1(Clone)", Stage.name);
