@@ -417,8 +417,7 @@ public partial class Level : MonoBehaviour
         // change.
         DOTween.KillAll();
 
-        // The level's coins: its reward and what its stages collected.
-        OnLevelComplete?.Invoke(currentLevelType, levelCoinsReward + rewardedCoinsCount);
+        OnLevelComplete?.Invoke(currentLevelType, specialLevelCoinsReward);
     }
 
     private void BallOutBorders()

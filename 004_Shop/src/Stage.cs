@@ -74,6 +74,10 @@ public class Stage : MonoBehaviour
   /// Position of this stage in its level, set by the Generator.
   /// </summary>
   public int StageIndex { get; set; }
+  /// <summary>
+  /// Coins a stage rewards besides its collected coins, which the level counts as they are
+  /// collected (Stage.OnCoinsCollected): none for a plain stage.
+  /// </summary>
   public int RewardedCoinsCount { get; private set; }
   public bool IsChallengeStage => this is ChallengeStage;
   public WorldPartState State { get; set; }
@@ -385,7 +389,6 @@ public class Stage : MonoBehaviour
   
   protected void CoinsCollected(int count)
   {
-    RewardedCoinsCount += count;
     OnCoinsCollected?.Invoke(count);
   }
 

@@ -30,13 +30,15 @@ namespace Game.Tests.Gameplay
             Assert.True(Level.IsLastStage);
             Assert.False(Stage.gameObject.activeSelf);
             Assert.Equal(2, PlayerPrefs.GetInt("LastCompletedChallenge"));
+            // The coin passed on the way is counted once (with the two extra a collection adds).
+            Assert.Equal(1 + 2, Field(Level, "rewardedCoinsCount"));
 
-            // The coins fly, then the end screen: the level's reward and what its stage collected.
+            // The coins fly, then the end screen: the level's reward.
             Do("wait 120");
             var end = Active<EndScreen>();
             Assert.NotNull(end);
             var info = (EndScreenInfo)Field(end, "endScreenInfo");
-            Assert.Equal(Level.LevelCoinsReward + 1 + 3, info.coinsCount);
+            Assert.Equal(Field(Level, "specialLevelCoinsReward"), info.coinsCount);
 
             Do("click " + Screens + "EndScreen(Clone)/nextLevelButton", "wait 2");
             Assert.NotNull(Active<GameScreen>());
