@@ -461,7 +461,7 @@ public partial class LevelManager : MonoBehaviour {
             SoundManger.Instance?.Play(GameSoundType.Crowd);
             LastCompletedChallenge++;
 
-            FirebaseManager.Instance.LogLvlFinishEvent (CLevelConfigConfig.GetLevelConfigById(LastCompletedChallenge).LevelSerialNumerForFirebase);
+            FirebaseManager.Instance.LogLvlFinishEvent (CLevelConfigConfig.GetLevelConfigById(LastCompletedChallenge - 1).LevelSerialNumerForFirebase);
             PlayerPrefs.SetInt ("LastCompletedChallenge", LastCompletedChallenge);
             LevelSaver.ClearData ();
             GameManager.TournamentManager.OnLevelCompleted();
@@ -496,7 +496,7 @@ public partial class LevelManager : MonoBehaviour {
             SoundManger.Instance?.Play(GameSoundType.Crowd);
             LastCompletedChallenge++;
 
-            FirebaseManager.Instance.LogLvlFinishEvent (CLevelConfigConfig.GetLevelConfigById(LastCompletedChallenge).LevelSerialNumerForFirebase);
+            FirebaseManager.Instance.LogLvlFinishEvent (CLevelConfigConfig.GetLevelConfigById(LastCompletedChallenge - 1).LevelSerialNumerForFirebase);
             PlayerPrefs.SetInt ("LastCompletedChallenge", LastCompletedChallenge);
             LevelSaver.ClearData ();
             GameManager.TournamentManager.OnLevelCompleted();

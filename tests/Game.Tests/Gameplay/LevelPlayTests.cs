@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.Commands;
@@ -30,6 +31,8 @@ namespace Game.Tests.Gameplay
             Assert.True(Level.IsLastStage);
             Assert.False(Stage.gameObject.activeSelf);
             Assert.Equal(2, PlayerPrefs.GetInt("LastCompletedChallenge"));
+            // Analytics name the level just won.
+            Assert.Equal("level_finish_1", Firebase.Analytics.FirebaseAnalytics.LoggedEvents.Last(e => e.Name.StartsWith("level_finish_")).Name);
             // The coin passed on the way is counted once (with the two extra a collection adds).
             Assert.Equal(1 + 2, Field(Level, "rewardedCoinsCount"));
 
