@@ -52,13 +52,15 @@ namespace Game.Tests.Gameplay
 
         /// <summary>
         /// The third level since the last key places a key beside the ball's path on the stage
-        /// being played; the aimed kick collects it: one key more, lit on the key bar.
+        /// being played; the aimed kick collects it: one key more, and with two in before, the
+        /// chest opens after the level.
         /// </summary>
         [Fact]
         public void Key_OnTheThirdLevel_TheAimedKickCollectsIt()
         {
             Start(3);
             PlayerPrefs.SetInt("games_without_key", 2);
+            Profile.Inst.AddKeys(2);
             Restart();
             var key = Stage.GetComponentInChildren<GameKey>();
             Assert.NotNull(key);
@@ -66,7 +68,9 @@ namespace Game.Tests.Gameplay
 
             Do(Aimed, "wait 2");
             Assert.False(Stage.IsKeyOnStage);
-            Assert.Equal(1, Profile.Inst.GetCurrentCurrency(Profile.CurrencyType.GameKey));
+            Assert.Equal(3, Profile.Inst.GetCurrentCurrency(Profile.CurrencyType.GameKey));
+            Do("wait 120", "click " + Screens + "EndScreen(Clone)/nextLevelButton", "wait 1");
+            Assert.NotNull(Active<GameKeyPopupScreen>());
         }
 
         /// <summary>
