@@ -153,8 +153,11 @@ public static class Scene
             // The dead screen's countdown circle (its button, fill and hint) is a canvas of its own,
             // which the timer's end takes away.
             if (s is DeadScreen)
+            {
+                var countdown = Go("Countdown", s.transform, typeof(Canvas)).transform;
                 foreach (var f in new[] { "continueCircleButton", "timerImage", "percentText" })
-                    ((Component)Get(s, f)).transform.SetParent((s.transform.Find("Countdown") ?? Go("Countdown", s.transform, typeof(Canvas)).transform), false);
+                    ((Component)Get(s, f)).transform.SetParent(countdown, false);
+            }
             if (s is MenuScreen) ((GameObject)Get(s, "NewAvailableForPurchase")).AddComponent<Button>();
             // The debug screen's test popup list names each popup type.
             if (s is DebugScreen) ((Dropdown)Get(s, "testPopupDropDown")).options = Enum.GetNames(typeof(PopupType)).Select(n => new Dropdown.OptionData { text = n }).ToList();
