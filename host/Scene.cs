@@ -112,7 +112,8 @@ public static class Scene
         Make<Map>("Map", null, m => Set(m, ("generator", mapGenerator), ("ball", MapBallOf("MapBall")), ("nextLevelMapBall", MapBallOf("NextLevelMapBall")),
             ("playerAnimationPrefab", kicker), ("mapCameraController", mapCamera), ("maxOffset", 5f)));
         Make<MapSwipeController>("MapSwipeArea", ui.transform, a => a.gameObject.AddComponent<Image>());
-        Make<MapUI>("MapUI", ui.transform);
+        // The map's UI belongs to the map scene: hidden until the map loads (SceneManager.LoadScene).
+        Make(typeof(MapUI), "MapUI", ui.transform, null, false);
         // The debug panel plug-in's opener (its stand-in, stubs/DebugPanel).
         Make<Button>("DebugPanel", ui.transform).onClick.AddListener(DebugController.Open);
 
@@ -160,6 +161,14 @@ public static class Scene
                 // The category label is a text that the page's category term localizes.
                 ((Component)Get(s, "CategoryLabel")).gameObject.AddComponent<Text>();
             }
+            // The dead screen's countdown circle (its button, fill and hint) is a canvas of its own,
+            // which the timer's end takes away.
+            if (s is DeadScreen)
+            {
+                var countdown = Go("Countdown", s.transform, typeof(Canvas)).transform;
+                foreach (var f in new[] { "continueCircleButton", "timerImage", "percentText" })
+                    ((Component)Get(s, f)).transform.SetParent(countdown, false);
+            }
             if (s is MenuScreen) ((GameObject)Get(s, "NewAvailableForPurchase")).AddComponent<Button>();
             // The debug screen's test popup list names each popup type.
             if (s is DebugScreen) ((Dropdown)Get(s, "testPopupDropDown")).options = Enum.GetNames(typeof(PopupType)).Select(n => new Dropdown.OptionData { text = n }).ToList();
@@ -176,6 +185,8 @@ public static class Scene
                 ("levelsCountForSkipButtonSize", 3), ("ipadReferenceResolution", new Vector2(1536, 2048)),
                 ("scaler", ui.GetComponent<CanvasScaler>()));
             var bar = Prefab<UsualLevelBar>("UsualLevelBar", b => Set(b, ("distanceBetweenStages", 60f), ("distanceForBorderElements", 40f)), true);
+            // The bonus level's bar: a ball for each of its shots (Stages/BonusStage: 3).
+            var bonusBar = Prefab<BonusLevelStages>("BonusLevelStages", b => Set(b, "ballsImage", Enumerable.Range(1, 3).Select(i => Make<Image>("ball" + i, b.transform)).ToList()), true);
             // The key bar's keys start hidden; collected keys light up.
             Set(u, ("coinBarPrefab", Prefab<CoinBar>("CoinBar", b => Set(b, ("beginScale", 1f), ("endScale", 1.2f)), true)),
                 ("keysBarPrefab", Prefab<KeyBar>("KeyBar", b => Set(b, ("keys", new[] { 1, 2, 3 }.Select(i => Make<KeyImage>("key" + i, b.transform, k => k.ViewCanvasGroup.alpha = 0)).ToList()),
@@ -185,7 +196,7 @@ public static class Scene
             foreach (LevelType lt in Enum.GetValues(typeof(LevelType)))
             {
                 var info = Activator.CreateInstance(bars);
-                Set(info, ("levelType", lt), ("stageBarPrefab", bar));
+                Set(info, ("levelType", lt), ("stageBarPrefab", lt == LevelType.Bonus ? (StagesBar)bonusBar : bar));
                 barInfos.Add(info);
             }
             Set(u, "levelStageBarInfos", barInfos);
@@ -325,7 +336,8 @@ public static class Scene
 
     /// <summary>A stage prefab at "Stages/&lt;Stage class&gt;/&lt;n&gt;": that class on the root, its values
     /// from Resources/&lt;path&gt;.json; a 12 x 50 field (a kick rests on it behind the goal), the ball
-    /// spot at its start, a goal (trigger) 27 ahead, a coin on the way; a list of humans or targets
+    /// spot a step before it (a game key lands in the stage's first unit, ahead of it), a goal
+    /// (trigger) 27 ahead, a coin on the way; a list of humans or targets
     /// the class holds (and not yet filled) gets two.</summary>
     static Stage StagePrefab(string path)
     {
@@ -338,7 +350,7 @@ public static class Scene
             field.transform.localScale = new Vector3(12, 0.1f, 50);
             field.transform.localPosition = new Vector3(0, 0, 25);
             var spot = Go("BallSpot", c.transform);
-            spot.transform.localPosition = new Vector3(0, 0, 2);
+            spot.transform.localPosition = new Vector3(0, 0, -1);
             Set(c, ("planeRenderer", field.GetComponent<MeshRenderer>()), ("ballPositionTransform", spot.transform),
                 ("footballGoals", new[] { Trigger(typeof(FootballGoal), "Goal", c.transform, new Vector3(0, 1.5f, 27), new Vector3(6, 3, 1)) }),
                 ("coins", new[] { Trigger(typeof(Coin), "Coin", c.transform, new Vector3(0, 1, 14), Vector3.one) }));

@@ -263,6 +263,7 @@ public partial class LevelManager : MonoBehaviour {
         GameScreen.OnChallengeClose += GameScreenOnChallengeClose;
         Map.OnMapDestroyed += MapOnMapDestroyed;
         Level.OnBallOutOfBorder += LevelOnBallOutOfBorder;
+        ChallengeWelcomePopup.OnChallengeStart += ChallengeWelcomePopapOnChallengeStart;
     }
 
     /// <summary>
@@ -289,7 +290,8 @@ public partial class LevelManager : MonoBehaviour {
         // Inside the pregenerated groups the level is the one at the generator's pointer.
         if (newStages == null || newStages.Count == 0)
             newStages = generator.GenerateAndInstantiateChallenge();
-        currentLevelType = generatedLevelType;
+        // A level of a bonus stage is a bonus level (its shots, its bar).
+        currentLevelType = newStages.Exists(x => x.Type == StageType.Bonus) ? LevelType.Bonus : generatedLevelType;
         BuildLevel(newStages);
     }
 
@@ -466,7 +468,7 @@ public partial class LevelManager : MonoBehaviour {
             SoundManger.Instance?.Play(GameSoundType.Crowd);
             LastCompletedChallenge++;
 
-            FirebaseManager.Instance.LogLvlFinishEvent (CLevelConfigConfig.GetLevelConfigById(LastCompletedChallenge).LevelSerialNumerForFirebase);
+            FirebaseManager.Instance.LogLvlFinishEvent (CLevelConfigConfig.GetLevelConfigById(LastCompletedChallenge - 1).LevelSerialNumerForFirebase);
             PlayerPrefs.SetInt ("LastCompletedChallenge", LastCompletedChallenge);
             LevelSaver.ClearData ();
             GameManager.TournamentManager.OnLevelCompleted();
@@ -501,7 +503,7 @@ public partial class LevelManager : MonoBehaviour {
             SoundManger.Instance?.Play(GameSoundType.Crowd);
             LastCompletedChallenge++;
 
-            FirebaseManager.Instance.LogLvlFinishEvent (CLevelConfigConfig.GetLevelConfigById(LastCompletedChallenge).LevelSerialNumerForFirebase);
+            FirebaseManager.Instance.LogLvlFinishEvent (CLevelConfigConfig.GetLevelConfigById(LastCompletedChallenge - 1).LevelSerialNumerForFirebase);
             PlayerPrefs.SetInt ("LastCompletedChallenge", LastCompletedChallenge);
             LevelSaver.ClearData ();
             GameManager.TournamentManager.OnLevelCompleted();
@@ -663,6 +665,7 @@ public partial class LevelManager : MonoBehaviour {
         {
             if (!isLose)
             {
+                ChallengeWelcomePopup.OnChallengeStart -= ChallengeWelcomePopapOnChallengeStart;
                 ChallengeWelcomePopup.OnChallengeStart += ChallengeWelcomePopapOnChallengeStart;
             }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.Commands;
@@ -31,13 +32,17 @@ namespace Game.Tests.Gameplay
             Assert.False(Stage.gameObject.activeSelf);
             Assert.Equal(2, PlayerPrefs.GetInt("LastCompletedChallenge"));
             Assert.Equal(0, StatisticsManager.Instance.LastCompletedLevel); // the cross-promo level filter reads the level won, not its progress
+            // Analytics name the level just won.
+            Assert.Equal("level_finish_1", Firebase.Analytics.FirebaseAnalytics.LoggedEvents.Last(e => e.Name.StartsWith("level_finish_")).Name);
+            // The coin passed on the way is counted once (with the two extra a collection adds).
+            Assert.Equal(1 + 2, Field(Level, "rewardedCoinsCount"));
 
-            // The coins fly, then the end screen: the level's reward and what its stage collected.
+            // The coins fly, then the end screen: the level's reward.
             Do("wait 120");
             var end = Active<EndScreen>();
             Assert.NotNull(end);
             var info = (EndScreenInfo)Field(end, "endScreenInfo");
-            Assert.Equal(Level.LevelCoinsReward + 1 + 3, info.coinsCount);
+            Assert.Equal(Field(Level, "specialLevelCoinsReward"), info.coinsCount);
 
             Do("click " + Screens + "EndScreen(Clone)/nextLevelButton", "wait 2");
             Assert.NotNull(Active<GameScreen>());
@@ -59,6 +64,10 @@ namespace Game.Tests.Gameplay
             Assert.NotNull(Active<DeadScreen>());
             Assert.Equal(1, Level.LevelLoseCount);
             Assert.Equal(1, PlayerPrefs.GetInt("LastCompletedChallenge", 1));
+
+            // The continue countdown runs out: its circle goes, the restart stays.
+            Do("wait 10");
+            Assert.True((Object)Field(Active<DeadScreen>(), "continueCircleButton") == null);
 
             Do("click " + Screens + "DeadScreen(Clone)/restartButton", "wait 2");
             Assert.NotNull(Active<GameScreen>());

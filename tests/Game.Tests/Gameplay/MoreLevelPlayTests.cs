@@ -12,17 +12,19 @@ namespace Game.Tests.Gameplay
     public class MoreLevelPlayTests : PlayGame
     {
         /// <summary>
-        /// Closing a challenge opens the map (level 6 here): the levels around it are laid out at
-        /// x -3000, the ball on the current level's stage; a swipe scrolls the camera; Play clears
-        /// the map and builds the level again.
+        /// Closing a challenge opens the map (level 6 here) and its UI, hidden until then: the levels
+        /// around it are laid out at x -3000, the ball on the current level's stage; a swipe scrolls
+        /// the camera; Play clears the map, hides its UI and builds the level again.
         /// </summary>
         [Fact]
         public void Map_OpensWhenAChallengeCloses_SwipeScrolls_PlayBuildsTheLevel()
         {
             Start(6);
+            Assert.Null(Active<MapUI>());
             Do(Away, "wait 3", "click " + Screens + "GameScreen(Clone)/backChallegeButton", "wait 2");
 
             Assert.True(LevelManager.Instance.IsMap);
+            Assert.NotNull(Active<MapUI>());
             Assert.Null(Level.Stages);
             var stages = Object.FindObjectsOfType<MapStage>();
             Assert.NotEmpty(stages);
@@ -39,9 +41,51 @@ namespace Game.Tests.Gameplay
 
             Do("click UI/MapUI/playButton", "wait 2");
             Assert.False(LevelManager.Instance.IsMap);
+            Assert.Null(Active<MapUI>());
             Assert.True(Assets.Code.Core.SceneManager.IsGameScene);
             Assert.Empty(Object.FindObjectsOfType<MapStage>());
             Assert.IsAssignableFrom<ChallengeStage>(Stage);
+            Assert.True(ShotArmed);
+        }
+
+        /// <summary>
+        /// The third level since the last key places a key beside the ball's path on the stage
+        /// being played; the aimed kick collects it: one key more, and with two in before, the
+        /// chest opens after the level.
+        /// </summary>
+        [Fact]
+        public void Key_OnTheThirdLevel_TheAimedKickCollectsIt()
+        {
+            Start(3);
+            PlayerPrefs.SetInt("games_without_key", 2);
+            Profile.Inst.AddKeys(2);
+            Restart();
+            var key = Stage.GetComponentInChildren<GameKey>();
+            Assert.NotNull(key);
+            Assert.True(Stage.IsKeyOnStage);
+
+            Do(Aimed, "wait 2");
+            Assert.False(Stage.IsKeyOnStage);
+            Assert.Equal(3, Profile.Inst.GetCurrentCurrency(Profile.CurrencyType.GameKey));
+            Do("wait 120", "click " + Screens + "EndScreen(Clone)/nextLevelButton", "wait 1");
+            Assert.NotNull(Active<GameKeyPopupScreen>());
+        }
+
+        /// <summary>
+        /// The menu's challenge button opens the challenge welcome popup; its Start builds the
+        /// level and the game screen plays it.
+        /// </summary>
+        [Fact]
+        public void ChallengeButton_WelcomePopupsStartBuildsTheLevel()
+        {
+            var before = Stage;
+            Do("click " + Screens + "MenuScreen(Clone)/challengeButton", "wait 1");
+            Assert.NotNull(Active<ChallengeWelcomePopup>());
+
+            Do("click UI/Popups/ChallengeWelcomePopup/startButton", "wait 3");
+            Assert.Null(Active<ChallengeWelcomePopup>());
+            Assert.NotNull(Active<GameScreen>());
+            Assert.NotSame(before, Stage);
             Assert.True(ShotArmed);
         }
 

@@ -195,6 +195,8 @@ namespace Game.Tests.Shop
             for (int level = 1; level <= 5; level++)
             {
                 Assert.Null(UnityEngine.Object.FindObjectOfType<BuyHumanPopup>());
+                // Level 4 is the bonus level: its first two of three kicks.
+                if (level == 4) Do("wait 2", "drag UI/DragArea 540 960", "wait 3", "drag UI/DragArea 540 960", "wait 1");
                 Do("wait 2", "drag UI/DragArea 540 960", "wait 120", "click UI/Screens/EndScreen(Clone)/nextLevelButton", "wait 1");
             }
             int won = generator.CurrentLevelNumber;

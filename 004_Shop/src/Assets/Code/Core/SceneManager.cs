@@ -4,7 +4,7 @@ namespace Assets.Code.Core
 {
     /// <summary>
     /// The game's scenes by name. Map and game run in the one loaded scene, so loading a scene
-    /// only records it as the last loaded one.
+    /// only records it as the last loaded one, and shows the map's UI only with the map.
     /// </summary>
     public class SceneManager
     {
@@ -28,6 +28,9 @@ namespace Assets.Code.Core
             Debug.Log("Load scene " + sceneName);
             LastLoadedSceneName = sceneName;
             IsGameScene = sceneName != SceneMap;
+            // The map scene's UI is there only while the map is loaded.
+            foreach (var mapUI in Object.FindObjectsOfType<MapUI>(true))
+                mapUI.gameObject.SetActive(!IsGameScene);
         }
     }
 }
