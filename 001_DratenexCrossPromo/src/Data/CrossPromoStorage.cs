@@ -65,9 +65,8 @@ namespace Dratenex.CrossPromo.Data
                 var webRequest = WebRequest.Create(crossPromoConfig.ConfigurationUrl);
                 var webResponse = await webRequest.GetResponseAsync();
                 
-                // The response is read as ASCII, so any non-ASCII bytes in it do not come through
-                // unchanged.
-                var encoding = Encoding.ASCII;
+                // The response is read as UTF-8, as the cache copy is written and read.
+                var encoding = Encoding.UTF8;
                 using (var reader = new StreamReader(webResponse.GetResponseStream(), encoding))
                 {
                     jsonString = reader.ReadToEnd();
