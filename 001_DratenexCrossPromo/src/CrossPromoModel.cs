@@ -155,7 +155,7 @@ namespace Dratenex.CrossPromo
 
         /// <summary>
         /// With one banner it repeats; with several, the current one is excluded so the same ad
-        /// never plays twice in a row.
+        /// never plays twice in a row. With none picked, none is excluded.
         /// </summary>
         private CrossPromoData? GetNextBannerData()
         {
@@ -163,7 +163,7 @@ namespace Dratenex.CrossPromo
             if (_crossPromoBanners.Count <= 1) return _crossPromoBanners[0];
 
             var currentBannerId = _currentBannerData?.Ad;
-            var otherBanners = _crossPromoBanners.FindAll(data => data.Ad != currentBannerId);
+            var otherBanners = _crossPromoBanners.FindAll(data => _currentBannerData == null || data.Ad != currentBannerId);
             return GetWeightedBanner(otherBanners);
         }
 
