@@ -101,9 +101,8 @@ namespace Dratenex.CrossPromo
             _ctaButtonCopy.text = crossPromoBanner.PlayButton;
             
             _videoPlayer.url = UnityWebUtil.CapFolderByName(crossPromoBanner.VideoUrl, "cache");
-            // A new 1920x1920 texture is created on every load; the previous one is not released
-            // here.
-            _videoPlayer.targetTexture = new RenderTexture(1920, 1920, 0);
+            // The 1920x1920 texture is created on the first load and reused by every later one.
+            if (_videoPlayer.targetTexture == null) _videoPlayer.targetTexture = new RenderTexture(1920, 1920, 0);
             _videoOutput.texture = _videoPlayer.targetTexture;
             _videoPlayer.Prepare();
         }
