@@ -142,11 +142,12 @@ namespace Game.Tests.CrossPromo
             server.Set("/crosspromo.json", "", 404);
             Assert.Empty(await NewRepository().GetCrossPromo(PromoId.RECOMMENDATION_ID));
 
-            ServeConfig((PromoId.RECOMMENDATION_ID, Feature(0, 0, 0, Entry(Application.identifier, "ad-1", 1, "Mine"))));
-            Assert.Single(await NewRepository().GetCrossPromo(PromoId.RECOMMENDATION_ID));
+            ServeConfig((PromoId.RECOMMENDATION_ID, Feature(0, 0, 0, Entry(Application.identifier, "ad-1", 1, "Für dich"))));
+            Assert.Equal("Für dich", Assert.Single(await NewRepository().GetCrossPromo(PromoId.RECOMMENDATION_ID)).Header);
 
             server.Set("/crosspromo.json", "down", 500);
-            Assert.Equal("ad-1", Assert.Single(await NewRepository().GetCrossPromo(PromoId.RECOMMENDATION_ID)).Ad);
+            var cached = Assert.Single(await NewRepository().GetCrossPromo(PromoId.RECOMMENDATION_ID));
+            Assert.Equal(("ad-1", "Für dich"), (cached.Ad, cached.Header));
 
             server.Set("/crosspromo.json", "{}");
             Assert.Empty(await NewRepository().GetCrossPromo(PromoId.RECOMMENDATION_ID));
@@ -288,6 +289,11 @@ namespace Game.Tests.CrossPromo
 
             Assert.Equal(CrossPromoConstants.CrossPromoClick, recorder.Events[1].Name);
             Assert.Equal("https://play.example/ad-1", Application.lastOpenedURL);
+
+            // Hidden, the view loads its next banner into the same texture.
+            var texture = view.GetComponent<VideoPlayer>().targetTexture;
+            view.Hide();
+            Assert.Same(texture, view.GetComponent<VideoPlayer>().targetTexture);
         }
 
         [Fact]
@@ -306,6 +312,21 @@ namespace Game.Tests.CrossPromo
             await reported.Task.WaitAsync(Timeout);
 
             Assert.Equal(1, none);
+            Assert.False(view.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public async Task BoundView_OfBannersWithoutAnAdId_IsHiddenAndMovesOnWithoutLooping()
+        {
+            string NoAd(string ad) => Entry(Application.identifier, ad, 1, ad).Replace("\"ad_id\":\"" + ad + "\",", "");
+            ServeConfig((PromoId.RECOMMENDATION_ID, Feature(0, 0, 0, NoAd("ad-1"), NoAd("ad-2"))));
+            var (model, loaded) = await RequestBanner(NewRepository());
+            var view = NewView();
+            new CrossPromoController(model).Bind(view);
+
+            view.Hide();
+
+            Assert.Equal(2, loaded.Count);
             Assert.False(view.gameObject.activeSelf);
         }
 
