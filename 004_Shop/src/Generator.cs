@@ -248,11 +248,13 @@ public class Generator : MonoBehaviour
         
         int lastLevel = completedLevel + mapNextLevelsCount;
         // Levels past the last pregenerated group are actually generated and instantiated here,
-        // which also advances the saved counters.
+        // each as the level's own start builds it (SetLevel), which also advances the saved
+        // counters. With a group of levels 1 to 5, the window's levels from 6 on.
         if (lastLevel > pregeneratedStages[pregeneratedStages.Count - 1].stageNumber)
         {
-            for (int i = pregeneratedStages[pregeneratedStages.Count-1].stageNumber; i < lastLevel; i++)
+            for (int i = Mathf.Max(startLevel, pregeneratedStages[pregeneratedStages.Count-1].stageNumber + pregeneratedStages[pregeneratedStages.Count - 1].levels.Count) - 1; i < lastLevel; i++)
             {
+                SetLevel(i + 1);
                 Stage stage = GenerateAndInstantiateLevel(i + 1, out LevelType lt)[0];
                 StageType stageType;
                 switch (lt)
@@ -275,14 +277,16 @@ public class Generator : MonoBehaviour
 
                 stagesTypes.Add(stageType);
 
+                // The window runs level by level from completedLevel - mapPreviousLevelsCount + 1.
                 if (i + 1 == completedLevel)
                 {
-                    nextLevelIndex = stagesTypes.Count - 1;
+                    nextLevelIndex = mapPreviousLevelsCount - 1;
                 }
             }
         }
         
-        int currentIndex = 0;
+        // The group's levels come after the None padding and before the generated levels.
+        int currentIndex = Mathf.Max(0, mapPreviousLevelsCount - completedLevel);
         if (pregeneratedStages.Count > 0)
         {
             for (int i = 0; i < pregeneratedStages.Count; i++)
@@ -301,7 +305,7 @@ public class Generator : MonoBehaviour
                         continue;
                     }
                 
-                    stagesTypes.Add(pregeneratedStages[i].levels[j].Type);
+                    stagesTypes.Insert(currentIndex, pregeneratedStages[i].levels[j].Type);
                 
                     if (pregeneratedStages[i].stageNumber + j == completedLevel)
                     {
