@@ -809,7 +809,7 @@ public class Generator : MonoBehaviour
             Stage stage = Instantiate(GetLoadedPrefab(s), new Vector3(0, 0, generatePos), Quaternion.identity, transform);
             GameObject stageGameObject = stage.gameObject;
             stage.StageIndex = stageIndex++;
-            stage.Type = pregeneratedStages[pregeneratedStages.Count - 1].levels[LastCompletedStageType].Type;
+            stage.Type = GetLoadedPrefab(s).Type;
             
             GameObject tribune = Instantiate(fieldTribunePrefab);
             tribune.transform.position = new Vector3(stage.width * 0.95f, 0f, generatePos + 0.25f);
