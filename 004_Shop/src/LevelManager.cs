@@ -230,6 +230,8 @@ public partial class LevelManager : MonoBehaviour {
     private void OpenMap()
     {
         isMap = true;
+        // The level's own cleanup (its stage bar) runs before it goes, as on a reload.
+        OnLevelDestroyed?.Invoke();
         level.DestroyCurrentLevel();
         var stageTypes = generator.GetStagesForMap(LastCompletedChallenge, out int nextLevelIndex);
         generator.ResetGenerator();
