@@ -58,8 +58,8 @@ public class MapGenerator : MonoBehaviour
 
     public List<MapStage> GenerateMap(List<StageType> stageTypes, int mainStageIndex, int startLevelNumber)
     {
-        // With ScrolledLevels at 1, every stage is numbered and the modulo is 0, so ourLevelNumber
-        // starts at startLevelNumber.
+        // startLevelNumber is the level of stageTypes[0]. With ScrolledLevels at 1, every stage is
+        // numbered and the modulo is 0, so ourLevelNumber starts at the main stage's level.
         ScrolledLevels = 1;
         notGeneratedMapStages = new List<MapStage>();
         combineInstances = new List<CombineInstance>();
@@ -68,7 +68,7 @@ public class MapGenerator : MonoBehaviour
         existedStages = new List<MapStage>();
         var allStages = new List<MapStage>();
 
-        ourLevelNumber = startLevelNumber - (mainStageIndex % ScrolledLevels);
+        ourLevelNumber = startLevelNumber + mainStageIndex - (mainStageIndex % ScrolledLevels);
         for (var i = 0; i < stageTypes.Count; i++)
         {
             var stageType = stageTypes[i];
@@ -111,7 +111,8 @@ public class MapGenerator : MonoBehaviour
             }
         }
 
-        var numberPositions = GenerateMapNumbers(existedStages, mainStageIndex, startLevelNumber);
+        // existedStages starts at the main stage.
+        var numberPositions = GenerateMapNumbers(existedStages, 0, startLevelNumber);
         CreateGround();
 
         // Returns the instances created above, null where no stage was made.
@@ -173,7 +174,7 @@ public class MapGenerator : MonoBehaviour
             if (i % ScrolledLevels == 0 && i >= mainStageIndex)
             {
                 var mapNumber = Instantiate(numberPrefab, transform);
-                mapNumber.name = (ourLevelNumber + startLevelNumber).ToString();
+                mapNumber.name = ourLevelNumber.ToString();
 
                 var mapNumberPosition = numberOffset;
                 mapNumberPosition.x = 0;
@@ -183,10 +184,10 @@ public class MapGenerator : MonoBehaviour
                 mapNumber.transform.position = new Vector3(-PlayerAnimation.X_POS,
                     0, stages[i].transform.position.z) + mapNumberPosition;
 
-                mapNumber.SetNumber(ourLevelNumber + startLevelNumber, numberDefaultMaterial);
+                mapNumber.SetNumber(ourLevelNumber, numberDefaultMaterial);
                 // Dictionary.Add throws on a duplicate key, so each label must be unique within
                 // one dictionary lifetime. Only GenerateMap resets it.
-                numberTransforms.Add(ourLevelNumber + startLevelNumber, mapNumber.transform);
+                numberTransforms.Add(ourLevelNumber, mapNumber.transform);
 
                 // Advancing after each label makes consecutive numbered stages count up by
                 // ScrolledLevels.
@@ -228,7 +229,8 @@ public class MapGenerator : MonoBehaviour
         var m = new Mesh();
         // The combine lists only grow between GenerateMap calls, so a rebuild includes every mesh
         // added since.
-        m.CombineMeshes(combineInstances.ToArray());
+        // One submesh per instance, so each keeps its own material.
+        m.CombineMeshes(combineInstances.ToArray(), false);
         groundMeshFilter.mesh = m;
         var renderer = groundMeshFilter.GetComponent<MeshRenderer>();
         renderer.materials = materials.ToArray();
