@@ -95,6 +95,8 @@ public class MapBall : MonoBehaviour
         {
             var trailPrefab = Trails(ballSkinGood)[i];
             var trail = Instantiate(trailPrefab, transform);
+            // Named as its prefab, so later calls match it by name.
+            trail.name = trailPrefab.name;
             trails[i] = trail;
         }
     }
@@ -118,6 +120,7 @@ public class MapBall : MonoBehaviour
     public void StopMove()
     {
         // The velocity is kept so StartMove resumes with it. SetOnNewStage clears it.
+        isMoveStarted = false;
         velocity = mainRigidbody.velocity;
         mainRigidbody.velocity = Vector3.zero;
     }
@@ -131,11 +134,11 @@ public class MapBall : MonoBehaviour
         var yRotation = Random.value * yRotationCoefficient;
         var xRotation = Random.Range(minXRotationCoefficient, maxXRotationCoefficient);
 
-        var oldEulerAngles = transform.eulerAngles;
+        var lookEulerAngles = Quaternion.LookRotation(velocity).eulerAngles;
         // Faces the velocity, then adds a random x in [min, max] and a random y in [0,
-        // yRotationCoefficient) to the previous Euler angles every frame.
+        // yRotationCoefficient) to its Euler angles every frame.
         transform.rotation = Quaternion.LookRotation(velocity);
-        transform.eulerAngles = new Vector3(oldEulerAngles.x + xRotation, oldEulerAngles.y + yRotation, oldEulerAngles.z = -transform.rotation.z);
+        transform.eulerAngles = new Vector3(lookEulerAngles.x + xRotation, lookEulerAngles.y + yRotation, lookEulerAngles.z);
         
     }
 }
