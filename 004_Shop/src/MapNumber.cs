@@ -42,14 +42,14 @@ public class MapNumber : MonoBehaviour
             if (numberInfo == null) continue;
 
             var go = new GameObject();
-            go.transform.parent = meshParentTransform;
+            go.transform.SetParent(meshParentTransform, false);
             go.transform.name = numberInfo.number.ToString();
             var meshRenderer = go.AddComponent<MeshRenderer>();
             var meshFilter = go.AddComponent<MeshFilter>();
-            var position = go.transform.position;
-            // This is a world position. For example, a spacing of 2 puts "123" at x 0, 2 and 4.
+            var position = go.transform.localPosition;
+            // Under the label. For example, a spacing of 2 puts "123" at local x 0, 2 and 4.
             position.x = i * distanceBetweenNumbers;
-            go.transform.position = position;
+            go.transform.localPosition = position;
             var scale = go.transform.localScale * numberScale;
             go.transform.localScale = scale;
 

@@ -39,6 +39,7 @@ public class MapUI : MonoBehaviour
         // Also removed here, in case no swipe ever happened.
         MapSwipeController.OnBeginSwipe -= MapSwipeControllerOnBeginSwipe;
         MapSwipeController.OnSwipeAvailable -= MapSwipeControllerOnSwipeAvailable;
+        cameraTutorialAnimation.rectTransform.DOKill();
     }
 
     private void StartAnimation()
@@ -49,8 +50,9 @@ public class MapUI : MonoBehaviour
 
         float endPosition = beginYAnchoredPosition + yOffset;
 
-        // Yoyo loops run back and forth without end. Independent update keeps the hint moving when
-        // timeScale is 0.
+        // Yoyo loops run back and forth without end, so the one started before goes first.
+        // Independent update keeps the hint moving when timeScale is 0.
+        cameraTutorialAnimation.rectTransform.DOKill();
         var tween = cameraTutorialAnimation.rectTransform
             .DOAnchorPosY(endPosition, duration)
             .SetEase(curve)
