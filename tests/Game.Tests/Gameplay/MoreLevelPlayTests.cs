@@ -13,14 +13,20 @@ namespace Game.Tests.Gameplay
     {
         /// <summary>
         /// Closing a challenge opens the map (level 6 here) and its UI, hidden until then: the levels
-        /// around it are laid out at x -3000, the ball on the current level's stage; a swipe scrolls
-        /// the camera; Play clears the map, hides its UI and builds the level again.
+        /// around it are laid out at x -3000, the ball on the current level's stage, numbered from
+        /// it on; the map ball moves and stops; a swipe scrolls the camera; Play clears the map,
+        /// hides its UI and builds the level again.
         /// </summary>
         [Fact]
         public void Map_OpensWhenAChallengeCloses_SwipeScrolls_PlayBuildsTheLevel()
         {
             Start(6);
             Assert.Null(Active<MapUI>());
+            // The map's hint moves for a second each way; the worn ball skin has a trail.
+            ((AnimationInfo)Field(Object.FindObjectsOfType<MapUI>(true).Single(), "yOffsetAnimationInfo")).AnimationTime = 1;
+            var skin = ((global::Shop.CoolShop.CoolShopGoods)Field(Object.FindObjectOfType<MapBall>(), "coolShopGoods")).Goods.First(g => g.InventoryType == Profile.InventoryType.Ball);
+            new GameObject("Trail", typeof(EffectHandler)).transform.SetParent(skin.SkinPrefab.transform);
+            ProfilesFacade.Instance.Profile.CurrentBallSkinId = skin.InventoryId;
             Do(Away, "wait 3", "click " + Screens + "GameScreen(Clone)/backChallegeButton", "wait 2");
 
             Assert.True(LevelManager.Instance.IsMap);
@@ -33,6 +39,26 @@ namespace Game.Tests.Gameplay
             var ball = Map.GetInstance().GetComponent<Map>();
             Assert.Contains(stages, s => s.BallPosition == ((MapBall)Field(ball, "ball")).transform.position);
             Assert.NotNull(((MeshFilter)Field(Object.FindObjectOfType<MapGenerator>(), "groundMeshFilter")).mesh);
+            // Levels 4 to 10, the ball on level 6 (the unlocked one, a challenge), numbered from it on.
+            AssertMap(7, 6, 10);
+            Assert.Equal(StageType.Special, stages.Single(s => !s.IsLocked).StageType);
+            // The hint's tween runs once, however often the swipe became available.
+            var hint = ((UnityEngine.UI.Image)Field(Active<MapUI>(), "cameraTutorialAnimation")).rectTransform;
+            Assert.Equal(1, DG.Tweening.ShortcutExtensions.DOKill(hint));
+
+            // The map ball resumes after a stop, facing its velocity.
+            var mapBall = (MapBall)Field(ball, "ball");
+            mapBall.StartMove();
+            mapBall.GetComponent<Rigidbody>().velocity = Vector3.right * 5;
+            Do("wait 0.1");
+            Assert.Equal(1f, mapBall.transform.forward.x, 3);
+            mapBall.StopMove();
+            Do("wait 0.1");
+            mapBall.StartMove();
+            Assert.Equal(Vector3.right * 5, mapBall.GetComponent<Rigidbody>().velocity);
+            // The worn ball skin's trail shows on the map ball, set on a stage again too.
+            mapBall.SetOnNewStage(stages[0]);
+            Assert.True(mapBall.GetComponentsInChildren<EffectHandler>(true).Single(e => e.name.StartsWith("Trail")).gameObject.activeSelf);
 
             var camera = Object.FindObjectOfType<MapCameraController>().transform;
             var z = camera.position.z;
@@ -45,7 +71,41 @@ namespace Game.Tests.Gameplay
             Assert.True(Assets.Code.Core.SceneManager.IsGameScene);
             Assert.Empty(Object.FindObjectsOfType<MapStage>());
             Assert.IsAssignableFrom<ChallengeStage>(Stage);
+            Assert.Equal(StageType.Special, Stage.Type);
             Assert.True(ShotArmed);
+        }
+
+        /// <summary>
+        /// A challenge started from the menu on an early level and closed opens the map there: the
+        /// window's levels before 1 are left out, the group's levels come in order before the
+        /// generated ones, and the ball is on the level played; Play goes back to the game.
+        /// </summary>
+        [Theory]
+        [InlineData(1, 5, 1, 5)]
+        [InlineData(3, 7, 3, 7)]
+        public void Map_AfterAChallengeOnAnEarlyLevel_ShowsTheLevelsAroundIt(int level, int stagesCount, int first, int last)
+        {
+            Start(level);
+            Do("click " + Screens + "MenuScreen(Clone)/challengeButton", "wait 1", "click UI/Popups/ChallengeWelcomePopup/startButton", "wait 3",
+                "click " + Screens + "GameScreen(Clone)/backChallegeButton", "wait 2");
+
+            Assert.True(LevelManager.Instance.IsMap);
+            AssertMap(stagesCount, first, last);
+            Do("click UI/MapUI/playButton", "wait 2");
+            Assert.False(LevelManager.Instance.IsMap);
+        }
+
+        /// <summary>The map's stages, the ball on the unlocked one and its level numbers, each
+        /// number's digits under it.</summary>
+        static void AssertMap(int stagesCount, int first, int last)
+        {
+            var stages = Object.FindObjectsOfType<MapStage>();
+            Assert.Equal(stagesCount, stages.Length);
+            Assert.Equal(((MapBall)Field(Map.GetInstance(), "ball")).transform.position, stages.Single(s => !s.IsLocked).BallPosition);
+            var numbers = Object.FindObjectsOfType<MapNumber>();
+            Assert.Equal(Enumerable.Range(first, last - first + 1).Select(n => n.ToString()), numbers.Select(n => n.name).OrderBy(int.Parse));
+            Assert.All(numbers.SelectMany(n => n.GetComponentsInChildren<MeshFilter>().Where(d => d.transform.parent != n.transform)),
+                d => Assert.InRange(d.transform.position.x, -PlayerAnimation.X_POS - 1, -PlayerAnimation.X_POS + 3));
         }
 
         /// <summary>
