@@ -166,8 +166,7 @@ namespace Ui.Screens.Shop
             // The drawer is a sibling of this window, not a child, so the window's scale and move
             // tweens do not move it.
             _skinWindowDrawer = Instantiate(_skinWindowDrawerPrefab, transform.parent, false);
-            // This needs _shop and _userProfileModel set first, because SkinId reads the profile
-            // and the pager's current page.
+            // This needs _shop and _userProfileModel set first, because SkinId reads the profile.
             _currentSkin = _shop.GetSkin(SkinId);
             _skinWindowDrawer.Initialize(_currentSkin);
             // The pager pages through the categories of the Heroes tab, the tab shown first.
@@ -354,7 +353,9 @@ namespace Ui.Screens.Shop
             _pager.OnPageChanged -= SwipeControllerVOnPageChanged;
             _pager.OnPageChanged += SwipeControllerVOnPageChanged;
             UpdateCategoryUi();
-            CreatePanels();
+            // The panels are made on the first showing; later showings refill the same ones.
+            if (allShopPanels == null)
+                CreatePanels();
             FillContentList();
             
             CheckRandomButtonOnAvailable();
