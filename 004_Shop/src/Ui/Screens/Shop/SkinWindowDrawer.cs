@@ -138,6 +138,7 @@ namespace Ui.Screens.Shop
         public void Destroy()
         {
             Invalidate();
+            _currentSkin = null;
         }
 
         private void OnDestroy()
