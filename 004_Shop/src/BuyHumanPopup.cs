@@ -88,8 +88,8 @@ public class BuyHumanPopup : BasePopup
                 {
                     tw.AppendCallback(() =>
                     {
-                        coinIdleEffect.transform.position = idleEffectTransform.position;
-                        coinIdleEffect.transform.rotation = idleEffectTransform.rotation;
+                        coinIdleEffect.transform.position = coinIdleEffectTransform.position;
+                        coinIdleEffect.transform.rotation = coinIdleEffectTransform.rotation;
 
                         coinIdleEffect.SetParticleStateWithScale(true, false);
                         plashkaObject.SetActive(false);
@@ -114,7 +114,10 @@ public class BuyHumanPopup : BasePopup
                         }
                     });
 
-                    tw.Append(skinWindowDrawer.ProcessToCenter());
+                    // The drawer exists only once the callback above has run, so its move starts
+                    // there; the interval keeps the sequence waiting for it.
+                    tw.AppendCallback(() => skinWindowDrawer.ProcessToCenter());
+                    tw.AppendInterval(UiAnimationConfig.PreviewAppearenceAnimationTime);
 
                     tw.AppendInterval(1f);
 
