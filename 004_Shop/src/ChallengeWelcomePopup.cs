@@ -70,8 +70,8 @@ public class ChallengeWelcomePopup : BasePopup
                 {
                     tw.AppendCallback(() =>
                     {
-                        coinIdleEffect.transform.position = idleEffectTransform.position;
-                        coinIdleEffect.transform.rotation = idleEffectTransform.rotation;
+                        coinIdleEffect.transform.position = coinIdleEffectTransform.position;
+                        coinIdleEffect.transform.rotation = coinIdleEffectTransform.rotation;
 
                         coinIdleEffect.SetParticleStateWithScale(true, false);
                         coinObjects.SetActive(false);
@@ -225,7 +225,7 @@ public class ChallengeWelcomePopup : BasePopup
             coinAmount.transform.parent.gameObject.SetActive(challengeRewardInfo.Reward.Type == RewardType.Coins);
         }
 
-        // A fresh shop is built on every call.
+        // The start button uses the game's shop.
         coolShop = ServiceLocator.Get<IShop>();
     }
 }
