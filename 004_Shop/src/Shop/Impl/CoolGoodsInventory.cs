@@ -12,8 +12,8 @@ namespace Shop.Impl
     public class CoolGoodsInventory : IGoodsInventory
     {
         /// <summary>
-        /// Built once by LoadInventory. Later profile changes raise OnInventoryUpdated but leave
-        /// these items' IsLocked as built.
+        /// Built by LoadInventory, and built again on each change of the profile's inventory
+        /// before OnInventoryUpdated is raised.
         /// </summary>
         public List<IGood> Inventory { get; private set; }
         public event Action OnInventoryUpdated;
@@ -52,7 +52,6 @@ namespace Shop.Impl
             
             Inventory = new List<IGood>();
             // One item is made per configured good, in config order, and every item starts locked.
-            // Enum.Parse throws if ContentType is not an InventoryType name.
             foreach (CoolShopGoods.CoolShopGood coolGood in _coolShopGoods.Goods)
             {
                 // Создаем итем для инвентаря
