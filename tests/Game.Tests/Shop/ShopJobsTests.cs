@@ -51,6 +51,17 @@ namespace Game.Tests.Shop
         private static bool Previewed(string id) =>
             UnityEngine.Object.FindObjectOfType<SkinWindowDrawer>().GetComponentsInChildren<Transform>().Any(t => t.name.StartsWith(id));
 
+        private static Transform Part(BasePopup popup, string field) =>
+            ((Component)popup.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(popup)).transform;
+
+        /// <summary>The popup's place for its coin effect, set apart from its other effect places.</summary>
+        private static Transform CoinEffectPlace(BasePopup popup)
+        {
+            Transform place = Part(popup, "coinIdleEffectTransform");
+            place.localPosition = new Vector3(1, 2, 0);
+            return place;
+        }
+
         private static bool Purchase(string id, bool isForce = false)
         {
             bool? result = null;
@@ -208,8 +219,10 @@ namespace Game.Tests.Shop
             Assert.True(hero.InventoryType == InventoryType.Human && Item(hero.InventoryId).IsLocked && ((IGood)Item(hero.InventoryId)).Value is SoftCurrency);
             float coins = hero.Cost - (enoughCoins ? 0 : 1);
             Model.UpdateWallet<SoftCurrency>(coins - Coins);
+            Transform coinPlace = CoinEffectPlace(popup);
             Do("click UI/Popups/BuyHumanPopup/buyButton", "wait 5");
             Assert.Equal(enoughCoins, Owns(hero.InventoryId));
+            Assert.Equal(enoughCoins, Part(popup, "coinIdleEffect").localPosition == coinPlace.localPosition);
             Assert.Equal(enoughCoins ? 0 : coins, Coins);
             if (enoughCoins) Assert.Equal(hero.InventoryId, Model.CurrentSkinId);
             else Do("wait 2", "click UI/Popups/BuyHumanPopup/nextButton", "wait 2");
@@ -225,6 +238,22 @@ namespace Game.Tests.Shop
         }
 
         [Fact]
+        public void BuyHumanPopup_MinorCoinsReward_ShowsTheNextSkin_ThenCloses()
+        {
+            // An offer for coins, skipped, leaves the popup its shop; then a minor coins reward is bought.
+            Model.UpdateWallet<SoftCurrency>(500);
+            foreach (RewardType type in new[] { RewardType.Coins, RewardType.CoinsMinor })
+            {
+                Common.PopupManager.Instance.ShowBuyHumanPopup(new BuyHumanPopupInfo { PlashkaInfo = new PlashkaInfo { Type = type, ShopItem = Item("Police") } }, null);
+                Do("wait 1", "click UI/Popups/BuyHumanPopup/" + (type == RewardType.Coins ? "nextButton" : "buyButton"), "wait 3");
+            }
+            BuyHumanPopup popup = UnityEngine.Object.FindObjectOfType<BuyHumanPopup>(true);
+            Assert.True(Owns("Police"));
+            Assert.NotNull(popup.GetComponentInChildren<SkinWindowDrawer>(true));
+            Assert.False(popup.isActiveAndEnabled);
+        }
+
+        [Fact]
         public void ChallengeWelcomePopup_StartsTheChallenge()
         {
             bool started = false;
@@ -233,8 +262,11 @@ namespace Game.Tests.Shop
             try
             {
                 Common.PopupManager.Instance.ShowChallengeWelcomePopup();
+                Transform coinPlace = CoinEffectPlace(UnityEngine.Object.FindObjectOfType<ChallengeWelcomePopup>());
                 Do("wait 1", "click UI/Popups/ChallengeWelcomePopup/startButton", "wait 1");
                 Assert.True(started);
+                // The coins' burst plays where the coins were.
+                Assert.Equal(coinPlace.localPosition, Part(UnityEngine.Object.FindObjectOfType<ChallengeWelcomePopup>(true), "coinIdleEffect").localPosition);
             }
             finally
             {
@@ -299,6 +331,11 @@ namespace Game.Tests.Shop
             Assert.Equal(new[] { "PlanetBall" }, UnityEngine.Object.FindObjectsOfType<ShopListElement>().Where(e => e.transform.parent.parent.name == "Legendary").Select(e => e.name));
             Do("click " + Cell("BuyWithCoins", "BasketBall") + "selectButton", "wait 1");
             Assert.True(Previewed("BasketBall"));
+            // A preview cleared by Destroy is drawn again for the same skin.
+            UnityEngine.Object.FindObjectOfType<SkinWindowDrawer>().Destroy();
+            UnityEngine.Object.FindObjectOfType<SkinWindowDrawer>().Initialize(Item("BasketBall"));
+            Do("wait 1");
+            Assert.True(Previewed("BasketBall"));
             Do("click " + ShopScreen + "humanShopButton/button", "wait 1");
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<ShopListElement>(), e => e.name == "Police");
 
@@ -306,6 +343,10 @@ namespace Game.Tests.Shop
             EngineLoop.Run(2);
             Assert.Null(Window);
             Assert.True(UnityEngine.Object.FindObjectOfType<MenuScreen>().isActiveAndEnabled);
+            // Opened again, the shop fills the panels it made: one a category.
+            Do("click " + Menu + "shopButton", "wait 2");
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<ShopPanel>(), p => p.name == "Legendary");
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<ShopListElement>(), e => e.name == "Police");
         }
 
         [Fact]
