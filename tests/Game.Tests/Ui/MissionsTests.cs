@@ -87,4 +87,15 @@ namespace Game.Tests.Ui
             Assert.True(MissionManager.Instance.IsAlertForMissionCompletedAvailable);
         }
     }
+
+    public class CustomDateTests
+    {
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ALeapDayEighteenYearsOnIsTheLastDayOfFebruary(bool roundInBig)
+        {
+            Assert.Equal(new System.DateTime(2018, 2, 28), new CustomDate { year = 2000, month = 2, day = 29 }.ToDateTime(roundInBig));
+        }
+    }
 }
