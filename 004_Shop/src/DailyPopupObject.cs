@@ -84,6 +84,8 @@ public class DailyPopupObject : MonoBehaviour
         // their default look.
         int currentDayNumber = daysInGame % GameInSchedule.DAY_COUNT;
 
+        // A cell selected on an earlier show is today's no longer.
+        isSelected = false;
         if (currentDayNumber == number)
         {
             SetSelected();
@@ -172,6 +174,7 @@ public class DailyPopupObject : MonoBehaviour
         }
 
         bool isSkinReward = dailyRewardInfo.Reward.Type is RewardType.Ball or RewardType.Human;
+        isGiftReward = dailyRewardInfo.Reward.Type == RewardType.FreeSpin;
         rewardId = dailyRewardInfo.Reward.Name;
 
         ballPrize.SetActive(dailyRewardInfo.Reward.Type is RewardType.Ball);
@@ -313,9 +316,14 @@ public class DailyPopupObject : MonoBehaviour
             CollectCoin(callback);
         };
 
-        // Because inventoryType is never anything but Human or Ball, coinCount alone picks the
-        // path. At 0 or below the prize image animates. Above 0 the coins are counted.
-        if (coinCount <= 0 && inventoryType is Profile.InventoryType.Human or Profile.InventoryType.Ball)
+        // A free spin is collected as a gift. Otherwise, because inventoryType is never anything
+        // but Human or Ball, coinCount alone picks the path. At 0 or below the prize image
+        // animates. Above 0 the coins are counted.
+        if (isGiftReward)
+        {
+            CollectGift(callback);
+        }
+        else if (coinCount <= 0 && inventoryType is Profile.InventoryType.Human or Profile.InventoryType.Ball)
         {
             ImageCollectFirstAction();
         }
@@ -363,6 +371,10 @@ public class DailyPopupObject : MonoBehaviour
                 // Adds one spin to the stored roulette count, starting from 0 when unset.
                 PlayerPrefs.SetInt(Profile.Inst.ROULETTE_SPIN_COUNT_NAME,
                     PlayerPrefs.GetInt(Profile.Inst.ROULETTE_SPIN_COUNT_NAME, 0) + 1);
+
+                daysInGame++;
+                PlayerPrefs.SetInt(ShopTestLogic.SHOP_DAY, daysInGame);
+                CompanyAPI.GetInstance().firebase.Base.SetLevel(daysInGame);
 
                 callback?.Invoke();
             });

@@ -261,6 +261,22 @@ namespace Game.Tests.Shop
             Do("wait 1", "click UI/Popups/DailyPopup/claimButton", "wait 8");
             Assert.Equal(0, Coins);
             Assert.Equal(1, PlayerPrefs.GetInt(ShopTestLogic.SHOP_DAY, 0));
+
+            // Later days: the ball's day gives the ball; a free spin's day adds a spin. Each moves on a day.
+            PlayerPrefs.SetInt(ShopTestLogic.SHOP_DAY, 3);
+            var spinDay = CompanyAPI.GetInstance().remoteConfig.DailyReward.RewardInfos[2];
+            spinDay.coinAmount = 0;
+            spinDay.isGift = true;
+            spinDay.Reward = null;
+            for (int day = 0; day < 2; day++)
+            {
+                PlayerPrefs.DeleteKey(DailyPopup.PREF_KEY);
+                Common.PopupManager.Instance.ShowDailyPopup();
+                Do("wait 1", "click UI/Popups/DailyPopup/claimButton", "wait 8");
+            }
+            Assert.Contains(Model.InventoryItems, item => item.InventoryId == "BeachBall" && item.InventoryType == InventoryType.Ball);
+            Assert.Equal(1, PlayerPrefs.GetInt(Inst.ROULETTE_SPIN_COUNT_NAME, 0));
+            Assert.Equal(5, PlayerPrefs.GetInt(ShopTestLogic.SHOP_DAY, 0));
         }
 
         [Fact]
