@@ -233,7 +233,7 @@ public class MenuScreen : BaseScreen
         ShopManager.Inst.OnShowRoomUpdated -= IShopOnShowRoomUpdated;
     }
 
-    private void OnDisable()
+    protected override void OnDestroy()
     {
         IAPManager.OnIAPPurchaseCompleted -= IapManagerOnIapPurchaseCompleted;
     }

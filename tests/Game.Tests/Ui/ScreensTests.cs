@@ -22,6 +22,14 @@ namespace Game.Tests.Ui
             EngineLoop.Run(0.5f);
             Assert.NotNull(Active<MenuScreen>());
             Assert.Null(Active<ShopWindow>());
+
+            // Shown again, the menu's missions alert still follows each purchase's outcome.
+            GameObject alert = Active<MenuScreen>().transform.Find("alertForMissionObject").gameObject;
+            Do("click " + Menu + "adsButton", "wait 0.5", "click UI/Popups/NoAdsPopup/buyButton", "wait 0.5");
+            Assert.False(alert.activeSelf);
+            MissionManager.Instance.IsAlertForMissionCompletedAvailable = true;
+            Do("click UI/Popups/NoAdsPopup/buyButton", "wait 0.5");
+            Assert.True(alert.activeSelf);
         }
 
         [Fact]
