@@ -129,7 +129,12 @@ public partial class Level : MonoBehaviour
         currentStages = null;
 
         if (playerAnimation != null)
+        {
+            // Destroy waits for the frame's end: detached, the kicker is not copied with this
+            // level object.
+            playerAnimation.transform.SetParent(null);
             Destroy(playerAnimation.gameObject);
+        }
     }
 
     /// <summary>
@@ -262,6 +267,10 @@ public partial class Level : MonoBehaviour
             // itself. isPlayerOnBegin keeps this from happening twice.
             if (stageIndex == 0 && !isPlayerOnBegin)
             {
+                // A level built over the one before (a challenge started from the menu) replaces
+                // its kicker.
+                if (playerAnimation != null)
+                    Destroy(playerAnimation.gameObject);
                 playerAnimation = Instantiate(playerAnimationPrefab, playerAnimationPrefab.transform.transform.position, Quaternion.identity, transform);
                 isPlayerOnBegin = true;
                 playerAnimation.PlayAnimationForBeginning();

@@ -49,6 +49,8 @@ namespace Game.Tests.Gameplay
             Assert.Equal("Stages_Stage_2(Clone)", Stage.name);
             Assert.True(ShotArmed);
             Assert.Equal("2", GameObject.Find("UI/StageBar/UsualLevelBar(Clone)/currentLevelText").GetComponent<UnityEngine.UI.Text>().text);
+            // One kicker: the last level's went, and the next level's object holds no copy of it.
+            Assert.Single(Level.GetComponentsInChildren<PlayerAnimation>(true));
 
             Restart();
             Assert.Equal(2, LevelManager.Instance.LastCompletedChallenge);
@@ -140,6 +142,13 @@ namespace Game.Tests.Gameplay
             Assert.Equal(4, LevelManager.Instance.LastCompletedChallenge);
             Assert.IsType<BonusStage>(Stage);
             Assert.True(ShotArmed);
+        }
+
+        [Fact]
+        public void ChallengeFromTheMenu_ReplacesTheMenusKicker()
+        {
+            Do("click " + Screens + "MenuScreen(Clone)/challengeButton", "wait 1", "click UI/Popups/ChallengeWelcomePopup/startButton", "wait 3");
+            Assert.Single(Object.FindObjectsOfType<PlayerAnimation>());
         }
     }
 }
