@@ -799,12 +799,12 @@ public partial class LevelManager : MonoBehaviour {
         }
 
         PlayerPrefs.SetInt("human_buy_try_count_" + humanId, humanBuyPopupTryCount - 1);
-        // Time scale ramps from 0 to 1 over 0.5 seconds with OutSine easing.
+        // Time scale ramps from 0 to 1 over 0.5 seconds with OutSine easing, on unscaled time.
         DOVirtual.Float(0.0f, 1f, 0.5f, (value) =>
         {
             print("Timescale - " + value);
             Time.timeScale = value;
-        }).SetEase(Ease.OutSine);
+        }).SetEase(Ease.OutSine).SetUpdate(true);
         
         Canvas canvas = GetComponentInParent<Canvas>();
         if (canvas == null)

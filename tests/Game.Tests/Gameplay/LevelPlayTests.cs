@@ -150,5 +150,18 @@ namespace Game.Tests.Gameplay
             Do("click " + Screens + "MenuScreen(Clone)/challengeButton", "wait 1", "click UI/Popups/ChallengeWelcomePopup/startButton", "wait 3");
             Assert.Single(Object.FindObjectsOfType<PlayerAnimation>());
         }
+
+        /// <summary>
+        /// The hero offer (due as after five won levels) ramps the time scale back to 1 in half a
+        /// second.
+        /// </summary>
+        [Fact]
+        public void BuyHumanOffer_TimeScaleIsBackToOneInHalfASecond()
+        {
+            typeof(LevelManager).GetField("leftLevelsCountForHumanPopup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(LevelManager.Instance, 1);
+            Do(Aimed, "wait 120", "click " + Screens + "EndScreen(Clone)/nextLevelButton", "wait 0.6");
+            Assert.NotNull(Active<BuyHumanPopup>());
+            Assert.Equal(1f, Time.timeScale);
+        }
     }
 }
