@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -96,16 +97,23 @@ public class KeyBar : MonoBehaviour
         }
 
         fadeTime = 0f;
+        // The fade runs a step a frame, in place of a fade under way.
+        StopAllCoroutines();
+        StartCoroutine(FadeIn());
 
-        while (fadeTime < 1f)
+        IEnumerator FadeIn()
         {
-            fadeTime += Time.deltaTime;
+            while (fadeTime < 1f)
+            {
+                fadeTime += Time.deltaTime;
 
-            float displayProgess = Mathf.Min(1f, fadeTime / 2f);
+                float displayProgess = Mathf.Min(1f, fadeTime);
 
-            var color = backImage.color;
-            color.a = displayProgess;
-            backImage.color = color;
+                var color = backImage.color;
+                color.a = displayProgess;
+                backImage.color = color;
+                yield return null;
+            }
         }
 
         isShowAvailable = false;
@@ -121,16 +129,22 @@ public class KeyBar : MonoBehaviour
         }
 
         fadeTime = 1f;
+        StopAllCoroutines();
+        StartCoroutine(FadeOut());
 
-        while (fadeTime > 0f)
+        IEnumerator FadeOut()
         {
-            fadeTime -= Time.deltaTime;
+            while (fadeTime > 0f)
+            {
+                fadeTime -= Time.deltaTime;
 
-            float displayProgess = Mathf.Min(1f, fadeTime / 2f);
+                float displayProgess = Mathf.Min(1f, fadeTime);
 
-            var color = backImage.color;
-            color.a = displayProgess;
-            backImage.color = color;
+                var color = backImage.color;
+                color.a = displayProgess;
+                backImage.color = color;
+                yield return null;
+            }
         }
 
         isHideAvailable = false;
@@ -146,7 +160,7 @@ public class KeyBar : MonoBehaviour
         // Only a gain shows the bar; spending keys redraws it without showing it.
         if (difference > 0f)
         {
-            Invoke("ShowAndHideAfterDelay", delayTimeOnCollect);
+            ShowAndHideAfterDelay(delayTimeOnCollect);
         }
 
         // Once lastFullId reaches the last index, all keys are hidden before redrawing.

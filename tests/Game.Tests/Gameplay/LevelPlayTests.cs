@@ -163,5 +163,20 @@ namespace Game.Tests.Gameplay
             Assert.NotNull(Active<BuyHumanPopup>());
             Assert.Equal(1f, Time.timeScale);
         }
+
+        /// <summary>
+        /// A key added on the (paused) debug screen shows the key bar: its back fades in over
+        /// frames once play goes on, up to full.
+        /// </summary>
+        [Fact]
+        public void KeyGained_TheKeyBarFadesIn()
+        {
+            const string addKey = "click UI/DebugPanel|wait 1|click " + Screens + "DebugScreen(Clone)/addKeyButton|click " + Screens + "DebugScreen(Clone)/closeBtn";
+            Do(addKey, "wait 4", addKey, "wait 0.2");
+            var back = (UnityEngine.UI.Image)Field(Active<KeyBar>(), "backImage");
+            Assert.InRange(back.color.a, 0.1f, 0.9f);
+            Do("wait 1");
+            Assert.Equal(1f, back.color.a);
+        }
     }
 }
