@@ -355,11 +355,11 @@ public class StatisticsManager : MonoBehaviour, Prinomex.Base.IGameStatsProvider
         // The stored stage number is the active scene's build index.
         int completedLevelNumber = SceneManager.GetActiveScene().buildIndex;
         CurrentStageNumber = completedLevelNumber;
-        // The previous CurrentStageName is fed back into the format, so with level type "Game",
-        // previous name "X" and stage 2 of 5 the result is "Game X 2/5".
+        // The stage reached names it, so with level type "Game", stage "X" and stage 2 of 5 the
+        // result is "Game X 2/5".
         CurrentStageName = string.Format("{0} {1} {2}/{3}",
             LevelManager.Instance.CurrentLevelType, 
-            CurrentStageName,
+            stage.name,
             ManagerLocator.Instance.Level.CurrentStageNumberForLabel,
             ManagerLocator.Instance.Level.StageCountForLabel);
     }

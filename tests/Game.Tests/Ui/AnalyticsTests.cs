@@ -51,5 +51,13 @@ namespace Game.Tests.Ui
             Assert.Equal(1, StatisticsManager.Instance.DaysInGame);
             Assert.Equal(3, StatisticsManager.Instance.SessionId);
         }
+
+        [Fact]
+        public void TheStageNameNamesTheStageTheBallReached()
+        {
+            var level = LevelManager.Instance.CurrentLevel;
+            for (int i = 0; i < 2; i++) UnityEngine.Object.FindObjectOfType<Ball>().SetBallOnNewStage(level.Stages[0], false);
+            Assert.Equal(LevelManager.Instance.CurrentLevelType + " " + level.Stages[0].name + " 1/1", StatisticsManager.Instance.CurrentStageName);
+        }
     }
 }
