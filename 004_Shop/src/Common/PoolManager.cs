@@ -28,8 +28,10 @@ namespace Common
 
         private void OnDestroy()
         {
-            // DOTween.Clear affects every tween in the game, not only those started here.
-            DOTween.Clear();
+            // DOTween.Clear affects every tween in the game, not only those started here; a
+            // duplicate destroyed in Awake leaves them.
+            if (Instance == this)
+                DOTween.Clear();
         }
 
         public void Push(GameObject gameObj)

@@ -54,5 +54,16 @@ namespace Game.Tests.Gameplay
             Assert.Equal(new Vector3(4, 5, 6), again.transform.position);
             Assert.False(pool.HasPools(key.gameObject));
         }
+
+        [Fact]
+        public void Pool_ASecondOneGoes_TheRunningTweensStay()
+        {
+            bool called = false;
+            DG.Tweening.DOVirtual.DelayedCall(0.5f, () => called = true);
+            new GameObject("PoolManager").AddComponent<PoolManager>();
+            Do("wait 1");
+            Assert.True(called);
+            Assert.NotNull(PoolManager.Instance);
+        }
     }
 }
