@@ -49,6 +49,8 @@ namespace Game.Tests.Gameplay
             Assert.Equal("Stages_Stage_2(Clone)", Stage.name);
             Assert.True(ShotArmed);
             Assert.Equal("2", GameObject.Find("UI/StageBar/UsualLevelBar(Clone)/currentLevelText").GetComponent<UnityEngine.UI.Text>().text);
+            // One kicker: the last level's went, and the next level's object holds no copy of it.
+            Assert.Single(Level.GetComponentsInChildren<PlayerAnimation>(true));
 
             Restart();
             Assert.Equal(2, LevelManager.Instance.LastCompletedChallenge);
@@ -140,6 +142,41 @@ namespace Game.Tests.Gameplay
             Assert.Equal(4, LevelManager.Instance.LastCompletedChallenge);
             Assert.IsType<BonusStage>(Stage);
             Assert.True(ShotArmed);
+        }
+
+        [Fact]
+        public void ChallengeFromTheMenu_ReplacesTheMenusKicker()
+        {
+            Do("click " + Screens + "MenuScreen(Clone)/challengeButton", "wait 1", "click UI/Popups/ChallengeWelcomePopup/startButton", "wait 3");
+            Assert.Single(Object.FindObjectsOfType<PlayerAnimation>());
+        }
+
+        /// <summary>
+        /// The hero offer (due as after five won levels) ramps the time scale back to 1 in half a
+        /// second.
+        /// </summary>
+        [Fact]
+        public void BuyHumanOffer_TimeScaleIsBackToOneInHalfASecond()
+        {
+            typeof(LevelManager).GetField("leftLevelsCountForHumanPopup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(LevelManager.Instance, 1);
+            Do(Aimed, "wait 120", "click " + Screens + "EndScreen(Clone)/nextLevelButton", "wait 0.6");
+            Assert.NotNull(Active<BuyHumanPopup>());
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        /// <summary>
+        /// A key added on the (paused) debug screen shows the key bar: its back fades in over
+        /// frames once play goes on, up to full.
+        /// </summary>
+        [Fact]
+        public void KeyGained_TheKeyBarFadesIn()
+        {
+            const string addKey = "click UI/DebugPanel|wait 1|click " + Screens + "DebugScreen(Clone)/addKeyButton|click " + Screens + "DebugScreen(Clone)/closeBtn";
+            Do(addKey, "wait 4", addKey, "wait 0.2");
+            var back = (UnityEngine.UI.Image)Field(Active<KeyBar>(), "backImage");
+            Assert.InRange(back.color.a, 0.1f, 0.9f);
+            Do("wait 1");
+            Assert.Equal(1f, back.color.a);
         }
     }
 }
