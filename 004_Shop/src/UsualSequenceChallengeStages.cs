@@ -31,8 +31,8 @@ public class UsualSequenceChallengeStages : StagesBar
             completedStagesCount--;
         }
         
-        // Completion is tracked only once a reset has added this handler. Each reset call adds it
-        // again.
+        // Completion is tracked only once a reset has added this handler, once however many resets.
+        Level.OnStageCompleted -= StagOnStageCompleted;
         Level.OnStageCompleted += StagOnStageCompleted;
     }
 
@@ -41,6 +41,7 @@ public class UsualSequenceChallengeStages : StagesBar
         base.UnsubscribeOnEvents();
         ChallengeStage.OnNeedResetLevel -= ChallengeStageOnNeedResetLevel;
         UiManager.OnUiForCreatedLevelCreated -= UiManagerOnUiForCreatedLevelCreated;
+        Level.OnStageCompleted -= StagOnStageCompleted;
     }
     
     /// <summary>
