@@ -45,8 +45,8 @@ public class AimShootChallenge : ChallengeStage
 
 	private void TargetOnTargetCollision()
 	{
-		// Only the first hit is counted, because nothing shown clears the flag. The event below
-		// still fires on every hit.
+		// Only the first hit of a shot is counted; CheckStageOnComplete clears the flag for the next
+		// shot. The event below still fires on every hit.
 		if (!isCollisionInTarget)
 		{
 			currentTargetsCount++;
