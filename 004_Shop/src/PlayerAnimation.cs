@@ -141,6 +141,7 @@ public class PlayerAnimation : MonoBehaviour
     public void StartMoveAnimation(Action hitAction)
     {
         hitCallback = hitAction;
+        currentTime = 0;
         isAimingStarted = false;
         // The curve run only begins after the run to the start place finishes.
         RunOnStartPLace(() => { isNeedMoveOnCurve = true; });
@@ -185,9 +186,9 @@ public class PlayerAnimation : MonoBehaviour
     {
         var moveTimeLocal = 1f;
         var beginPosition = transform.position;
-        // ballPos already includes endXOffset and endZOffset, so the target is the ball plus twice
-        // those offsets.
-        var endPosition = new Vector3(ballPos.x + endXOffset, beginPosition.y, ballPos.z + endZOffset);
+        // ballPos already includes endXOffset and endZOffset, so the target is the ball plus those
+        // offsets.
+        var endPosition = new Vector3(ballPos.x, beginPosition.y, ballPos.z);
         var newAnimationTime = .2f;
 
         animator.CrossFade("Run", newAnimationTime);
