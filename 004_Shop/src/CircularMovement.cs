@@ -90,7 +90,8 @@ public class CircularMovement : MonoBehaviour
         DOTween.To(() => currentAngleFactor, value => currentAngleFactor = value, 1, angleDuration)
             .SetLoops(-1)
             .SetEase(angleCurve)
-            .SetLink(gameObject);
+            .SetLink(gameObject)
+            .SetId(gameObject);
     }
 
     private void OnDestroy()
@@ -143,7 +144,9 @@ public class CircularMovement : MonoBehaviour
             return;
         }
 
-        // Each collision tweens the factor a further quarter turn, 90°, over 0.5 s.
+        // The orbit's loop stops; each collision tweens the factor a further quarter turn, 90°, over
+        // 0.5 s, where it stays.
+        DOTween.Kill(gameObject);
         DOTween.To(() => currentAngleFactor, value => currentAngleFactor = value, currentAngleFactor + 0.25f, 0.5f);
         if (isKinematicAfterCollision)
             movedRigidbody.isKinematic = true;

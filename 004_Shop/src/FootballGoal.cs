@@ -81,7 +81,7 @@ public class FootballGoal : MonoBehaviour
 		CollisionObstracle component = other.gameObject.GetComponent<CollisionObstracle>();
 		if (component != null)
 		{
-			base.transform.DOScale(new Vector3(0.6f, -0.05f, 3.221f), 0.3f).SetEase(Ease.OutBack);
+			base.transform.DOPunchScale(new Vector3(0.6f, -0.05f, 3.221f), 0.3f).SetEase(Ease.OutBack);
 		}
 	}
 }

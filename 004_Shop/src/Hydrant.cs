@@ -15,7 +15,7 @@ public class Hydrant : MonoBehaviour
 			// Each contact point of that first hit restarts the same effect.
 			foreach (ContactPoint contact in other.contacts)
 			{
-				waterEffectPrefab.transform.localPosition = waterEffectPrefab.transform.InverseTransformPoint(contact.point);
+				waterEffectPrefab.transform.position = contact.point;
 				waterEffectPrefab.StartEffect();
 			}
 		}

@@ -1,5 +1,5 @@
-// Stand-in for DOTween's shortcut extensions (DOScale, DOMove/DOLocalMove..., DOAnchorPos..., DORotate,
-// DOLookAt, DOColor/DOFade, DOKill/DOComplete): each makes a tween whose target is the component.
+// Stand-in for DOTween's shortcut extensions (DOScale, DOPunchScale, DOMove/DOLocalMove..., DOAnchorPos...,
+// DORotate, DOLookAt, DOColor/DOFade, DOKill/DOComplete): each makes a tween whose target is the component.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,6 +18,14 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return On(Tweener.Vector(() => target.localScale, v => target.localScale = v, endValue, duration), target);
+        }
+
+        /// <summary>Shakes the scale about its start by up to punch, dying away and ending on the start.</summary>
+        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
+        {
+            return On(Tweener.Make(() => target.localScale, v => target.localScale = v, punch, duration,
+                (s, p, f) => f >= 1f ? s : s + p * ((1f - f) * Mathf.Sin(f * vibrato * Mathf.PI)),
+                (s, p) => s + p, (s, p) => p.magnitude), target);
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
