@@ -207,8 +207,9 @@ public class BallControll : MonoBehaviour, IDragHandler, IBeginDragHandler, IEnd
 
         Vector2 pointPosition = new Vector2(Mathf.Sign(beginPosition.z - endPosition.z) * (endPosition.x + Mathf.Cos((angle - 10) * Mathf.Deg2Rad) * (30f - (endPosition.z * 300f / maxValue))) + curveOffsetValue * 6.15f + currentAccelerationValue, zPosition - (endPosition.z - 35) * time);
 
-        // Each call moves points[0], so it ends at the last sampled position.
-        points[0].position = new Vector3(pointPosition.x, 0, pointPosition.y);
+        // points[0] is the first sample's (time 1), the far end of the line.
+        if (time == 1f)
+            points[0].position = new Vector3(pointPosition.x, 0, pointPosition.y);
 
         return pointPosition;
     }

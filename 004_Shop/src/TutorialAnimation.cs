@@ -99,7 +99,7 @@ public class TutorialAnimation : MonoBehaviour
 
     private void StartAnimation(Vector2 currentTutorialImagePosition)
     {
-        ScaleTween(tutorialImage.rectTransform, 1.0f, downScaleAnimationInfo);
+        ScaleTween(tutorialImage.rectTransform, downScale, downScaleAnimationInfo);
         // Both x tweens share this captured copy, so the second slide starts from wherever the
         // first one left it.
         var xTween = DOTween.To(() => currentTutorialImagePosition.x,
