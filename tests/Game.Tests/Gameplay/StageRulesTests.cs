@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.Commands;
 
@@ -7,7 +9,8 @@ namespace Game.Tests.Gameplay
 {
     /// <summary>
     /// The rules the stages rest on: the bonus stage counts its shots, the challenges complete when
-    /// every human is down, every target hit, or every shot of the sequence used.
+    /// every human is down, every target hit, or every shot of the sequence used; the kicker's run,
+    /// the stage props, the tutorial hint and the aim points.
     /// </summary>
     public class StageRulesTests : PlayGame
     {
@@ -140,6 +143,135 @@ namespace Game.Tests.Gameplay
             Do(Away, "wait 5");
             Assert.Empty(completed);
             Assert.NotNull(Active<DeadScreen>());
+        }
+
+        private static T Prop<T>(string name, Vector3 at, params (string name, object value)[] fields) where T : Component
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.SetActive(false);
+            go.transform.position = at;
+            return Set(go.AddComponent<T>(), fields);
+        }
+
+        private static T Set<T>(T component, params (string name, object value)[] fields)
+        {
+            foreach (var (field, value) in fields)
+                for (var t = component.GetType(); t != null; t = t.BaseType)
+                    t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic
+                        | System.Reflection.BindingFlags.Public)?.SetValue(component, value);
+            return component;
+        }
+
+        /// <summary>
+        /// Every kick: the kicker runs up to the ball's end-offset place (the offset taken once), then
+        /// takes the whole curve (moveTime) before the hit plays.
+        /// </summary>
+        [Fact]
+        public void Kicker_RunsUpToTheBallsEndOffset_ThenTheWholeCurve_OnEveryKick()
+        {
+            var kicker = Set(Active<PlayerAnimation>(), ("endZOffset", 1f));
+            kicker.PlayAnimationForBeginning();
+            var ballZ = LevelManager.Instance.Ball.transform.position.z;
+            var animator = Field(kicker, "animator");
+            for (int kick = 0; kick < 2; kick++)
+            {
+                kicker.PlayBeginningAnimation();
+                var maxZ = float.MinValue;
+                for (int frame = 0; frame < 66; frame++)
+                {
+                    EngineLoop.Step();
+                    maxZ = Mathf.Max(maxZ, kicker.transform.position.z);
+                }
+                Assert.InRange(maxZ, ballZ + 0.9f, ballZ + 1.01f);
+                Assert.NotEqual("Hit", Field(animator, "m_State"));
+                Do("wait 1");
+                Assert.Equal("Hit", Field(animator, "m_State"));
+            }
+        }
+
+        /// <summary>
+        /// Stage props: an obstacle's hit bounces the goal's scale back to its own; a hydrant's water
+        /// springs where the ball hit it; a circling obstacle that stops after a hit stops.
+        /// </summary>
+        [Fact]
+        public void Props_GoalBounces_HydrantSpraysAtTheHit_CirclingObstacleStops()
+        {
+            var goal = Prop<FootballGoal>("Goal", new Vector3(20, 0, 0));
+            goal.gameObject.AddComponent<BoxCollider>();
+            var water = Prop<EffectHandler>("Water", Vector3.zero);
+            var hydrant = Prop<Hydrant>("Hydrant", new Vector3(40, 0, 0), ("waterEffectPrefab", water));
+            hydrant.gameObject.AddComponent<BoxCollider>();
+            water.transform.SetParent(hydrant.transform, false);
+            water.transform.localPosition = new Vector3(0, 2, 0);
+            var center = new GameObject("Center").transform;
+            center.position = new Vector3(60, 0, 0);
+            var mover = Prop<Rigidbody>("Mover", new Vector3(62, 0, 0));
+            mover.isKinematic = true;
+            mover.gameObject.AddComponent<BoxCollider>();
+            Set(mover.gameObject.AddComponent<CircularMovement>(), ("center", center), ("radius", 2f), ("angleDuration", 4f),
+                ("angleCurve", AnimationCurve.Linear(0, 0, 1, 1)), ("isStopAfterCollision", true));
+            foreach (var go in new[] { goal.gameObject, water.gameObject, hydrant.gameObject, mover.gameObject })
+                go.SetActive(true);
+            Do("wait 0.5");
+
+            // Bodies touching the goal (an obstacle), the hydrant and the circling obstacle, then leaving.
+            foreach (var (at, obstacle) in new[] { (new Vector3(20, 0, -0.9f), true), (new Vector3(40, 0.5f, -0.9f), false),
+                (mover.position, false) })
+            {
+                var body = new GameObject("Body") { layer = 8 };
+                body.transform.position = at;
+                body.AddComponent<SphereCollider>().radius = 0.5f;
+                body.AddComponent<Rigidbody>().velocity = new Vector3(0, 0, -5);
+                if (obstacle) body.AddComponent<CollisionObstracle>();
+            }
+            var minScale = float.MaxValue;
+            for (int frame = 0; frame < 60; frame++)
+            {
+                EngineLoop.Step();
+                minScale = Mathf.Min(minScale, goal.transform.localScale.y);
+            }
+            Assert.True(minScale > 0.5f);
+            Assert.Equal(Vector3.one, goal.transform.localScale);
+            Assert.True(Vector3.Distance(water.transform.position, new Vector3(40, 0.5f, -0.9f)) < 1f);
+            var stoppedAt = mover.position;
+            Do("wait 1");
+            Assert.Equal(stoppedAt, mover.position);
+        }
+
+        /// <summary>The tutorial hint over the ball shrinks to its down scale as it fades in.</summary>
+        [Fact]
+        public void TutorialHint_ShrinksToItsDownScale()
+        {
+            var hint = Prop<TutorialAnimation>("Hint", Vector3.zero, ("downScale", 0.5f), ("delayBetweenAnimations", 5f),
+                ("downScaleAnimationInfo", new AnimationInfo { AnimationTime = 0.5f }),
+                ("distanceAnimationInfo", new AnimationInfo { AnimationTime = 0.5f }),
+                ("endScaleAnimationInfo", new AnimationInfo { AnimationTime = 0.5f }));
+            var image = Set(hint, ("tutorialImage", hint.gameObject.AddComponent<Image>())).GetComponent<Image>();
+            hint.gameObject.SetActive(true);
+            Do("wait 1");
+            Assert.Equal(0.5f, image.rectTransform.localScale.x, 3);
+        }
+
+        /// <summary>
+        /// A drag step redraws the aim points from the curve's far end (time 1: the begin z, 19 past
+        /// the ball, less the end z 0 plus 35) to 10 past the begin.
+        /// </summary>
+        [Fact]
+        public void AimPoints_TheFirstIsTheCurvesFarEnd()
+        {
+            var points = new Transform[5];
+            for (int i = 0; i < points.Length; i++)
+                points[i] = new GameObject("Point" + i).transform;
+            var control = Prop<BallControll>("BallControll", Vector3.zero, ("points", points), ("maxValue", 1000f),
+                ("angleCoefficient", 0.7f),
+                ("aimCurve", AnimationCurve.Linear(0, 0, 1, 1)), ("movingTransform", new GameObject("Moving").transform));
+            control.gameObject.SetActive(true);
+            control.movingTransform.position = new Vector3(0, 0, 50);
+            var drag = new PointerEventData(EventSystem.current) { delta = new Vector2(60, 0) };
+            control.OnBeginDrag(drag);
+            control.OnDrag(drag);
+            Assert.Equal(69f + 35f, points[0].position.z, 3);
+            Assert.Equal(79f, points[4].position.z, 3);
         }
 
         [Fact]
