@@ -356,6 +356,16 @@ public partial class LevelManager : MonoBehaviour {
     {
         isMap = false;
         SceneManager.Instance.LoadScene(SceneManager.Instance.SceneGame);
+        // As in a game scene loaded anew, the challenge's close and the stage bars listen again.
+        GameScreen.OnChallengeClose -= GameScreenOnChallengeClose;
+        GameScreen.OnChallengeClose += GameScreenOnChallengeClose;
+        Map.OnMapDestroyed -= MapOnMapDestroyed;
+        Map.OnMapDestroyed += MapOnMapDestroyed;
+        foreach (var stagesBar in FindObjectsOfType<StagesBar>())
+        {
+            stagesBar.UnsubscribeOnEvents();
+            stagesBar.SubscribeOnEvents();
+        }
         CreateNewLevel();
     }
 

@@ -73,6 +73,13 @@ namespace Game.Tests.Gameplay
             Assert.IsAssignableFrom<ChallengeStage>(Stage);
             Assert.Equal(StageType.Special, Stage.Type);
             Assert.True(ShotArmed);
+
+            // The next challenge closed opens the map again; the stage bars don't pile up.
+            int circles = Object.FindObjectsOfType<BaseStageImage>(true).Length;
+            Do("click " + Screens + "GameScreen(Clone)/backChallegeButton", "wait 2");
+            Assert.True(LevelManager.Instance.IsMap);
+            Do("click UI/MapUI/playButton", "wait 2");
+            Assert.Equal(circles, Object.FindObjectsOfType<BaseStageImage>(true).Length);
         }
 
         /// <summary>
