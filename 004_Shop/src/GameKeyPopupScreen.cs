@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 
@@ -22,6 +23,7 @@ public class GameKeyPopupScreen : BasePopup
     {
         base.Show(info, hidedCallback);
 
+        rewards.Clear();
         foreach (GameKeyRewardButton rewardButton in rewardButtons)
         {
             rewardButton.OnRewarded -= RewardButtonOnRewarded;
@@ -37,8 +39,9 @@ public class GameKeyPopupScreen : BasePopup
         if (UnityEngine.Random.value < gameKeyReward.skinChance)
         {
             Shop.IShopItem skin = UnityEngine.Random.value < gameKeyReward.humanChance ? Profile.Inst.NextRandomHuman : Profile.Inst.NextRandomBall;
-            // With every skin of that kind owned, the chest holds coins.
-            if (skin != null)
+            // With every skin of that kind owned, or this one in the chest already, the chest holds
+            // coins.
+            if (skin != null && !rewards.Values.Any(r => r.isSkin && r.shopItem.InventoryId == skin.InventoryId))
             {
                 return new RewardInfo { isSkin = true, shopItem = skin };
             }
