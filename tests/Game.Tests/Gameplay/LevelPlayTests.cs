@@ -158,7 +158,7 @@ namespace Game.Tests.Gameplay
         [Fact]
         public void BuyHumanOffer_TimeScaleIsBackToOneInHalfASecond()
         {
-            typeof(LevelManager).GetField("leftLevelsCountForHumanPopup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(LevelManager.Instance, 1);
+            Set(LevelManager.Instance, ("leftLevelsCountForHumanPopup", 1));
             Do(Aimed, "wait 120", "click " + Screens + "EndScreen(Clone)/nextLevelButton", "wait 0.6");
             Assert.NotNull(Active<BuyHumanPopup>());
             Assert.Equal(1f, Time.timeScale);

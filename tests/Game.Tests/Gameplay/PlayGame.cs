@@ -66,6 +66,15 @@ namespace Game.Tests.Gameplay
             throw new MissingFieldException(o.GetType().Name, name);
         }
 
+        /// <summary>Sets fields by name, private and inherited ones too, as the inspector does.</summary>
+        protected static T Set<T>(T o, params (string name, object value)[] fields)
+        {
+            foreach (var (name, value) in fields)
+                for (var t = o.GetType(); t != null; t = t.BaseType)
+                    t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.SetValue(o, value);
+            return o;
+        }
+
         /// <summary>The kick is armed: the camera reached the stage.</summary>
         protected static bool ShotArmed => (bool)Field(Level, "isShotAvailable");
 

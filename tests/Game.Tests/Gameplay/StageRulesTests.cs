@@ -81,7 +81,7 @@ namespace Game.Tests.Gameplay
                 parts.Add(part.AddComponent<BreakingObstaclePart>());
             }
             var obstacle = crate.AddComponent<BreakingObstacle>();
-            typeof(BreakingObstacle).GetField("breakingParts", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(obstacle, parts);
+            Set(obstacle, ("breakingParts", parts));
             crate.SetActive(true);
             int breaks = 0;
             obstacle.OnBreak += at => breaks++;
@@ -151,15 +151,6 @@ namespace Game.Tests.Gameplay
             go.SetActive(false);
             go.transform.position = at;
             return Set(go.AddComponent<T>(), fields);
-        }
-
-        private static T Set<T>(T component, params (string name, object value)[] fields)
-        {
-            foreach (var (field, value) in fields)
-                for (var t = component.GetType(); t != null; t = t.BaseType)
-                    t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic
-                        | System.Reflection.BindingFlags.Public)?.SetValue(component, value);
-            return component;
         }
 
         /// <summary>
