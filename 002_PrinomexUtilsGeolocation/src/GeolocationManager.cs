@@ -16,7 +16,7 @@ namespace Prinomex.Utils.Geolocation
   {
     // The setting PRINOMEX_GEOLOCATION_URL points the lookup at another server (e.g. a local one).
     private static string IP_GEO_API_URL => Environment.GetEnvironmentVariable("PRINOMEX_GEOLOCATION_URL") ?? "https://extreme-ip-lookup.com/json/";
-    private GeolocationManager.GeoDataHandler _geoData;
+    private GeoDataHandler _geoData;
     private Task<IGeoData> _geoTask;
 
     /// <summary>
@@ -43,7 +43,7 @@ namespace Prinomex.Utils.Geolocation
       }
       catch (Exception)
       {
-        return (IGeoData) null;
+        return null;
       }
     }
 
@@ -51,15 +51,15 @@ namespace Prinomex.Utils.Geolocation
     {
       // Each call replaces the previous handler, so results of an earlier request are no longer
       // read here.
-      this._geoData = new GeolocationManager.GeoDataHandler();
-      return (IGeoDataAsyncHandler) this._geoData;
+      this._geoData = new GeoDataHandler();
+      return this._geoData;
     }
 
     public string Country
     {
       get
       {
-        return this._geoData == null ? (string) null : this._geoData.Country;
+        return this._geoData == null ? null : this._geoData.Country;
       }
     }
 
@@ -67,7 +67,7 @@ namespace Prinomex.Utils.Geolocation
     {
       get
       {
-        return this._geoData == null ? (string) null : this._geoData.CountryCode;
+        return this._geoData == null ? null : this._geoData.CountryCode;
       }
     }
 
@@ -84,7 +84,7 @@ namespace Prinomex.Utils.Geolocation
 
       public async Task<IGeoData> RequestGeoDataAsync()
       {
-        HttpWebRequest webRequest = (HttpWebRequest) WebRequest.Create(GeolocationManager.IP_GEO_API_URL);
+        HttpWebRequest webRequest = (HttpWebRequest) WebRequest.Create(IP_GEO_API_URL);
         // Bypasses any HTTP cache so the lookup reflects the current public address rather than a
         // stored answer.
         webRequest.CachePolicy = new RequestCachePolicy(RequestCacheLevel.BypassCache);
@@ -95,15 +95,15 @@ namespace Prinomex.Utils.Geolocation
         await this._response;
         try
         {
-          DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof (GeolocationManager.GeoDataHandler.GeoDataInternal));
+          DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof (GeoDataInternal));
           // A null or mismatched parse falls back to an empty GeoDataInternal, leaving both
           // properties null instead of the handler unset.
-          this._geoData = (IGeoData) (serializer.ReadObject(this._response.Result.GetResponseStream()) as GeolocationManager.GeoDataHandler.GeoDataInternal ?? new GeolocationManager.GeoDataHandler.GeoDataInternal());
+          this._geoData = serializer.ReadObject(this._response.Result.GetResponseStream()) as GeoDataInternal ?? new GeoDataInternal();
         }
         finally
         {
           // Cleared even when parsing throws, so the finished response task is not held.
-          this._response = (Task<WebResponse>) null;
+          this._response = null;
         }
         return this._geoData;
       }
@@ -112,7 +112,7 @@ namespace Prinomex.Utils.Geolocation
       {
         get
         {
-          return this._geoData == null ? (string) null : this._geoData.Country;
+          return this._geoData == null ? null : this._geoData.Country;
         }
       }
 
@@ -120,7 +120,7 @@ namespace Prinomex.Utils.Geolocation
       {
         get
         {
-          return this._geoData == null ? (string) null : this._geoData.CountryCode;
+          return this._geoData == null ? null : this._geoData.CountryCode;
         }
       }
 
