@@ -133,7 +133,7 @@ public class ChallengeStage : Stage
 
 	protected override void Coin_OnCoinCollected(Coin coin)
 	{
-		if (!HasCoing(coin) && base.State == WorldPartState.HalfToComplete)
+		if (!HasCoin(coin) && base.State == WorldPartState.HalfToComplete)
 		{
 			TryResetLevel();
 		}

@@ -260,7 +260,7 @@ public class Stage : MonoBehaviour
     }
   }
 
-  protected bool HasCoing(Coin coin) => coins.Contains(coin);
+  protected bool HasCoin(Coin coin) => coins.Contains(coin);
 
   /// <summary>
   /// A new level was built: a stage of it learns its place in it.
@@ -288,20 +288,20 @@ public class Stage : MonoBehaviour
     {
       // Grid step is one twentieth of the plane's Z length; for example, ZSize 10 gives a step of
       // 0.5.
-      float dY = ZSize / 20f;
+      float step = ZSize / 20f;
       // Only an infinite stage with a plane material and visual effects on raises the key, by half
       // the wave height; otherwise it sits at height zero.
-      float ballHeight
+      float waveHeight
         = ((Type == StageType.Infinite) && (planeMat != null) && PlayerSettings.VisualFXIsEnabled)
         ? planeMat.GetFloat("_WaveHeight")
         : 0;
 
       // Min/Max let callers pass either bound first, as the negative side does.
-      for (float x = Mathf.Min(firstMin, firstMax); x <= Mathf.Max(firstMin, firstMax); x += dY)
+      for (float x = Mathf.Min(firstMin, firstMax); x <= Mathf.Max(firstMin, firstMax); x += step)
       {
-        for (float z = Mathf.Min(secondMin, secondMax); z <= Mathf.Max(secondMin, secondMax); z += dY)
+        for (float z = Mathf.Min(secondMin, secondMax); z <= Mathf.Max(secondMin, secondMax); z += step)
         {
-          var position = new Vector3(x, ballHeight / 2f, z);
+          var position = new Vector3(x, waveHeight / 2f, z);
 
           regions.Add(position);
         }
@@ -338,11 +338,11 @@ public class Stage : MonoBehaviour
     // Unsubscribing first means this key raises OnGameKeyCollected at most once.
     gameKey.OnGameKeyCollected -= GameKey_OnGameKeyCollected;
 
-    var sfxAudioSource = SoundManger.Instance;
+    var soundManager = SoundManger.Instance;
 
-    if (sfxAudioSource != null)
+    if (soundManager != null)
     {
-      sfxAudioSource.Play(GameSoundType.OpenReward);
+      soundManager.Play(GameSoundType.OpenReward);
     }
 
     IsKeyOnStage = false;
