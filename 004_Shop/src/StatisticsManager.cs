@@ -253,7 +253,7 @@ public class StatisticsManager : MonoBehaviour, Prinomex.Base.IGameStatsProvider
     private int coinsForOffer;
     public bool isRateUsUpdatedUser;
 
-    private void Level_OnStageCompleted(int index)
+    private void SetLastCompletedLevel(int index)
     {
         LastCompletedLevel = index;
     }
@@ -296,13 +296,13 @@ public class StatisticsManager : MonoBehaviour, Prinomex.Base.IGameStatsProvider
 
         // Whole hours since the previous launch, truncated; an empty string on the first launch
         // gives 0.
-        int lastDailyOpenTime = LastDailyOpenTime.Length > 0
+        int hoursSinceLastOpen = LastDailyOpenTime.Length > 0
             ? (int)(DateTime.Now.Subtract(DateTime.Parse(LastDailyOpenTime)).TotalHours)
             : 0;
 
         // For example, 30.5 hours gives 30 and adds a day, while 23.9 gives 23 and adds nothing;
         // the timestamp below resets on every launch, so launches 20 hours apart never add a day.
-        if(lastDailyOpenTime >= 24) { DaysInGame += 1; }
+        if(hoursSinceLastOpen >= 24) { DaysInGame += 1; }
         LastDailyOpenTime = DateTime.Now.ToString();
         openTime = DateTime.Now;
         SecInSession = 0;
@@ -339,7 +339,7 @@ public class StatisticsManager : MonoBehaviour, Prinomex.Base.IGameStatsProvider
         // A chest or reborn level moves the saved level on no further; any other won level is the
         // one the saved level names (counted from 1), so its index is one less.
         if (levelType != LevelType.Chest && levelType != LevelType.Reborn)
-            Level_OnStageCompleted(LevelManager.Instance.RankedLevelIndex);
+            SetLastCompletedLevel(LevelManager.Instance.RankedLevelIndex);
     }
 
     private void Level_OnBallCreated(Ball ball)
@@ -353,8 +353,7 @@ public class StatisticsManager : MonoBehaviour, Prinomex.Base.IGameStatsProvider
     private void Ball_OnBallOnNewStage(Stage stage)
     {
         // The stored stage number is the active scene's build index.
-        int completedLevelNumber = SceneManager.GetActiveScene().buildIndex;
-        CurrentStageNumber = completedLevelNumber;
+        CurrentStageNumber = SceneManager.GetActiveScene().buildIndex;
         // The stage reached names it, so with level type "Game", stage "X" and stage 2 of 5 the
         // result is "Game X 2/5".
         CurrentStageName = string.Format("{0} {1} {2}/{3}",
