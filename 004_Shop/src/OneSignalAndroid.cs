@@ -115,8 +115,7 @@ public class OneSignalAndroid : OneSignalPlatform
 	/// </summary>
 	public bool UserProvidedConsent()
 	{
-		bool result = default(bool);
-		return result;
+		return false;
 	}
 
 	public void SetRequiresUserPrivacyConsent(bool required)
