@@ -56,7 +56,7 @@ public class Player : MonoBehaviour
 		}
 		if (currentHumanInfo.playerAnimationEvent != null)
 		{
-			playerAnimation?.SetPLayerAnimationEvents(currentHumanInfo.playerAnimationEvent);
+			playerAnimation?.SetPlayerAnimationEvents(currentHumanInfo.playerAnimationEvent);
 			currentHumanInfo.playerAnimationEvent.OnBallHit += () => OnHit?.Invoke();
 		}
 	}

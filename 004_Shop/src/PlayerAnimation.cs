@@ -43,7 +43,7 @@ public class PlayerAnimation : MonoBehaviour
 
     public void SetAnimator(Animator newAnimator) => animator = newAnimator;
 
-    public void SetPLayerAnimationEvents(PlayerAnimationEvent playerAnimationEvent)
+    public void SetPlayerAnimationEvents(PlayerAnimationEvent playerAnimationEvent)
     {
         playerAnimationEvent.OnHitRunEnded += PlayerAnimationEvent_OnHitRunEnded;
     }
@@ -71,7 +71,7 @@ public class PlayerAnimation : MonoBehaviour
         distance = beginPosition - endPosition;
         // k and b describe the line z = k*x + b through both points. With equal z, k is 0 and b is
         // that z. Equal x gives 0/0 = NaN.
-        k = Convert.ToSingle(beginPosition.z - endPosition.z) / (beginPosition.x - endPosition.x);
+        k = (beginPosition.z - endPosition.z) / (beginPosition.x - endPosition.x);
         b = endPosition.z - k * endPosition.x;
     }
 
@@ -144,7 +144,7 @@ public class PlayerAnimation : MonoBehaviour
         currentTime = 0;
         isAimingStarted = false;
         // The curve run only begins after the run to the start place finishes.
-        RunOnStartPLace(() => { isNeedMoveOnCurve = true; });
+        RunOnStartPlace(() => { isNeedMoveOnCurve = true; });
     }
 
     public void AimingUpdate()
@@ -182,7 +182,7 @@ public class PlayerAnimation : MonoBehaviour
         }
     }
 
-    private void RunOnStartPLace(System.Action callback)
+    private void RunOnStartPlace(System.Action callback)
     {
         var moveTimeLocal = 1f;
         var beginPosition = transform.position;
