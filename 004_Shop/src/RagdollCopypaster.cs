@@ -18,12 +18,12 @@ public class RagdollCopypaster : MonoBehaviour
 		{
 			List<Transform> fromChildrenObjects = new List<Transform>(from.GetComponentsInChildren<Transform>(true));
 			Transform[] componentsInChildren = tos[i].GetComponentsInChildren<Transform>(true);
-			foreach (Transform j in componentsInChildren)
+			foreach (Transform target in componentsInChildren)
 			{
-				Transform transform = fromChildrenObjects.Find((Transform val) => val.gameObject.name == j.gameObject.name);
-				j.localPosition = transform.localPosition;
-				j.localEulerAngles = transform.localEulerAngles;
-				j.localScale = transform.localScale;
+				Transform source = fromChildrenObjects.Find((Transform val) => val.gameObject.name == target.gameObject.name);
+				target.localPosition = source.localPosition;
+				target.localEulerAngles = source.localEulerAngles;
+				target.localScale = source.localScale;
 			}
 		}
 	}
