@@ -26,16 +26,16 @@ public class SettingButton : MonoBehaviour
     }
     
     /// <summary>
-    /// Slides out from currentRectTransform to namber + 1 steps of yOffset after delay.
+    /// Slides out from startPosition to index + 1 steps of yOffset after delay.
     /// </summary>
-    public void Show(float delay, Vector2 currentRectTransform, Vector2 yOffset, int namber)
+    public void Show(float delay, Vector2 startPosition, Vector2 yOffset, int index)
     {     
         rectTransform = (RectTransform)transform;
-        hiddenPosition = currentRectTransform;
+        hiddenPosition = startPosition;
         gameObject.SetActive(true);
         rectTransform.DOKill();
-        rectTransform.anchoredPosition = currentRectTransform;
-        rectTransform.DOAnchorPos(currentRectTransform + yOffset * (namber + 1), settingAnim1.AnimationTime)
+        rectTransform.anchoredPosition = startPosition;
+        rectTransform.DOAnchorPos(startPosition + yOffset * (index + 1), settingAnim1.AnimationTime)
             .SetDelay(delay).SetEase(settingAnim1.Ease).SetLink(gameObject);
     }
 
