@@ -32,8 +32,8 @@ public class UsualSequenceChallengeStages : StagesBar
         }
         
         // Completion is tracked only once a reset has added this handler, once however many resets.
-        Level.OnStageCompleted -= StagOnStageCompleted;
-        Level.OnStageCompleted += StagOnStageCompleted;
+        Level.OnStageCompleted -= LevelOnStageCompleted;
+        Level.OnStageCompleted += LevelOnStageCompleted;
     }
 
     public override void UnsubscribeOnEvents()
@@ -41,7 +41,7 @@ public class UsualSequenceChallengeStages : StagesBar
         base.UnsubscribeOnEvents();
         ChallengeStage.OnNeedResetLevel -= ChallengeStageOnNeedResetLevel;
         UiManager.OnUiForCreatedLevelCreated -= UiManagerOnUiForCreatedLevelCreated;
-        Level.OnStageCompleted -= StagOnStageCompleted;
+        Level.OnStageCompleted -= LevelOnStageCompleted;
     }
     
     /// <summary>
@@ -61,7 +61,7 @@ public class UsualSequenceChallengeStages : StagesBar
     /// <summary>
     /// Fills images in order. completedStagesCount must stay below existedStages.Count.
     /// </summary>
-    private void StagOnStageCompleted(int stageNumber)
+    private void LevelOnStageCompleted(int stageNumber)
     {
         existedStages[completedStagesCount].Fill();
         completedStagesCount++;
