@@ -35,8 +35,8 @@ public class Taptics : MonoBehaviour {
         Ball.OnTrailChanged += Ball_OnTrailChanged;
         UiManager.OnSkip += UiManagerOnOnSkip;
         Level.OnLevelLosed += LevelOnOnLevelLosed;
-        GiftPopup.OnClickReward += GameKeyRewardButtonOnChestButton;
-        GiftPopup.OnOpenPrize += PrizePopupOnOpenPrize;
+        GiftPopup.OnClickReward += GiftPopupOnClickReward;
+        GiftPopup.OnOpenPrize += GiftPopupOnOpenPrize;
         Coin.OnCoinCollected += CoinOnCoinCollected;
         ButtonTaptic.OnAnyButtonClick += ButtonTapticOnAnyButtonClick;
     }
@@ -54,8 +54,8 @@ public class Taptics : MonoBehaviour {
            UiManager.OnSkip -= UiManagerOnOnSkip;
            Level.OnLevelLosed -= LevelOnOnLevelLosed;
         }
-        GiftPopup.OnClickReward -= GameKeyRewardButtonOnChestButton;
-        GiftPopup.OnOpenPrize -= PrizePopupOnOpenPrize;
+        GiftPopup.OnClickReward -= GiftPopupOnClickReward;
+        GiftPopup.OnOpenPrize -= GiftPopupOnOpenPrize;
         Coin.OnCoinCollected -= CoinOnCoinCollected;
         ButtonTaptic.OnAnyButtonClick -= ButtonTapticOnAnyButtonClick;
     }
@@ -111,15 +111,15 @@ public class Taptics : MonoBehaviour {
         MMVibrationManager.Haptic(coinTapticSettings);
     }
 
-    private void GameKeyRewardButtonOnChestButton() {
+    private void GiftPopupOnClickReward() {
         MMVibrationManager.Haptic(buttonTapticSettings);
     }
 
-    private void PrizePopupOnOpenPrize() {
+    private void GiftPopupOnOpenPrize() {
         MMVibrationManager.Haptic(giftOpenTapticSettings);
     }
 
-    private void CoinOnCoinCollected(Coin obj) {
+    private void CoinOnCoinCollected(Coin coin) {
         if(Taptic.IsEnabled) { 
             MMVibrationManager.Haptic(coinTapticSettings); 
         }
