@@ -397,11 +397,11 @@ public partial class UiManager : MonoBehaviour
         // With no screens created yet, there is nothing to hide, so the screen is shown directly.
         if (screens.Count > 0)
         {
-            BaseScreen bs = screens.Find((x) => x.Type == current);
+            BaseScreen screen = screens.Find((x) => x.Type == current);
 
-            if (bs != null)
+            if (screen != null)
             {
-                bs.Hide();
+                screen.Hide();
             }
 
             ShowCurrentScreen(type, screenInfo);

@@ -54,7 +54,7 @@ public class UsualLevelBar : StagesBar
         }
     }
 
-    private void UiManager_OnUiForCreatedLevelCreated(List<Stage> levels)
+    private void UiManager_OnUiForCreatedLevelCreated(List<Stage> stages)
     {
         // Level number counted from 1.
         int currentLevel = LevelManager.Instance.RankedLevelIndex + 1;
