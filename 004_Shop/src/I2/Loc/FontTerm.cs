@@ -1,5 +1,5 @@
-using I2.Loc;
-
+namespace I2.Loc
+{
 /// <summary>
 /// CJK fonts are used while the current language is Chinese, Japanese or Korean.
 /// </summary>
@@ -22,4 +22,5 @@ public static class SpecializationManager
 {
 	public const string FONT_DEFAULT_NAME = "Fonts/Default";
 	public const string FONT_NAME = "Fonts/CJK";
+}
 }
