@@ -112,8 +112,8 @@ namespace Ui.Screens.Shop
         {
             get
             {
-                bool guidShown = !PlayerPrefs.HasKey("GameTutorials_CategorySwipe_Status") || PlayerPrefs.GetInt("GameTutorials_CategorySwipe_Status") != 3;
-                return PlayerPrefs.GetInt(SHOULD_SHOW_CATEGORY_GUID, 0) == 1 && guidShown && ShopItems.Count > 2;
+                bool swipeTutorialUnfinished = !PlayerPrefs.HasKey("GameTutorials_CategorySwipe_Status") || PlayerPrefs.GetInt("GameTutorials_CategorySwipe_Status") != 3;
+                return PlayerPrefs.GetInt(SHOULD_SHOW_CATEGORY_GUID, 0) == 1 && swipeTutorialUnfinished && ShopItems.Count > 2;
             }
             set
             {
@@ -553,25 +553,25 @@ namespace Ui.Screens.Shop
         {
             // The page of the item's category in the tab's list [Home, A, B]: category B gives page
             // 2. An absent category gives the Home page, 0.
-            var categorySkips = isHumanShop
+            var tabCategories = isHumanShop
                 ? coolShopSettings.FilteredHumanCategories
                 : coolShopSettings.FilteredBallCategories;
-            return Mathf.Max(0, categorySkips.FindIndex(c => c == shopItem.Category));
+            return Mathf.Max(0, tabCategories.FindIndex(c => c == shopItem.Category));
         }
 
         private void SelectCurrentCategory()
         {
-            var currentCategory = _pager.CurrentPage;
-            var categorySkips = isHumanShop
+            var currentPage = _pager.CurrentPage;
+            var tabCategories = isHumanShop
                 ? coolShopSettings.FilteredHumanCategories
                 : coolShopSettings.FilteredBallCategories;
             var skin = _shop.GetSkin(SkinId);
             
             // Page 0 is never switched. On other pages the page index picks the category, and when
             // the worn skin is from another category, that category's first skin is selected.
-            if (currentCategory > 0 && categorySkips[currentCategory] != skin.Category)
+            if (currentPage > 0 && tabCategories[currentPage] != skin.Category)
             {
-                skin = GetCategorySkins(categorySkips[currentCategory])?.FirstOrDefault();
+                skin = GetCategorySkins(tabCategories[currentPage])?.FirstOrDefault();
 
                 if (skin == null)
                 {
@@ -585,11 +585,11 @@ namespace Ui.Screens.Shop
 
         private void UpdateCategoryUi()
         {
-            int currentSkinCategory = _pager.CurrentPage;
-            var categorySkips = isHumanShop
+            int currentPage = _pager.CurrentPage;
+            var tabCategories = isHumanShop
                 ? coolShopSettings.FilteredHumanCategories
                 : coolShopSettings.FilteredBallCategories;
-            if (currentSkinCategory == CoolShopCategory.Home.GetCategoryNumber())
+            if (currentPage == CoolShopCategory.Home.GetCategoryNumber())
             {
                 CategoryLabel.gameObject.SetActive(false);
                 CategoryImage.gameObject.SetActive(false);
@@ -598,12 +598,12 @@ namespace Ui.Screens.Shop
             {
                 // The page index selects both the category and its color, so CategoryColor needs
                 // at least as many entries as the filtered category list.
-                var category = categorySkips[currentSkinCategory];
+                var category = tabCategories[currentPage];
                 CategoryLabel.SetTerm(category.GetLocalization());
                 CategoryLabel.gameObject.SetActive(true);
                 CategoryImage.sprite = category.GetIcon();
                 CategoryImage.gameObject.SetActive(true);
-                CategoryImage.color = CategoryColor[currentSkinCategory];
+                CategoryImage.color = CategoryColor[currentPage];
             }
         }
 
