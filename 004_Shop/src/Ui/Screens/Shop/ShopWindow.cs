@@ -727,8 +727,7 @@ namespace Ui.Screens.Shop
         {
             // The selected item is the first one on the current page whose view is active. The
             // result is null when none is active.
-            var element = ShopItems.FirstOrDefault(s => s.ShopListElement?.IsViewActive == true);
-            return element;
+            return ShopItems.FirstOrDefault(s => s.ShopListElement?.IsViewActive == true);
         }
         
         List<IShopItem> GetLockedForAdsItems()
