@@ -63,7 +63,6 @@ namespace Integration.RemoteConfig.OptionsMonitor
 			var fetchReguest = FirebaseConfig.DefaultInstance.FetchAsync(TimeSpan.FromSeconds(1));
 			fetchReguest.ContinueWith(tsk =>
 			{
-				Task completeFetchTask;
 				// Only a successful fetch is activated and loaded. Failure and pending leave the
 				// current options as they are.
 				switch (FirebaseConfig.DefaultInstance.Info.LastFetchStatus)
@@ -81,11 +80,9 @@ namespace Integration.RemoteConfig.OptionsMonitor
 						break;
 
 					case LastFetchStatus.Success:
-						completeFetchTask =
-							FirebaseConfig.DefaultInstance.ActivateAsync().ContinueWith((task) => {
-								Task processOptionsTask;
-								processOptionsTask = Task.Run(LoadOptions);
-							});
+						FirebaseConfig.DefaultInstance.ActivateAsync().ContinueWith((task) => {
+							Task.Run(LoadOptions);
+						});
 						break;
 				}
 			});
@@ -94,10 +91,8 @@ namespace Integration.RemoteConfig.OptionsMonitor
 
 		private PropertyInfo[] GetOptionsFields()
 		{
-			var fields = typeof(TOptions)
+			return typeof(TOptions)
 				.GetProperties();
-			
-			return fields;
 		}
 
 		private void LoadOptions()
@@ -184,19 +179,17 @@ namespace Integration.RemoteConfig.OptionsMonitor
 				}
 			}
 
-			var opts = options;
-			
 			// The first load raises no event. Later loads pass the previous object as the old
 			// value.
 			if (_options != null)
 			{
 				var oldValue = _options;
-				_options = opts;
+				_options = options;
 				_service.Invoke(() => OnUpdated?.Invoke(this, new OptionsUpdateArgs(oldValue)));
 			}
 			else
 			{
-				_options = opts;
+				_options = options;
 			}
 		}
 
