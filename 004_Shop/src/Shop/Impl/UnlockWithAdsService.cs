@@ -21,13 +21,9 @@ namespace Shop.Impl
                 return false;
             }
 
-            bool result = false;
-
             AdvertisingManager.Instance.ShowRewardedVideo(PLACEMENT_SHOP_ADS, this,
                 success =>
                 {
-                    result = success;
-                    
                     if (success)
                     {
                         // The item is saved before the callback so listeners already find it in
@@ -37,7 +33,7 @@ namespace Shop.Impl
 
                     if (callback != null)
                     {
-                        callback(result);
+                        callback(success);
                     }
                 });
             // True means only that the ad was requested. The unlock result arrives later through
