@@ -225,8 +225,7 @@ namespace Common
             {
                 newCompletedMissionsForGiftCount = CompletedMissionsForGiftCount - missionCountForGift + 1;
 
-                int newCompletedMissions = CompletedMissionsForGift + 1;
-                CompletedMissionsForGift = newCompletedMissions;
+                CompletedMissionsForGift = CompletedMissionsForGift + 1;
             }
 
             CompletedMissionsForGiftCount = newCompletedMissionsForGiftCount;
