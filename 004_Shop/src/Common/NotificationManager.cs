@@ -184,7 +184,7 @@ namespace Common
             }
         }
 
-        private void SendNotificationOnComplete(LevelType obj)
+        private void SendNotificationOnComplete(LevelType levelType)
         {
             StartSendNotification(StateController.AllPassedLevels);
         }
