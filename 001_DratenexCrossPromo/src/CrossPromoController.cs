@@ -67,7 +67,7 @@ namespace Dratenex.CrossPromo
         /// </summary>
         private void OnBannerShown()
         {
-            _model.OnBannedImpression();
+            _model.OnBannerImpression();
             _crossPromoAnalytics?.TrackImpression(_model.CurrentBanner.Value, _view?.Placement);
         }
 
@@ -79,12 +79,12 @@ namespace Dratenex.CrossPromo
 
         public void OnError(string message)
         {
-            _model.OnBannedError();
+            _model.OnBannerError();
         }
 
         public void OnBannerClicked()
         {
-            _model.OnBannedClicked();
+            _model.OnBannerClicked();
             _crossPromoAnalytics?.TrackBannerClickedEvent(_model.CurrentBanner.Value, _view?.Placement);
         }
 

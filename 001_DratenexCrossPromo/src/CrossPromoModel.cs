@@ -51,12 +51,12 @@ namespace Dratenex.CrossPromo
             this.crossPromoCacheController = crossPromoCacheController;
         }
 
-        public void OnBannedClicked()
+        public void OnBannerClicked()
         {
             clickCounter++;
         }
 
-        public void OnBannedImpression()
+        public void OnBannerImpression()
         {
             impressionCounter++;
             repeatCounter++;
@@ -66,7 +66,7 @@ namespace Dratenex.CrossPromo
         /// A banner whose video fails is dropped for this session and the next one is picked; with
         /// none left the model reports that there is no banner.
         /// </summary>
-        public void OnBannedError()
+        public void OnBannerError()
         {
             var failedAd = _currentBannerData?.Ad;
             _crossPromoBanners = _crossPromoBanners?.FindAll(data => data.Ad != failedAd);

@@ -165,16 +165,16 @@ namespace Game.Tests.CrossPromo
             model.NextBanner();
             Assert.Equal("ad-A", loaded[1].Ad);
 
-            model.OnBannedImpression();
-            model.OnBannedImpression();
+            model.OnBannerImpression();
+            model.OnBannerImpression();
             Assert.True(model.CanShowBanner);
-            model.OnBannedImpression();
+            model.OnBannerImpression();
             Assert.False(model.CanShowBanner);
 
             var (clicked, _) = await RequestBanner(repository);
-            clicked.OnBannedClicked();
+            clicked.OnBannerClicked();
             Assert.True(clicked.CanShowBanner);
-            clicked.OnBannedClicked();
+            clicked.OnBannerClicked();
             Assert.False(clicked.CanShowBanner);
         }
 
@@ -186,7 +186,7 @@ namespace Game.Tests.CrossPromo
             var none = 0;
             model.OnNoCrossPromo += () => none++;
 
-            model.OnBannedError();
+            model.OnBannerError();
 
             Assert.Equal(1, none);
             Assert.Null(model.CurrentBanner);
