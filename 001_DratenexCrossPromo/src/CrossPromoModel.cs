@@ -86,14 +86,14 @@ namespace Dratenex.CrossPromo
         public void Init()
         {
             crossPromoCacheController = crossPromoCacheController ?? new CrossPromoCacheController();
-            this.crossPromoCacheController.OnCacheUpdated += this.CrossPromoCacheControllerOnCacheControllerUpdated;
+            this.crossPromoCacheController.OnCacheUpdated += this.CrossPromoCacheControllerOnCacheUpdated;
         }
 
         /// <summary>
         /// Only a cache update for the current banner's video refreshes it; others are ignored. The
         /// cache reports the local file, so it is compared with the cached file of the video URL.
         /// </summary>
-        public void CrossPromoCacheControllerOnCacheControllerUpdated(string url)
+        public void CrossPromoCacheControllerOnCacheUpdated(string url)
         {
             if (_currentBannerData == null || crossPromoCacheController.GetFromCache(_currentBannerData.Value.BannerUrl) != url) return;
 
