@@ -39,7 +39,7 @@ namespace Dratenex.CrossPromo.Cache
 
 		private bool isInitialized;
 		private object initLock = new object();
-		private CrossPromoCacheStorage cacheStorageStorage;
+		private CrossPromoCacheStorage cacheStorage;
 		private Dictionary<string, CacheEntity> cacheRegistry;
 		private Task downloadQueue;
 
@@ -57,8 +57,8 @@ namespace Dratenex.CrossPromo.Cache
 				isInitialized = true;
 			}
 
-			cacheStorageStorage = new CrossPromoCacheStorage();
-			cacheStorageStorage.Init();
+			cacheStorage = new CrossPromoCacheStorage();
+			cacheStorage.Init();
 
 			WarmUp(cachePrimer);
 		}
@@ -98,7 +98,7 @@ namespace Dratenex.CrossPromo.Cache
 		{
 			// The registry must be loaded before downloads start, since DownloadFileAsync compares
 			// against it.
-			cacheRegistry = cacheStorageStorage.ListCachedEntities();
+			cacheRegistry = cacheStorage.ListCachedEntities();
 
 #pragma warning disable 4014
 			// The configured message URL is downloaded too but is not in the keep set passed to
@@ -132,18 +132,18 @@ namespace Dratenex.CrossPromo.Cache
 
 			// Iterates over a copy of the keys because entries are removed from the registry
 			// inside the loop.
-			foreach (string obsoleteUrl in new List<string>(cacheRegistry.Keys))
+			foreach (string obsoleteKey in new List<string>(cacheRegistry.Keys))
 			{
-				if (excluded.Contains(obsoleteUrl))
+				if (excluded.Contains(obsoleteKey))
 					continue;
 
-				var cacheEntity = cacheRegistry[obsoleteUrl];
-				cacheStorageStorage.RemoveEntry(cacheEntity);
-				cacheRegistry.Remove(obsoleteUrl);
+				var cacheEntity = cacheRegistry[obsoleteKey];
+				cacheStorage.RemoveEntry(cacheEntity);
+				cacheRegistry.Remove(obsoleteKey);
 
 				OnCacheUpdated(cacheEntity.filePath);
 
-				Log.Debug($"Cache entry {obsoleteUrl} removed");
+				Log.Debug($"Cache entry {obsoleteKey} removed");
 			}
 		}
 
@@ -162,7 +162,7 @@ namespace Dratenex.CrossPromo.Cache
 				// if there is a newer file cashed -> remove the old one
 				if (!string.Equals(etag, existingCacheRecord.eTag))
 				{
-					cacheStorageStorage.RemoveEntry(existingCacheRecord);
+					cacheStorage.RemoveEntry(existingCacheRecord);
 				}
 				else
 				{
@@ -228,7 +228,7 @@ namespace Dratenex.CrossPromo.Cache
 					// The server's ETag becomes part of the file name, so a changed file gets a
 					// new path.
 					var etagValue = httpResponse.Headers[HttpResponseHeader.ETag];
-					cacheRegistry[Key(url)] = await cacheStorageStorage.CacheStream(url, etagValue, stream);
+					cacheRegistry[Key(url)] = await cacheStorage.CacheStream(url, etagValue, stream);
 
 					Log.Debug($"Added new cache file: {cacheRegistry[Key(url)].filePath}");
 				}
