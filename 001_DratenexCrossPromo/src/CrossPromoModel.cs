@@ -93,9 +93,9 @@ namespace Dratenex.CrossPromo
         /// Only a cache update for the current banner's video refreshes it; others are ignored. The
         /// cache reports the local file, so it is compared with the cached file of the video URL.
         /// </summary>
-        public void CrossPromoCacheControllerOnCacheUpdated(string url)
+        public void CrossPromoCacheControllerOnCacheUpdated(string filePath)
         {
-            if (_currentBannerData == null || crossPromoCacheController.GetFromCache(_currentBannerData.Value.BannerUrl) != url) return;
+            if (_currentBannerData == null || crossPromoCacheController.GetFromCache(_currentBannerData.Value.BannerUrl) != filePath) return;
 
             UpdateCurrentBanner();
         }
