@@ -64,8 +64,7 @@ namespace Dratenex.CrossPromo.Cache
 				await stream.CopyToAsync(fileStream);
 			}
 
-			var cacheEntity = GetCacheEntityFromPath(filePath);
-			return cacheEntity;
+			return GetCacheEntityFromPath(filePath);
 		}
 
 		public void RemoveEntry(CacheEntity cacheEntity)
@@ -100,8 +99,7 @@ namespace Dratenex.CrossPromo.Cache
 		{
 			String cacheEntry = Path.GetFileNameWithoutExtension(filePath);
 			(string urlSha, string eTag) = CacheNameConverter.Default.DecodeUrlAndETag(cacheEntry);
-			CacheEntity cacheEntity = new CacheEntity(urlSha, eTag, filePath);
-			return cacheEntity;
+			return new CacheEntity(urlSha, eTag, filePath);
 		}
 	}
 }
