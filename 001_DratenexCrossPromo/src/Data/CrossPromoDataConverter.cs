@@ -1,4 +1,3 @@
-using System.Runtime.InteropServices;
 using Dratenex.CrossPromo.RemoteConfig.Model;
 using Dratenex.CrossPromo.Utils;
 using UnityEngine;
@@ -11,7 +10,7 @@ namespace Dratenex.CrossPromo.Data
         /// bannerUrl is optional and left null when omitted; repeat is copied from the data but
         /// limits are not.
         /// </summary>
-        public static CrossPromoBanner ConvertToBanner(this CrossPromoData data, [Optional] string bannerUrl)
+        public static CrossPromoBanner ConvertToBanner(this CrossPromoData data, string bannerUrl = null)
         {
             return new CrossPromoBanner(
                 data.CampaignId,
