@@ -89,7 +89,7 @@ namespace Dratenex.CrossPromo.Data
 
                 // A copy carrying only the filtered entries, so segmentation sees the same limits
                 // with fewer banners.
-                var instantFeature = new CrossPromoFeature()
+                var filteredFeature = new CrossPromoFeature()
                 {
                     banners = entries,
                     minLevelNumber = crossPromoFeature.minLevelNumber,
@@ -99,7 +99,7 @@ namespace Dratenex.CrossPromo.Data
                 };
 
                 // Add throws on a duplicate key.
-                validFeatures.Add(feature.Key, ApplySegmentation(instantFeature, entries, countryCode));
+                validFeatures.Add(feature.Key, ApplySegmentation(filteredFeature, entries, countryCode));
             }
 
             var log = logBuilder.ToString();
