@@ -86,8 +86,8 @@ namespace Dratenex.CrossPromo.Data
         /// </summary>
         private Dictionary<string, object> DeserializeJson(string jsonString)
         {
-            var banners = SimpleJSON.JSON.Parse(jsonString).AsObject.Dictionary;
-            return banners.Keys.Count == 0 ? null : banners;
+            var features = SimpleJSON.JSON.Parse(jsonString).AsObject.Dictionary;
+            return features.Keys.Count == 0 ? null : features;
         }
 
         private async Task CacheCrossPromo(string jsonString)
