@@ -14,7 +14,7 @@ namespace Dratenex.CrossPromo.Data
         private CrossPromoCacheController crossPromoCacheController;
         private CrossPromoStorage crossPromoStorage;
         private CrossPromoFeatureProcessor crossPromoFeatureProcessor;
-        private TaskAwaiter? jsonResponseAwaiter;
+        private TaskAwaiter? loadAwaiter;
 
         /// <param name="crossPromoCacheController">the app's shared cache; null makes one of its own</param>
         public CrossPromoRepository(CrossPromoStorage crossPromoStorage, CrossPromoFeatureProcessor crossPromoFeatureProcessor,
@@ -31,12 +31,12 @@ namespace Dratenex.CrossPromo.Data
         /// </summary>
         public TaskAwaiter GetAwaiter()
         {
-            if (jsonResponseAwaiter == null)
+            if (loadAwaiter == null)
             {
-                jsonResponseAwaiter = InitCache().GetAwaiter();
+                loadAwaiter = InitCache().GetAwaiter();
             }
 
-            return jsonResponseAwaiter.Value;
+            return loadAwaiter.Value;
         }
 
         public async Task<List<CrossPromoData>> GetCrossPromo(string crosspromoId)
@@ -67,8 +67,8 @@ namespace Dratenex.CrossPromo.Data
         /// </summary>
         private List<CrossPromoData> TryGetCrossPromo(string crosspromoId)
         {
-            _crossPromoBanners.TryGetValue(crosspromoId, out var element);
-            return element ?? new List<CrossPromoData>(0);
+            _crossPromoBanners.TryGetValue(crosspromoId, out var banners);
+            return banners ?? new List<CrossPromoData>(0);
         }
     }
 }
