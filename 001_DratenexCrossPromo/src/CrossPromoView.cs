@@ -1,4 +1,3 @@
-using Dratenex.AwaitableMonoBehaviour.Extensions;
 using Dratenex.CrossPromo.Data;
 using Dratenex.CrossPromo.UnityInterface;
 using Dratenex.Logger;
