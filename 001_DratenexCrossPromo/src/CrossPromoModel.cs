@@ -116,7 +116,7 @@ namespace Dratenex.CrossPromo
         }
 
         /// <summary>
-        /// async void: callers cannot await this, and exceptions from LoadBanners are not returned
+        /// async void: callers cannot await this, and exceptions from GetCrossPromo are not returned
         /// to them.
         /// </summary>
         public async void FetchCrossPromo(string crosspromoId)
