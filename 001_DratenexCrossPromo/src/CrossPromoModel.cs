@@ -51,12 +51,12 @@ namespace Dratenex.CrossPromo
             this.crossPromoCacheController = crossPromoCacheController;
         }
 
-        public void OnBannedClicked()
+        public void OnBannerClicked()
         {
             clickCounter++;
         }
 
-        public void OnBannedImpression()
+        public void OnBannerImpression()
         {
             impressionCounter++;
             repeatCounter++;
@@ -66,7 +66,7 @@ namespace Dratenex.CrossPromo
         /// A banner whose video fails is dropped for this session and the next one is picked; with
         /// none left the model reports that there is no banner.
         /// </summary>
-        public void OnBannedError()
+        public void OnBannerError()
         {
             var failedAd = _currentBannerData?.Ad;
             _crossPromoBanners = _crossPromoBanners?.FindAll(data => data.Ad != failedAd);
@@ -86,16 +86,16 @@ namespace Dratenex.CrossPromo
         public void Init()
         {
             crossPromoCacheController = crossPromoCacheController ?? new CrossPromoCacheController();
-            this.crossPromoCacheController.OnCacheUpdated += this.CrossPromoCacheControllerOnCacheControllerUpdated;
+            this.crossPromoCacheController.OnCacheUpdated += this.CrossPromoCacheControllerOnCacheUpdated;
         }
 
         /// <summary>
         /// Only a cache update for the current banner's video refreshes it; others are ignored. The
         /// cache reports the local file, so it is compared with the cached file of the video URL.
         /// </summary>
-        public void CrossPromoCacheControllerOnCacheControllerUpdated(string url)
+        public void CrossPromoCacheControllerOnCacheUpdated(string filePath)
         {
-            if (_currentBannerData == null || crossPromoCacheController.GetFromCache(_currentBannerData.Value.BannerUrl) != url) return;
+            if (_currentBannerData == null || crossPromoCacheController.GetFromCache(_currentBannerData.Value.BannerUrl) != filePath) return;
 
             UpdateCurrentBanner();
         }
@@ -116,7 +116,7 @@ namespace Dratenex.CrossPromo
         }
 
         /// <summary>
-        /// async void: callers cannot await this, and exceptions from LoadBanners are not returned
+        /// async void: callers cannot await this, and exceptions from GetCrossPromo are not returned
         /// to them.
         /// </summary>
         public async void FetchCrossPromo(string crosspromoId)
