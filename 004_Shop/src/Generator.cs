@@ -212,9 +212,9 @@ public class Generator : MonoBehaviour
 
         // Platform-specific prefab folders, tried in order by GetStagePrefabAsync when a path does
         // not load as given.
-        foreach (var t in BuildPlatformTools.GetAllPlatforms())
+        foreach (var platform in BuildPlatformTools.GetAllPlatforms())
         {
-            allPrefabPaths.Add(string.Format(BuildPlatformTools.PREFAB_PATH, t));
+            allPrefabPaths.Add(string.Format(BuildPlatformTools.PREFAB_PATH, platform));
         }
 
         // Cache each list's size; AddPathInStagePaths keeps this in step when paths are added
@@ -255,9 +255,9 @@ public class Generator : MonoBehaviour
             for (int i = Mathf.Max(startLevel, pregeneratedStages[pregeneratedStages.Count-1].stageNumber + pregeneratedStages[pregeneratedStages.Count - 1].levels.Count) - 1; i < lastLevel; i++)
             {
                 SetLevel(i + 1);
-                Stage stage = GenerateAndInstantiateLevel(i + 1, out LevelType lt)[0];
+                Stage stage = GenerateAndInstantiateLevel(i + 1, out LevelType levelType)[0];
                 StageType stageType;
-                switch (lt)
+                switch (levelType)
                 {
                     case LevelType.Infinity:
                         stageType = GetStageTypeForInfinityLevels(generationLevelInfos[generationLevelInfos.Count-1], i + 1);
@@ -442,8 +442,8 @@ public class Generator : MonoBehaviour
                 }
                 break;
             case LevelType.Infinity:
-                int probabilitiInfinit = UnityEngine.Random.Range(1, 10);
-                if (probabilitiInfinit > 9 || pregeneratedStages.Count <= 0)
+                int infinityRoll = UnityEngine.Random.Range(1, 10);
+                if (infinityRoll > 9 || pregeneratedStages.Count <= 0)
                 {
                     generatedStagesPaths = new List<string>();
                     generatedStagesPaths.Add(challengeStages[UnityEngine.Random.Range(0, challengeStages.Count)].path);
@@ -488,8 +488,7 @@ public class Generator : MonoBehaviour
         LogUtils.LogCustoms(nextLevelType.ToString() + " LEVEL_TYPE", LogUtils.SimpleLogColor);
         if (isSpecialLevel && !isBonusLevel && nextLevelType != LevelType.Pregenerated)
         {
-            int lastCompletedLevelNumberInSpecialEvent = LastCompletedLevelNumberInSpecialEvent + 1;
-            LastCompletedLevelNumberInSpecialEvent = lastCompletedLevelNumberInSpecialEvent;
+            LastCompletedLevelNumberInSpecialEvent++;
             CompletedSpecialLevelsCount++;
         }
         else if (nextLevelType == LevelType.Infinity && LastLevelWithCollectedGameKey < levelNumber - 1)
@@ -547,12 +546,12 @@ public class Generator : MonoBehaviour
 
         // Only the prefab's children are copied, under a new object with a fresh Stage. Each child
         // keeps its x and z but is set to y = 0.
-        foreach (Transform t in prefab.transform)
+        foreach (Transform child in prefab.transform)
         {
-            Vector3 localPos = t.localPosition;
+            Vector3 localPos = child.localPosition;
             localPos.y = 0;
-            GameObject obj = Instantiate(t.gameObject, localPos, Quaternion.identity);
-            obj.transform.SetParent(stageGameObject.transform, false);
+            GameObject childCopy = Instantiate(child.gameObject, localPos, Quaternion.identity);
+            childCopy.transform.SetParent(stageGameObject.transform, false);
         }
 
         GameObject tribune = Instantiate(fieldTribunePrefab);
@@ -649,9 +648,8 @@ public class Generator : MonoBehaviour
     private void SaveThisLastLevel(int levelNumber)
     {
         LastLevelNumberWithKey = levelNumber;
-        LevelType nextLevelTypeInDataLog = nextLevelType;
         LogData.Instance.Log(LogKey.LastCompletedLevelNumber, levelNumber);
-        LogData.Instance.Log(LogKey.LastCompletedLevelType, nextLevelTypeInDataLog);
+        LogData.Instance.Log(LogKey.LastCompletedLevelType, nextLevelType);
     }
     
     /// <summary>
@@ -803,13 +801,13 @@ public class Generator : MonoBehaviour
         }
         
         int stageIndex = 0;
-        foreach (string s in generatedStagesPaths)
+        foreach (string path in generatedStagesPaths)
         {
             // The prefab itself is instantiated, so its Stage subclass and references stay.
-            Stage stage = Instantiate(GetLoadedPrefab(s), new Vector3(0, 0, generatePos), Quaternion.identity, transform);
+            Stage stage = Instantiate(GetLoadedPrefab(path), new Vector3(0, 0, generatePos), Quaternion.identity, transform);
             GameObject stageGameObject = stage.gameObject;
             stage.StageIndex = stageIndex++;
-            stage.Type = GetLoadedPrefab(s).Type;
+            stage.Type = GetLoadedPrefab(path).Type;
             
             GameObject tribune = Instantiate(fieldTribunePrefab);
             tribune.transform.position = new Vector3(stage.width * 0.95f, 0f, generatePos + 0.25f);
@@ -894,9 +892,9 @@ public class Generator : MonoBehaviour
         {
             OnStageReset(stage);
         }
-        foreach (Transform t in stage.transform)
+        foreach (Transform child in stage.transform)
         {
-            Destroy(t.gameObject);
+            Destroy(child.gameObject);
         }
         Destroy(stage.gameObject);
     }
@@ -935,9 +933,9 @@ public class Generator : MonoBehaviour
     public void FILLTESTPATHS()
     {
         TESTPATHS = new List<string>();
-        foreach (Stage varible in TESTLEVELS)
+        foreach (Stage stage in TESTLEVELS)
         {
-            string path = varible.Path;
+            string path = stage.Path;
             // Strips the base prefab folder so stored paths are relative to it.
             if (path.StartsWith(FoldersNaming.BASE_PREFABS))
             {
