@@ -12,12 +12,12 @@ public static partial class HelperScripts
 		// Rows for degrees 1 to 12, so curves of 2 to 13 points. Row 2 is {1, 2, 1}.
 		for (int i = 1; i <= 12; i++)
 		{
-			int[] array = new int[i + 1];
+			int[] row = new int[i + 1];
 			for (int j = 0; j < i + 1; j++)
 			{
-				array[j] = CalculateBinomicalCoefficent(i, j);
+				row[j] = CalculateBinomicalCoefficent(i, j);
 			}
-			binomicalCoefficients[i] = array;
+			binomicalCoefficients[i] = row;
 		}
 	}
 
@@ -48,13 +48,13 @@ public static partial class HelperScripts
 		// returned.
 		if (binomicalCoefficients.ContainsKey(bezierPoints.Count - 1))
 		{
-			Vector3 zero = Vector3.zero;
-			int[] array = binomicalCoefficients[bezierPoints.Count - 1];
+			Vector3 position = Vector3.zero;
+			int[] coefficients = binomicalCoefficients[bezierPoints.Count - 1];
 			for (int i = 0; i < bezierPoints.Count; i++)
 			{
-				zero += Mathf.Pow(1f - time, bezierPoints.Count - 1 - i) * Mathf.Pow(time, i) * (float)array[i] * bezierPoints[i];
+				position += Mathf.Pow(1f - time, bezierPoints.Count - 1 - i) * Mathf.Pow(time, i) * coefficients[i] * bezierPoints[i];
 			}
-			return zero;
+			return position;
 		}
 		return bezierPoints[0];
 	}
