@@ -30,16 +30,16 @@ public class Coin : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		Ball component = other.GetComponent<Ball>();
+		Ball ball = other.GetComponent<Ball>();
 		// Custom skins never collect. The flag blocks repeat triggers, because Destroy only takes
 		// effect at the end of the frame.
-		if ((bool)component && !component.SkinRoot.RootSkin.IsCustomSkin && !isCoinsCollected)
+		if (ball && !ball.SkinRoot.RootSkin.IsCustomSkin && !isCoinsCollected)
 		{
 			if (CurrencyWalletModel.Instance != null)
 			{
 				CurrencyWalletModel.Instance.AddCoins(Currency.Hard, addedCoinsCount);
 			}
-			if ((bool)collisionEffectPrefab)
+			if (collisionEffectPrefab)
 			{
 				EffectHandler effectHandler = UnityEngine.Object.Instantiate(collisionEffectPrefab, base.transform.position, Quaternion.identity);
 				// The effect object removes itself after its own Duration.
@@ -64,7 +64,7 @@ public class Coin : MonoBehaviour
 	private void OnDestroy()
 	{
 		// The idle effect is removed whenever the coin goes, collected or not.
-		if ((bool)idleEffect)
+		if (idleEffect)
 		{
 			UnityEngine.Object.Destroy(idleEffect.gameObject);
 		}

@@ -39,8 +39,8 @@ public class FootballGoal : MonoBehaviour
 		}
 		// Only colliders carrying a Ball component score; other triggers fall through without
 		// setting the latch.
-		Ball component = other.GetComponent<Ball>();
-		if (!(component == null))
+		Ball ball = other.GetComponent<Ball>();
+		if (!(ball == null))
 		{
 			isGoal = true;
 			Taptic.TryPlay(MoreMountains.NiceVibrations.HapticTypes.Success);
@@ -63,14 +63,14 @@ public class FootballGoal : MonoBehaviour
 			}
 			if (barbellsEffectPrefab != null)
 			{
-				barbellsEffectPrefab.transform.position = component.transform.position;
+				barbellsEffectPrefab.transform.position = ball.transform.position;
 				barbellsEffectPrefab.ChangeSortingOrder();
 				barbellsEffectPrefab.gameObject.SetActive(value: true);
 				barbellsEffectPrefab.Init();
 				barbellsEffectPrefab.StartEffect();
 			}
 			// Falls back to the ball's position when no key transform is assigned.
-			Vector3 position = (keyTransform == null) ? component.transform.position : keyTransform.position;
+			Vector3 position = (keyTransform == null) ? ball.transform.position : keyTransform.position;
 			OnAnnouncerGoal?.Invoke();
 			this.OnGoal?.Invoke(position);
 		}
@@ -78,8 +78,8 @@ public class FootballGoal : MonoBehaviour
 	private void OnCollisionEnter(Collision other)
 	{
 		// Runs on every contact with a CollisionObstracle, unlike the latched trigger path.
-		CollisionObstracle component = other.gameObject.GetComponent<CollisionObstracle>();
-		if (component != null)
+		CollisionObstracle obstacle = other.gameObject.GetComponent<CollisionObstracle>();
+		if (obstacle != null)
 		{
 			base.transform.DOPunchScale(new Vector3(0.6f, -0.05f, 3.221f), 0.3f).SetEase(Ease.OutBack);
 		}

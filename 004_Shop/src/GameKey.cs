@@ -28,8 +28,8 @@ public class GameKey : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		Ball component = other.GetComponent<Ball>();
-		if ((bool)component && !component.SkinRoot.RootSkin.IsCustomSkin && !isKeyCollected)
+		Ball ball = other.GetComponent<Ball>();
+		if (ball && !ball.SkinRoot.RootSkin.IsCustomSkin && !isKeyCollected)
 		{
 			// The key itself stays. Only the idle effect is swapped for the collect effect.
 			Object.Destroy(currentEffect.gameObject);
