@@ -29,8 +29,8 @@ public class EnemyAnimation : MonoBehaviour, IAnimation
     private float lastRightAnimationValue;
     private float lastForwardAnimationValue;
     private bool isDance;
-    private float xDirectionValue;
-    private float zDirectionValue;
+    private float forwardValue;
+    private float rightValue;
 
     private int forwardId;
     private int rightId;
@@ -75,11 +75,11 @@ public class EnemyAnimation : MonoBehaviour, IAnimation
         {
             // Splits velocity into local axes: the forward component feeds Forward and the
             // sideways component feeds Right.
-            xDirectionValue = Vector3.Dot(transform.forward, mainRigidbody.velocity);
-            zDirectionValue = Vector3.Dot(transform.right, mainRigidbody.velocity);
+            forwardValue = Vector3.Dot(transform.forward, mainRigidbody.velocity);
+            rightValue = Vector3.Dot(transform.right, mainRigidbody.velocity);
 
-            ChangeRightAnimationSpeed(zDirectionValue);
-            ChangeForwardAnimationSpeed(xDirectionValue);
+            ChangeRightAnimationSpeed(rightValue);
+            ChangeForwardAnimationSpeed(forwardValue);
         }
         else Debug.LogError("Animator null: " + gameObject.name);
     }
