@@ -26,8 +26,7 @@ public class CompleteLevelWithFirstTime : BaseMission
     {
         // Only CurrentLevel 1 keeps the chance open. Any other level closes it until the next
         // level is created.
-        bool isCanCompleteMission = StateController.MaxLevel == 1;
-        canCompleteMission = isCanCompleteMission;
+        canCompleteMission = StateController.MaxLevel == 1;
     }
 
     private void LevelManagerOnLevelCompleted(LevelType type)

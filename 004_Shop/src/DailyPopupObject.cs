@@ -52,9 +52,7 @@ public class DailyPopupObject : MonoBehaviour
     {
         get
         {
-            string todayText = I2.Loc.LocalizationManager.GetTranslation(TODAY_LOCALIZE_TEXT);
-
-            return todayText;
+            return I2.Loc.LocalizationManager.GetTranslation(TODAY_LOCALIZE_TEXT);
         }
     }
 
@@ -64,10 +62,7 @@ public class DailyPopupObject : MonoBehaviour
         // "DAY 3".
         int day = number + 1;
 
-        string dayText
-            = string.Format(I2.Loc.LocalizationManager.GetTranslation(DAY_LOCALIZE_TEXT), day);
-
-        return dayText;
+        return string.Format(I2.Loc.LocalizationManager.GetTranslation(DAY_LOCALIZE_TEXT), day);
     }
 
     public void Set(int number)
@@ -390,7 +385,7 @@ public class DailyPopupObject : MonoBehaviour
         int startValue = Profile.Inst.GetCurrentCurrency(Profile.CurrencyType.Coin);
         int addAmount = coinCount;
 
-        int value = 0;
+        int lastCount = 0;
 
         DOTween.Sequence()
             .AppendCallback(() =>
@@ -402,7 +397,7 @@ public class DailyPopupObject : MonoBehaviour
             .Append(DOVirtual.Int(0, addAmount, coinAnimationInfo.duration, v =>
             {
                 // Sounds play only when the counted value rises.
-                if (v > value)
+                if (v > lastCount)
                 {
                     // Plays a sound every (maxGainSkip / speed) coins, truncated to int. For
                     // example, 10 / 2 sounds on every 5th coin. The quotient must be at least 1 or
@@ -413,7 +408,7 @@ public class DailyPopupObject : MonoBehaviour
                     }
                 }
 
-                value = v;
+                lastCount = v;
             }))
 
             .AppendInterval(collectSkinTime)
