@@ -75,21 +75,21 @@ public class CoinBar : MonoBehaviour
     {
         gameObject.SetActive(true);
 
-        var hideParams = showHideAnimationInfo.ToParams();
+        var showParams = showHideAnimationInfo.ToParams();
         // MoveFrom places the transform at this local X and tweens it back to where it stands now.
-        hideParams.Add(iT.MoveFrom.X, beginXPosition);
-        hideParams.Add(iT.MoveFrom.LocalSpace, true);
+        showParams.Add(iT.MoveFrom.X, beginXPosition);
+        showParams.Add(iT.MoveFrom.LocalSpace, true);
 
         // The coin image scale is reset to beginScale only once the slide-in ends.
-        hideParams.Add(iT.MoveFrom.OnComplete, (Action)(() =>
+        showParams.Add(iT.MoveFrom.OnComplete, (Action)(() =>
         {
             coinImage.rectTransform.localScale = Vector3.one * beginScale;
         }));
 
         // The name tag lets this tween be found by showHideId.
-        hideParams.Add(iT.MoveFrom.Name, showHideId);
+        showParams.Add(iT.MoveFrom.Name, showHideId);
 
-        iTween.MoveFrom(animationTransform.gameObject, hideParams);
+        iTween.MoveFrom(animationTransform.gameObject, showParams);
     }
 
     /// <summary>
