@@ -28,7 +28,7 @@ public class DeadScreen : BaseScreen
 
 	[SerializeField] private float timerTime;
 	private float curveTime;
-	private float timerTimeTMP;
+	private float lastTimerTime;
 	private bool isFirstPress;
 	private Coroutine coroutine;
 
@@ -37,10 +37,10 @@ public class DeadScreen : BaseScreen
 
 	private void Start()
 	{
-		// curveTime is the remaining time and is driven down to 0 by the tween below. timerTimeTMP
+		// curveTime is the remaining time and is driven down to 0 by the tween below. lastTimerTime
 		// holds the last value the label was compared against.
 		curveTime = timerTime;
-		timerTimeTMP = timerTime;
+		lastTimerTime = timerTime;
 
 		DOTween.To(() => curveTime, x => curveTime = x, 0f, timerTime).SetEase(Ease.Linear);
 		// The guard ensures only one countdown coroutine runs for this screen.
@@ -92,7 +92,7 @@ public class DeadScreen : BaseScreen
 	{
 		bool isPrecentChanged = false;
 		// Shows minutes and seconds. For example, 75.4 becomes "01:15".
-		timerText.text = String.Format("{0}{1:00}:{2:00}", "", Math.Floor(timerTimeTMP / 60), Math.Floor(timerTimeTMP) % 60);
+		timerText.text = String.Format("{0}{1:00}:{2:00}", "", Math.Floor(lastTimerTime / 60), Math.Floor(lastTimerTime) % 60);
 		while (curveTime > 0)
 		{
 			// Both compared values are rounded to two decimals, so float noise below that
@@ -104,15 +104,15 @@ public class DeadScreen : BaseScreen
 			var timerPersent = Math.Floor(curveTime / timerTime * 100f);
 			timerImage.fillAmount = curveTime / timerTime;
 
-			if (timerTimeTMP != curveTime)
+			if (lastTimerTime != curveTime)
 			{
 				// The text is rewritten only when the whole second changes. Going from 9.95 to 9.4
 				// keeps "00:09".
-				if (Math.Floor(timerTimeTMP) % 60 != Math.Floor(curveTime) % 60)
+				if (Math.Floor(lastTimerTime) % 60 != Math.Floor(curveTime) % 60)
 				{
 					timerText.text = String.Format("{0}{1:00}:{2:00}", "", Math.Floor(curveTime / 60), Math.Floor(curveTime) % 60);
 				}
-				timerTimeTMP = (float)Math.Round(curveTime, 2);
+				lastTimerTime = (float)Math.Round(curveTime, 2);
 			}
 
 			if (timerPersent <= 20 && !isPrecentChanged)
