@@ -112,10 +112,10 @@ public class CoinAnimation : MonoBehaviour
         currentTime += Time.deltaTime;
 
         // Normalised progress; once it reaches 1 the end action fires.
-        var value = currentTime / bezierTime;
-        if (value < 1.0f)
+        var progress = currentTime / bezierTime;
+        if (progress < 1.0f)
         {
-            transform.position = Helper.Lerp(points, value);
+            transform.position = Helper.Lerp(points, progress);
         }
         else
         {

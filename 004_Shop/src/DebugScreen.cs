@@ -86,7 +86,7 @@ public class DebugScreen : BaseScreen
 			// The dropdown caption must name a PopupType, for example "GameKey".
 			PopupManager.Instance.SHOW_TEST_POPUP((PopupType)Enum.Parse(typeof(PopupType), typeValue));
 		}));
-		isAllOpen.onValueChanged.AddListener((bool type) => debugService.debugData.isAllOpen = type);
+		isAllOpen.onValueChanged.AddListener((bool isOn) => debugService.debugData.isAllOpen = isOn);
 
 		challengeButton.onClick.AddListener((delegate
 		{

@@ -24,11 +24,11 @@ public class Equipment : MonoBehaviour
 			mainRigidbody.isKinematic = false;
 			// Adds a random spin of up to 30 on each axis to the existing angular velocity.
 			mainRigidbody.angularVelocity += new Vector3(UnityEngine.Random.Range(-30f, 30f), UnityEngine.Random.Range(-30f, 30f), UnityEngine.Random.Range(-30f, 30f));
-			Vector3 vector = (base.transform.localPosition - position).normalized * velocity.magnitude * forceCoefficient;
+			Vector3 knockVelocity = (base.transform.localPosition - position).normalized * velocity.magnitude * forceCoefficient;
 			// Vertical speed is overwritten with half the outward magnitude. Example: hit speed 2
 			// with coefficient 30 gives 60 outward, then y = 30.
-			vector.y = velocity.magnitude * forceCoefficient / 2f;
-			mainRigidbody.velocity = vector;
+			knockVelocity.y = velocity.magnitude * forceCoefficient / 2f;
+			mainRigidbody.velocity = knockVelocity;
 		}
 	}
 	/// <summary>
