@@ -28,50 +28,50 @@ public class Aim : MonoBehaviour
 	public void UpdateAim(BezieCurve curve)
 	{
 		base.gameObject.SetActive(true);
-		Vector3 position = curve.StartPoint.position;
-		Vector3 position2 = curve.ControlPoint.position;
-		Vector3 position3 = curve.EndPoint.position;
+		Vector3 startPosition = curve.StartPoint.position;
+		Vector3 controlPosition = curve.ControlPoint.position;
+		Vector3 endPosition = curve.EndPoint.position;
 		// The two control-polygon legs are summed, which is at least the curve length.
-		float num = CalculateDistance(position, position2, position3);
+		float distance = CalculateDistance(startPosition, controlPosition, endPosition);
 		// One circle per countByDistance units, e.g. 2.3 / 0.5 gives 4 circles. 0 hides all of
 		// them.
-		int num2 = (int)(num / countByDistance);
+		int circlesCount = (int)(distance / countByDistance);
 		if (existedCircles.Count == 0)
 		{
 			// Two circles are made up front and start disabled.
 			foreach (MeshRenderer item in new List<MeshRenderer> { circlePrefab, circlePrefab })
 			{
-				MeshRenderer t = UnityEngine.Object.Instantiate(item, base.transform.position, Quaternion.identity);
-				t.transform.SetParent(base.transform);
-				t.transform.parent = base.transform;
-				existedCircles.Add(t);
-				t.enabled = false;
+				MeshRenderer circle = UnityEngine.Object.Instantiate(item, base.transform.position, Quaternion.identity);
+				circle.transform.SetParent(base.transform);
+				circle.transform.parent = base.transform;
+				existedCircles.Add(circle);
+				circle.enabled = false;
 			}
 		}
-		if (existedCircles.Count < num2)
+		if (existedCircles.Count < circlesCount)
 		{
-			int num3 = num2 - existedCircles.Count;
-			for (int i = 0; i < num3; i++)
+			int missingCount = circlesCount - existedCircles.Count;
+			for (int i = 0; i < missingCount; i++)
 			{
-				MeshRenderer t2 = UnityEngine.Object.Instantiate(circlePrefab, base.transform.position, Quaternion.identity);
-				t2.transform.SetParent(base.transform);
-				t2.transform.parent = base.transform;
-				existedCircles.Add(t2);
+				MeshRenderer circle = UnityEngine.Object.Instantiate(circlePrefab, base.transform.position, Quaternion.identity);
+				circle.transform.SetParent(base.transform);
+				circle.transform.parent = base.transform;
+				existedCircles.Add(circle);
 			}
 		}
-		for (int j = 0; j < num2; j++)
+		for (int j = 0; j < circlesCount; j++)
 		{
 			existedCircles[j].enabled = true;
 			// t runs from 0 to (n-1)/n, so with 4 circles t is 0, 0.25, 0.5, 0.75 and the end
 			// point gets none.
-			Vector3 positionByTime = GetPositionByTime(position, position2, position3, 1f / (float)num2 * (float)j);
+			Vector3 positionByTime = GetPositionByTime(startPosition, controlPosition, endPosition, 1f / circlesCount * j);
 			existedCircles[j].transform.localPosition = positionByTime;
 			// Grows from beginScale, e.g. 0.3, 0.55, 0.8, 1.05 for 4 circles with multiplier 1.
-			float num4 = beginScale + 1f / (float)num2 * (float)j * scaleMultiplier;
-			existedCircles[j].transform.transform.localScale = new Vector3(num4, num4, num4);
+			float scale = beginScale + 1f / circlesCount * j * scaleMultiplier;
+			existedCircles[j].transform.transform.localScale = new Vector3(scale, scale, scale);
 		}
 		// Pooled circles beyond this count are hidden, not destroyed.
-		for (int k = num2; k < existedCircles.Count; k++)
+		for (int k = circlesCount; k < existedCircles.Count; k++)
 		{
 			existedCircles[k].enabled = false;
 		}
