@@ -77,9 +77,7 @@ public class BallPhysics : MonoBehaviour
         Vector3 lerp1 = Vector3.Lerp(p0, p1, time);
         Vector3 lerp2 = Vector3.Lerp(p1, p2, time);
 
-        Vector3 bezieLerp = Vector3.Lerp(lerp1, lerp2, time);
-
-        return bezieLerp;
+        return Vector3.Lerp(lerp1, lerp2, time);
     }
 
     /// <summary>
@@ -91,10 +89,10 @@ public class BallPhysics : MonoBehaviour
 
         for (float t = 0; t < 1f; t += timeStep)
         {
-            var val3 = GetPositionByTime(p0, p1, p2, t);
-            var val4 = GetPositionByTime(p0, p1, p2, t + timeStep);
+            var chordStart = GetPositionByTime(p0, p1, p2, t);
+            var chordEnd = GetPositionByTime(p0, p1, p2, t + timeStep);
 
-            distance += Vector3.Distance(val3, val4);
+            distance += Vector3.Distance(chordStart, chordEnd);
         }
 
         return distance;
@@ -110,8 +108,7 @@ public class BallPhysics : MonoBehaviour
         if (MaxSpeed > 0f)
             speed = Mathf.Min(speed, MaxSpeed);
         
-        float tempNeededTime = distance / speed;
-        neededTime = tempNeededTime;
+        neededTime = distance / speed;
 
         currentTime = 0;
 
@@ -167,8 +164,8 @@ public class BallPhysics : MonoBehaviour
         startBezieBallPosition = curve.FirstPoint.position;
         transform.position = curve.FirstPoint.position + startBallOffset;
 
-        var backCurve = curve.BackPoint.position;
-        StartMoveOnCurve(backCurve, curve.FirstPoint.position, curve.SecondPoint.position, curve.Offset);
+        var backPoint = curve.BackPoint.position;
+        StartMoveOnCurve(backPoint, curve.FirstPoint.position, curve.SecondPoint.position, curve.Offset);
 
         isBallStopped = false;
         CurrentBallState = BallState.Flying;
