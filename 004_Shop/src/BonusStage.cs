@@ -34,7 +34,7 @@ public class BonusStage : Stage
 		if ((bool)ball)
 		{
 			ball.BallPhysics.OnBallStopped -= BallPhysics_OnBallStopped;
-			ball.OnBallMissStage -= Ball_OnShot;
+			ball.OnBallMissStage -= Ball_OnBallMissStage;
 		}
 	}
 
@@ -42,7 +42,7 @@ public class BonusStage : Stage
 	{
 		base.SetBall(ball);
 		ball.BallPhysics.OnBallStopped += BallPhysics_OnBallStopped;
-		ball.OnBallMissStage += Ball_OnShot;
+		ball.OnBallMissStage += Ball_OnBallMissStage;
 	}
 
 	private void BallPhysics_OnBallStopped()
@@ -67,7 +67,7 @@ public class BonusStage : Stage
 	/// <summary>
 	/// A ball that misses the stage uses up a shot just as a stop does.
 	/// </summary>
-	private void Ball_OnShot()
+	private void Ball_OnBallMissStage()
 	{
 		currentShotsCount++;
 		DisplaySettingsManager.Instance.ShowEnergyLimitIndicator(coinsCountForGoal, shotsCount - currentShotsCount + 1);
