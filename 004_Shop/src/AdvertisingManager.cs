@@ -100,21 +100,21 @@ public partial class AdvertisingManager : MonoBehaviour
         ShopWindow.OnBackClicked -= ShopWindowOnBackClicked;
     }
 
-    private void RewardedVideoAvailabilityChangedEvent(bool obj)
+    private void RewardedVideoAvailabilityChangedEvent(bool isAvailable)
     {
         isRewardCallbackAvailable = true;
         // When ready, the event fires on every report, even when the value is unchanged.
         if (isRewardedAvailableStatusEventReady)
         {
-            OnRewardedAvailable?.Invoke(obj);
+            OnRewardedAvailable?.Invoke(isAvailable);
         }
 
-        if (isRewardedAvailable == obj)
+        if (isRewardedAvailable == isAvailable)
         {
             return;
         }
 
-        isRewardedAvailable = obj;
+        isRewardedAvailable = isAvailable;
     }
 
     private void Update()
