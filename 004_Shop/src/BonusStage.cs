@@ -31,7 +31,7 @@ public class BonusStage : Stage
 	{
 		base.OnDestroy();
 		// Unity's null check, since the ball may be destroyed before this stage.
-		if ((bool)ball)
+		if (ball)
 		{
 			ball.BallPhysics.OnBallStopped -= BallPhysics_OnBallStopped;
 			ball.OnBallMissStage -= Ball_OnBallMissStage;

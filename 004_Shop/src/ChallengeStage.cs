@@ -74,7 +74,7 @@ public class ChallengeStage : Stage
 	{
 		base.OnDestroy();
 		Level.OnBallOutOfBorder -= LevelOnBallOutOfBorder;
-		if ((bool)ball)
+		if (ball)
 		{
 			ball.BallPhysics.OnBallStopped -= BallPhysics_OnBallStopped;
 			Ball.OnShot -= Ball_OnShot;
@@ -142,7 +142,7 @@ public class ChallengeStage : Stage
 	protected void TryResetLevel()
 	{
 		// Needs no shots left plus the ball resting on the stage or on its trampoline.
-		if ((shotCount == 0 && ball.IsPositionOnStage()) || (shotCount == 0 && (bool)stageCheckerOnTrampoline && stageCheckerOnTrampoline.IsBallOnTrampoline()))
+		if ((shotCount == 0 && ball.IsPositionOnStage()) || (shotCount == 0 && stageCheckerOnTrampoline && stageCheckerOnTrampoline.IsBallOnTrampoline()))
 		{
 			if (OnNeedResetLevel != null)
 			{
