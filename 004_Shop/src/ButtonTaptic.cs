@@ -9,7 +9,7 @@ public class ButtonTaptic : MonoBehaviour
 
     private void Awake()
     {
-        // Needs a Button on the same object. The sound is skipped when there is no AudioManager
+        // Needs a Button on the same object. The sound is skipped when there is no SoundManger
         // instance.
         GetComponent<Button>().onClick.AddListener(() =>
         {
