@@ -108,7 +108,7 @@ public class CircularMovement : MonoBehaviour
 
         var newPosition = new Vector3(x, transform.position.y, z);
 
-        // Skips the write when the object is already within E.Epsilon of the target point.
+        // Skips the write when the object is already within Mathf.Epsilon of the target point.
         if (Mathf.Epsilon < (transform.position - newPosition).magnitude)
         {
             movedRigidbody.position = new Vector3(x, transform.position.y, z);
