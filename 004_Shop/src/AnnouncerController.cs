@@ -36,20 +36,20 @@ public class AnnouncerController : MonoBehaviour
     private void Level_OnNextStageReady(Stage stage)
     {
         // The goals' event is static: the handler is subscribed once, whatever the stage.
-        FootballGoal.OnAnnouncerGoal -= FootballGoal_OnAnnounerGoal;
-        FootballGoal.OnAnnouncerGoal += FootballGoal_OnAnnounerGoal;
+        FootballGoal.OnAnnouncerGoal -= FootballGoal_OnAnnouncerGoal;
+        FootballGoal.OnAnnouncerGoal += FootballGoal_OnAnnouncerGoal;
     }
 
     private void OnDestroy()
     {
         // The events are static, so they are dropped whatever is left of the level.
-        FootballGoal.OnAnnouncerGoal -= FootballGoal_OnAnnounerGoal;
+        FootballGoal.OnAnnouncerGoal -= FootballGoal_OnAnnouncerGoal;
         Level.OnNextStageReady -= Level_OnNextStageReady;
         BallPhysics.OnBallCollided -= BallPhysics_OnBallCollided;
         BonusStage.OnBonusGoal -= ShowBonusCoinsAnnouncer;
     }
 
-    private void FootballGoal_OnAnnounerGoal()
+    private void FootballGoal_OnAnnouncerGoal()
     {
         ShowWinAnnouncer();
     }
