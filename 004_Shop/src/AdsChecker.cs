@@ -43,7 +43,7 @@ public class AdsChecker : MonoBehaviour
     currentTime = -RemoteConfig.GetCurrent().MinTimeInterstitialForStart;
     gameNumber = RemoteConfig.GetCurrent().MinGameBetweenAds;
     AdvertisingManager.OnAdsShow += AdvertisingManager_OnAdsShow;
-    LevelManager.OnLevelCompleted += Level_OnLevelCompleted;
+    LevelManager.OnLevelCompleted += LevelManager_OnLevelCompleted;
     LevelManager.OnLevelCreated += LevelManager_OnLevelCreated;
     UiManager.OnRestart += UiManager_OnRestart;
   }
@@ -62,7 +62,7 @@ public class AdsChecker : MonoBehaviour
   {
     RemoteConfig.OnInitialized -= RemoteConfig_OnInitialized;
     AdvertisingManager.OnAdsShow -= AdvertisingManager_OnAdsShow;
-    LevelManager.OnLevelCompleted -= Level_OnLevelCompleted;
+    LevelManager.OnLevelCompleted -= LevelManager_OnLevelCompleted;
     LevelManager.OnLevelCreated -= LevelManager_OnLevelCreated;
     UiManager.OnRestart -= UiManager_OnRestart;
   }
@@ -82,7 +82,7 @@ public class AdsChecker : MonoBehaviour
     timeToShowEnd = -RemoteConfig.GetCurrent().MinTimeBetweenAds;
   }
 
-  private void Level_OnLevelCompleted(LevelType levelType)
+  private void LevelManager_OnLevelCompleted(LevelType levelType)
   {
     TryShowInterstitial();
   }
