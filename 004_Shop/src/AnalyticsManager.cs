@@ -200,17 +200,17 @@ public partial class AnalyticsManager : MonoBehaviour, IAnalytics
 
     private List<CustomParameter> CustomParametersByDictionary(Dictionary<string, object> parameters)
     {
-        List<CustomParameter> tmp = new List<CustomParameter>();
+        List<CustomParameter> customParameters = new List<CustomParameter>();
 
         if (parameters != null)
         {
             foreach (var item in parameters)
             {
-                tmp.Add(new CustomParameter(item.Key, item.Value));
+                customParameters.Add(new CustomParameter(item.Key, item.Value));
             }
         }
 
-        return tmp;
+        return customParameters;
     }
 
 
