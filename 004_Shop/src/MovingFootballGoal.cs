@@ -39,10 +39,10 @@ public class MovingFootballGoal : MonoBehaviour
 	private void RagdollHuman_OnRagdollEnable()
 	{
 		GetComponent<MovingObstacle>().enabled = false;
-		Animator component = GetComponent<Animator>();
-		if (component != null)
+		Animator animator = GetComponent<Animator>();
+		if (animator != null)
 		{
-			component.runtimeAnimatorController = afterCollisionController;
+			animator.runtimeAnimatorController = afterCollisionController;
 		}
 		GetComponent<Collider>().enabled = false;
 		foreach (Enemy enemy in enemies)
@@ -52,11 +52,11 @@ public class MovingFootballGoal : MonoBehaviour
 				enemy.ShowEmojiOnGoal();
 			}
 		}
-		foreach (MovingObstacle allMovingObstacle in allMovingObstacles)
+		foreach (MovingObstacle movingObstacle in allMovingObstacles)
 		{
-			if (allMovingObstacle != null)
+			if (movingObstacle != null)
 			{
-				allMovingObstacle.enabled = false;
+				movingObstacle.enabled = false;
 			}
 		}
 		// The object survives four more seconds, but this component is removed at frame end.
