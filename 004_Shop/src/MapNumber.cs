@@ -56,11 +56,11 @@ public class MapNumber : MonoBehaviour
 
             // Each digit gets its own copy so alpha can be forced to 1 without changing the shared
             // material.
-            var oldMaterial = new Material(material);
-            var oldColor = oldMaterial.color;
-            oldColor.a = 1;
-            oldMaterial.color = oldColor;
-            meshRenderer.material = oldMaterial;
+            var digitMaterial = new Material(material);
+            var digitColor = digitMaterial.color;
+            digitColor.a = 1;
+            digitMaterial.color = digitColor;
+            meshRenderer.material = digitMaterial;
             meshFilter.mesh = numberInfo.meshFilterPrefab.sharedMesh;
             existedMeshs.Add(meshFilter);
         }
