@@ -72,7 +72,7 @@ public class MapGenerator : MonoBehaviour
         for (var i = 0; i < stageTypes.Count; i++)
         {
             var stageType = stageTypes[i];
-            // A Zero stage creates nothing, but i still advances, so later stages keep their
+            // A None stage creates nothing, but i still advances, so later stages keep their
             // index-based z spacing.
             if (stageType == StageType.None)
             {
