@@ -129,17 +129,17 @@ public class MapGenerator : MonoBehaviour
         {
             Destroy(numberTransform.gameObject);
         }
-        var newExistesStage = new List<MapStage>();
+        var newStages = new List<MapStage>();
         for (int i = 0; i < existedStages.Count; i++)
         {
             var newStage = Instantiate(GetStageByType(StageType.Regular), transform);
-            newExistesStage.Add(newStage);
+            newStages.Add(newStage);
             newStage.name = i.ToString();
             newStage.transform.position = existedStages[i].transform.position;
             AddToCombine(newStage.MeshFilter.mesh, newStage.MeshFilter.transform, newStage.MeshRenderer.materials);
             Destroy(existedStages[i].gameObject);
         }
-        existedStages = newExistesStage;
+        existedStages = newStages;
         GenerateMapNumbers(existedStages, 0, ourLevelNumber + 2);
         CreateGround();
     }
@@ -226,12 +226,12 @@ public class MapGenerator : MonoBehaviour
 
     private void CreateGround()
     {
-        var m = new Mesh();
+        var groundMesh = new Mesh();
         // The combine lists only grow between GenerateMap calls, so a rebuild includes every mesh
         // added since.
         // One submesh per instance, so each keeps its own material.
-        m.CombineMeshes(combineInstances.ToArray(), false);
-        groundMeshFilter.mesh = m;
+        groundMesh.CombineMeshes(combineInstances.ToArray(), false);
+        groundMeshFilter.mesh = groundMesh;
         var renderer = groundMeshFilter.GetComponent<MeshRenderer>();
         renderer.materials = materials.ToArray();
     }
