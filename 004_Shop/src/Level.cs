@@ -28,8 +28,7 @@ public partial class Level : MonoBehaviour
         {
             // With 5 stages and stageIndex 1 this gives (1 + 1) / 5 = 0.4. The value is also
             // cached in levprog.
-            float val = (float)(stageIndex + 1) / (float)currentStages.Count;
-            levprog = val;
+            levprog = (float)(stageIndex + 1) / currentStages.Count;
             return levprog;
         }
     }
@@ -271,7 +270,7 @@ public partial class Level : MonoBehaviour
                 // its kicker.
                 if (playerAnimation != null)
                     Destroy(playerAnimation.gameObject);
-                playerAnimation = Instantiate(playerAnimationPrefab, playerAnimationPrefab.transform.transform.position, Quaternion.identity, transform);
+                playerAnimation = Instantiate(playerAnimationPrefab, playerAnimationPrefab.transform.position, Quaternion.identity, transform);
                 isPlayerOnBegin = true;
                 playerAnimation.PlayAnimationForBeginning();
                 nextStage = currentStages[stageIndex];
