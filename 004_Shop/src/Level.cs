@@ -179,11 +179,11 @@ public partial class Level : MonoBehaviour
         ProfilesFacade.Instance.Profile.OnBallSkinUpdated += UserProfileModel_OnBallSkinUpdated;
     }
 
-    private void StageOnStageLose(Stage obj)
+    private void StageOnStageLose(Stage stage)
     {
         // Challenge stages never offer a second chance. Every losing branch also takes 200 hard
         // coins.
-        if (obj.IsChallengeStage)
+        if (stage.IsChallengeStage)
         {
             LoseLevel();
             CurrencyWalletModel.Instance.AddCoins(Currency.Hard, -200);
@@ -334,7 +334,7 @@ public partial class Level : MonoBehaviour
         {
             // The shot is deferred so it fires only once the tutorial pop-ups or the pop-up queue
             // run this callback. isShotAvailable is cleared only then.
-            TweenCallback TweenCallback = () =>
+            TweenCallback shoot = () =>
             {
                 isShotAvailable = false;
                 if (!isGameStarted)
@@ -368,12 +368,12 @@ public partial class Level : MonoBehaviour
                     {
                         UIManager.Instance.ShowPopUpTutorialScreen(ShootCompletedTutorial.HowSwipeWorks,
                             Language.TutorialHowSwipeWorksMessage, 250f, Quaternion.identity,
-                            PopUpTutorialTarget.TutorialScreen, TweenCallback);
+                            PopUpTutorialTarget.TutorialScreen, shoot);
                     });
             }
             else
             {
-                ConstractorOfPopUps.Instance.CheckQueue(ConstractorOfPopUps.Instance.CurrentScreenName, TweenCallback);
+                ConstractorOfPopUps.Instance.CheckQueue(ConstractorOfPopUps.Instance.CurrentScreenName, shoot);
             }
         }
     }
