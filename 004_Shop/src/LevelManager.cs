@@ -22,8 +22,7 @@ public partial class LevelManager : MonoBehaviour {
     public static event Action OnLevelDestroyed;
 
     /// <summary>
-    /// The same literal prefix is used when reading and writing try counts, so those keys match
-    /// this constant.
+    /// Reading and writing try counts both build their keys from this prefix.
     /// </summary>
     public const string HUMAN_BUY_TRY_COUNT_PREFIX = "human_buy_try_count_";
 
@@ -804,13 +803,13 @@ public partial class LevelManager : MonoBehaviour {
         
         // The try count defaults to 1, so each human is offered once unless the stored count says
         // otherwise. The count is spent before the popup opens.
-        int humanBuyPopupTryCount = PlayerPrefs.GetInt("human_buy_try_count_" + humanId, 1);
+        int humanBuyPopupTryCount = PlayerPrefs.GetInt(HUMAN_BUY_TRY_COUNT_PREFIX + humanId, 1);
         if (humanBuyPopupTryCount == 0)
         {
             return false;
         }
 
-        PlayerPrefs.SetInt("human_buy_try_count_" + humanId, humanBuyPopupTryCount - 1);
+        PlayerPrefs.SetInt(HUMAN_BUY_TRY_COUNT_PREFIX + humanId, humanBuyPopupTryCount - 1);
         // Time scale ramps from 0 to 1 over 0.5 seconds with OutSine easing, on unscaled time.
         DOVirtual.Float(0.0f, 1f, 0.5f, (value) =>
         {
