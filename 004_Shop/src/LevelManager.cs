@@ -921,7 +921,7 @@ public partial class LevelManager : MonoBehaviour {
     
     private void SetHumanShowNotAvailable(string id)
     {
-        Debug.LogWarning("Set falevelse = " + id);
+        Debug.LogWarning("Set false = " + id);
         // Storing 11111 keeps the human unavailable until that many challenges are completed.
         PlayerPrefs.SetInt(LevelManager.HUMAN_BUY_TRY_COUNT_PREFIX + "_FreeShowLevel_" + id, 11111);
     }
