@@ -243,10 +243,10 @@ public partial class LevelManager : MonoBehaviour {
         // Stages subscribe before CreateNewLevel so they receive the first OnLevelCreated.
         if (SceneManager.IsGameScene)
         {
-            foreach (var v in generator.GetAllStages())
+            foreach (var stage in generator.GetAllStages())
             {
-                LevelManager.OnLevelCreated += v.SubscribeOnEvent;
-                Player.OnPlayerJumpStart += v.ObstacleInvoke;
+                LevelManager.OnLevelCreated += stage.SubscribeOnEvent;
+                Player.OnPlayerJumpStart += stage.ObstacleInvoke;
             }
         }
 
@@ -374,9 +374,9 @@ public partial class LevelManager : MonoBehaviour {
         return false;
     }
 
-    private void LevelOnBallCreated(Ball obj)
+    private void LevelOnBallCreated(Ball createdBall)
     {
-        ball = obj;
+        ball = createdBall;
     }
 
     private void EndScreenOnNextLevel()
@@ -509,7 +509,7 @@ public partial class LevelManager : MonoBehaviour {
             OnDailyPopupHandled();
         }
         
-        void EndCurrentLevel2()
+        void EndCurrentLevelWithoutPopups()
         {
             SoundManger.Instance?.Play(GameSoundType.Crowd);
             LastCompletedChallenge++;
@@ -555,7 +555,7 @@ public partial class LevelManager : MonoBehaviour {
         // popups can run too.
         if (generator.CurrentLevelIndex < levelForDailyReward)
         {
-            EndCurrentLevel2();
+            EndCurrentLevelWithoutPopups();
         }
         else
         {
@@ -840,8 +840,8 @@ public partial class LevelManager : MonoBehaviour {
         if (levelsCountForPrize < minLevelsForGift)
             return false;
         
-        TempRewardPrizeSystem trp = TempRewardPrizeSystem.GetInstance(false);
-        if (trp.IsPrizeAvailable())
+        TempRewardPrizeSystem prizeSystem = TempRewardPrizeSystem.GetInstance(false);
+        if (prizeSystem.IsPrizeAvailable())
         {
             GameScreen gameScreen = LevelManager.Instance.Ball.GameScreenInstance;
             Common.PopupManager.Instance.ShowGiftPopup(callback, new PrizePopupInfo { isPrizeByAds = false });
