@@ -305,10 +305,10 @@ public class OfferPopup : BasePopup
 		yield return new WaitForSeconds(delayToFade);
 		// Each frame adds 360/rotationSpeed to fadeAmount, so it reaches 360 after rotationSpeed
 		// frames, e.g. 90 gives a step of 4 and 90 frames.
-		float z = 360f / rotationSpeed;
+		float fadeStep = 360f / rotationSpeed;
 		while (fadeAmount < 360f)
 		{
-			fadeAmount += z;
+			fadeAmount += fadeStep;
 			animCircle.Rotate(new Vector3(0f, 0f, animCircle.rotation.z - 0.002f));
 			yield return null;
 		}
