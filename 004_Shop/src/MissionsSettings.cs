@@ -36,15 +36,13 @@ internal struct MissionSettings
     {
         // range is a span added to minValue, not an upper bound. Curve 0.5, range 20 and minValue
         // 5 give 15.
-        int currentValue = Mathf.RoundToInt(valueFrom0To1 * range + minValue);
-        return currentValue;
+        return Mathf.RoundToInt(valueFrom0To1 * range + minValue);
     }
 
     public int GetCoinReward(float valueFrom0To1)
     {
         // Curve 0.25, coinsRange 100 and minCoinReward 50 give 75 coins.
-        int currentCoinReward = Mathf.RoundToInt(valueFrom0To1 * coinsRange + minCoinReward);
-        return currentCoinReward;
+        return Mathf.RoundToInt(valueFrom0To1 * coinsRange + minCoinReward);
     }
 }
 
