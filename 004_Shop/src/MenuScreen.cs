@@ -218,10 +218,10 @@ public class MenuScreen : BaseScreen
         if (InputXlua.Inst?.coldstage1 == true)
         {
             messageButton.gameObject.SetActive(true);
-            CubeBodyPart cubeBodyPart1 = messageButton.GetComponent<CubeBodyPart>();
+            CubeBodyPart messageBodyPart = messageButton.GetComponent<CubeBodyPart>();
             var color = Profile.Inst.GetColor(ShopType.SimpleColors);
             var gradientColor = Profile.Inst.GetColor(ShopType.GradientColors);
-            CubeBodyPart.ChangeColor(cubeBodyPart1, color, gradientColor);
+            CubeBodyPart.ChangeColor(messageBodyPart, color, gradientColor);
         }
         if (InputXlua.Inst?.coldstage2 == true)
             gdprButton.gameObject.SetActive(true);
