@@ -28,8 +28,7 @@ public partial class Level : MonoBehaviour
         {
             // With 5 stages and stageIndex 1 this gives (1 + 1) / 5 = 0.4. The value is also
             // cached in levprog.
-            float val = (float)(stageIndex + 1) / (float)currentStages.Count;
-            levprog = val;
+            levprog = (float)(stageIndex + 1) / currentStages.Count;
             return levprog;
         }
     }
@@ -180,11 +179,11 @@ public partial class Level : MonoBehaviour
         ProfilesFacade.Instance.Profile.OnBallSkinUpdated += UserProfileModel_OnBallSkinUpdated;
     }
 
-    private void StageOnStageLose(Stage obj)
+    private void StageOnStageLose(Stage stage)
     {
         // Challenge stages never offer a second chance. Every losing branch also takes 200 hard
         // coins.
-        if (obj.IsChallengeStage)
+        if (stage.IsChallengeStage)
         {
             LoseLevel();
             CurrencyWalletModel.Instance.AddCoins(Currency.Hard, -200);
@@ -271,7 +270,7 @@ public partial class Level : MonoBehaviour
                 // its kicker.
                 if (playerAnimation != null)
                     Destroy(playerAnimation.gameObject);
-                playerAnimation = Instantiate(playerAnimationPrefab, playerAnimationPrefab.transform.transform.position, Quaternion.identity, transform);
+                playerAnimation = Instantiate(playerAnimationPrefab, playerAnimationPrefab.transform.position, Quaternion.identity, transform);
                 isPlayerOnBegin = true;
                 playerAnimation.PlayAnimationForBeginning();
                 nextStage = currentStages[stageIndex];
@@ -335,7 +334,7 @@ public partial class Level : MonoBehaviour
         {
             // The shot is deferred so it fires only once the tutorial pop-ups or the pop-up queue
             // run this callback. isShotAvailable is cleared only then.
-            TweenCallback TweenCallback = () =>
+            TweenCallback shoot = () =>
             {
                 isShotAvailable = false;
                 if (!isGameStarted)
@@ -369,12 +368,12 @@ public partial class Level : MonoBehaviour
                     {
                         UIManager.Instance.ShowPopUpTutorialScreen(ShootCompletedTutorial.HowSwipeWorks,
                             Language.TutorialHowSwipeWorksMessage, 250f, Quaternion.identity,
-                            PopUpTutorialTarget.TutorialScreen, TweenCallback);
+                            PopUpTutorialTarget.TutorialScreen, shoot);
                     });
             }
             else
             {
-                ConstractorOfPopUps.Instance.CheckQueue(ConstractorOfPopUps.Instance.CurrentScreenName, TweenCallback);
+                ConstractorOfPopUps.Instance.CheckQueue(ConstractorOfPopUps.Instance.CurrentScreenName, shoot);
             }
         }
     }

@@ -22,8 +22,7 @@ public partial class LevelManager : MonoBehaviour {
     public static event Action OnLevelDestroyed;
 
     /// <summary>
-    /// The same literal prefix is used when reading and writing try counts, so those keys match
-    /// this constant.
+    /// Reading and writing try counts both build their keys from this prefix.
     /// </summary>
     public const string HUMAN_BUY_TRY_COUNT_PREFIX = "human_buy_try_count_";
 
@@ -244,10 +243,10 @@ public partial class LevelManager : MonoBehaviour {
         // Stages subscribe before CreateNewLevel so they receive the first OnLevelCreated.
         if (SceneManager.IsGameScene)
         {
-            foreach (var v in generator.GetAllStages())
+            foreach (var stage in generator.GetAllStages())
             {
-                LevelManager.OnLevelCreated += v.SubscribeOnEvent;
-                Player.OnPlayerJumpStart += v.ObstacleInvoke;
+                LevelManager.OnLevelCreated += stage.SubscribeOnEvent;
+                Player.OnPlayerJumpStart += stage.ObstacleInvoke;
             }
         }
 
@@ -375,9 +374,9 @@ public partial class LevelManager : MonoBehaviour {
         return false;
     }
 
-    private void LevelOnBallCreated(Ball obj)
+    private void LevelOnBallCreated(Ball createdBall)
     {
-        ball = obj;
+        ball = createdBall;
     }
 
     private void EndScreenOnNextLevel()
@@ -510,7 +509,7 @@ public partial class LevelManager : MonoBehaviour {
             OnDailyPopupHandled();
         }
         
-        void EndCurrentLevel2()
+        void EndCurrentLevelWithoutPopups()
         {
             SoundManger.Instance?.Play(GameSoundType.Crowd);
             LastCompletedChallenge++;
@@ -556,7 +555,7 @@ public partial class LevelManager : MonoBehaviour {
         // popups can run too.
         if (generator.CurrentLevelIndex < levelForDailyReward)
         {
-            EndCurrentLevel2();
+            EndCurrentLevelWithoutPopups();
         }
         else
         {
@@ -804,13 +803,13 @@ public partial class LevelManager : MonoBehaviour {
         
         // The try count defaults to 1, so each human is offered once unless the stored count says
         // otherwise. The count is spent before the popup opens.
-        int humanBuyPopupTryCount = PlayerPrefs.GetInt("human_buy_try_count_" + humanId, 1);
+        int humanBuyPopupTryCount = PlayerPrefs.GetInt(HUMAN_BUY_TRY_COUNT_PREFIX + humanId, 1);
         if (humanBuyPopupTryCount == 0)
         {
             return false;
         }
 
-        PlayerPrefs.SetInt("human_buy_try_count_" + humanId, humanBuyPopupTryCount - 1);
+        PlayerPrefs.SetInt(HUMAN_BUY_TRY_COUNT_PREFIX + humanId, humanBuyPopupTryCount - 1);
         // Time scale ramps from 0 to 1 over 0.5 seconds with OutSine easing, on unscaled time.
         DOVirtual.Float(0.0f, 1f, 0.5f, (value) =>
         {
@@ -841,8 +840,8 @@ public partial class LevelManager : MonoBehaviour {
         if (levelsCountForPrize < minLevelsForGift)
             return false;
         
-        TempRewardPrizeSystem trp = TempRewardPrizeSystem.GetInstance(false);
-        if (trp.IsPrizeAvailable())
+        TempRewardPrizeSystem prizeSystem = TempRewardPrizeSystem.GetInstance(false);
+        if (prizeSystem.IsPrizeAvailable())
         {
             GameScreen gameScreen = LevelManager.Instance.Ball.GameScreenInstance;
             Common.PopupManager.Instance.ShowGiftPopup(callback, new PrizePopupInfo { isPrizeByAds = false });
@@ -922,7 +921,7 @@ public partial class LevelManager : MonoBehaviour {
     
     private void SetHumanShowNotAvailable(string id)
     {
-        Debug.LogWarning("Set falevelse = " + id);
+        Debug.LogWarning("Set false = " + id);
         // Storing 11111 keeps the human unavailable until that many challenges are completed.
         PlayerPrefs.SetInt(LevelManager.HUMAN_BUY_TRY_COUNT_PREFIX + "_FreeShowLevel_" + id, 11111);
     }
