@@ -225,7 +225,7 @@ namespace Common
             {
                 newCompletedMissionsForGiftCount = CompletedMissionsForGiftCount - missionCountForGift + 1;
 
-                CompletedMissionsForGift = CompletedMissionsForGift + 1;
+                CompletedMissionsForGift++;
             }
 
             CompletedMissionsForGiftCount = newCompletedMissionsForGiftCount;
